@@ -1,0 +1,13 @@
+using UnityEngine;
+
+//============================================================================
+
+public class AttackableAnimationEventDoNothing : MonoBehaviour
+{
+    //========================================================================
+
+    void OnAttackAnimFinished()
+    {
+
+    }
+}

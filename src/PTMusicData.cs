@@ -1,0 +1,9 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class PTMusicData
+{
+	public string ID;
+	public AudioClip MusicClip;
+}

@@ -1,0 +1,54 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class PTUIFadeTweener : PTBaseFromToValueTweener
+{
+	
+	void OnEnable () {
+		base.OnEnable ();
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		base.Update ();
+	}
+	
+	
+	protected override void ApplyValue ()
+	{
+		foreach ( Transform a_transform in m_transformList )
+		{
+			CanvasRenderer a_renderer = a_transform.GetComponent<CanvasRenderer>();
+			if (a_renderer != null)
+			{
+				// Caps alpha at the larger endpoint, so overshoot is not shown. Example: 0 to 1
+				// with a current value of 1.1 gives 1.
+				if (m_fromValue < m_toValue )
+				{
+					a_renderer.SetAlpha(Mathf.Min (m_toValue,m_currentValue));
+				}
+				else
+				{
+					a_renderer.SetAlpha( Mathf.Min (m_fromValue,m_currentValue));
+				}
+			}
+		}
+	}
+
+	protected override void Reset()
+	{
+		base.Reset();
+		
+		foreach ( Transform a_transform in m_transformList )
+		{
+			CanvasRenderer a_renderer = a_transform.GetComponent<CanvasRenderer>();
+			if (a_renderer != null)
+			{
+				// No cap here; the current value is written as is.
+				a_renderer.SetAlpha( m_currentValue );
+			}
+		}
+		
+	}
+	
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class ZoomTutorial_TogglePlayerZoomAbility : PTTutorialStage
+{
+	[SerializeField] private bool toggle = true;
+
+	public override void OnEnter()
+	{
+		base.OnEnter();
+
+		GameFeatures.GetInstance().SetZoomAvailability(toggle);
+
+		OnSucceeded();
+	}
+}
