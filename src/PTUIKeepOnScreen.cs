@@ -45,9 +45,9 @@ public class PTUIKeepOnScreen : MonoBehaviour
 
         // Horizontal edges account for the pivot. Example: width 100, pivot 0.5, x 980 in a parent
         // 1000 wide gives a right edge of 1030, so the panel moves by -30.
-        if (detailsPanelPosition.x + m_UiElement.rect.width * m_UiElement.pivot.x > m_parentFullScreenPanel.rect.width)
+        if (detailsPanelPosition.x + m_UiElement.rect.width * (1 - m_UiElement.pivot.x) > m_parentFullScreenPanel.rect.width)
         {
-            deltaCorrection += -Vector2.right * (detailsPanelPosition.x + m_UiElement.pivot.x * m_UiElement.rect.width - m_parentFullScreenPanel.rect.width);
+            deltaCorrection += -Vector2.right * (detailsPanelPosition.x + (1 - m_UiElement.pivot.x) * m_UiElement.rect.width - m_parentFullScreenPanel.rect.width);
         }
 
         if (detailsPanelPosition.x - m_UiElement.rect.width * m_UiElement.pivot.x < 0)

@@ -72,13 +72,11 @@ public class PTVersionNumber
 					// Remove leading zeros i.e.    0.6..133 ==> 6..133
 					for( int l=0; l<list.Count; l++)
 					{
-						// Always removes the first item, which is the leading zero while no
-						// non-zero part has been seen; the loop index still advances, so with
-						// several leading zeros some stay.
 						if (!foundNonzero && list[l] == "0")
 						{
-
-							list.RemoveAt(0);
+							// step back so the part that moves into this place is tested too
+							list.RemoveAt(l);
+							l--;
 						}
 						else
 						{
@@ -105,11 +103,9 @@ public class PTVersionNumber
 					parsedVN.bugfix	= strToInt(list[2]);
 				}
 
-				// other is read from the split before zeros were removed, so it keeps its position
-				// in the original string even when major, minor and bugfix shifted.
-				if (values.Length > 3)
+				if (len > 3)
 				{
-					parsedVN.other	= strToInt(values[3]);
+					parsedVN.other	= strToInt(list[3]);
 				}
 			}
 		}
@@ -133,8 +129,7 @@ public class PTVersionNumber
 	}
 
 	/// <summary>
-	/// Equality ignores the dev flag, while GetHashCode includes it, so two equal versions can hash
-	/// differently.
+	/// Equality ignores the dev flag, and so does GetHashCode.
 	/// </summary>
 	public bool Equals(PTVersionNumber obj)
 	{
@@ -181,7 +176,6 @@ public class PTVersionNumber
 		hash = (hash * odd_prime) + minor.GetHashCode();
 		hash = (hash * odd_prime) + bugfix.GetHashCode();
 		hash = (hash * odd_prime) + other.GetHashCode();
-		hash = (hash * odd_prime) + dev.GetHashCode();
 
 		return hash;
 	}

@@ -7,10 +7,9 @@ using GameSparks.RT;
 //Generated 
 namespace GameSparks.Api.Requests{
 	/// <summary>
-	/// The generic argument names GoogleConnectRequest rather than this class; the request type
-	/// sent is "DeviceAuthenticationRequest".
+	/// The request type sent is "DeviceAuthenticationRequest".
 	/// </summary>
-	public class DeviceConnectRequestWithCustomDeviceID : GSTypedRequest<GoogleConnectRequest, AuthenticationResponse> 
+	public class DeviceConnectRequestWithCustomDeviceID : GSTypedRequest<DeviceConnectRequestWithCustomDeviceID, AuthenticationResponse> 
 	{
 		public DeviceConnectRequestWithCustomDeviceID() : base("DeviceAuthenticationRequest"){
 		}

@@ -1,0 +1,24 @@
+using UnityEngine;
+
+/// <summary>
+/// The start: builds the boot scene the game would load and runs the engine stand-in's frames.
+/// </summary>
+static class Program
+{
+	static void Main(string[] args)
+	{
+		int frames = args.Length > 0 ? int.Parse(args[0]) : 90;
+
+		new GameObject("[Global]").AddComponent<Global>();
+
+		// a pooled piece of debris, thrown by an explosion
+		GameObject debris = EngineHost.NewPrefab("Debris");
+		debris.AddComponent<ExplosionDebris>();
+		PTPoolManager.InitPool(debris, 4);
+		GameObject piece = PTPoolManager.AllocExplosionDebisWithCustomAdditionalVelocityFromPool(debris, PTPoolManager.EObjectType.FX, new Vector3(0, 2, 0));
+
+		EngineHost.Frames(frames, 1f / 30f);
+
+		Debug.Log("Example: debris at " + piece.transform.position + " after " + Time.frameCount + " frames; internet " + (PTInternet.IsConnected() ? "reachable" : "not reachable"));
+	}
+}

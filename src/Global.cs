@@ -1,0 +1,16 @@
+using UnityEngine;
+
+/// <summary>
+/// The persistent "[Global]" root of the boot scene: starts the systems that no other script starts
+/// (in Awake) and pumps the ones that no other script pumps (in Update).
+/// </summary>
+public class Global : MonoBehaviour
+{
+	void Awake()
+	{
+		DontDestroyOnLoad(gameObject);
+
+		PTPoolManager.Init();
+		Debug.Log("Global: version " + PTVersionNumber.GetCurrentVersionNumberStr());
+	}
+}

@@ -1,0 +1,145 @@
+// Stand-in for Unity's core services (Time, Debug, Application, Screen, Resources), yield
+// instructions and inspector attributes: only the members the game's scripts call.
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+	public static class Time
+	{
+		static float s_timeScale = 1f;
+
+		public static float deltaTime { get; private set; }
+		public static float time { get; private set; }
+		public static float unscaledDeltaTime { get; private set; }
+		public static float unscaledTime { get; private set; }
+		public static float realtimeSinceStartup { get { return unscaledTime; } }
+		public static int frameCount { get; private set; }
+		public static float timeScale { get { return s_timeScale; } set { s_timeScale = Mathf.Max(0f, value); } }
+
+		internal static void Advance(float dt)
+		{
+			frameCount++;
+			unscaledDeltaTime = dt;
+			unscaledTime += dt;
+			deltaTime = dt * s_timeScale;
+			time += deltaTime;
+		}
+
+		internal static void Reset()
+		{
+			deltaTime = time = unscaledDeltaTime = unscaledTime = 0f;
+			frameCount = 0;
+			s_timeScale = 1f;
+		}
+	}
+
+	public enum LogType { Error, Assert, Warning, Log, Exception }
+
+	public static class Debug
+	{
+		static void Write(LogType type, string text)
+		{
+			Console.WriteLine("[" + type + "] " + text);
+			Application.Raise(text, type);
+		}
+
+		public static void Log(object message) { Write(LogType.Log, message == null ? "Null" : message.ToString()); }
+		public static void Log(object message, Object context) { Log(message); }
+		public static void LogWarning(object message) { Write(LogType.Warning, message == null ? "Null" : message.ToString()); }
+		public static void LogWarning(object message, Object context) { LogWarning(message); }
+		public static void LogError(object message) { Write(LogType.Error, message == null ? "Null" : message.ToString()); }
+		public static void LogError(object message, Object context) { LogError(message); }
+		public static void LogException(Exception e)
+		{
+			EngineHost.Exceptions.Add(e);
+			Write(LogType.Exception, e.ToString());
+		}
+	}
+
+	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
+
+	public static class Application
+	{
+		public delegate void LogCallback(string condition, string stackTrace, LogType type);
+		/// <summary>Every Debug message, as Unity raises it.</summary>
+		public static event LogCallback logMessageReceived;
+		internal static void Raise(string text, LogType type)
+		{
+			LogCallback handler = logMessageReceived;
+			if (handler != null)
+				handler(text, "", type);
+		}
+
+		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
+		public static NetworkReachability internetReachability { get { return EngineHost.Reachability; } }
+	}
+
+	public static class Screen
+	{
+		public static int width = 1920;
+		public static int height = 1080;
+		public static float dpi = 326f;
+	}
+
+	public class TextAsset : Object
+	{
+		readonly byte[] m_bytes;
+		public TextAsset(byte[] bytes) { m_bytes = bytes; }
+		public string text { get { return System.Text.Encoding.UTF8.GetString(m_bytes); } }
+		public byte[] bytes { get { return m_bytes; } }
+	}
+
+	/// <summary>Loads from the Resources folder copied beside the program (any file extension).</summary>
+	public static class Resources
+	{
+		public static string Folder = Path.Combine(AppContext.BaseDirectory, "Resources");
+
+		public static Object Load(string path, Type type)
+		{
+			string dir = Path.GetDirectoryName(Path.Combine(Folder, path));
+			if (!Directory.Exists(dir))
+				return null;
+			foreach (string file in Directory.GetFiles(dir, Path.GetFileName(path) + ".*"))
+				if (typeof(TextAsset).IsAssignableFrom(type))
+				{
+					TextAsset asset = new TextAsset(File.ReadAllBytes(file));
+					asset.name = Path.GetFileName(path);
+					return asset;
+				}
+			return null;
+		}
+		public static Object Load(string path) { return Load(path, typeof(TextAsset)); }
+		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
+	}
+
+	public class YieldInstruction { }
+	public sealed class WaitForEndOfFrame : YieldInstruction { }
+	public sealed class WaitForSeconds : YieldInstruction
+	{
+		internal readonly float m_seconds;
+		public WaitForSeconds(float seconds) { m_seconds = seconds; }
+	}
+	public abstract class CustomYieldInstruction : System.Collections.IEnumerator
+	{
+		public abstract bool keepWaiting { get; }
+		public object Current { get { return null; } }
+		public bool MoveNext() { return keepWaiting; }
+		public void Reset() { }
+	}
+
+	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
+	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
+	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
+	[AttributeUsage(AttributeTargets.Field)] public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
+	[AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
+	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public sealed class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
+	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+	public sealed class RequireComponent : Attribute
+	{
+		public Type m_Type0, m_Type1;
+		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
+		public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
+	}
+}

@@ -1,0 +1,43 @@
+using Xunit;
+
+public class VersionNumberTests : TestScene
+{
+	[Fact]
+	public void ParsesDropsLeadingZerosAndReadsDevFlag()
+	{
+		PTVersionNumber a = PTVersionNumber.ConvertFromString("0.0.6.1");
+		Assert.Equal("6.1.0.0", a.ToString());
+		PTVersionNumber b = PTVersionNumber.ConvertFromString("0.1.2.3");
+		Assert.Equal("1.2.3.0", b.ToString());
+		PTVersionNumber dev = PTVersionNumber.ConvertFromString("1.2.3.4dev");
+		Assert.Equal("1.2.3.4", dev.ToString());
+		Assert.True(dev.IsDevBuild());
+		Assert.Equal("1.0.0.0", PTVersionNumber.GetCurrentVersionNumber().ToString());
+	}
+
+	[Fact]
+	public void ComparesAndClassifiesUpdates()
+	{
+		PTVersionNumber v123 = PTVersionNumber.ConvertFromString("1.2.3.4");
+		PTVersionNumber v124 = PTVersionNumber.ConvertFromString("1.2.4.0");
+		PTVersionNumber v130 = PTVersionNumber.ConvertFromString("1.3.0.0");
+		Assert.True(v124 > v123);
+		Assert.True(v123 < v130);
+		Assert.False(v123 > PTVersionNumber.ConvertFromString("1.2.3.4"));
+		Assert.True(PTVersionNumber.IsMajorUpdate(v130, v124));
+		Assert.False(PTVersionNumber.IsMinorUpdate(v130, v124));
+		Assert.True(PTVersionNumber.IsMinorUpdate(v124, v123));
+		Assert.False(PTVersionNumber.IsMajorUpdate(v124, v123));
+		Assert.False(PTVersionNumber.IsMajorUpdate(v123, v130));
+	}
+
+	[Fact]
+	public void EqualVersionsHashAlikeWhateverTheDevFlag()
+	{
+		PTVersionNumber release = new PTVersionNumber(1, 2, 3, 4);
+		PTVersionNumber dev = new PTVersionNumber(1, 2, 3, 4, true);
+		Assert.True(release.Equals(dev));
+		Assert.Equal(release.GetHashCode(), dev.GetHashCode());
+		Assert.False(release.Equals(null));
+	}
+}
