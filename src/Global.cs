@@ -10,7 +10,14 @@ public class Global : MonoBehaviour
 	{
 		DontDestroyOnLoad(gameObject);
 
+		GameData.Init();
+		CoreValues.Init();
 		PTPoolManager.Init();
-		Debug.Log("Global: version " + PTVersionNumber.GetCurrentVersionNumberStr());
+		Debug.Log("Global: version " + PTVersionNumber.GetCurrentVersionNumberStr() + ", core values " + (CoreValues.Get() != null ? "loaded" : "missing"));
+	}
+
+	void LateUpdate()
+	{
+		GameData.GetInstance().Update();
 	}
 }

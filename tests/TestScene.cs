@@ -1,3 +1,4 @@
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -9,5 +10,6 @@ public abstract class TestScene
 	protected TestScene()
 	{
 		EngineHost.Reset();
+		EngineHost.PersistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests", Path.GetRandomFileName());
 	}
 }

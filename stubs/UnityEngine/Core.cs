@@ -74,6 +74,7 @@ namespace UnityEngine
 
 		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
 		public static NetworkReachability internetReachability { get { return EngineHost.Reachability; } }
+		public static string persistentDataPath { get { Directory.CreateDirectory(EngineHost.PersistentDataPath); return EngineHost.PersistentDataPath; } }
 	}
 
 	public static class Screen
@@ -102,16 +103,31 @@ namespace UnityEngine
 			if (!Directory.Exists(dir))
 				return null;
 			foreach (string file in Directory.GetFiles(dir, Path.GetFileName(path) + ".*"))
-				if (typeof(TextAsset).IsAssignableFrom(type))
-				{
-					TextAsset asset = new TextAsset(File.ReadAllBytes(file));
-					asset.name = Path.GetFileName(path);
-					return asset;
-				}
+				return FromFile(file, type);
 			return null;
 		}
 		public static Object Load(string path) { return Load(path, typeof(TextAsset)); }
 		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
+
+		/// <summary>Every resource in a folder, by file name order.</summary>
+		public static T[] LoadAll<T>(string path) where T : Object
+		{
+			string dir = Path.Combine(Folder, path);
+			if (!Directory.Exists(dir))
+				return new T[0];
+			string[] files = Directory.GetFiles(dir);
+			Array.Sort(files, StringComparer.Ordinal);
+			return Array.ConvertAll(files, f => (T)FromFile(f, typeof(T)));
+		}
+
+		static Object FromFile(string file, Type type)
+		{
+			if (!typeof(TextAsset).IsAssignableFrom(type))
+				return null;
+			TextAsset asset = new TextAsset(File.ReadAllBytes(file));
+			asset.name = Path.GetFileNameWithoutExtension(file);
+			return asset;
+		}
 	}
 
 	public class YieldInstruction { }

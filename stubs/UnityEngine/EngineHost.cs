@@ -19,6 +19,8 @@ namespace UnityEngine
 
 		/// <summary>What Application.internetReachability reports.</summary>
 		public static NetworkReachability Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+		/// <summary>The folder on disk behind Application.persistentDataPath.</summary>
+		public static string PersistentDataPath = System.IO.Path.Combine(AppContext.BaseDirectory, "PersistentData");
 		/// <summary>Exceptions thrown by scripts during messages and coroutines (logged, as Unity does).</summary>
 		public static readonly List<Exception> Exceptions = new List<Exception>();
 

@@ -1,0 +1,6 @@
+/// <summary>
+/// The crafting base values in the core values; no script reads its members yet.
+/// </summary>
+public class CBV
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// The mission failure tips in the core values; no script reads its members yet.
+/// </summary>
+public class FailureTips
+{
+}

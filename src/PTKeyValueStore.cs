@@ -1,0 +1,88 @@
+using System.Collections.Generic;
+using System.Text;
+
+/// <summary>
+/// The game's typed save store: values kept as strings under their keys, with a plain text form
+/// (one "key<TAB>value" line per entry) for writing to and reading from a file.
+/// </summary>
+public class PTKeyValueStore
+{
+	protected Dictionary<string, string> m_values = new Dictionary<string, string>();
+
+	public bool ContainsKey(string key)
+	{
+		return m_values.ContainsKey(key);
+	}
+
+	public int GetInt(string key, int defaultValue)
+	{
+		string value;
+		int result;
+		return (m_values.TryGetValue(key, out value) && int.TryParse(value, out result)) ? result : defaultValue;
+	}
+
+	public void SetInt(string key, int value)
+	{
+		m_values[key] = value.ToString();
+	}
+
+	public string GetString(string key, string defaultValue)
+	{
+		string value;
+		return m_values.TryGetValue(key, out value) ? value : defaultValue;
+	}
+
+	public void SetString(string key, string value)
+	{
+		m_values[key] = value;
+	}
+
+	//###################################################################
+
+	public string ToText()
+	{
+		StringBuilder sb = new StringBuilder();
+		foreach (KeyValuePair<string, string> pair in m_values)
+		{
+			sb.Append(Escape(pair.Key)).Append('\t').Append(Escape(pair.Value)).Append('\n');
+		}
+		return sb.ToString();
+	}
+
+	public static PTKeyValueStore FromText(string text)
+	{
+		PTKeyValueStore kvs = new PTKeyValueStore();
+		foreach (string line in text.Split('\n'))
+		{
+			int tab = line.IndexOf('\t');
+			if (tab > 0)
+			{
+				kvs.m_values[Unescape(line.Substring(0, tab))] = Unescape(line.Substring(tab + 1));
+			}
+		}
+		return kvs;
+	}
+
+	static string Escape(string s)
+	{
+		return (s ?? string.Empty).Replace("\\", "\\\\").Replace("\t", "\\t").Replace("\n", "\\n").Replace("\r", "\\r");
+	}
+
+	static string Unescape(string s)
+	{
+		StringBuilder sb = new StringBuilder();
+		for (int i = 0; i < s.Length; i++)
+		{
+			if (s[i] == '\\' && i + 1 < s.Length)
+			{
+				char c = s[++i];
+				sb.Append(c == 't' ? '\t' : c == 'n' ? '\n' : c == 'r' ? '\r' : c);
+			}
+			else
+			{
+				sb.Append(s[i]);
+			}
+		}
+		return sb.ToString();
+	}
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// The review prompt settings in the core values; no script reads its members yet.
+/// </summary>
+public class ReviewGame
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// The StrInt block in the core values; no script reads its members yet.
+/// </summary>
+public class SI
+{
+}

@@ -1,0 +1,71 @@
+using UnityEngine;
+using Xunit;
+
+public class CoreGameStateTests : TestScene
+{
+	static void Boot()
+	{
+		new GameObject("[Global]").AddComponent<Global>();
+	}
+
+	[Fact]
+	public void CoreValuesComeFromTheShippedXml()
+	{
+		Boot();
+		CoreValues values = CoreValues.Get();
+		Assert.Equal(new[] { 10, 20, 40 }, values.SupplyRunCosts.ToArray());
+		Assert.Equal(6, values.SupplyRunChances.Count);
+		Assert.Equal(240, values.SupplyRunInterval);
+		Assert.Equal(2, values.SupplyRunFreeRewardIndex);
+		Assert.Equal(0.3f, values.OfferPanelWeights[1]);
+		Assert.Equal("CoreValues", values.Type);
+	}
+
+	class Counter
+	{
+		public int Count;
+		public string Name;
+		public void Load(PTKeyValueStore kvs) { Count = kvs.GetInt("Test.Count", 0); Name = kvs.GetString("Test.Name", "none"); }
+		public void Save(PTKeyValueStore kvs) { kvs.SetInt("Test.Count", Count); kvs.SetString("Test.Name", Name); }
+	}
+
+	[Fact]
+	public void SavedValueSurvivesAFreshLoad()
+	{
+		Boot();
+		Counter counter = new Counter();
+		GameData.GetInstance().RegisterSaveGameHandlers(counter.Load, counter.Save);
+		Assert.Equal(0, counter.Count);
+		Assert.Equal("none", counter.Name);
+
+		counter.Count = 5;
+		counter.Name = "tab\there\nand line \\ end";
+		GameData.GetInstance().RequestSaveGame();
+		EngineHost.Frame(0.02f);
+
+		string path = EngineHost.PersistentDataPath;
+		EngineHost.Reset();
+		EngineHost.PersistentDataPath = path;
+		Boot();
+		Counter reloaded = new Counter();
+		GameData.GetInstance().RegisterSaveGameHandlers(reloaded.Load, reloaded.Save);
+		Assert.Equal(5, reloaded.Count);
+		Assert.Equal(counter.Name, reloaded.Name);
+
+		GameData.GetInstance().ResetToDefaults();
+		Assert.Equal(0, reloaded.Count);
+	}
+
+	[Fact]
+	public void SaveIsWrittenOnlyWhenRequested()
+	{
+		Boot();
+		Counter counter = new Counter();
+		GameData.GetInstance().RegisterSaveGameHandlers(counter.Load, counter.Save);
+		counter.Count = 3;
+		EngineHost.Frame(0.02f);
+		Assert.False(System.IO.File.Exists(System.IO.Path.Combine(Application.persistentDataPath, "savegame.txt")));
+		GameData.GetInstance().SaveGameNow();
+		Assert.Equal(3, GameData.GetInstance().GetSaveData().GetInt("Test.Count", 0));
+	}
+}
