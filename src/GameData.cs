@@ -17,6 +17,7 @@ public class GameData
 	private List<SaveGameHandler> m_loadHandlers = new List<SaveGameHandler>();
 	private List<SaveGameHandler> m_saveHandlers = new List<SaveGameHandler>();
 	private PTKeyValueStore m_saveData;
+	private GameDataSettings m_settings = new GameDataSettings();
 	private bool m_bSaveRequested = false;
 
 	public static GameData GetInstance()
@@ -30,6 +31,7 @@ public class GameData
 	public static void Init()
 	{
 		s_instance = new GameData();
+		s_instance.RegisterSaveGameHandlers(s_instance.m_settings.Load, s_instance.m_settings.Save);
 		s_instance.LoadSaveGame();
 	}
 
@@ -49,6 +51,11 @@ public class GameData
 		{
 			load(m_saveData);
 		}
+	}
+
+	public GameDataSettings GetSettings()
+	{
+		return m_settings;
 	}
 
 	public PTKeyValueStore GetSaveData()

@@ -16,6 +16,14 @@ public class Global : MonoBehaviour
 		Debug.Log("Global: version " + PTVersionNumber.GetCurrentVersionNumberStr() + ", core values " + (CoreValues.Get() != null ? "loaded" : "missing"));
 	}
 
+	/// <summary>
+	/// True while a mission is running.
+	/// </summary>
+	public static bool IsInGame()
+	{
+		return Game.GetInstance() != null;
+	}
+
 	void LateUpdate()
 	{
 		GameData.GetInstance().Update();

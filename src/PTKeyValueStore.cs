@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 
 /// <summary>
@@ -24,6 +25,18 @@ public class PTKeyValueStore
 	public void SetInt(string key, int value)
 	{
 		m_values[key] = value.ToString();
+	}
+
+	public float GetFloat(string key, float defaultValue)
+	{
+		string value;
+		float result;
+		return (m_values.TryGetValue(key, out value) && float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out result)) ? result : defaultValue;
+	}
+
+	public void SetFloat(string key, float value)
+	{
+		m_values[key] = value.ToString("R", CultureInfo.InvariantCulture);
 	}
 
 	public string GetString(string key, string defaultValue)

@@ -232,7 +232,7 @@ public class PTMusic : MonoBehaviour
 		// If the ID is invalid, play the default music instead
 		if( string.IsNullOrEmpty( sMusicID ) )
 		{
-			PlayMusic( k_sDefaultMusicID, bLoop, fVolume, fTimeToFadeOut );
+			PlayMusic( string.IsNullOrEmpty( m_sDefaultMusicID ) ? k_sDefaultMusicID : m_sDefaultMusicID, bLoop, fVolume, fTimeToFadeOut );
 			return;
 		}
 

@@ -3,8 +3,6 @@
 namespace UnityEngine
 {
 	public class Sprite : Object { }
-	public class AudioClip : Object { }
-	public class AudioSource : Behaviour { }
 	public class Animation : Behaviour { }
 
 	/// <summary>Keeps its playing and emission state; emits nothing.</summary>

@@ -28,6 +28,7 @@ namespace UnityEngine
 		public static void Frame(float dt)
 		{
 			Time.Advance(dt);
+			TriggerTracker.Step(LiveObjects());
 			foreach (MonoBehaviour b in Behaviours())
 				if (!b.m_started && b.m_onEnabled)
 				{
@@ -71,6 +72,7 @@ namespace UnityEngine
 			s_destroyQueue.Clear();
 			Exceptions.Clear();
 			Time.Reset();
+			TriggerTracker.Reset();
 			Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		}
 
@@ -448,6 +450,7 @@ namespace UnityEngine
 	{
 		internal readonly MonoBehaviour m_owner;
 		internal readonly Stack<IEnumerator> m_stack = new Stack<IEnumerator>();
+		internal readonly IEnumerator m_routine;
 		internal object m_wait;
 		internal float m_waitStart;
 		internal int m_lastStepFrame;
@@ -456,6 +459,7 @@ namespace UnityEngine
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			m_owner = owner;
+			m_routine = routine;
 			m_stack.Push(routine);
 		}
 	}

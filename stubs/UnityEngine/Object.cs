@@ -275,6 +275,12 @@ namespace UnityEngine
 		internal readonly List<Coroutine> m_coroutines = new List<Coroutine>();
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return EngineHost.StartCoroutine(this, routine); }
+		public void StopCoroutine(IEnumerator routine)
+		{
+			foreach (Coroutine c in m_coroutines)
+				if (c.m_routine == routine)
+					c.m_done = true;
+		}
 		public void StopAllCoroutines()
 		{
 			foreach (Coroutine c in m_coroutines)

@@ -1,0 +1,178 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+public class AudioTests : TestScene
+{
+	readonly AudioClip m_boom = AudioClip.Create("Boom", 44100, 1, 44100, false);
+	readonly AudioClip m_wind = AudioClip.Create("Wind", 441000, 1, 44100, false);
+	PTAudio m_audio;
+	PTAudioBank m_bank;
+
+	public AudioTests()
+	{
+		m_audio = new GameObject("[PTAudio]").AddComponent<PTAudio>();
+		m_bank = ScriptableObject.CreateInstance<PTAudioBank>();
+		m_bank.m_Sounds.Add(new PTSoundEffect { m_ID = "Boom", m_Clips = new List<AudioClip> { m_boom }, m_fVolume = 0.5f });
+		m_bank.m_Sounds.Add(new PTSoundEffect { m_ID = "Wind", m_Clips = new List<AudioClip> { m_wind }, m_fMaxDistance = 100f });
+	}
+
+	GameObject LoadBankThroughScene()
+	{
+		GameObject go = new GameObject("Banks");
+		go.SetActive(false);
+		EngineHost.Set(go.AddComponent<AudioBankSetup>(), "m_audioBanks", new[] { m_bank });
+		go.AddComponent<AudioBankInit>();
+		go.SetActive(true);
+		return go;
+	}
+
+	int PlayingCount(AudioClip clip)
+	{
+		int n = 0;
+		foreach (AudioSource src in m_audio.GetComponentsInChildren<AudioSource>())
+			if (src.isPlaying && src.clip == clip)
+				n++;
+		return n;
+	}
+
+	[Fact]
+	public void BankSoundsPlayByIdAndUnknownIdsPlayNothing()
+	{
+		GameObject banks = LoadBankThroughScene();
+		AudioSource src = PTAudio.GetInstance().Play("Boom", new Vector3(1, 2, 3), false);
+		Assert.True(src.isPlaying);
+		Assert.Same(m_boom, src.clip);
+		Assert.Equal(0.5f, src.volume);
+		Assert.Equal(new Vector3(1, 2, 3), src.transform.position);
+		Assert.Null(PTAudio.GetInstance().Play("Missing", Vector3.zero, false));
+
+		EngineHost.Frames(11, 0.1f);
+		Assert.False(src.isPlaying);
+		Assert.Same(src, PTAudio.GetInstance().Play2D("Boom", 1f));
+
+		banks.GetComponent<AudioBankSetup>().Uninitialize();
+		Assert.Null(PTAudio.GetInstance().Play("Boom", Vector3.zero, false));
+	}
+
+	[Fact]
+	public void AnimationEventPlaysAtTheObject()
+	{
+		LoadBankThroughScene();
+		GameObject knight = new GameObject("Knight");
+		knight.transform.position = new Vector3(4, 0, 0);
+		knight.AddComponent<AnimAudio>().PlayAnimAudio("Boom");
+		Assert.Equal(1, PlayingCount(m_boom));
+	}
+
+	[Fact]
+	public void FollowingLoopStopsWhenItsObjectIsDestroyed()
+	{
+		LoadBankThroughScene();
+		GameObject mover = new GameObject("Mover");
+		AudioSource src = PTAudio.GetInstance().Play("Wind", Vector3.up, 1f, true, mover.transform, false);
+		mover.transform.position = new Vector3(10, 0, 0);
+		EngineHost.Frame(0.1f);
+		Assert.Equal(new Vector3(10, 1, 0), src.transform.position);
+		Object.Destroy(mover);
+		EngineHost.Frame(0.1f);
+		Assert.False(src.isPlaying);
+	}
+
+	[Fact]
+	public void PlayOnEnableWaitsForItsDelayAndKeepsToItsCount()
+	{
+		LoadBankThroughScene();
+		GameObject go = new GameObject("Alarm");
+		go.SetActive(false);
+		PTAudioPlayOnEnable play = go.AddComponent<PTAudioPlayOnEnable>();
+		play.audioID = "Wind";
+		play.delay = 0.5f;
+		play.playCount = 1;
+		go.SetActive(true);
+		EngineHost.Frames(4, 0.1f);
+		Assert.Equal(0, PlayingCount(m_wind));
+		EngineHost.Frames(2, 0.1f);
+		Assert.Equal(1, PlayingCount(m_wind));
+
+		go.SetActive(false);
+		go.SetActive(true);
+		EngineHost.Frames(10, 0.1f);
+		Assert.Equal(1, PlayingCount(m_wind));
+	}
+
+	[Fact]
+	public void AmbientZonePlaysWhileTheCameraIsInside()
+	{
+		LoadBankThroughScene();
+		GameObject zone = new GameObject("Zone");
+		zone.SetActive(false);
+		PTEnvAudio env = zone.AddComponent<PTEnvAudio>();
+		env.envAudioID = "Wind";
+		env.distance = 10f;
+		zone.SetActive(true);
+		Assert.True(zone.GetComponent<SphereCollider>().isTrigger);
+
+		GameObject cam = new GameObject("Camera");
+		cam.tag = "MainCamera";
+		cam.AddComponent<SphereCollider>();
+		cam.AddComponent<Rigidbody>();
+		cam.transform.position = new Vector3(50, 0, 0);
+		EngineHost.Frame(0.1f);
+		Assert.Equal(0, PlayingCount(m_wind));
+
+		cam.transform.position = new Vector3(5, 0, 0);
+		EngineHost.Frame(0.1f);
+		Assert.Equal(1, PlayingCount(m_wind));
+		AudioSource src = m_audio.GetComponentInChildren<AudioSource>();
+		Assert.Equal(10f, src.maxDistance);
+
+		cam.transform.position = new Vector3(50, 0, 0);
+		EngineHost.Frame(0.1f);
+		Assert.Equal(0, PlayingCount(m_wind));
+	}
+
+	[Fact]
+	public void MusicFadesBetweenClipsAndToSilence()
+	{
+		AudioClip first = AudioClip.Create("First", 441000, 2, 44100, false);
+		AudioClip second = AudioClip.Create("Second", 441000, 2, 44100, false);
+		GameObject go = new GameObject("[PTMusic]");
+		AudioSource source = go.AddComponent<AudioSource>();
+		AudioLowPassFilter filter = go.AddComponent<AudioLowPassFilter>();
+		PTMusic music = go.AddComponent<PTMusic>();
+		music.m_sDefaultMusicID = "First";
+		music.m_lMusics.Add(new PTMusicData { ID = "First", MusicClip = first });
+		music.m_lMusics.Add(new PTMusicData { ID = "Second", MusicClip = second });
+		PTMusic.SetMasterVolume(0.5f);
+		EngineHost.Frame(0.1f);
+
+		PTMusic.GetInstance().PlayMusic(null, true, 0.8f, 0.5f);
+		EngineHost.Frames(3, 0.1f);
+		Assert.Null(source.clip);
+		EngineHost.Frames(3, 0.1f);
+		Assert.Same(first, source.clip);
+		Assert.True(source.isPlaying);
+		Assert.Equal(0.4f, source.volume, 4);
+
+		music.PlayMusic("Second", true, 1f, 1f);
+		EngineHost.Frames(4, 0.1f);
+		Assert.Same(first, source.clip);
+		Assert.InRange(source.volume, 0.1f, 0.3f);
+		EngineHost.Frames(7, 0.1f);
+		Assert.Same(second, source.clip);
+		Assert.Equal(0.5f, source.volume, 4);
+
+		music.StopCurrentMusic(0.5f);
+		EngineHost.Frames(6, 0.1f);
+		Assert.False(source.isPlaying);
+		Assert.Equal(0f, source.volume);
+
+		Assert.Equal(22000f, filter.cutoffFrequency);
+		music.EnableLowPassFilter();
+		EngineHost.Frames(5, 0.1f);
+		Assert.InRange(filter.cutoffFrequency, 12000f, 15000f);
+		EngineHost.Frames(6, 0.1f);
+		Assert.Equal(6000f, filter.cutoffFrequency);
+	}
+}
