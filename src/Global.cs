@@ -12,6 +12,7 @@ public class Global : MonoBehaviour
 
 		GameData.Init();
 		CoreValues.Init();
+		PTInterventionSystem.Init((PTUIIInterventionData)PTXmlResources.Instance.Find("PTUIIInterventionData"));
 		PTPoolManager.Init();
 		Debug.Log("Global: version " + PTVersionNumber.GetCurrentVersionNumberStr() + ", core values " + (CoreValues.Get() != null ? "loaded" : "missing"));
 	}

@@ -106,7 +106,7 @@ namespace UnityEngine
 				return FromFile(file, type);
 			return null;
 		}
-		public static Object Load(string path) { return Load(path, typeof(TextAsset)); }
+		public static Object Load(string path) { return Load(path, typeof(Object)); }
 		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
 
 		/// <summary>Every resource in a folder, by file name order.</summary>
@@ -120,13 +120,16 @@ namespace UnityEngine
 			return Array.ConvertAll(files, f => (T)FromFile(f, typeof(T)));
 		}
 
+		/// <summary>A ".font" file is a (blank) TextMeshPro font; any other file is a TextAsset.</summary>
 		static Object FromFile(string file, Type type)
 		{
-			if (!typeof(TextAsset).IsAssignableFrom(type))
-				return null;
-			TextAsset asset = new TextAsset(File.ReadAllBytes(file));
+			Object asset;
+			if (Path.GetExtension(file) == ".font")
+				asset = ScriptableObject.CreateInstance<TMPro.TextMeshProFont>();
+			else
+				asset = new TextAsset(File.ReadAllBytes(file));
 			asset.name = Path.GetFileNameWithoutExtension(file);
-			return asset;
+			return type.IsInstanceOfType(asset) ? asset : null;
 		}
 	}
 
@@ -151,6 +154,9 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field)] public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
 	[AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
 	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public sealed class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
+	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
+	[AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
+	[AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName, int order) { } }
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
 	{
@@ -158,4 +164,10 @@ namespace UnityEngine
 		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
 		public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
 	}
+}
+
+namespace UnityEngine.Assertions
+{
+	/// <summary>Unity's assertions (no script calls one).</summary>
+	public static class Assert { }
 }

@@ -21,6 +21,9 @@ namespace UnityEngine
 		public static NetworkReachability Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		/// <summary>The folder on disk behind Application.persistentDataPath.</summary>
 		public static string PersistentDataPath = System.IO.Path.Combine(AppContext.BaseDirectory, "PersistentData");
+		/// <summary>The touches and keys Input reports.</summary>
+		public static readonly List<Touch> Touches = new List<Touch>();
+		public static readonly HashSet<KeyCode> KeysDown = new HashSet<KeyCode>();
 		/// <summary>Exceptions thrown by scripts during messages and coroutines (logged, as Unity does).</summary>
 		public static readonly List<Exception> Exceptions = new List<Exception>();
 
@@ -71,6 +74,8 @@ namespace UnityEngine
 			s_coroutines.Clear();
 			s_destroyQueue.Clear();
 			Exceptions.Clear();
+			Touches.Clear();
+			KeysDown.Clear();
 			Time.Reset();
 			TriggerTracker.Reset();
 			Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
@@ -384,6 +389,35 @@ namespace UnityEngine
 				go.transform.m_children.Add(childCopy.transform);
 			}
 			return go;
+		}
+
+		/// <summary>
+		/// As Unity's serialiser leaves a new script: serialised fields (public or [SerializeField]) that
+		/// are null hold an empty string, array or list, or a new instance of a serialisable class.
+		/// </summary>
+		internal static void FillSerializedFields(object target, int depth)
+		{
+			for (Type t = target.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(Any | BindingFlags.DeclaredOnly))
+				{
+					if (f.IsInitOnly || f.IsNotSerialized || (!f.IsPublic && !f.IsDefined(typeof(SerializeField), false)) || f.GetValue(target) != null)
+						continue;
+					Type ft = f.FieldType;
+					object value = null;
+					if (ft == typeof(string))
+						value = "";
+					else if (ft.IsArray)
+						value = Array.CreateInstance(ft.GetElementType(), 0);
+					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
+						value = Activator.CreateInstance(ft);
+					else if (depth > 0 && ft.IsClass && ft.IsSerializable && !ft.IsAbstract && !typeof(Delegate).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null)
+					{
+						value = Activator.CreateInstance(ft);
+						FillSerializedFields(value, depth - 1);
+					}
+					if (value != null)
+						f.SetValue(target, value);
+				}
 		}
 
 		static readonly object Skip = new object();

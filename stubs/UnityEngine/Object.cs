@@ -123,6 +123,7 @@ namespace UnityEngine
 						AddComponent(needed);
 			Component c = (Component)Activator.CreateInstance(type, true);
 			c.m_gameObject = this;
+			EngineHost.FillSerializedFields(c, 2);
 			if (c is Transform)
 				m_transform.ReplaceWith((Transform)c);
 			else
@@ -292,6 +293,13 @@ namespace UnityEngine
 
 	public class ScriptableObject : Object
 	{
-		public static T CreateInstance<T>() where T : ScriptableObject { return (T)Activator.CreateInstance(typeof(T), true); }
+		public static T CreateInstance<T>() where T : ScriptableObject
+		{
+			T asset = (T)Activator.CreateInstance(typeof(T), true);
+			EngineHost.FillSerializedFields(asset, 2);
+			return asset;
+		}
+		/// <summary>As MonoBehaviour.print: a script asset calls it too.</summary>
+		public static void print(object message) { Debug.Log(message); }
 	}
 }

@@ -1,0 +1,147 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Builds the parts of the game's scenes as the scene files hold them, with their inspector
+/// references (the host's part: the engine would load these from the scene).
+/// </summary>
+public static class Scene
+{
+	public static readonly PTTextStyle Style = ScriptableObject.CreateInstance<PTTextStyle>();
+
+	/// <summary>A styled text under parent (the style is set before its Awake, as in a scene).</summary>
+	public static PTTextMeshPro Text(string name, Transform parent)
+	{
+		GameObject go = new GameObject(name);
+		go.SetActive(false);
+		PTTextMeshPro text = go.AddComponent<PTTextMeshPro>();
+		EngineHost.Set(text, "m_textStyle", Style);
+		if (parent != null)
+			go.transform.SetParent(parent, false);
+		go.SetActive(true);
+		return text;
+	}
+
+	public static T Inactive<T>(string name, Transform parent = null) where T : Component
+	{
+		GameObject go = new GameObject(name);
+		go.SetActive(false);
+		if (parent != null)
+			go.transform.SetParent(parent, false);
+		return go.AddComponent<T>();
+	}
+
+	public static Button Button(string name, Transform parent, out PTTextMeshPro label)
+	{
+		Button button = new GameObject(name).AddComponent<Button>();
+		button.transform.SetParent(parent, false);
+		label = Text(name + "Label", button.transform);
+		return button;
+	}
+
+	/// <summary>The dialog manager with its two backdrops and the default dialog.</summary>
+	public static PTUIDialogManager Dialogs(params PTUIDialogDefinition[] listed)
+	{
+		PTUIDialogDefaultDialogBits bits = DefaultDialog();
+		PTUIDialogBoxBackground blur = Inactive<PTUIDialogBoxBackground>("Blur");
+		PTUIDialogBoxBackground solid = Inactive<PTUIDialogBoxBackground>("Solid");
+		PTUIDialogManager manager = Inactive<PTUIDialogManager>("[DialogManager]");
+		EngineHost.Set(manager, "m_backgroundBlur", blur);
+		EngineHost.Set(manager, "m_backgroundSolid", solid);
+		EngineHost.Set(manager, "m_defaultDialog", bits.Dialog);
+		EngineHost.Set(manager, "m_externallyReferencedDialogDefs", new List<PTUIDialogDefinition>(listed));
+		manager.gameObject.SetActive(true);
+		return manager;
+	}
+
+	public class PTUIDialogDefaultDialogBits
+	{
+		public PTUIDefaultDialog Dialog;
+		public PTTextMeshPro Title, Message, LabelA;
+	}
+
+	public static PTUIDialogDefaultDialogBits DefaultDialog()
+	{
+		PTUIDialogDefaultDialogBits bits = new PTUIDialogDefaultDialogBits();
+		bits.Dialog = Inactive<PTUIDefaultDialog>("DefaultDialog");
+		Transform t = bits.Dialog.transform;
+		bits.Title = Text("Title", t);
+		bits.Message = Text("Message", t);
+		PTTextMeshPro labelB, labelC;
+		EngineHost.Set(bits.Dialog, "m_title", bits.Title);
+		EngineHost.Set(bits.Dialog, "m_message", bits.Message);
+		EngineHost.Set(bits.Dialog, "m_buttonA", Button("A", t, out bits.LabelA));
+		EngineHost.Set(bits.Dialog, "m_buttonB", Button("B", t, out labelB));
+		EngineHost.Set(bits.Dialog, "m_buttonC", Button("C", t, out labelC));
+		EngineHost.Set(bits.Dialog, "m_buttonALabel", bits.LabelA);
+		EngineHost.Set(bits.Dialog, "m_buttonBLabel", labelB);
+		EngineHost.Set(bits.Dialog, "m_buttonCLabel", labelC);
+		return bits;
+	}
+
+	/// <summary>A dialog definition: title and message ids, and button A's id and event.</summary>
+	public static PTUIDialogDefinition Definition(string name, string title, string message, string buttonA, UnityEngine.Events.UnityAction onA)
+	{
+		PTUIDialogDefinition def = new GameObject(name).AddComponent<PTUIDialogDefinition>();
+		def.SetTitleStringID(title);
+		def.SetMessageStringID(message);
+		EngineHost.Set(def, "m_buttonAStringID", buttonA);
+		UnityEngine.Events.UnityEvent evt = new UnityEngine.Events.UnityEvent();
+		if (onA != null)
+			evt.AddListener(onA);
+		def.SetOnButtonAEvent(evt);
+		return def;
+	}
+
+	/// <summary>The screen manager over a group holding the given screens (first one shown first).</summary>
+	public static PTUIScreenManager Screens(params PTUIScreen[] screens)
+	{
+		GameObject group = new GameObject("ScreenGroup", typeof(PTUIScreenGroup));
+		foreach (PTUIScreen screen in screens)
+		{
+			screen.transform.SetParent(group.transform, false);
+			screen.gameObject.SetActive(true);
+		}
+		PTUIScreenManager manager = Inactive<PTUIScreenManager>("[ScreenManager]");
+		EngineHost.Set(manager, "m_firstScreen", screens[0].name);
+		manager.gameObject.SetActive(true);
+		return manager;
+	}
+
+	/// <summary>PTAudio with the game's sound bank, and the music player; the clips are blank placeholders.</summary>
+	public static PTMusic Audio()
+	{
+		new GameObject("[PTAudio]").AddComponent<PTAudio>();
+		PTAudioBank bank = ScriptableObject.CreateInstance<PTAudioBank>();
+		bank.m_AudioBankName = "Main";
+		foreach (string id in new[] { "UI_Default", "UI_HardCurrencySpent", "Player_CarapaceAim", "Player_CarapaceLockOn" })
+			bank.m_Sounds.Add(new PTSoundEffect { m_ID = id, m_Clips = new List<AudioClip> { AudioClip.Create(id, 22050, 1, 44100, false) } });
+		GameObject banks = new GameObject("[AudioBanks]");
+		banks.SetActive(false);
+		EngineHost.Set(banks.AddComponent<AudioBankSetup>(), "m_audioBanks", new[] { bank });
+		banks.AddComponent<AudioBankInit>();
+		banks.SetActive(true);
+
+		GameObject musicObj = new GameObject("[PTMusic]");
+		musicObj.AddComponent<AudioSource>();
+		musicObj.AddComponent<AudioLowPassFilter>();
+		PTMusic music = musicObj.AddComponent<PTMusic>();
+		music.m_sDefaultMusicID = "Front End";
+		music.m_lMusics.Add(new PTMusicData { ID = "Front End", MusicClip = AudioClip.Create("Front End", 44100 * 120, 2, 44100, false) });
+		return music;
+	}
+
+	/// <summary>The notification manager with a simple notification listed as "SimpleNotification".</summary>
+	public static PTUINotificationManager Notifications()
+	{
+		UINotificationSimple simple = Inactive<UINotificationSimple>("SimpleNotification");
+		simple.gameObject.AddComponent<RectTransform>();
+		EngineHost.Set(simple, "m_titleText", Text("Title", simple.transform));
+		EngineHost.Set(simple, "m_messageText", Text("Message", simple.transform));
+		PTUINotificationManager manager = Inactive<PTUINotificationManager>("[NotificationManager]");
+		EngineHost.Set(manager, "m_externallyReferencedNotifications", new List<PTUINotification> { simple });
+		manager.gameObject.SetActive(true);
+		return manager;
+	}
+}

@@ -1,0 +1,47 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// The game's strings by id, from the "Text/English" string table resource (one "ID=Text" line
+/// each; "\n" in a text is a line break).
+/// </summary>
+public static class GameText
+{
+	private static Dictionary<string, string> s_strings;
+
+	/// <summary>
+	/// An id with no entry is returned as it is.
+	/// </summary>
+	public static string Get(string id)
+	{
+		if (string.IsNullOrEmpty(id))
+		{
+			return string.Empty;
+		}
+		if (s_strings == null)
+		{
+			Load();
+		}
+		string text;
+		return s_strings.TryGetValue(id, out text) ? text : id;
+	}
+
+	private static void Load()
+	{
+		s_strings = new Dictionary<string, string>();
+		TextAsset table = Resources.Load<TextAsset>("Text/English");
+		if (table == null)
+		{
+			Debug.LogError("GameText: no string table");
+			return;
+		}
+		foreach (string line in table.text.Split('\n'))
+		{
+			int split = line.IndexOf('=');
+			if (split > 0)
+			{
+				s_strings[line.Substring(0, split).Trim()] = line.Substring(split + 1).TrimEnd('\r').Replace("\\n", "\n");
+			}
+		}
+	}
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// How a screen is brought in.
+/// </summary>
+public enum PTUIScreenActivate
+{
+	Normal,
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Base of the front-end screens.
+/// </summary>
+public class UIFrontEndScreen : UIScreen
+{
+}

@@ -1,0 +1,89 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+public class ScreenTests : TestScene
+{
+	static UIScreen Screen(string name, bool usesCurrencyBar)
+	{
+		UIScreen screen = Scene.Inactive<UIScreen>(name);
+		EngineHost.Set(screen, "UsesCurrencyBar", usesCurrencyBar);
+		return screen;
+	}
+
+	[Fact]
+	public void ActivateScreenMovesBetweenScreensOverFramesWithTheCurrencyBar()
+	{
+		new GameObject("[PTAudio]").AddComponent<PTAudio>();
+		UICurrencyBar bar = new GameObject("CurrencyBar").AddComponent<UICurrencyBar>();
+		Scene.Dialogs();
+		UIScreen home = Screen("Home", false);
+		UIScreen shop = Screen("Shop", true);
+		UIScreen info = Scene.Inactive<UIScreen_UpdateInfo>("UpdateInfo");
+		Scene.Screens(home, shop, info);
+		EngineHost.Frame(0.1f);
+		Assert.Same(home, PTUIScreenManager.GetInstance().GetCurrentScreen());
+		Assert.Equal(PTUIScreenState.Active, home.GetState());
+		Assert.False(shop.gameObject.activeSelf);
+		Assert.True(home.IdleOnCurrentScreen);
+
+		home.GoToScreen("Shop");
+		Assert.Same(shop, PTUIScreenManager.GetInstance().GetNextScreen());
+		Assert.False(home.IdleOnCurrentScreen);
+		EngineHost.Frame(0.1f);
+		Assert.Equal(PTUIScreenState.Exiting, home.GetState());
+		EngineHost.Frames(2, 0.1f);
+		Assert.False(home.gameObject.activeSelf);
+		Assert.Equal(PTUIScreenState.Active, shop.GetState());
+		Assert.True(bar.gameObject.activeSelf);
+		Assert.Equal("Home", PTUIScreenManager.GetInstance().GetPreviousScreenName());
+
+		PTUIDialogManager.QueueDialog(Scene.Definition("Note", "STR_OK", "STR_OK", "STR_OK", null));
+		Assert.False(shop.IdleOnCurrentScreen);
+		PTUIDialogManager.GetDefaultDialog().Close();
+
+		PTUIScreenManager.ActivateScreen("UpdateInfo", PTUIScreenActivate.Normal, true);
+		Assert.Equal(PTUIScreenState.Active, info.GetState());
+		Assert.False(bar.gameObject.activeSelf);
+
+		PTUIScreenManager.GetInstance().SetBackScreen("UpdateInfo", "Home");
+		PTUIScreenManager.GoBackToPreviousScreen(PTUIScreenActivate.Normal, true);
+		Assert.Same(home, PTUIScreenManager.GetInstance().GetCurrentScreen());
+		PTUIScreenManager.GoBackToPreviousScreen(PTUIScreenActivate.Normal, true);
+		Assert.Same(shop, PTUIScreenManager.GetInstance().GetCurrentScreen());
+	}
+
+	[Fact]
+	public void ScreenEntryRunsTheMatchingInterventionUntilItsCompletionPoint()
+	{
+		new GameObject("[PTAudio]").AddComponent<PTAudio>();
+		new GameObject("CurrencyBar").AddComponent<UICurrencyBar>();
+		new GameObject("[Global]").AddComponent<Global>();
+		PTUIDialogDefinition intro = Scene.Definition("ShopIntro", "STR_TUT_SHOP_TITLE", "STR_TUT_SHOP_MESSAGE", "STR_OK", null);
+		Scene.Dialogs(intro);
+		PTInterventionSystem.ResetToInitialState();
+		List<string> log = new List<string>();
+		Application.LogCallback listen = (text, stack, type) => log.Add(text);
+		Application.logMessageReceived += listen;
+		UIScreen home = Screen("Home", false);
+		Scene.Screens(home, Screen("Shop", true));
+		EngineHost.Frame(0.1f);
+		Assert.False(PTUIDialogManager.IsDialogActiveOrQueued());
+
+		PTUIScreenManager.ActivateScreen("Shop", PTUIScreenActivate.Normal, true);
+		Assert.True(PTUIDialogManager.IsDialogQueued());
+		Assert.Contains("Analytics event: intervention interventionID=FirstShopVisit", log);
+		EngineHost.Frame(0.1f);
+		Assert.Equal("The shop", PTUIDialogManager.GetDefaultDialog().transform.Find("Title").GetComponent<PTTextMeshPro>().text);
+		PTUIDialogManager.GetDefaultDialog().PressButtonA();
+		EngineHost.Frame(0.1f);
+		PTUIIIntervention shopVisit = PTInterventionSystem.GetInterventionData().GetIntervention(0);
+		Assert.False(shopVisit.IsCompleted());
+
+		PTUIScreenManager.ActivateScreen("Home", PTUIScreenActivate.Normal, true);
+		Assert.True(shopVisit.IsCompleted());
+		PTUIScreenManager.ActivateScreen("Shop", PTUIScreenActivate.Normal, true);
+		Assert.False(PTUIDialogManager.IsDialogQueued());
+		Application.logMessageReceived -= listen;
+	}
+}

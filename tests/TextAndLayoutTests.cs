@@ -1,0 +1,95 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+
+public class TextAndLayoutTests : TestScene
+{
+	[Fact]
+	public void SelectingAFontSetRestylesText()
+	{
+		PTTextStyle style = ScriptableObject.CreateInstance<PTTextStyle>();
+		EngineHost.Set(style, "m_styleDefs", new[]
+		{
+			new PTTextStyleDef { m_fontSet = EPTFontSet.Latin, m_fontName = "Fonts/Default", m_size = 30, m_charSpacing = 1 },
+			new PTTextStyleDef { m_fontSet = EPTFontSet.Cyrillic, m_fontName = "Fonts/Cyrillic", m_size = 24, m_charSpacing = 2 },
+		});
+		EngineHost.Set(style, "m_styleColors", new[] { new PTTextStyleColor { m_name = "Gold", m_col = Color.yellow } });
+		PTTextStyleManager manager = new GameObject("[TextStyles]").AddComponent<PTTextStyleManager>();
+		manager.m_AllStyles = new[] { style, null };
+		manager.SelectFontSet(EPTFontSet.Latin);
+
+		GameObject group = new GameObject("Screens", typeof(PTUIScreenGroup));
+		GameObject go = new GameObject("Label");
+		go.SetActive(false);
+		PTTextMeshPro text = go.AddComponent<PTTextMeshPro>();
+		EngineHost.Set(text, "m_textStyle", style);
+		EngineHost.Set(text, "m_styleColorIdx", 0);
+		go.transform.SetParent(group.transform, false);
+		go.SetActive(true);
+		Assert.Equal("Default", text.font.name);
+		Assert.Equal(30f, text.fontSize);
+		Assert.Equal(Color.yellow, text.color);
+
+		PTTextStyleManager.GetInstance().SelectFontSet(EPTFontSet.Cyrillic, true);
+		Assert.Equal("Cyrillic", text.font.name);
+		Assert.Equal(24f, text.fontSize);
+		Assert.Equal(2f, text.characterSpacing);
+		Assert.Same(text.font.material, text.GetComponent<CanvasRenderer>().material);
+
+		text.enableAutoSizing = true;
+		text.useStyleScale = false;
+		text.useStyleScale = true;
+		Assert.Equal(24f, text.fontSizeMax);
+		Assert.Equal(new[] { "<Ignore>", "Gold" }, style.GetStyleColorNames());
+		Assert.Equal(Color.white, style.GetStyleColor(5));
+	}
+
+	[Fact]
+	public void DragThresholdFollowsDpiAndPencil()
+	{
+		GameObject events = new GameObject("EventSystem");
+		EventSystem system = events.AddComponent<EventSystem>();
+		PTUICommon common = Scene.Inactive<PTUICommon>("UICommon");
+		common.m_EventSystem = events;
+		common.m_PCInput = events.AddComponent<StandaloneInputModule>();
+		common.m_MobileInput = events.AddComponent<TouchInputModule>();
+		common.gameObject.SetActive(true);
+		Assert.False(common.m_PCInput.enabled);
+
+		Screen.dpi = 450f;
+		EngineHost.Frame(0.1f);
+		Assert.Equal(21, system.pixelDragThreshold);
+
+		EngineHost.Touches.Add(new Touch { type = TouchType.Stylus });
+		EngineHost.Frame(0.1f);
+		Assert.Equal(25, system.pixelDragThreshold);
+		EngineHost.Touches.Clear();
+		EngineHost.Frame(0.1f);
+		Assert.Equal(25, system.pixelDragThreshold);
+		EngineHost.Touches.Add(new Touch { type = TouchType.Direct });
+		Screen.dpi = 700f;
+		EngineHost.Frame(0.1f);
+		Assert.Equal(35, system.pixelDragThreshold);
+		Screen.dpi = 326f;
+	}
+
+	[Fact]
+	public void ContentRectCentererCentresItsContentOnce()
+	{
+		PTContentRectCenterer centerer = Scene.Inactive<PTContentRectCenterer>("Content");
+		UnityEngine.UI.Image left = new GameObject("Left").AddComponent<UnityEngine.UI.Image>();
+		left.gameObject.AddComponent<RectTransform>().sizeDelta = new Vector2(100, 50);
+		left.transform.localPosition = new Vector3(50, 0, 0);
+		UnityEngine.UI.Image right = new GameObject("Right").AddComponent<UnityEngine.UI.Image>();
+		right.gameObject.AddComponent<RectTransform>().sizeDelta = new Vector2(100, 100);
+		right.transform.localPosition = new Vector3(250, 0, 0);
+		GameObject bounds = new GameObject("Bounds", typeof(RectTransform));
+		EngineHost.Set(centerer, "ContentTransforms", new[] { left.transform, right.transform });
+		EngineHost.Set(centerer, "m_boundsImage", bounds);
+		centerer.gameObject.SetActive(true);
+		EngineHost.Frame(0.1f);
+		Assert.Equal(new Vector3(-150, 0, 0), centerer.transform.localPosition);
+		Assert.Equal(new Vector2(300, 100), bounds.GetComponent<RectTransform>().sizeDelta);
+		Assert.False(centerer.enabled);
+	}
+}

@@ -1,0 +1,81 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+public class TweenTests : TestScene
+{
+	[Fact]
+	public void UITweenerMovesFromItsOffsetToItsPlaceAndWraps()
+	{
+		PTUITweener tween = Scene.Inactive<PTUITweener>("Panel");
+		tween.gameObject.AddComponent<CanvasGroup>();
+		tween.duration = 1f;
+		tween.PosTween = PTUITweenType.Linear;
+		tween.AlphaTween = PTUITweenType.EaseIn;
+		tween.PosFromOffset = new Vector2(0, -100);
+		tween.gameObject.SetActive(true);
+		Assert.Equal(new Vector3(0, -100, 0), tween.transform.localPosition);
+		EngineHost.Frames(5, 0.1f);
+		Assert.Equal(-50f, tween.transform.localPosition.y, 3);
+		Assert.Equal(0.25f, tween.GetComponent<CanvasGroup>().alpha, 3);
+		EngineHost.Frames(6, 0.1f);
+		Assert.Equal(0f, tween.transform.localPosition.y, 3);
+		Assert.False(tween.IsTweening());
+
+		tween.loop = PTTweener.LoopType.Loop;
+		tween.Play();
+		EngineHost.Frames(12, 0.1f);
+		Assert.Equal(-80f, tween.transform.localPosition.y, 3);
+
+		tween.loop = PTTweener.LoopType.PingPong;
+		tween.Reset();
+		tween.Play();
+		EngineHost.Frames(12, 0.1f);
+		Assert.Equal(-20f, tween.transform.localPosition.y, 3);
+		Assert.True(tween.IsTweening());
+	}
+
+	[Fact]
+	public void FadeTweenerCapsAlphaAtItsEnd()
+	{
+		PTUIFadeTweener fade = Scene.Inactive<PTUIFadeTweener>("Fade");
+		CanvasRenderer a = new GameObject("A").AddComponent<CanvasRenderer>();
+		EngineHost.Set(fade, "m_duration", 0.3f);
+		EngineHost.Set(fade, "m_transformList", new List<Transform> { a.transform });
+		fade.gameObject.SetActive(true);
+		EngineHost.Frame(0.1f);
+		Assert.Equal(1f / 3f, a.GetAlpha(), 3);
+		EngineHost.Frames(3, 0.125f);
+		Assert.Equal(1f, a.GetAlpha());
+	}
+
+	[Fact]
+	public void ExtendedTweenerFiresItsTriggersAtTheirProgress()
+	{
+		new GameObject("[PTAudio]").AddComponent<PTAudio>();
+		PTAudioBank bank = ScriptableObject.CreateInstance<PTAudioBank>();
+		AudioClip whoosh = AudioClip.Create("Whoosh", 44100, 1, 44100, false);
+		bank.m_Sounds.Add(new PTSoundEffect { m_ID = "Whoosh", m_Clips = new List<AudioClip> { whoosh } });
+		PTAudio.GetInstance().LoadAudioBank(bank);
+		ParticleSystem sparks = new GameObject("Sparks").AddComponent<ParticleSystem>();
+
+		PTAlphaTweener tween = Scene.Inactive<PTAlphaTweener>("Fader");
+		tween.duration = 1f;
+		tween.m_triggerSFX.Add(new PTTweenerTriggerSFX { AtProgress = 0.5f, m_clipID = "Whoosh" });
+		tween.m_triggerPFX.Add(new PTTweenerTriggerPFX { AtProgress = 0.8f, m_particleSystem = sparks });
+		bool finished = false;
+		tween.OnTweenFinish = () => finished = true;
+		tween.gameObject.SetActive(true);
+		EngineHost.Frames(4, 0.1f);
+		Assert.Null(PTAudio.GetInstance().GetComponentInChildren<AudioSource>());
+		EngineHost.Frame(0.1f);
+		Assert.Same(whoosh, PTAudio.GetInstance().GetComponentInChildren<AudioSource>().clip);
+		Assert.False(sparks.isPlaying);
+		EngineHost.Frames(3, 0.1f);
+		Assert.True(sparks.isPlaying);
+		Assert.Equal(0.8f, tween.GetComponent<CanvasGroup>().alpha, 3);
+		EngineHost.Frames(3, 0.1f);
+		Assert.True(finished);
+		Assert.Equal(1f, tween.GetComponent<CanvasGroup>().alpha);
+	}
+}
