@@ -15,6 +15,8 @@ static class Program
 		Scene.Dialogs();
 		Scene.Notifications();
 		Scene.Screens(Scene.Inactive<UIScreen_UpdateInfo>("UpdateInfo"));
+		Scene.MissionParts mission = Scene.Mission();
+		AttackableObject enemy = Scene.Enemy("Ork Boy", AttackableLockType.GroundTroop, new Vector3(0, 0, 40));
 
 		// a pooled piece of debris, thrown by an explosion
 		GameObject debris = EngineHost.NewPrefab("Debris");
@@ -27,6 +29,7 @@ static class Program
 		EngineHost.Frames(frames, 1f / 30f);
 
 		Debug.Log("Example: debris at " + piece.transform.position + " after " + Time.frameCount + " frames; internet " + (PTInternet.IsConnected() ? "reachable" : "not reachable"));
+		Debug.Log("Example: camera at " + mission.Cameras.GetMainCamera().transform.position + ", enemy '" + enemy.UnitID + "' " + (enemy.IsOnScreen() ? "on screen" : "off screen"));
 		Debug.Log("Example: music '" + music.GetCurrentClipMusicID() + "' playing " + music.IsMusicPlaying() + "; screen '" + PTUIScreenManager.GetInstance().GetCurrentScreen().GetName() + "'");
 	}
 }

@@ -144,4 +144,84 @@ public static class Scene
 		manager.gameObject.SetActive(true);
 		return manager;
 	}
+
+	public class MissionParts
+	{
+		public Game Game;
+		public Player Player;
+		public CameraManager Cameras;
+		public HUD Hud;
+	}
+
+	/// <summary>Armour that takes full damage from every attack type.</summary>
+	public static ArmorDef Armour(float baseHP)
+	{
+		ArmorDef armour = ScriptableObject.CreateInstance<ArmorDef>();
+		armour.BaseHP = baseHP;
+		for (int i = 0; i < armour.Resistances.Length; i++)
+			armour.Resistances[i] = 1f;
+		return armour;
+	}
+
+	/// <summary>
+	/// The in-mission part: Game with the player at the origin facing +z, the camera rig (the main
+	/// camera, "DefaultCamera" following the player, "GunCamera") and the HUD.
+	/// </summary>
+	public static MissionParts Mission()
+	{
+		MissionParts m = new MissionParts();
+		GameObject root = new GameObject("[Mission]");
+		root.SetActive(false);
+
+		m.Player = Under<Player>("Player", root.transform);
+		m.Player.Armor = Armour(1000f);
+		m.Player.Armor.IsPlayer = true;
+		EngineHost.Set(m.Player, "m_footStepAudio", m.Player.gameObject.AddComponent<PlayerFootStepAudio>());
+
+		Camera main = Under<Camera>("MainCamera", root.transform);
+		main.gameObject.AddComponent<OffCenterProjection>();
+		CameraOffsetFromPlayer follow = Under<CameraOffsetFromPlayer>("DefaultCamera", root.transform);
+		follow.m_CameraName = "DefaultCamera";
+		follow.DefaultConfig = ScriptableObject.CreateInstance<CameraDefOffsetFromPlayer>();
+		CameraBase gun = Under<CameraBase>("GunCamera", root.transform);
+		gun.m_CameraName = "GunCamera";
+		gun.transform.position = new Vector3(0, 8, -2);
+		m.Cameras = Under<CameraManager>("CameraManager", root.transform);
+		m.Cameras.m_MainCamera = main;
+		m.Cameras.m_Cameras = new CameraBase[] { follow, gun };
+
+		m.Hud = Under<HUD>("HUD", root.transform);
+		EngineHost.Set(m.Hud, "m_lockedTargetTemplate", Inactive<HUDLockedTarget>("LockedTarget", m.Hud.transform));
+		EngineHost.Set(m.Hud, "m_cutsceneWeaponsDisabledText", Inactive<RectTransform>("WeaponsDisabled", m.Hud.transform).gameObject);
+		EngineHost.Set(m.Hud, "m_outOfAmmoText", Inactive<RectTransform>("OutOfAmmo", m.Hud.transform).gameObject);
+
+		m.Game = root.AddComponent<Game>();
+		EngineHost.Set(m.Game, "m_player", m.Player);
+		EngineHost.Set(m.Game, "m_HUD", m.Hud);
+		EngineHost.Set(m.Game, "m_cameraManager", m.Cameras);
+		root.SetActive(true);
+		return m;
+	}
+
+	/// <summary>A component on a new object under parent.</summary>
+	public static T Under<T>(string name, Transform parent) where T : Component
+	{
+		GameObject go = new GameObject(name);
+		go.transform.SetParent(parent, false);
+		return go.AddComponent<T>();
+	}
+
+	/// <summary>An enemy on the enemy layer with a sphere collider.</summary>
+	public static AttackableObject Enemy(string name, AttackableLockType type, Vector3 position)
+	{
+		AttackableObject enemy = Inactive<AttackableObject>(name);
+		enemy.gameObject.layer = LayerHelper.GetEnemyLayer();
+		enemy.gameObject.AddComponent<SphereCollider>().radius = 1f;
+		enemy.transform.position = position;
+		enemy.BaseType = type;
+		enemy.UnitID = name;
+		enemy.Armor = Armour(1000f);
+		enemy.gameObject.SetActive(true);
+		return enemy;
+	}
 }

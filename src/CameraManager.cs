@@ -165,9 +165,8 @@ public class CameraManager : MonoBehaviour
 			ActivateCamera( m_GameCamera, fBlendTime );
 		}
 
-		// Note that enabling the gun camera sets this to true, so a later SwitchGameCamera still
-		// activates the game camera.
-		m_bGameCameraActive = bEnable;
+		// While the gun camera is up, SwitchGameCamera only stores the new game camera.
+		m_bGameCameraActive = !bEnable;
 	}
 
 
@@ -390,8 +389,7 @@ public class CameraManager : MonoBehaviour
 
 	public void ZoomInOn( Vector2 vScreenPos, float fZoom, bool bInstant = false )
 	{
-		// vScreenPos is in pixels and becomes 0..1 here. A zoom below 1 resets to no zoom with
-		// target x and y at 0, which the offset maps to -range, so these are not centred.
+		// vScreenPos is in pixels and becomes 0..1 here. A zoom below 1 resets to no zoom, centred.
 		if( fZoom >= 1 )
 		{
 			Vector2 vNewPos = new Vector2( vScreenPos.x / Screen.width, vScreenPos.y / Screen.height );
@@ -402,9 +400,9 @@ public class CameraManager : MonoBehaviour
 		}
 		else
 		{
-			m_vOCPTarget.x = 0;
+			m_vOCPTarget.x = 0.5f;
 
-			m_vOCPTarget.y = 0;
+			m_vOCPTarget.y = 0.5f;
 			m_vOCPTarget.z = 1;
 		}
 

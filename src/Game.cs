@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The in-mission controller: holds the mission's player and runs its parts each frame.
+/// The in-mission controller: holds the mission's player, HUD and camera rig, and moves the camera
+/// after everything else each frame.
 /// </summary>
 public class Game : MonoBehaviour
 {
@@ -9,6 +10,12 @@ public class Game : MonoBehaviour
 
 	[SerializeField]
 	private Player m_player;
+
+	[SerializeField]
+	private HUD m_HUD;
+
+	[SerializeField]
+	private CameraManager m_cameraManager;
 
 	public static Game GetInstance()
 	{
@@ -20,8 +27,43 @@ public class Game : MonoBehaviour
 		s_instance = this;
 	}
 
+	/// <summary>
+	/// The follow cameras start on their default configurations.
+	/// </summary>
+	void Start()
+	{
+		foreach (CameraBase cam in m_cameraManager.m_Cameras)
+		{
+			CameraOffsetFromPlayer follow = cam as CameraOffsetFromPlayer;
+			if (follow != null)
+			{
+				follow.SwitchConfig(null, 0.0f);
+			}
+		}
+	}
+
+	void LateUpdate()
+	{
+		m_cameraManager.Process(Time.deltaTime);
+	}
+
 	public Player GetPlayer()
 	{
 		return m_player;
+	}
+
+	public HUD GetHUD()
+	{
+		return m_HUD;
+	}
+
+	public CameraManager GetCameraManager()
+	{
+		return m_cameraManager;
+	}
+
+	public void OnWeaponOutOfAmmo(SelectedWeaponType weapon)
+	{
+		m_HUD.ShowOutOfAmmo(weapon);
 	}
 }

@@ -18,6 +18,10 @@ public class GameData
 	private List<SaveGameHandler> m_saveHandlers = new List<SaveGameHandler>();
 	private PTKeyValueStore m_saveData;
 	private GameDataSettings m_settings = new GameDataSettings();
+	private GameDataLevelling m_levelling = new GameDataLevelling();
+	private GameDataPlayer m_player = new GameDataPlayer();
+	private KnightState m_activeKnight = new KnightState();
+	private ChallengeDef m_selectedChallenge = new ChallengeDef();
 	private bool m_bSaveRequested = false;
 
 	public static GameData GetInstance()
@@ -56,6 +60,26 @@ public class GameData
 	public GameDataSettings GetSettings()
 	{
 		return m_settings;
+	}
+
+	public GameDataLevelling GetLevellingData()
+	{
+		return m_levelling;
+	}
+
+	public GameDataPlayer GetPlayerData()
+	{
+		return m_player;
+	}
+
+	public KnightState GetActiveKnightState()
+	{
+		return m_activeKnight;
+	}
+
+	public ChallengeDef GetSelectedChallenge()
+	{
+		return m_selectedChallenge;
 	}
 
 	public PTKeyValueStore GetSaveData()

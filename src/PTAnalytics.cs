@@ -3,7 +3,8 @@ using System.Text;
 using UnityEngine;
 
 /// <summary>
-/// The analytics events: each is written to the log as its name and parameters.
+/// The analytics events: each is written to the log as its name and parameters. The instance is the
+/// game's Analytics.
 /// </summary>
 public class PTAnalytics
 {
@@ -13,7 +14,7 @@ public class PTAnalytics
 	{
 		if (s_instance == null)
 		{
-			s_instance = new PTAnalytics();
+			s_instance = new Analytics();
 		}
 		return s_instance;
 	}

@@ -5,6 +5,13 @@ namespace UnityEngine
 	public class Sprite : Object { }
 	public class Animation : Behaviour { }
 
+	/// <summary>Keeps the triggers set on it, in order.</summary>
+	public class Animator : Behaviour
+	{
+		public readonly System.Collections.Generic.List<string> triggers = new System.Collections.Generic.List<string>();
+		public void SetTrigger(string name) { triggers.Add(name); }
+	}
+
 	/// <summary>Keeps its playing and emission state; emits nothing.</summary>
 	public class ParticleSystem : Component
 	{

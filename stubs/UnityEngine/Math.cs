@@ -124,6 +124,66 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>The rotation that turns +z to forward with y as near to upwards as it can.</summary>
+		public static Quaternion LookRotation(Vector3 forward) { return LookRotation(forward, Vector3.up); }
+		public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
+		{
+			Vector3 f = forward.normalized;
+			if (f.sqrMagnitude < 1e-10f)
+				return identity;
+			Vector3 r = Vector3.Cross(upwards, f).normalized;
+			if (r.sqrMagnitude < 1e-10f)
+				r = Vector3.Cross(Mathf.Abs(f.y) < 0.9f ? Vector3.up : Vector3.right, f).normalized;
+			Vector3 u = Vector3.Cross(f, r);
+			// columns r, u, f of the rotation matrix, to a quaternion
+			float m00 = r.x, m01 = u.x, m02 = f.x, m10 = r.y, m11 = u.y, m12 = f.y, m20 = r.z, m21 = u.z, m22 = f.z;
+			float trace = m00 + m11 + m22;
+			if (trace > 0f)
+			{
+				float s = Mathf.Sqrt(trace + 1f) * 2f;
+				return new Quaternion((m21 - m12) / s, (m02 - m20) / s, (m10 - m01) / s, 0.25f * s);
+			}
+			if (m00 > m11 && m00 > m22)
+			{
+				float s = Mathf.Sqrt(1f + m00 - m11 - m22) * 2f;
+				return new Quaternion(0.25f * s, (m01 + m10) / s, (m02 + m20) / s, (m21 - m12) / s);
+			}
+			if (m11 > m22)
+			{
+				float s = Mathf.Sqrt(1f + m11 - m00 - m22) * 2f;
+				return new Quaternion((m01 + m10) / s, 0.25f * s, (m12 + m21) / s, (m02 - m20) / s);
+			}
+			float s2 = Mathf.Sqrt(1f + m22 - m00 - m11) * 2f;
+			return new Quaternion((m02 + m20) / s2, (m12 + m21) / s2, 0.25f * s2, (m10 - m01) / s2);
+		}
+
+		/// <summary>Spherical interpolation along the shorter arc, t clamped to 0..1.</summary>
+		public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
+		{
+			t = Mathf.Clamp01(t);
+			float d = Dot(a, b);
+			if (d < 0f)
+			{
+				b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
+				d = -d;
+			}
+			float wa, wb;
+			if (d > 0.9995f)
+			{
+				wa = 1f - t;
+				wb = t;
+			}
+			else
+			{
+				float theta = Mathf.Acos(d), sin = Mathf.Sin(theta);
+				wa = Mathf.Sin((1f - t) * theta) / sin;
+				wb = Mathf.Sin(t * theta) / sin;
+			}
+			Quaternion q = new Quaternion(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb);
+			float n = Mathf.Sqrt(Dot(q, q));
+			return new Quaternion(q.x / n, q.y / n, q.z / n, q.w / n);
+		}
+
 		public static Quaternion Inverse(Quaternion q)
 		{
 			float n = q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w;

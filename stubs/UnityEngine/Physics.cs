@@ -1,16 +1,20 @@
-// Stand-in for Unity's physics: colliders and rigidbodies keep their settings; trigger messages
-// (OnTriggerEnter/OnTriggerExit) are sent when a trigger and another collider, one of them with a
-// Rigidbody, start or stop overlapping. Only spheres are tested for overlap.
+// Stand-in for Unity's physics: colliders and rigidbodies keep their settings; raycasts test sphere
+// and box colliders with real geometry and layer masks; trigger messages (OnTriggerEnter and
+// OnTriggerExit) are sent when a trigger and another collider, one of them with a Rigidbody, start
+// or stop overlapping. Only spheres are tested for overlap.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class Collider : Component
+	public abstract class Collider : Component
 	{
 		public bool enabled = true;
 		public bool isTrigger;
 
 		public Rigidbody attachedRigidbody { get { return gameObject.GetComponentInParent<Rigidbody>(); } }
+
+		/// <summary>The distance along the ray to the first hit, or -1.</summary>
+		internal abstract float Intersect(Ray ray);
 	}
 
 	public class SphereCollider : Collider
@@ -27,12 +31,103 @@ namespace UnityEngine
 				return radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z)));
 			}
 		}
+
+		internal override float Intersect(Ray ray)
+		{
+			Vector3 oc = ray.origin - WorldCenter;
+			float b = Vector3.Dot(oc, ray.direction);
+			float c = oc.sqrMagnitude - WorldRadius * WorldRadius;
+			float disc = b * b - c;
+			if (disc < 0f)
+				return -1f;
+			float t = -b - Mathf.Sqrt(disc);
+			if (t < 0f)
+				t = -b + Mathf.Sqrt(disc);
+			return t >= 0f ? (c <= 0f ? 0f : t) : -1f;
+		}
+	}
+
+	public class BoxCollider : Collider
+	{
+		public Vector3 center = Vector3.zero;
+		public Vector3 size = Vector3.one;
+
+		/// <summary>The slab test in the box's own space.</summary>
+		internal override float Intersect(Ray ray)
+		{
+			Matrix4x4 toLocal = transform.worldToLocalMatrix;
+			Vector3 o = toLocal.MultiplyPoint3x4(ray.origin) - center;
+			Vector3 d = toLocal.MultiplyVector(ray.direction);
+			float tMin = float.NegativeInfinity, tMax = float.PositiveInfinity;
+			for (int i = 0; i < 3; i++)
+			{
+				float half = size[i] * 0.5f;
+				if (Mathf.Abs(d[i]) < 1e-8f)
+				{
+					if (o[i] < -half || o[i] > half)
+						return -1f;
+					continue;
+				}
+				float t1 = (-half - o[i]) / d[i], t2 = (half - o[i]) / d[i];
+				tMin = Mathf.Max(tMin, Mathf.Min(t1, t2));
+				tMax = Mathf.Min(tMax, Mathf.Max(t1, t2));
+			}
+			if (tMax < Mathf.Max(tMin, 0f))
+				return -1f;
+			float tLocal = Mathf.Max(tMin, 0f);
+			// the local parameter measures along the scaled direction: back to a world distance
+			Vector3 hit = transform.localToWorldMatrix.MultiplyPoint3x4(o + center + d * tLocal);
+			return (hit - ray.origin).magnitude;
+		}
 	}
 
 	public class Rigidbody : Component
 	{
 		public bool isKinematic;
 		public bool useGravity = true;
+	}
+
+	public struct RaycastHit
+	{
+		public Vector3 point;
+		public float distance;
+		public Collider collider;
+		public Transform transform { get { return collider != null ? collider.transform : null; } }
+	}
+
+	public static class Physics
+	{
+		public const int DefaultRaycastLayers = ~(1 << 2);
+
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
+		{
+			RaycastHit[] hits = RaycastAll(ray, maxDistance, layerMask);
+			hitInfo = new RaycastHit();
+			foreach (RaycastHit hit in hits)
+				if (hitInfo.collider == null || hit.distance < hitInfo.distance)
+					hitInfo = hit;
+			return hitInfo.collider != null;
+		}
+
+		/// <summary>Every enabled, non-trigger collider on a masked layer that the ray meets, in no order.</summary>
+		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask)
+		{
+			List<RaycastHit> hits = new List<RaycastHit>();
+			foreach (GameObject go in EngineHost.LiveObjects())
+			{
+				if (!go.activeInHierarchy || (layerMask & (1 << go.layer)) == 0)
+					continue;
+				foreach (Collider c in go.GetComponents<Collider>())
+				{
+					if (!c.enabled || c.isTrigger)
+						continue;
+					float d = c.Intersect(ray);
+					if (d >= 0f && d <= maxDistance)
+						hits.Add(new RaycastHit { point = ray.GetPoint(d), distance = d, collider = c });
+				}
+			}
+			return hits.ToArray();
+		}
 	}
 
 	internal static class TriggerTracker

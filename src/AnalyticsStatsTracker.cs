@@ -1,0 +1,25 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// Counts what the player does, for the analytics events.
+/// </summary>
+public class AnalyticsStatsTracker
+{
+	public enum ECount
+	{
+		CarapaceUses,
+	}
+
+	private Dictionary<ECount, int> m_counts = new Dictionary<ECount, int>();
+
+	public void Count(ECount what)
+	{
+		m_counts[what] = GetCount(what) + 1;
+	}
+
+	public int GetCount(ECount what)
+	{
+		int count;
+		return m_counts.TryGetValue(what, out count) ? count : 0;
+	}
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// How a hit flashes its target.
+/// </summary>
+public enum AttackHitFlash
+{
+	None,
+	Normal,
+	Strong,
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Who made an attack.
+/// </summary>
+public enum AttackSource
+{
+	Player,
+	Enemy,
+}

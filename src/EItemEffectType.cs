@@ -1,0 +1,7 @@
+/// <summary>
+/// The effects items and boosts give.
+/// </summary>
+public enum EItemEffectType
+{
+	DamageIncrease,
+}

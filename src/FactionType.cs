@@ -1,0 +1,9 @@
+/// <summary>
+/// The side an attacker fights for.
+/// </summary>
+public enum FactionType
+{
+	Ork,
+	Chaos,
+	Imperium,
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// A set of post effects for a mission.
+/// </summary>
+public class PTMultiPostFXConfig : ScriptableObject
+{
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// The weapon the player has selected.
+/// </summary>
+public enum SelectedWeaponType
+{
+	Default,
+	PrimaryCannon,
+	CarapaceWeapon,
+}

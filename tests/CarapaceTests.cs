@@ -1,0 +1,50 @@
+using UnityEngine;
+using Xunit;
+
+public class CarapaceTests : TestScene
+{
+	[Fact]
+	public void LocksEnemiesOnScreenByPriorityThenFiresBurstsWithItsCharges()
+	{
+		new GameObject("[Global]").AddComponent<Global>();
+		new GameObject("[PTAudio]").AddComponent<PTAudio>();
+		Scene.MissionParts mission = Scene.Mission();
+		AttackableObject large = Scene.Enemy("Gargant", AttackableLockType.LargeUnit, new Vector3(-5, 0, 30));
+		AttackableObject troop = Scene.Enemy("Boy", AttackableLockType.GroundTroop, new Vector3(5, 0, 30));
+		AttackableObject behind = Scene.Enemy("Sneak", AttackableLockType.GroundTroop, new Vector3(0, 0, -60));
+		AttackDef ammo = ScriptableObject.CreateInstance<AttackDef>();
+		ammo.Source = AttackSource.Player;
+		ammo.Type = AttackType.Missile;
+		ammo.PlayerSlot = ItemSlot.Weapon_Carapace;
+		PlayerCarapaceMissiles weapon = Scene.Inactive<PlayerCarapaceMissiles>("Carapace", mission.Player.transform);
+		EngineHost.Set(weapon, "m_ammoDef", ammo);
+		weapon.gameObject.SetActive(true);
+		weapon.OnAttach(mission.Player.gameObject);
+		Assert.Same(weapon, mission.Player.m_CarapaceWeapon);
+		EngineHost.Frames(2, 0.05f);
+
+		int usesBefore = Analytics.GetCastedInstance().GetStatsTracker().GetCount(AnalyticsStatsTracker.ECount.CarapaceUses);
+		weapon.BeginTargetLocking(new Vector3(960, 100, 0));
+		Assert.Equal(2, mission.Hud.GetComponentsInChildren<HUDLockedTarget>().Length);
+		weapon.EndTargetLocking(true);
+		Assert.Empty(mission.Hud.GetComponentsInChildren<HUDLockedTarget>());
+		Assert.Equal(usesBefore + 1, Analytics.GetCastedInstance().GetStatsTracker().GetCount(AnalyticsStatsTracker.ECount.CarapaceUses));
+
+		int frames = 0;
+		while (troop.GetHP() == 1000f && frames++ < 200)
+			EngineHost.Frame(0.05f);
+		Assert.True(troop.GetHP() < 1000f);
+		Assert.Equal(1000f, large.GetHP());
+		Assert.Equal(15, weapon.GetCooldown().GetNumCharges());
+		while (large.GetHP() == 1000f && frames++ < 200)
+			EngineHost.Frame(0.05f);
+		Assert.True(large.GetHP() < 1000f);
+		Assert.Equal(14, weapon.GetCooldown().GetNumCharges());
+		Assert.Equal(1000f, behind.GetHP());
+
+		weapon.BeginTargetLocking(new Vector3(960, 100, 0));
+		Assert.True(mission.Hud.transform.Find("OutOfAmmo").gameObject.activeSelf);
+		EngineHost.Frames(100, 0.1f);
+		Assert.Equal(16, weapon.GetCooldown().GetNumCharges());
+	}
+}

@@ -1,0 +1,78 @@
+using UnityEngine;
+using Xunit;
+
+public class CombatTests : TestScene
+{
+	public CombatTests()
+	{
+		new GameObject("[Global]").AddComponent<Global>();
+	}
+
+	static AttackDef Attack(AttackSource source, ItemSlot slot, float damage)
+	{
+		AttackDef def = ScriptableObject.CreateInstance<AttackDef>();
+		def.Source = source;
+		def.Type = source == AttackSource.Player ? AttackType.Missile : AttackType.EnemyRocket;
+		def.PlayerSlot = slot;
+		def.Damage = damage;
+		return def;
+	}
+
+	[Fact]
+	public void AttackDamageFollowsStatsCritsAndEnemyLevel()
+	{
+		PlayerStats stats = GameData.GetInstance().GetPlayerData().GetStats();
+		AttackDef missile = Attack(AttackSource.Player, ItemSlot.Weapon_Carapace, 0f);
+		missile.PlayerDamageScale = 2f;
+		AttackInfo info = new AttackInfo();
+
+		Random.InitState(3);
+		float variance = Random.Range(0.95f, 1.05f);
+		bool crit = Random.Range(0f, 1f) <= stats.m_fCritChance;
+		Random.InitState(3);
+		missile.GetAttackInfo(info);
+		Assert.Equal(crit, info.Crit);
+		Assert.Equal(stats.m_fCarapaceDamage * variance * (crit ? 1.5f : 1f) * 2f, info.Damage, 3);
+
+		stats.m_fCritChance = 1f;
+		Random.InitState(3);
+		missile.GetAttackInfo(info);
+		Assert.True(info.Crit);
+		Assert.Equal(stats.m_fCarapaceDamage * variance * 1.5f * 2f, info.Damage, 3);
+		stats.m_fCritChance = 0.1f;
+
+		AttackDef melee = Attack(AttackSource.Player, ItemSlot.Weapon_Melee, 0f);
+		melee.GetAttackInfo(info);
+		Assert.False(info.Crit);
+
+		AttackDef rocket = Attack(AttackSource.Enemy, ItemSlot.Weapon_Gun, 50f);
+		rocket.GetAttackInfo(info, 3);
+		Assert.Equal(60f, info.Damage, 3);
+		Assert.Equal(AttackSource.Enemy, info.Source);
+	}
+
+	[Fact]
+	public void ArmourResistsAndLimitsLockOns()
+	{
+		AttackableObject enemy = Scene.Enemy("Nob", AttackableLockType.LargeUnit, Vector3.zero);
+		Assert.Equal(1000f, enemy.GetHP());
+		enemy.Armor.Resistances[(int)AttackType.Missile] = 0.5f;
+		AttackInfo attack = new AttackInfo(AttackType.Missile, AttackSource.Player, 300f);
+		Assert.Equal(0.5f, ArmorDef.ReturnResistance(attack, enemy));
+		Assert.Equal(7, ArmorDef.GetMaxLockOns(enemy, attack));
+		Assert.Equal(150f, attack.Damage);
+
+		AttackableObject unarmoured = Scene.Enemy("Grot", AttackableLockType.GroundTroop, Vector3.zero);
+		unarmoured.Armor = null;
+		attack = new AttackInfo(AttackType.Missile, AttackSource.Player, 300f);
+		ArmorDef.ApplyResistances(attack, unarmoured);
+		Assert.Equal(300f, attack.Damage);
+
+		ArmorDef shortList = ScriptableObject.CreateInstance<ArmorDef>();
+		shortList.Resistances = new float[] { 0.25f };
+		Assert.True(shortList.ValidateResistances());
+		Assert.Equal(AttackInfo.TotalAttackTypeCount, shortList.Resistances.Length);
+		Assert.Equal(0.25f, shortList.Resistances[0]);
+		Assert.False(shortList.ValidateResistances());
+	}
+}
