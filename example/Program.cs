@@ -14,6 +14,7 @@ static class Program
 		new GameObject("[CurrencyBar]").AddComponent<UICurrencyBar>();
 		Scene.Dialogs();
 		Scene.Notifications();
+		Scene.PurchaseHelper();
 		Scene.Screens(Scene.Inactive<UIScreen_UpdateInfo>("UpdateInfo"));
 		Scene.MissionParts mission = Scene.Mission();
 		AttackableObject enemy = Scene.Enemy("Ork Boy", AttackableLockType.GroundTroop, new Vector3(0, 0, 40));
@@ -30,6 +31,8 @@ static class Program
 
 		Debug.Log("Example: debris at " + piece.transform.position + " after " + Time.frameCount + " frames; internet " + (PTInternet.IsConnected() ? "reachable" : "not reachable"));
 		Debug.Log("Example: camera at " + mission.Cameras.GetMainCamera().transform.position + ", enemy '" + enemy.UnitID + "' " + (enemy.IsOnScreen() ? "on screen" : "off screen"));
+		FreebladeIAPs catalogue = GameData.GetInstance().IAPCollection;
+		Debug.Log("Example: store catalogue of " + catalogue.GetNumItems() + " packs, " + catalogue.GetCurrentAvailableIAPList(FB_IAPItem.IAPType.SoftCurrency | FB_IAPItem.IAPType.HardCurrency | FB_IAPItem.IAPType.Deal).Count + " on offer (the store stand-in is unpaid)");
 		Debug.Log("Example: music '" + music.GetCurrentClipMusicID() + "' playing " + music.IsMusicPlaying() + "; screen '" + PTUIScreenManager.GetInstance().GetCurrentScreen().GetName() + "'");
 	}
 }

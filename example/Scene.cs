@@ -132,10 +132,10 @@ public static class Scene
 		return music;
 	}
 
-	/// <summary>The notification manager with a simple notification listed as "SimpleNotification".</summary>
+	/// <summary>The notification manager with a simple notification listed as "UISimpleNotification".</summary>
 	public static PTUINotificationManager Notifications()
 	{
-		UINotificationSimple simple = Inactive<UINotificationSimple>("SimpleNotification");
+		UINotificationSimple simple = Inactive<UINotificationSimple>("UISimpleNotification");
 		simple.gameObject.AddComponent<RectTransform>();
 		EngineHost.Set(simple, "m_titleText", Text("Title", simple.transform));
 		EngineHost.Set(simple, "m_messageText", Text("Message", simple.transform));
@@ -223,5 +223,45 @@ public static class Scene
 		enemy.Armor = Armour(1000f);
 		enemy.gameObject.SetActive(true);
 		return enemy;
+	}
+
+	/// <summary>
+	/// The purchase helper with its dialogs: each has an OK button B that ends the purchase flow.
+	/// </summary>
+	public static UIPurchaseHelper PurchaseHelper()
+	{
+		UIPurchaseHelper helper = Inactive<UIPurchaseHelper>("[PurchaseHelper]");
+		string[,] dialogs =
+		{
+			{ "m_Purchasing", "STRIAP_PURCHASING" }, { "m_CouldntStartPurchase", "STRIAP_COULDNT_START" },
+			{ "m_CouldntConnectToStore", "STRIAP_COULDNT_CONNECT" }, { "m_NoInternet", "STRIAP_NO_INTERNET" },
+			{ "m_RestoreItemSuccess", "STRIAP_RESTORESUCCEEDEDMESSAGE" }, { "m_RestoreItemFail", "STRIAP_RESTORE_FAILED" },
+			{ "m_RestoreProcessFail", "STRIAP_RESTORE_FAILED" }, { "m_Restoring", "STRIAP_CONTACTINGSTORE" },
+		};
+		for (int i = 0; i < dialogs.GetLength(0); i++)
+		{
+			PTUIDialogDefinition def = Definition(dialogs[i, 0], "", dialogs[i, 1], "", null);
+			def.transform.SetParent(helper.transform, false);
+			EngineHost.Set(def, "m_buttonBStringID", "STR_OK");
+			UnityEngine.Events.UnityEvent ok = new UnityEngine.Events.UnityEvent();
+			ok.AddListener(helper.DoEndOfPurchaseFlow);
+			def.SetOnButtonBEvent(ok);
+			EngineHost.Set(helper, dialogs[i, 0], def);
+		}
+		helper.gameObject.SetActive(true);
+		return helper;
+	}
+
+	/// <summary>A shop panel of type T with its name, price, sale and timer texts and its image.</summary>
+	public static T ShopPanel<T>(string name) where T : UIShopPanel
+	{
+		T panel = Inactive<T>(name);
+		foreach (string field in new[] { "m_nameText", "m_priceText", "m_saleTitleText", "m_saleSavingText", "m_preSalePriceText", "m_saleTimer", "m_percentageText" })
+			EngineHost.Set(panel, field, Text(field.Substring(2), panel.transform));
+		EngineHost.Set(panel, "m_percentageStringID", "STR_SHOP_PERCENTAGE_MORE");
+		EngineHost.Set(panel, "m_saleObjects", new[] { new GameObject("SaleBadge") });
+		EngineHost.Set(panel, "m_image", Under<UnityEngine.UI.RawImage>("Image", panel.transform));
+		panel.gameObject.SetActive(true);
+		return panel;
 	}
 }

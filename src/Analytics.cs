@@ -1,8 +1,16 @@
+using System.Collections.Generic;
+
 /// <summary>
-/// The game's analytics: PTAnalytics with its stats tracker.
+/// The game's analytics: PTAnalytics with its stats tracker and the game's events.
 /// </summary>
 public class Analytics : PTAnalytics
 {
+	public enum EOfferwallType
+	{
+		View,
+		Reward,
+	}
+
 	private AnalyticsStatsTracker m_statsTracker = new AnalyticsStatsTracker();
 
 	public static Analytics GetCastedInstance()
@@ -13,5 +21,44 @@ public class Analytics : PTAnalytics
 	public AnalyticsStatsTracker GetStatsTracker()
 	{
 		return m_statsTracker;
+	}
+
+	public void RecordEvent_PurchaseStarted(PTIAPItem item, PTIAPs.ERestoringState restoreState)
+	{
+		RecordPurchaseEvent("purchaseStarted", item, restoreState);
+	}
+
+	public void RecordEvent_PurchaseEnded(PTIAPItem item, PTIAPs.ERestoringState restoreState)
+	{
+		RecordPurchaseEvent("purchaseEnded", item, restoreState);
+	}
+
+	private void RecordPurchaseEvent(string eventName, PTIAPItem item, PTIAPs.ERestoringState restoreState)
+	{
+		Dictionary<string, object> parameters = new Dictionary<string, object>();
+		parameters["productID"] = (item != null) ? item.StoreConnectID : string.Empty;
+		parameters["restoring"] = restoreState;
+		RecordEvent(eventName, parameters);
+	}
+
+	public void RecordEvent_Transaction(PTDeltaDNATransaction transaction)
+	{
+		Dictionary<string, object> parameters = new Dictionary<string, object>();
+		parameters["transactionName"] = transaction.Name;
+		parameters["transactionType"] = transaction.Type;
+		parameters["productsReceived"] = transaction.Received;
+		parameters["productsSpent"] = transaction.Spent;
+		RecordEvent("transaction", parameters);
+	}
+
+	public void RecordEvent_OfferwallState(EOfferwallType type, string placement, int reward, int visits, int successes)
+	{
+		Dictionary<string, object> parameters = new Dictionary<string, object>();
+		parameters["offerwallType"] = type;
+		parameters["placement"] = placement;
+		parameters["reward"] = reward;
+		parameters["visits"] = visits;
+		parameters["successes"] = successes;
+		RecordEvent("offerwall", parameters);
 	}
 }

@@ -169,8 +169,13 @@ public class DDNACampaignManager
         }
     }
 
+    [System.Diagnostics.Conditional("PT_DEBUG")]
     public void DEBUG_GenFakeGWPhotoEvent()
     {
+        // One minute before the next UTC midnight, e.g. 23:59 today.
+        DateTime tonightMidnightUTC = PTAntiCheatTime.GetDeviceDateTimeUTC().Date.AddDays(1).AddMinutes(-1);
+        string testMessage = "EventName:" + TimedEventTypes.GWPhotoComp + "\nEndDate:" + tonightMidnightUTC.ToString(c_dateFormat);
+        ProcessTimedEventMessage(testMessage.ToLower());
     }
 
     /// <summary>
@@ -493,15 +498,15 @@ public class DDNACampaignManager
 
     public static bool TryParseDateTime(string dateTimeString, out DateTime outDateTime)
     {
-        // AssumeUniversal treats the text as UTC but returns it converted to local time.
-        return DateTime.TryParseExact(dateTimeString, c_dateFormat, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.AssumeUniversal, out outDateTime);
+        // The text is UTC, and the result stays UTC.
+        return DateTime.TryParseExact(dateTimeString, c_dateFormat, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.AssumeUniversal | System.Globalization.DateTimeStyles.AdjustToUniversal, out outDateTime);
     }
 
 
 
     //DEBUG
 
-    public string DEBUG_GetLog() { return string.Empty; }
+    public string DEBUG_GetLog() { return DEV_ABTestingLog; }
     /// <summary>
     /// Rebuilt from scratch by each non-empty parameter reply; the colour tags are rich text markup
     /// for display.

@@ -620,7 +620,7 @@ public class FreebladeIAPs : PTXmlResource, IIAPCollection
 		CurrencyIAPSets currencyIAPSets = CurrencyIAPSets.GroupA;
 		if (!isInitFlow)
 		{
-			DDNACampaignManager.GetInstance().TryGetServerVariable(DDNACampaignManager.ServerVarTypes.currencyIAPSet, out currencyIAPSets);
+			DDNACampaignManager.GetInstance().TryGetServerVariable(DDNACampaignManager.ServerVarTypes.currencyIAPSet, ref currencyIAPSets);
 		}
 		string text;
 		switch (currencyIAPSets)

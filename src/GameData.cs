@@ -22,6 +22,13 @@ public class GameData
 	private GameDataPlayer m_player = new GameDataPlayer();
 	private KnightState m_activeKnight = new KnightState();
 	private ChallengeDef m_selectedChallenge = new ChallengeDef();
+	private GameDataConsumables m_consumables = new GameDataConsumables();
+	private GameDataAdvertising m_advertising = new GameDataAdvertising();
+	private Inventory m_inventory = new Inventory();
+	private ItemGenerator m_itemGenerator;
+	private UnlockDefs m_unlockDefs;
+	private FreebladeIAPs m_IAPCollection;
+	private LevelDefs m_levels;
 	private bool m_bSaveRequested = false;
 
 	public static GameData GetInstance()
@@ -30,13 +37,22 @@ public class GameData
 	}
 
 	/// <summary>
-	/// Boot: a new GameData that reads the save file, or starts from defaults when there is none.
+	/// Boot: a new GameData with its parts and their save handlers. The save is read by
+	/// LoadSaveGame, once the other systems have registered their handlers too.
 	/// </summary>
 	public static void Init()
 	{
 		s_instance = new GameData();
-		s_instance.RegisterSaveGameHandlers(s_instance.m_settings.Load, s_instance.m_settings.Save);
-		s_instance.LoadSaveGame();
+		GameData data = s_instance;
+		data.m_itemGenerator = new ItemGenerator((ItemDatabase)PTXmlResources.Instance.Find("ItemDatabase"));
+		data.m_unlockDefs = (UnlockDefs)PTXmlResources.Instance.Find("UnlockDefs");
+		data.m_IAPCollection = (FreebladeIAPs)PTXmlResources.Instance.Find("FreebladeIAPs");
+		data.m_levels = (LevelDefs)PTXmlResources.Instance.Find("LevelDefs");
+		data.RegisterSaveGameHandlers(data.m_settings.Load, data.m_settings.Save);
+		data.RegisterSaveGameHandlers(data.m_player.Load, data.m_player.Save);
+		data.RegisterSaveGameHandlers(data.m_consumables.Load, data.m_consumables.Save);
+		data.RegisterSaveGameHandlers(data.m_advertising.Load, data.m_advertising.Save);
+		data.RegisterSaveGameHandlers(data.m_unlockDefs.Load, data.m_unlockDefs.Save);
 	}
 
 	private static string GetSaveFilePath()
@@ -44,17 +60,10 @@ public class GameData
 		return Path.Combine(Application.persistentDataPath, SaveFileName);
 	}
 
-	/// <summary>
-	/// A handler registered after the save was read is given the loaded data at once.
-	/// </summary>
 	public void RegisterSaveGameHandlers(SaveGameHandler load, SaveGameHandler save)
 	{
 		m_loadHandlers.Add(load);
 		m_saveHandlers.Add(save);
-		if (m_saveData != null)
-		{
-			load(m_saveData);
-		}
 	}
 
 	public GameDataSettings GetSettings()
@@ -82,12 +91,65 @@ public class GameData
 		return m_selectedChallenge;
 	}
 
+	/// <summary>
+	/// The knight the player owns first.
+	/// </summary>
+	public KnightState GetMainKnightState()
+	{
+		return m_activeKnight;
+	}
+
+	public GameDataConsumables GetConsumables()
+	{
+		return m_consumables;
+	}
+
+	public GameDataAdvertising GetAdvertisingData()
+	{
+		return m_advertising;
+	}
+
+	public Inventory GetInventory()
+	{
+		return m_inventory;
+	}
+
+	public ItemGenerator GetItemGenerator()
+	{
+		return m_itemGenerator;
+	}
+
+	public UnlockDefs GetUnlockDefs()
+	{
+		return m_unlockDefs;
+	}
+
+	/// <summary>
+	/// The mission with that id, or null.
+	/// </summary>
+	public LevelDef GetLevelByID(string id)
+	{
+		return m_levels.Levels.Find(level => level.ID == id);
+	}
+
+	/// <summary>
+	/// The IAP catalogue.
+	/// </summary>
+	public FreebladeIAPs IAPCollection
+	{
+		get { return m_IAPCollection; }
+	}
+
 	public PTKeyValueStore GetSaveData()
 	{
 		return m_saveData;
 	}
 
-	private void LoadSaveGame()
+	/// <summary>
+	/// Reads the save file, or starts from defaults when there is none, and hands it to every load
+	/// handler.
+	/// </summary>
+	public void LoadSaveGame()
 	{
 		string path = GetSaveFilePath();
 		m_saveData = File.Exists(path) ? PTKeyValueStore.FromText(File.ReadAllText(path)) : new PTKeyValueStore();

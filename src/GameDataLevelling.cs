@@ -7,6 +7,12 @@ public class GameDataLevelling
 {
 	private const float c_fScalePerLevel = 0.1f;
 	private const float c_fPlayerBaseHP = 1000.0f;
+	private const int c_iPlayerLevelCap = 30;
+
+	public static int GetPlayerLevelCap()
+	{
+		return c_iPlayerLevelCap;
+	}
 
 	public EnemyLevelScaling GetEnemyScalingData(int iLevel)
 	{

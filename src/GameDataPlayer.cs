@@ -1,12 +1,85 @@
 /// <summary>
-/// The player's part of the save.
+/// The player's part of the save: level, currencies and loyalty tokens, and the combat stats.
 /// </summary>
 public class GameDataPlayer
 {
 	private PlayerStats m_stats = new PlayerStats();
+	private int m_iLevel = 1;
+	private int m_iXP = 0;
+	private int m_iSoftCurrency = 0;
+	private int m_iHardCurrency = 0;
+	private int m_iVIPTokens = 0;
 
 	public PlayerStats GetStats()
 	{
 		return m_stats;
+	}
+
+	public int GetCurrentLevel()
+	{
+		return m_iLevel;
+	}
+
+	public int GetCurrentXP()
+	{
+		return m_iXP;
+	}
+
+	public int GetCurrency(ECurrencyType type)
+	{
+		return (type == ECurrencyType.Hard) ? m_iHardCurrency : m_iSoftCurrency;
+	}
+
+	public void AddCurrency(int amount, ECurrencyType type)
+	{
+		if (type == ECurrencyType.Hard)
+		{
+			m_iHardCurrency += amount;
+		}
+		else
+		{
+			m_iSoftCurrency += amount;
+		}
+	}
+
+	/// <summary>
+	/// False, taking nothing, when the player has less than the amount.
+	/// </summary>
+	public bool SubtractCurrency(int amount, ECurrencyType type)
+	{
+		if (GetCurrency(type) < amount)
+		{
+			return false;
+		}
+		AddCurrency(-amount, type);
+		return true;
+	}
+
+	public int GetVIPTokens()
+	{
+		return m_iVIPTokens;
+	}
+
+	public void AddVIPTokens(int count)
+	{
+		m_iVIPTokens += count;
+	}
+
+	public void Load(PTKeyValueStore kvs)
+	{
+		m_iLevel = kvs.GetInt("Player.Level", 1);
+		m_iXP = kvs.GetInt("Player.XP", 0);
+		m_iSoftCurrency = kvs.GetInt("Player.m_SoftCurrency", 0);
+		m_iHardCurrency = kvs.GetInt("Player.m_HardCurrency", 0);
+		m_iVIPTokens = kvs.GetInt("Player.VIPTokens", 0);
+	}
+
+	public void Save(PTKeyValueStore kvs)
+	{
+		kvs.SetInt("Player.Level", m_iLevel);
+		kvs.SetInt("Player.XP", m_iXP);
+		kvs.SetInt("Player.m_SoftCurrency", m_iSoftCurrency);
+		kvs.SetInt("Player.m_HardCurrency", m_iHardCurrency);
+		kvs.SetInt("Player.VIPTokens", m_iVIPTokens);
 	}
 }

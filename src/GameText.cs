@@ -26,6 +26,34 @@ public static class GameText
 		return s_strings.TryGetValue(id, out text) ? text : id;
 	}
 
+	/// <summary>
+	/// An amount of a currency, e.g. "5,000 Ore".
+	/// </summary>
+	public static string GetCurrencyString(ECurrencyType type, int amount)
+	{
+		return string.Format(Get(type == ECurrencyType.Hard ? "STR_CURRENCY_HARD" : "STR_CURRENCY_SOFT"), amount.ToString("N0", System.Globalization.CultureInfo.InvariantCulture));
+	}
+
+	public static string GetHardCurrencyColorString()
+	{
+		return GetTMProColorTag(new Color(1.0f, 0.84f, 0.0f));
+	}
+
+	public static string GetSoftCurrencyColorString()
+	{
+		return GetTMProColorTag(new Color(0.75f, 0.75f, 0.75f));
+	}
+
+	public static string GetTMProColorTag(Color color)
+	{
+		return InventoryItem.GetTMProColor(color);
+	}
+
+	public static string GetGearScoreString(int gearScore)
+	{
+		return string.Format(Get("STR_GEAR_SCORE"), gearScore);
+	}
+
 	private static void Load()
 	{
 		s_strings = new Dictionary<string, string>();

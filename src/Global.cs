@@ -13,6 +13,14 @@ public class Global : MonoBehaviour
 		GameData.Init();
 		CoreValues.Init();
 		PTInterventionSystem.Init((PTUIIInterventionData)PTXmlResources.Instance.Find("PTUIIInterventionData"));
+
+		// the IAP catalogue and the remote campaigns register their parts of the save before it loads
+		GameData.GetInstance().IAPCollection.Initialise();
+		GameData.GetInstance().RegisterSaveGameHandlers(PTIAPs.GetInstance().Load, PTIAPs.GetInstance().Save);
+		DDNACampaignManager.GetInstance().Init();
+		GameData.GetInstance().LoadSaveGame();
+		DDNACampaignManager.GetInstance().OnBoot();
+
 		PTPoolManager.Init();
 		Debug.Log("Global: version " + PTVersionNumber.GetCurrentVersionNumberStr() + ", core values " + (CoreValues.Get() != null ? "loaded" : "missing"));
 	}
@@ -23,6 +31,11 @@ public class Global : MonoBehaviour
 	public static bool IsInGame()
 	{
 		return Game.GetInstance() != null;
+	}
+
+	void Update()
+	{
+		PTIAPs.GetInstance().Update();
 	}
 
 	void LateUpdate()

@@ -111,7 +111,7 @@ public class IAPSaleManager
     /// <summary>
     /// Exactly one of enddate and durationmins must be present: an end date makes a broad sale, a
     /// duration makes a targeted sale. The filter and sale type are required. A second sale of the
-    /// same kind is logged and not stored.
+    /// same kind is logged, and neither stored nor applied.
     /// </summary>
     public void ProcessSaleParams(Dictionary<string, string> saleDetails)
     {
@@ -206,6 +206,7 @@ public class IAPSaleManager
                         {
                             m_currentTargetedSale = parsedSale;
                             m_activeSales.Add(m_currentTargetedSale);
+                            parsedSale.ApplySaleToShopItems();
                         }
                     }
                     else
@@ -218,12 +219,9 @@ public class IAPSaleManager
                         {
                             m_currentBroadSale = parsedSale;
                             m_activeSales.Add(m_currentBroadSale);
+                            parsedSale.ApplySaleToShopItems();
                         }
                     }
-
-                    // The discount is applied even when a sale of the same kind already exists and
-                    // the new one was not stored, so nothing tracks its end.
-                    parsedSale.ApplySaleToShopItems();
                 }
                 else
                 {
@@ -257,6 +255,7 @@ public class IAPSaleManager
     {
         if (PTUIDialogManager.IsDialogActive() == false && PTUIScreenManager.GetInstance().GetCurrentScreen().GetState() == PTUIScreenState.Active)
         {
+            UIScreen_ThemedSale.Init(sale);
             PTUIScreenManager.ActivateScreen(c_themedSaleInterstitialSceneName, PTUIScreenActivate.Normal, false, false);
             return true;
         }

@@ -5,6 +5,8 @@ using System.Collections.Generic;
 /// </summary>
 public class KnightState
 {
+	public int Level = 1;
+
 	private Dictionary<ItemSlot, InventoryItem> m_equipped = new Dictionary<ItemSlot, InventoryItem>();
 
 	/// <summary>

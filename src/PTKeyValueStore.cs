@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Text;
@@ -13,6 +14,50 @@ public class PTKeyValueStore
 	public bool ContainsKey(string key)
 	{
 		return m_values.ContainsKey(key);
+	}
+
+	public void Remove(string key)
+	{
+		m_values.Remove(key);
+	}
+
+	public bool GetBool(string key, bool defaultValue)
+	{
+		string value;
+		bool result;
+		return (m_values.TryGetValue(key, out value) && bool.TryParse(value, out result)) ? result : defaultValue;
+	}
+
+	public void SetBool(string key, bool value)
+	{
+		m_values[key] = value.ToString();
+	}
+
+	/// <summary>
+	/// Kept as UTC ticks.
+	/// </summary>
+	public DateTime GetDateTime(string key, DateTime defaultValue)
+	{
+		string value;
+		long ticks;
+		return (m_values.TryGetValue(key, out value) && long.TryParse(value, out ticks)) ? new DateTime(ticks, DateTimeKind.Utc) : defaultValue;
+	}
+
+	public void SetDateTime(string key, DateTime value)
+	{
+		m_values[key] = value.Ticks.ToString();
+	}
+
+	public T GetEnum<T>(string key, T defaultValue) where T : struct
+	{
+		string value;
+		T result;
+		return (m_values.TryGetValue(key, out value) && Enum.TryParse(value, out result)) ? result : defaultValue;
+	}
+
+	public void SetEnum<T>(string key, T value) where T : struct
+	{
+		m_values[key] = value.ToString();
 	}
 
 	public int GetInt(string key, int defaultValue)

@@ -36,9 +36,42 @@ public class PTUIDefaultDialog : PTUIDialogBase
 		}
 		m_message.text = message;
 
-		SetUpButton(m_buttonA, m_buttonALabel, definition.GetButtonAStringID());
-		SetUpButton(m_buttonB, m_buttonBLabel, definition.GetButtonBStringID());
-		SetUpButton(m_buttonC, m_buttonCLabel, definition.GetButtonCStringID());
+		UpdateButtons();
+	}
+
+	/// <summary>
+	/// Replaces the message with a string that may hold the extra text at "{0}".
+	/// </summary>
+	public void SetMessage(string stringID, string extra)
+	{
+		m_message.text = string.Format(GameText.Get(stringID), extra);
+	}
+
+	/// <summary>
+	/// Shows button B with that label (an empty id shows it blank).
+	/// </summary>
+	public void EnableButtonB(string stringID)
+	{
+		m_buttonB.gameObject.SetActive(true);
+		m_buttonBLabel.text = GameText.Get(stringID);
+	}
+
+	/// <summary>
+	/// Shows the definition's message again, after it changed.
+	/// </summary>
+	public void UpdateMessage()
+	{
+		m_message.text = GameText.Get(m_definition.GetMessageStringID());
+	}
+
+	/// <summary>
+	/// Shows the definition's buttons again, after they changed.
+	/// </summary>
+	public void UpdateButtons()
+	{
+		SetUpButton(m_buttonA, m_buttonALabel, m_definition.GetButtonAStringID());
+		SetUpButton(m_buttonB, m_buttonBLabel, m_definition.GetButtonBStringID());
+		SetUpButton(m_buttonC, m_buttonCLabel, m_definition.GetButtonCStringID());
 	}
 
 	/// <summary>

@@ -26,6 +26,16 @@ public class ScoreData
 		m_iMultiplierFrozenFrame = Time.frameCount;
 	}
 
+	/// <summary>
+	/// A time left as "hh:mm:ss" (or "hh:mm" without seconds), with the days first when there are
+	/// any: "2d 03:04:05".
+	/// </summary>
+	public static string FormatTimeSpan(System.TimeSpan span, bool bShowSeconds)
+	{
+		string time = bShowSeconds ? string.Format("{0:00}:{1:00}:{2:00}", span.Hours, span.Minutes, span.Seconds) : string.Format("{0:00}:{1:00}", span.Hours, span.Minutes);
+		return (span.Days > 0) ? span.Days + "d " + time : time;
+	}
+
 	public bool IsMultiplierFrozen()
 	{
 		return m_iMultiplierFrozenFrame == Time.frameCount;

@@ -183,9 +183,7 @@ public class UISpecialOfferPanel : MonoBehaviour
 
 	void SetNewState( EOffer newState, FB_IAPItem itemToShow = null, IAPSale themedSale = null )
 	{
-		// Every call stores SupplyDrops regardless of newState, so the next fallback pass in
-		// ChooseNewDeal goes to the SupplyDrops branch.
-		s_currentOfferType = EOffer.SupplyDrops;
+		s_currentOfferType = newState;
 
 		// Update polls this item for expiry; null for supply drops and themed sales, so those
 		// never re-choose on their own.

@@ -7,7 +7,7 @@ public class AnimationEventTests : TestScene
 	[Fact]
 	public void AnimationEventsToggleEffectsTriggerScenerySoundAndCarapace()
 	{
-		new GameObject("[Global]").AddComponent<Global>();
+		Boot();
 		new GameObject("[PTAudio]").AddComponent<PTAudio>();
 		PTAudioBank bank = ScriptableObject.CreateInstance<PTAudioBank>();
 		bank.m_Sounds.Add(new PTSoundEffect { m_ID = "Crunch", m_Clips = new List<AudioClip> { AudioClip.Create("Crunch", 44100, 1, 44100, false) } });

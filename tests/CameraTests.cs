@@ -7,7 +7,7 @@ public class CameraTests : TestScene
 
 	public CameraTests()
 	{
-		new GameObject("[Global]").AddComponent<Global>();
+		Boot();
 		m_mission = Scene.Mission();
 	}
 

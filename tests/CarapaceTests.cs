@@ -6,7 +6,7 @@ public class CarapaceTests : TestScene
 	[Fact]
 	public void LocksEnemiesOnScreenByPriorityThenFiresBurstsWithItsCharges()
 	{
-		new GameObject("[Global]").AddComponent<Global>();
+		Boot();
 		new GameObject("[PTAudio]").AddComponent<PTAudio>();
 		Scene.MissionParts mission = Scene.Mission();
 		AttackableObject large = Scene.Enemy("Gargant", AttackableLockType.LargeUnit, new Vector3(-5, 0, 30));

@@ -5,7 +5,7 @@ public class CombatTests : TestScene
 {
 	public CombatTests()
 	{
-		new GameObject("[Global]").AddComponent<Global>();
+		Boot();
 	}
 
 	static AttackDef Attack(AttackSource source, ItemSlot slot, float damage)

@@ -3,11 +3,6 @@ using Xunit;
 
 public class CoreGameStateTests : TestScene
 {
-	static void Boot()
-	{
-		new GameObject("[Global]").AddComponent<Global>();
-	}
-
 	[Fact]
 	public void CoreValuesComeFromTheShippedXml()
 	{
@@ -29,12 +24,20 @@ public class CoreGameStateTests : TestScene
 		public void Save(PTKeyValueStore kvs) { kvs.SetInt("Test.Count", Count); kvs.SetString("Test.Name", Name); }
 	}
 
+	static Counter FreshGameData()
+	{
+		GameData.Init();
+		Counter counter = new Counter();
+		GameData.GetInstance().RegisterSaveGameHandlers(counter.Load, counter.Save);
+		GameData.GetInstance().LoadSaveGame();
+		return counter;
+	}
+
 	[Fact]
 	public void SavedValueSurvivesAFreshLoad()
 	{
 		Boot();
-		Counter counter = new Counter();
-		GameData.GetInstance().RegisterSaveGameHandlers(counter.Load, counter.Save);
+		Counter counter = FreshGameData();
 		Assert.Equal(0, counter.Count);
 		Assert.Equal("none", counter.Name);
 
@@ -43,12 +46,7 @@ public class CoreGameStateTests : TestScene
 		GameData.GetInstance().RequestSaveGame();
 		EngineHost.Frame(0.02f);
 
-		string path = EngineHost.PersistentDataPath;
-		EngineHost.Reset();
-		EngineHost.PersistentDataPath = path;
-		Boot();
-		Counter reloaded = new Counter();
-		GameData.GetInstance().RegisterSaveGameHandlers(reloaded.Load, reloaded.Save);
+		Counter reloaded = FreshGameData();
 		Assert.Equal(5, reloaded.Count);
 		Assert.Equal(counter.Name, reloaded.Name);
 
@@ -60,8 +58,7 @@ public class CoreGameStateTests : TestScene
 	public void SaveIsWrittenOnlyWhenRequested()
 	{
 		Boot();
-		Counter counter = new Counter();
-		GameData.GetInstance().RegisterSaveGameHandlers(counter.Load, counter.Save);
+		Counter counter = FreshGameData();
 		counter.Count = 3;
 		EngineHost.Frame(0.02f);
 		Assert.False(System.IO.File.Exists(System.IO.Path.Combine(Application.persistentDataPath, "savegame.txt")));

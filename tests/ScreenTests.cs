@@ -58,10 +58,9 @@ public class ScreenTests : TestScene
 	{
 		new GameObject("[PTAudio]").AddComponent<PTAudio>();
 		new GameObject("CurrencyBar").AddComponent<UICurrencyBar>();
-		new GameObject("[Global]").AddComponent<Global>();
+		Boot();
 		PTUIDialogDefinition intro = Scene.Definition("ShopIntro", "STR_TUT_SHOP_TITLE", "STR_TUT_SHOP_MESSAGE", "STR_OK", null);
 		Scene.Dialogs(intro);
-		PTInterventionSystem.ResetToInitialState();
 		List<string> log = new List<string>();
 		Application.LogCallback listen = (text, stack, type) => log.Add(text);
 		Application.logMessageReceived += listen;

@@ -37,7 +37,7 @@ public class SequenceTests : TestScene
 	[Fact]
 	public void CutsceneHoldsThePlayerAndFiresItsTimeline()
 	{
-		new GameObject("[Global]").AddComponent<Global>();
+		Boot();
 		new GameObject("[PTAudio]").AddComponent<PTAudio>();
 		Scene.MissionParts mission = Scene.Mission();
 		EngineHost.Frame(0.1f);

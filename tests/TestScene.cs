@@ -1,4 +1,6 @@
+using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -11,5 +13,29 @@ public abstract class TestScene
 	{
 		EngineHost.Reset();
 		EngineHost.PersistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests", Path.GetRandomFileName());
+		ForgetSingletons();
+		PTInterventionSystem.ClearIntervention();
+		PTStoreManager.ResetForTest();
+		PTAdvertisingOfferwall.SetAvailableForTest(false);
+		foreach (string decisionPoint in Enum.GetNames(typeof(DDNACampaignManager.DecisionPoints)))
+			DeltaDNA.DDNA.Instance.SetEngagementResponse(decisionPoint, null);
+	}
+
+	/// <summary>
+	/// A new program run: the game's lazily made singletons (static fields holding an instance of
+	/// their own class) start again.
+	/// </summary>
+	static void ForgetSingletons()
+	{
+		foreach (Type type in typeof(Global).Assembly.GetTypes())
+			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+				if (field.FieldType == type && !field.IsLiteral && !field.IsInitOnly)
+					field.SetValue(null, null);
+	}
+
+	/// <summary>The boot scene's "[Global]", which loads the game data and the save.</summary>
+	protected static void Boot()
+	{
+		new GameObject("[Global]").AddComponent<Global>();
 	}
 }

@@ -1,7 +1,7 @@
 // Stand-in for TextMeshPro (TMPro): text components keep the text, font and style the scripts set
 // and read; nothing is drawn. The bounds are an estimate (half an em per character, one em per line)
-// made by ForceMeshUpdate. charWidthAdjForNumbers is part of this stand-in though stock TextMeshPro
-// lacks it.
+// made by ForceMeshUpdate. charWidthAdjForNumbers and CheckForMissingCharacters are part of this
+// stand-in though stock TextMeshPro lacks them; the blank fonts hold the Latin-1 characters.
 using UnityEngine;
 
 namespace TMPro
@@ -30,6 +30,15 @@ namespace TMPro
 		public Bounds bounds { get { return m_bounds; } }
 
 		protected virtual void Awake() { }
+
+		/// <summary>True when the text has a character the font lacks.</summary>
+		public bool CheckForMissingCharacters(string value)
+		{
+			foreach (char c in value ?? "")
+				if (c > '\u00ff')
+					return true;
+			return false;
+		}
 
 		public void ForceMeshUpdate()
 		{

@@ -39,6 +39,17 @@ namespace UnityEngine.UI
 		public Sprite sprite;
 	}
 
+	public class RawImage : MaskableGraphic
+	{
+		public Texture texture;
+	}
+
+	public class GridLayoutGroup : EventSystems.UIBehaviour
+	{
+		public Vector2 cellSize = new Vector2(100, 100);
+		public Vector2 spacing = Vector2.zero;
+	}
+
 	public class Text : MaskableGraphic
 	{
 		public string text = "";
@@ -60,6 +71,7 @@ namespace UnityEngine
 {
 	public class Material : Object { }
 	public class Texture : Object { }
+	public class Texture2D : Texture { }
 
 	/// <summary>Keeps the alpha and material it is given.</summary>
 	public class CanvasRenderer : Component

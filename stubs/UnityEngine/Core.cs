@@ -120,12 +120,17 @@ namespace UnityEngine
 			return Array.ConvertAll(files, f => (T)FromFile(f, typeof(T)));
 		}
 
-		/// <summary>A ".font" file is a (blank) TextMeshPro font; any other file is a TextAsset.</summary>
+		/// <summary>
+		/// A ".font" file is a (blank) TextMeshPro font, a ".png" file a (blank) texture; any other
+		/// file is a TextAsset.
+		/// </summary>
 		static Object FromFile(string file, Type type)
 		{
 			Object asset;
 			if (Path.GetExtension(file) == ".font")
 				asset = ScriptableObject.CreateInstance<TMPro.TextMeshProFont>();
+			else if (Path.GetExtension(file) == ".png")
+				asset = new Texture2D();
 			else
 				asset = new TextAsset(File.ReadAllBytes(file));
 			asset.name = Path.GetFileNameWithoutExtension(file);

@@ -24,6 +24,8 @@ namespace UnityEngine
 		/// <summary>The touches and keys Input reports.</summary>
 		public static readonly List<Touch> Touches = new List<Touch>();
 		public static readonly HashSet<KeyCode> KeysDown = new HashSet<KeyCode>();
+		/// <summary>Stand-ins' own work for each frame (answers that arrive later), run after Update.</summary>
+		public static event Action FrameCallbacks;
 		/// <summary>Exceptions thrown by scripts during messages and coroutines (logged, as Unity does).</summary>
 		public static readonly List<Exception> Exceptions = new List<Exception>();
 
@@ -41,6 +43,8 @@ namespace UnityEngine
 			foreach (MonoBehaviour b in Behaviours())
 				if (b.m_started && b.m_onEnabled)
 					Call(b, "Update", null);
+			if (FrameCallbacks != null)
+				FrameCallbacks();
 			StepCoroutines(false);
 			foreach (MonoBehaviour b in Behaviours())
 				if (b.m_started && b.m_onEnabled)

@@ -1,0 +1,37 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// Builds the analytics transactions.
+/// </summary>
+public static class AnalyticsHelper
+{
+	/// <summary>
+	/// A store pack's purchase: its currencies and items received, its price spent.
+	/// </summary>
+	public static PTDeltaDNATransaction CreateIAPTransaction(FB_IAPItem item, List<InventoryItem> items)
+	{
+		PTDeltaDNAProducts received = new PTDeltaDNAProducts();
+		if (item.SoftCurrency > 0)
+		{
+			received.AddVirtualCurrency(ECurrencyType.Soft.ToString(), item.SoftCurrency);
+		}
+		if (item.HardCurrency > 0)
+		{
+			received.AddVirtualCurrency(ECurrencyType.Hard.ToString(), item.HardCurrency);
+		}
+		foreach (InventoryItem inventoryItem in items)
+		{
+			received.AddItem(inventoryItem.GetName(), 1);
+		}
+		PTDeltaDNAProducts spent = new PTDeltaDNAProducts();
+		if (item.InGamePurchase)
+		{
+			spent.AddVirtualCurrency(item.InGameCurrencyCostType.ToString(), item.InGameCurrencyCost);
+		}
+		else
+		{
+			spent.AddVirtualCurrency(item.GetCurrencyCode() ?? "real", (int)(item.GetProductPrice() * 100));
+		}
+		return new PTDeltaDNATransaction(item.GetUnSuffixedStoreID, "IAP", received, spent);
+	}
+}

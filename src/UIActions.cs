@@ -1,0 +1,56 @@
+/// <summary>
+/// The actions the UI's buttons and panels ask for: moving between screens, queuing dialogs and
+/// shop purchases.
+/// </summary>
+public class UIActions
+{
+	private static UIActions s_instance;
+
+	public static UIActions GetInstance()
+	{
+		if (s_instance == null)
+		{
+			s_instance = new UIActions();
+		}
+		return s_instance;
+	}
+
+	public void GoToScreen(string screenID)
+	{
+		PTUIScreenManager.ActivateScreen(screenID);
+	}
+
+	public void RequestDialog(PTUIDialogDefinition definition)
+	{
+		PTUIDialogManager.QueueDialog(definition);
+	}
+
+	public void GoToShopValuePacks()
+	{
+		UIScreen_ShopPackDetails.SetFilter(FB_IAPItem.IAPType.Deal);
+		GoToScreen("Shop");
+	}
+
+	public void GoToShopHardCurrency()
+	{
+		UIScreen_ShopPackDetails.SetFilter(FB_IAPItem.IAPType.HardCurrency);
+		GoToScreen("Shop");
+	}
+
+	/// <summary>
+	/// Buys a shop item. An item bought with in-game currency takes the currency first; without
+	/// enough of it the shop for that currency opens instead.
+	/// </summary>
+	public void ShopPurchase(FB_IAPItem item)
+	{
+		if (item.InGamePurchase && !GameData.GetInstance().GetPlayerData().SubtractCurrency(item.InGameCurrencyCost, item.InGameCurrencyCostType))
+		{
+			UIScreen_ShopPackDetails.SetFilter(item.InGameCurrencyCostType == ECurrencyType.Hard ? FB_IAPItem.IAPType.HardCurrency : FB_IAPItem.IAPType.SoftCurrency);
+			GoToScreen("ShopPackDetails");
+			return;
+		}
+		// StartPurchase takes one post-purchase action off the stack for every purchase.
+		UIPurchaseHelper.GetInstance().PushPostPurchaseAction(null, null);
+		UIPurchaseHelper.GetInstance().StartPurchase(item);
+	}
+}

@@ -1,0 +1,45 @@
+/// <summary>
+/// The screen where salvage crates are opened; it returns to the screen it was entered from.
+/// </summary>
+public class UIScreen_OpenSalvage : UIFrontEndScreen
+{
+	private static UIScreen_OpenSalvage s_instance;
+
+	private string m_returnScreenID;
+	private string m_crateID;
+	private string m_source;
+
+	public static UIScreen_OpenSalvage GetInstance()
+	{
+		return s_instance;
+	}
+
+	void Awake()
+	{
+		s_instance = this;
+	}
+
+	/// <summary>
+	/// Opens the screen for a crate (null: the next crate held), noting where it was opened from;
+	/// leaving goes back to returnScreenID, or the previous screen when that is null.
+	/// </summary>
+	public void EnterSalvageScreen(string returnScreenID, string crateID, string source)
+	{
+		m_returnScreenID = returnScreenID;
+		m_crateID = crateID;
+		m_source = source;
+		PTUIScreenManager.ActivateScreen(GetName());
+	}
+
+	public void Leave()
+	{
+		if (string.IsNullOrEmpty(m_returnScreenID))
+		{
+			PTUIScreenManager.GoBackToPreviousScreen();
+		}
+		else
+		{
+			PTUIScreenManager.ActivateScreen(m_returnScreenID);
+		}
+	}
+}

@@ -1,0 +1,18 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// A livery and its patterns.
+/// </summary>
+public class WargearLiveryData
+{
+	public string m_ID = string.Empty;
+	public List<WargearTextureListEntry> m_patterns = new List<WargearTextureListEntry>();
+
+	/// <summary>
+	/// Null when no pattern is given by that unlock.
+	/// </summary>
+	public WargearTextureListEntry GetPatternFromUnlockID(string unlockID)
+	{
+		return m_patterns.Find(pattern => pattern.m_unlockID == unlockID);
+	}
+}

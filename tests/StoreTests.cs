@@ -1,0 +1,279 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class StoreTests : TestScene
+{
+	static FB_IAPItem Item(string id)
+	{
+		return GameData.GetInstance().IAPCollection.IAPList.Find(item => item.GetUnSuffixedStoreID == id);
+	}
+
+	static void BootStore()
+	{
+		new GameObject("[PTAudio]").AddComponent<PTAudio>();
+		Boot();
+		Scene.Dialogs();
+		Scene.Notifications();
+		Scene.PurchaseHelper();
+	}
+
+	static string DialogMessage()
+	{
+		return PTUIDialogManager.GetDefaultDialog().transform.Find("Message").GetComponent<PTTextMeshPro>().text;
+	}
+
+	static string UtcIn(double minutes)
+	{
+		return DateTime.UtcNow.AddMinutes(minutes).ToString(DDNACampaignManager.c_dateFormat);
+	}
+
+	static void Engage(string decisionPoint, string heading, string message)
+	{
+		DeltaDNA.DDNA.Instance.SetEngagementResponse(decisionPoint, new Dictionary<string, object> { { "heading", heading }, { "message", message } });
+	}
+
+	[Fact]
+	public void CatalogueLoadsAndTheUnpaidStoreOffersOnlyInGamePacks()
+	{
+		BootStore();
+		FreebladeIAPs catalogue = GameData.GetInstance().IAPCollection;
+		Assert.Equal(4, catalogue.GetNumItems());
+		Assert.Equal(new[] { "gold_small_base" }, catalogue.GetCurrentIAPList(FB_IAPItem.IAPType.HardCurrency).ConvertAll(i => i.StoreConnectID).ToArray());
+		Assert.Equal(2, catalogue.GetCurrentIAPList(FB_IAPItem.IAPType.Deal).Count);
+		EngineHost.Frames(2, 0.1f);
+		Assert.False(Item("gold_small").IsAvailable());
+		Assert.True(Item("ore_large").IsAvailable());
+		Assert.Equal("Crate of Ore", Item("ore_large").GetProductTitle());
+		Assert.Equal("100 Gold", Item("ore_large").GetProductFormattedPrice());
+
+		Assert.True(Item("starter_deal").IsLocked());
+		IAPPackManager.CheckForUnlockedDeals();
+		Assert.False(Item("starter_deal").IsLocked());
+		Assert.True(Item("starter_deal_full").IsLocked());
+		DateTime expiry = Item("starter_deal").GetExpiryTime();
+		GameData.GetInstance().SaveGameNow();
+
+		Boot();
+		Assert.False(Item("starter_deal").IsLocked());
+		Assert.Equal(expiry, Item("starter_deal").GetExpiryTime());
+	}
+
+	[Fact]
+	public void InGamePackTakesCurrencyAndGrantsItsContent()
+	{
+		BootStore();
+		Scene.Screens(Scene.Inactive<UIScreen>("Home"), Scene.Inactive<UIScreen>("ShopPackDetails"));
+		GameDataPlayer player = GameData.GetInstance().GetPlayerData();
+		player.AddCurrency(150, ECurrencyType.Hard);
+		UIActions.GetInstance().ShopPurchase(Item("ore_large"));
+		Assert.Equal(50, player.GetCurrency(ECurrencyType.Hard));
+		EngineHost.Frames(25, 0.1f);
+		Assert.Equal(40000, player.GetCurrency(ECurrencyType.Soft));
+		Assert.Equal("You bought Crate of Ore!", DialogMessage());
+
+		UIActions.GetInstance().ShopPurchase(Item("ore_large"));
+		Assert.Equal(50, player.GetCurrency(ECurrencyType.Hard));
+		Assert.Equal(FB_IAPItem.IAPType.HardCurrency, UIScreen_ShopPackDetails.GetFilter());
+	}
+
+	[Fact]
+	public void RealMoneyPackIsGrantedOnlyOnASucceededPurchase()
+	{
+		BootStore();
+		GameDataPlayer player = GameData.GetInstance().GetPlayerData();
+		EngineHost.Frame(0.1f);
+		UIActions.GetInstance().ShopPurchase(Item("gold_small"));
+		EngineHost.Frames(3, 0.1f);
+		Assert.Equal("Couldn't connect to the store.", DialogMessage());
+		Assert.Equal(0, player.GetCurrency(ECurrencyType.Hard));
+		PTUIDialogManager.GetDefaultDialog().PressButtonB();
+
+		PTStoreManager.SetProductForTest("gold_small_base", "Pouch of Gold", "A little gold.", 0.99f, "GBP", "£");
+		EngineHost.Frames(40, 0.1f);
+		Assert.True(Item("gold_small").IsAvailable());
+		PTStoreManager.AnswerNextPurchaseSucceededForTest();
+		UIActions.GetInstance().ShopPurchase(Item("gold_small"));
+		EngineHost.Frames(3, 0.1f);
+		Assert.Equal(250, player.GetCurrency(ECurrencyType.Hard));
+		Assert.Equal(1, player.GetVIPTokens());
+		Assert.True(PTIAPs.GetInstance().APurchaseHasBeenMade());
+		PTUIDialogManager.GetDefaultDialog().PressButtonB();
+
+		UIActions.GetInstance().ShopPurchase(Item("gold_small"));
+		EngineHost.Frames(40, 0.1f);
+		Assert.Equal(250, player.GetCurrency(ECurrencyType.Hard));
+		Assert.StartsWith("The purchase failed.", DialogMessage());
+	}
+
+	[Fact]
+	public void RestoreWithNothingToRestoreSaysSo()
+	{
+		BootStore();
+		PTStoreManager.SetProductForTest("gold_small_base", "Pouch of Gold", "A little gold.", 0.99f, "GBP", "£");
+		EngineHost.Frames(3, 0.1f);
+		UIPurchaseHelper.GetInstance().StartRestorePurchases();
+		Assert.True(UIPurchaseHelper.GetInstance().IsRestorePurchasesInProgress());
+		EngineHost.Frames(5, 0.1f);
+		PTUINotification note = PTUINotificationManager.GetActiveNotification();
+		Assert.Equal("Nothing to restore.", note.transform.Find("Message").GetComponent<PTTextMeshPro>().text);
+		Assert.Equal("Restore complete.", DialogMessage());
+		EngineHost.Frames(40, 0.1f);
+		Assert.False(UIPurchaseHelper.GetInstance().IsRestorePurchasesInProgress());
+	}
+
+	[Fact]
+	public void SaleMessagesPutItemsOnSaleUntilKilledAndSurviveALoad()
+	{
+		Engage("RefreshBroadSale", "Big sale", "SaleType:Sale\nItemFilter:gold\nEndDate:" + UtcIn(30));
+		BootStore();
+		IAPSale sale;
+		Assert.True(IAPSaleManager.GetInstance().GetCurrentBroadSale(out sale));
+		Assert.InRange(sale.TimeRemaining.TotalMinutes, 29, 30);
+		Assert.True(Item("gold_small").IsCurrentlyOnSale());
+		Assert.Equal("gold_small_sale", Item("gold_small").StoreConnectID);
+
+		Engage("RefreshBroadSale", "Big sale", "SaleType:BigSale\nItemFilter:gold\nEndDate:" + UtcIn(60));
+		DDNACampaignManager.GetInstance().OnEnterLoadingScreen();
+		Assert.Equal("gold_small_sale", Item("gold_small").StoreConnectID);
+		GameData.GetInstance().SaveGameNow();
+
+		Engage("RefreshBroadSale", "Nothing", "");
+		Boot();
+		Assert.True(IAPSaleManager.GetInstance().GetCurrentBroadSale(out sale));
+		Assert.Equal("gold_small_sale", Item("gold_small").StoreConnectID);
+
+		Engage("RefreshSalesKillSwitch", "Kill all sales", "");
+		DDNACampaignManager.GetInstance().OnBoot();
+		Assert.False(IAPSaleManager.GetInstance().GetCurrentBroadSale(out sale));
+		Assert.False(Item("gold_small").IsCurrentlyOnSale());
+	}
+
+	[Fact]
+	public void ParametersSetServerVariablesAndEventMessagesStartTimedEvents()
+	{
+		DeltaDNA.DDNA.Instance.SetEngagementResponse("RefreshIAPs", new Dictionary<string, object> { { "parameters", new Dictionary<string, object> { { "currencyIAPSet", "GroupB" }, { "bogus", 3 } } } });
+		Engage("RefreshTimedEvents", "Timed event", "EventName:GWPhotoComp\nEndDate:" + UtcIn(90));
+		Boot();
+		FreebladeIAPs.CurrencyIAPSets set = FreebladeIAPs.CurrencyIAPSets.GroupA;
+		Assert.True(DDNACampaignManager.GetInstance().TryGetServerVariable(DDNACampaignManager.ServerVarTypes.currencyIAPSet, ref set));
+		Assert.Equal(FreebladeIAPs.CurrencyIAPSets.GroupB, set);
+		Assert.Contains("bogus, 3 <#FF6666>(unhandled)", DDNACampaignManager.GetInstance().DEBUG_GetLog());
+		TimeSpan left;
+		Assert.True(DDNACampaignManager.GetInstance().IsServerTimedEventActive(DDNACampaignManager.TimedEventTypes.GWPhotoComp, out left));
+		Assert.InRange(left.TotalMinutes, 89, 90);
+
+		Engage("RefreshTimedEventKillSwitch", "Kill events", "");
+		Engage("RefreshTimedEvents", "Nothing", "");
+		DDNACampaignManager.GetInstance().OnEnterLoadingScreen();
+		Assert.False(DDNACampaignManager.GetInstance().IsServerTimedEventActive(DDNACampaignManager.TimedEventTypes.GWPhotoComp));
+
+		Engage("RefreshTimedEventKillSwitch", "Nothing", "");
+		Engage("RefreshTimedEvents", "Timed event", "EventName:GWPhotoComp\nEndDate:" + UtcIn(-5));
+		DDNACampaignManager.GetInstance().OnResumeApp();
+		Assert.False(DDNACampaignManager.GetInstance().IsServerTimedEventActive(DDNACampaignManager.TimedEventTypes.GWPhotoComp));
+		DDNACampaignManager.GetInstance().DEBUG_GenFakeGWPhotoEvent();
+		Assert.True(DDNACampaignManager.GetInstance().IsServerTimedEventActive(DDNACampaignManager.TimedEventTypes.GWPhotoComp));
+	}
+
+	[Fact]
+	public void ShopPanelShowsNamePriceSaleAndCountdown()
+	{
+		Engage("RefreshBroadSale", "Sale", "SaleType:BigSale\nItemFilter:gold\nEndDate:" + UtcIn(125));
+		PTStoreManager.SetProductForTest("gold_small_base", "Pouch of Gold", "", 0.99f, "GBP", "£");
+		PTStoreManager.SetProductForTest("gold_small_bigsale", "Pouch of Gold", "", 0.49f, "GBP", "£");
+		BootStore();
+		EngineHost.Frames(2, 0.1f);
+		UIShopCurrencyPanel panel = Scene.ShopPanel<UIShopCurrencyPanel>("GoldPanel");
+		panel.SetUp(Item("gold_small"));
+		Assert.Equal("Pouch of Gold", panel.transform.Find("nameText").GetComponent<PTTextMeshPro>().text);
+		Assert.Equal("£0.49", panel.transform.Find("priceText").GetComponent<PTTextMeshPro>().text);
+		Assert.Equal("£0.99", panel.transform.Find("preSalePriceText").GetComponent<PTTextMeshPro>().text);
+		Assert.Equal("Save 50%", panel.transform.Find("saleSavingText").GetComponent<PTTextMeshPro>().text);
+		Assert.True(GameObject.Find("SaleBadge").activeSelf);
+		Assert.StartsWith("02:0", panel.transform.Find("saleTimer").GetComponent<PTTextMeshPro>().text);
+		Assert.NotNull(panel.transform.Find("Image").GetComponent<UnityEngine.UI.RawImage>().texture);
+	}
+
+	[Fact]
+	public void SpecialOfferShowsTheDealThenMovesOnWhenItExpires()
+	{
+		PTStoreManager.SetProductForTest("starter_deal", "Starter Deal", "", 4.99f, "GBP", "£");
+		PTStoreManager.SetProductForTest("starter_deal_full", "Starter Deal", "", 9.99f, "GBP", "£");
+		BootStore();
+		EngineHost.Frames(2, 0.1f);
+		UIShopPackPanel deal = Scene.ShopPanel<UIShopPackPanel>("DealPanel");
+		UIShopCurrencyPanel currency = Scene.ShopPanel<UIShopCurrencyPanel>("CurrencyPanel");
+		UIAdButton video = Scene.Inactive<UIAdButton>("Video"), offerwall = Scene.Inactive<UIAdButton>("Offerwall");
+		EngineHost.Set(offerwall, "m_label", Scene.Text("Label", offerwall.transform));
+		UISpecialOfferPanel offer = Scene.Inactive<UISpecialOfferPanel>("SpecialOffer");
+		EngineHost.Set(offer, "m_valuePackPanel", deal);
+		EngineHost.Set(offer, "m_currencyPackPanel", currency);
+		EngineHost.Set(offer, "m_themedSalePanel", Scene.Inactive<UIThemedSalePanel>("Themed"));
+		EngineHost.Set(offer, "m_supplyDropsPanel", new GameObject("SupplyDrops"));
+		EngineHost.Set(offer, "m_title", Scene.Text("Title", offer.transform));
+		EngineHost.Set(offer, "m_videoAdButton", video);
+		EngineHost.Set(offer, "m_offerwallAdButton", offerwall);
+		foreach (string sparkles in new[] { "m_softCurrencySparkles", "m_hardCurrencySparkles" })
+		{
+			GameObject[] set = new GameObject[6];
+			for (int i = 0; i < set.Length; i++)
+				set[i] = new GameObject(sparkles + i);
+			EngineHost.Set(offer, sparkles, set);
+		}
+		offer.gameObject.SetActive(true);
+
+		offer.Refresh();
+		Assert.Same(Item("starter_deal"), deal.GetIAPItem());
+		Assert.True(deal.gameObject.activeSelf && !currency.gameObject.activeSelf);
+		Assert.Equal("50% more", deal.transform.Find("saleSavingText").GetComponent<PTTextMeshPro>().text);
+		Assert.False(offerwall.gameObject.activeSelf);
+
+		GameData.GetInstance().SaveGameNow();
+		string path = Path.Combine(Application.persistentDataPath, "savegame.txt");
+		File.WriteAllText(path, File.ReadAllText(path).Replace("IAP.starter_deal.ExpiryTime\t" + Item("starter_deal").GetExpiryTime().Ticks, "IAP.starter_deal.ExpiryTime\t" + DateTime.UtcNow.AddHours(-1).Ticks));
+		GameData.GetInstance().LoadSaveGame();
+		Assert.True(Item("starter_deal").HasExpired());
+		EngineHost.Frame(0.1f);
+		Assert.Same(Item("starter_deal_full"), deal.GetIAPItem());
+
+		PTStoreManager.SetProductForTest("gold_small_base", "Pouch of Gold", "", 0.99f, "GBP", "£");
+		PTIAPs.GetInstance().RequestStoreData();
+		EngineHost.Frame(0.1f);
+		Item("starter_deal_full").AwardIAPContent();
+		offer.Refresh();
+		Assert.True(currency.gameObject.activeSelf);
+		Assert.False(GameObject.Find("SupplyDrops") != null);
+	}
+
+	[Fact]
+	public void ThemedSaleScreenShowsTheSaleHandedToIt()
+	{
+		Engage("RefreshTargetedSale", "Targeted sale", "SaleType:Sale\nItemFilter:gold_small\nDurationMins:45\nThemeRef:gw_customisation");
+		PTStoreManager.SetProductForTest("gold_small_base", "Pouch of Gold", "", 1.00f, "GBP", "£");
+		PTStoreManager.SetProductForTest("gold_small_sale", "Pouch of Gold", "", 0.75f, "GBP", "£");
+		BootStore();
+		new GameObject("[CurrencyBar]").AddComponent<UICurrencyBar>();
+		UIScreen_ThemedSale screen = Scene.Inactive<UIScreen_ThemedSale>("ThemedSale");
+		UIShopPanel panel = Scene.ShopPanel<UIShopPanel>("SalePanel");
+		EngineHost.Set(screen, "m_itemPanels", new List<UIShopPanel> { panel });
+		EngineHost.Set(screen, "m_saleSavingText", Scene.Text("Saving", screen.transform));
+		Scene.Screens(Scene.Inactive<UIScreen>("Home"), screen, Scene.Inactive<UIScreen>("Shop"));
+		EngineHost.Frames(2, 0.1f);
+
+		IAPSale sale;
+		Assert.True(IAPSaleManager.GetInstance().GetCurrentTargetedSale(out sale));
+		Assert.True(IAPSaleManager.GetInstance().ShowInterstitialForThemedSale(sale));
+		EngineHost.Frames(3, 0.1f);
+		Assert.Equal(PTUIScreenState.Active, screen.GetState());
+		Assert.Equal("Save 25%", screen.transform.Find("Saving").GetComponent<PTTextMeshPro>().text);
+		Assert.Equal("£0.75", panel.transform.Find("priceText").GetComponent<PTTextMeshPro>().text);
+		screen.ViewDetails();
+		EngineHost.Frames(3, 0.1f);
+		Assert.Equal("Shop", PTUIScreenManager.GetInstance().GetCurrentScreen().GetName());
+		PTUIScreenManager.GoBackToPreviousScreen(PTUIScreenActivate.Normal, true);
+		Assert.Equal("Home", PTUIScreenManager.GetInstance().GetCurrentScreen().GetName());
+	}
+}
