@@ -1,0 +1,305 @@
+// Stand-in for the Facebook SDK for Unity (FB, FBResult, the delegates, HttpMethod): a plain sign-in
+// with an in-memory user (FB.User). Login, the Graph queries the game makes and the request and feed
+// dialogs are answered at once from that user, as the JSON text the SDK hands back. The user accepts
+// every prompt, unless FB.CancelNextLogin is set, which cancels the next login.
+using System;
+using System.Collections.Generic;
+using System.Text.Json;
+using UnityEngine;
+
+namespace Facebook
+{
+	public delegate void InitDelegate();
+	public delegate void FacebookDelegate(FBResult result);
+	public enum HttpMethod { GET, POST, DELETE }
+}
+
+/// <summary>A user of the in-memory sign-in, with what Facebook keeps for them.</summary>
+public class FBUser
+{
+	public readonly string Id;
+	public readonly string Name;
+	/// <summary>Permission name to "granted" or "declined", as me/permissions reports it.</summary>
+	public readonly Dictionary<string, string> Permissions = new Dictionary<string, string>();
+	public readonly List<FBUser> Friends = new List<FBUser>();
+	/// <summary>The score posted to me/scores (null until one is).</summary>
+	public long? Score;
+	/// <summary>Feed dialog posts: link, name, caption, description, picture.</summary>
+	public readonly List<Dictionary<string, string>> Posts = new List<Dictionary<string, string>>();
+	/// <summary>Ids of the friends sent an app request.</summary>
+	public readonly List<string> InvitedIds = new List<string>();
+
+	public FBUser(string id, string name)
+	{
+		Id = id;
+		Name = name;
+	}
+}
+
+public class FBResult
+{
+	public FBResult(string text, string error, Texture2D texture)
+	{
+		Text = text;
+		Error = error;
+		Texture = texture;
+	}
+
+	public string Text { get; private set; }
+	/// <summary>Null on success.</summary>
+	public string Error { get; private set; }
+	public Texture2D Texture { get; private set; }
+}
+
+public static class FB
+{
+	static bool s_initialized;
+	static string s_accessToken = "";
+	static int s_lastId;
+
+	/// <summary>The user who signs in.</summary>
+	public static FBUser User = NewUser();
+	/// <summary>Set by a test: the next login is cancelled by the user (then it clears).</summary>
+	public static bool CancelNextLogin;
+
+	public static bool IsLoggedIn { get { return s_accessToken != ""; } }
+	public static string UserId { get { return IsLoggedIn ? User.Id : ""; } }
+	public static string AccessToken { get { return s_accessToken; } }
+
+	/// <summary>Not part of the SDK: back to a fresh, uninitialised SDK and a new default user.</summary>
+	public static void Reset()
+	{
+		s_initialized = false;
+		s_accessToken = "";
+		CancelNextLogin = false;
+		User = NewUser();
+	}
+
+	static FBUser NewUser()
+	{
+		FBUser user = new FBUser("100000000000001", "Test User");
+		user.Friends.Add(new FBUser("100000000000002", "Friend One"));
+		user.Friends.Add(new FBUser("100000000000003", "Friend Two"));
+		return user;
+	}
+
+	public static void Init(Facebook.InitDelegate onInitComplete)
+	{
+		s_initialized = true;
+		if (onInitComplete != null)
+			onInitComplete();
+	}
+
+	/// <summary>scope: comma-separated permissions; the user grants them all, or cancels.</summary>
+	public static void Login(string scope = "", Facebook.FacebookDelegate callback = null)
+	{
+		CheckInit();
+		if (CancelNextLogin)
+		{
+			CancelNextLogin = false;
+			Answer(callback, Json("cancelled", true), null, null);
+			return;
+		}
+		User.Permissions["public_profile"] = "granted";
+		foreach (string permission in scope.Split(','))
+			if (permission.Trim() != "")
+				User.Permissions[permission.Trim()] = "granted";
+		if (!IsLoggedIn)
+			s_accessToken = Guid.NewGuid().ToString("N");
+		List<string> granted = new List<string>();
+		foreach (KeyValuePair<string, string> p in User.Permissions)
+			if (p.Value == "granted")
+				granted.Add(p.Key);
+		Answer(callback, Json("user_id", User.Id, "access_token", s_accessToken, "granted_permissions", granted), null, null);
+	}
+
+	public static void Logout()
+	{
+		CheckInit();
+		s_accessToken = "";
+	}
+
+	/// <summary>
+	/// Graph queries, with or without a version prefix: GET me or an id (fields id, name), GET
+	/// me/permissions, GET id/picture (a texture of the asked width and height), POST me/scores
+	/// (needs publish_actions). An access_token argument must be the session's.
+	/// </summary>
+	public static void API(string query, Facebook.HttpMethod method, Facebook.FacebookDelegate callback = null, Dictionary<string, string> formData = null)
+	{
+		CheckInit();
+		int q = query.IndexOf('?');
+		Dictionary<string, string> args = new Dictionary<string, string>();
+		if (q >= 0)
+			foreach (string pair in query.Substring(q + 1).Split(new[] { '&' }, StringSplitOptions.RemoveEmptyEntries))
+			{
+				int eq = pair.IndexOf('=');
+				args[Uri.UnescapeDataString(eq < 0 ? pair : pair.Substring(0, eq))] = eq < 0 ? "" : Uri.UnescapeDataString(pair.Substring(eq + 1));
+			}
+		if (formData != null)
+			foreach (KeyValuePair<string, string> pair in formData)
+				args[pair.Key] = pair.Value;
+		List<string> path = new List<string>((q < 0 ? query : query.Substring(0, q)).Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries));
+		if (path.Count > 0 && path[0].StartsWith("v") && path[0].Contains("."))
+			path.RemoveAt(0);
+
+		string token;
+		if (!args.TryGetValue("access_token", out token))
+			token = s_accessToken;
+		if (token == "")
+		{
+			GraphError(callback, 2500, "An active access token must be used to query information about the current user.");
+			return;
+		}
+		if (token != s_accessToken)
+		{
+			GraphError(callback, 190, "Invalid OAuth access token.");
+			return;
+		}
+		FBUser node = path.Count == 0 ? null : path[0] == "me" ? User : FindUser(path[0]);
+		if (node == null)
+		{
+			GraphError(callback, 803, "(#803) Some of the aliases you requested do not exist: " + (path.Count == 0 ? "" : path[0]));
+			return;
+		}
+		string edge = path.Count > 1 ? path[1] : "";
+		if (edge == "" && method == Facebook.HttpMethod.GET)
+		{
+			Dictionary<string, object> fields = new Dictionary<string, object>();
+			string wanted;
+			foreach (string field in (args.TryGetValue("fields", out wanted) ? wanted : "id,name").Split(','))
+			{
+				if (field == "id")
+					fields["id"] = node.Id;
+				else if (field == "name")
+					fields["name"] = node.Name;
+				else
+				{
+					GraphError(callback, 100, "(#100) Tried accessing nonexisting field (" + field + ")");
+					return;
+				}
+			}
+			Answer(callback, JsonSerializer.Serialize(fields), null, null);
+		}
+		else if (edge == "permissions" && method == Facebook.HttpMethod.GET && node == User)
+		{
+			List<object> data = new List<object>();
+			foreach (KeyValuePair<string, string> p in User.Permissions)
+				data.Add(new Dictionary<string, object> { { "permission", p.Key }, { "status", p.Value } });
+			Answer(callback, Json("data", data), null, null);
+		}
+		else if (edge == "picture" && method == Facebook.HttpMethod.GET)
+		{
+			string size;
+			int width, height;
+			if (!args.TryGetValue("width", out size) || !int.TryParse(size, out width))
+				width = 50;
+			if (!args.TryGetValue("height", out size) || !int.TryParse(size, out height))
+				height = width;
+			Answer(callback, "", null, new Texture2D(width, height));
+		}
+		else if (edge == "scores" && method == Facebook.HttpMethod.POST && node == User)
+		{
+			string scoreText;
+			long score;
+			string status;
+			if (!User.Permissions.TryGetValue("publish_actions", out status) || status != "granted")
+				GraphError(callback, 200, "(#200) Requires extended permission: publish_actions");
+			else if (!args.TryGetValue("score", out scoreText) || !long.TryParse(scoreText, out score))
+				GraphError(callback, 100, "(#100) Param score must be an integer");
+			else
+			{
+				User.Score = score;
+				Answer(callback, Json("success", true), null, null);
+			}
+		}
+		else
+			GraphError(callback, 100, "Unsupported " + method + " request.");
+	}
+
+	/// <summary>
+	/// The request dialog: the user sends it to the given friends, or else to all friends, leaving
+	/// out excludeIds, up to maxRecipients; with no one to send to the dialog is cancelled.
+	/// </summary>
+	public static void AppRequest(string message, string[] to = null, List<object> filters = null, string[] excludeIds = null, int? maxRecipients = null, string data = "", string title = "", Facebook.FacebookDelegate callback = null)
+	{
+		CheckInit();
+		if (!IsLoggedIn || string.IsNullOrEmpty(message))
+		{
+			DialogError(callback, IsLoggedIn ? "The parameter message is required" : "The user is not logged in");
+			return;
+		}
+		List<string> ids = new List<string>();
+		if (to != null)
+			ids.AddRange(to);
+		else
+			foreach (FBUser friend in User.Friends)
+				ids.Add(friend.Id);
+		if (excludeIds != null)
+			ids.RemoveAll(id => Array.IndexOf(excludeIds, id) >= 0);
+		if (maxRecipients.HasValue && ids.Count > maxRecipients.Value)
+			ids.RemoveRange(maxRecipients.Value, ids.Count - maxRecipients.Value);
+		if (ids.Count == 0)
+		{
+			Answer(callback, Json("cancelled", true), null, null);
+			return;
+		}
+		User.InvitedIds.AddRange(ids);
+		Answer(callback, Json("request", NextId(), "to", ids), null, null);
+	}
+
+	/// <summary>The feed dialog: the user posts it; the post is kept in User.Posts.</summary>
+	public static void Feed(string toId = "", string link = "", string linkName = "", string linkCaption = "", string linkDescription = "", string picture = "", string mediaSource = "", string actionName = "", string actionLink = "", string reference = "", Dictionary<string, string[]> properties = null, Facebook.FacebookDelegate callback = null)
+	{
+		CheckInit();
+		if (!IsLoggedIn)
+		{
+			DialogError(callback, "The user is not logged in");
+			return;
+		}
+		User.Posts.Add(new Dictionary<string, string> { { "link", link }, { "name", linkName }, { "caption", linkCaption }, { "description", linkDescription }, { "picture", picture } });
+		Answer(callback, Json("id", User.Id + "_" + NextId()), null, null);
+	}
+
+	static void CheckInit()
+	{
+		if (!s_initialized)
+			throw new InvalidOperationException("Facebook object is not yet loaded. Did you call FB.Init()?");
+	}
+
+	static FBUser FindUser(string id)
+	{
+		if (id == User.Id)
+			return User;
+		return User.Friends.Find(f => f.Id == id);
+	}
+
+	static string NextId()
+	{
+		return (++s_lastId + 500000000000000L).ToString();
+	}
+
+	static string Json(params object[] pairs)
+	{
+		Dictionary<string, object> obj = new Dictionary<string, object>();
+		for (int i = 0; i < pairs.Length; i += 2)
+			obj[(string)pairs[i]] = pairs[i + 1];
+		return JsonSerializer.Serialize(obj);
+	}
+
+	static void GraphError(Facebook.FacebookDelegate callback, int code, string message)
+	{
+		Dictionary<string, object> error = new Dictionary<string, object> { { "message", message }, { "code", code } };
+		Answer(callback, Json("error", error), message, null);
+	}
+
+	static void DialogError(Facebook.FacebookDelegate callback, string message)
+	{
+		Answer(callback, Json("error", message), message, null);
+	}
+
+	static void Answer(Facebook.FacebookDelegate callback, string text, string error, Texture2D texture)
+	{
+		if (callback != null)
+			callback(new FBResult(text, error, texture));
+	}
+}

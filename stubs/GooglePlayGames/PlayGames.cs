@@ -1,0 +1,326 @@
+// Stand-in for the Google Play Games plugin for Unity (PlayGamesPlatform, its client configuration,
+// the saved-game client): a plain sign-in with an in-memory player; achievements, scores and saved
+// games are kept in memory in PlayGamesPlatform's statics, where tests read and set them. As in the
+// plugin, every result reaches its callback on the game thread in a later frame (PlayGamesHelperObject).
+// The player accepts sign-in unless a test sets CancelNextSignIn.
+using System;
+using System.Collections.Generic;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using UnityEngine.SocialPlatforms;
+using GooglePlayGames.BasicApi;
+using GooglePlayGames.BasicApi.SavedGame;
+using GooglePlayGames.OurUtils;
+
+namespace GooglePlayGames.BasicApi
+{
+	public enum CommonStatusCodes { SuccessCached = -1, Success = 0, SignInRequired = 4, InternalError = 8, Canceled = 16 }
+	public enum DataSource { ReadCacheOrNetwork, ReadNetworkOnly }
+
+	public class PlayGamesClientConfiguration
+	{
+		public static readonly PlayGamesClientConfiguration DefaultConfiguration = new Builder().Build();
+
+		public bool IsEnablingSavedGames { get; private set; }
+
+		public class Builder
+		{
+			bool m_savedGames;
+
+			public Builder EnableSavedGames()
+			{
+				m_savedGames = true;
+				return this;
+			}
+
+			public PlayGamesClientConfiguration Build()
+			{
+				PlayGamesClientConfiguration config = new PlayGamesClientConfiguration();
+				config.IsEnablingSavedGames = m_savedGames;
+				return config;
+			}
+		}
+	}
+}
+
+namespace GooglePlayGames.BasicApi.SavedGame
+{
+	public enum SavedGameRequestStatus { Success = 1, TimeoutError = -1, InternalError = -2, AuthenticationError = -3, BadInputError = -4 }
+	public enum ConflictResolutionStrategy { UseLongestPlaytime, UseOriginal, UseUnmerged }
+
+	public interface ISavedGameMetadata
+	{
+		bool IsOpen { get; }
+		string Filename { get; }
+	}
+
+	public interface ISavedGameClient
+	{
+		void OpenWithAutomaticConflictResolution(string filename, DataSource source, ConflictResolutionStrategy resolutionStrategy, Action<SavedGameRequestStatus, ISavedGameMetadata> callback);
+		void ReadBinaryData(ISavedGameMetadata metadata, Action<SavedGameRequestStatus, byte[]> completedCallback);
+	}
+}
+
+namespace GooglePlayGames
+{
+	public class PlayGamesPlatform
+	{
+		static PlayGamesPlatform s_instance;
+
+		/// <summary>Set by a test: the player cancels the next sign-in (then it clears).</summary>
+		public static bool CancelNextSignIn;
+		/// <summary>The player who signs in.</summary>
+		public static string PlayerId = "g01234567890123456789";
+		public static string PlayerName = "Test Player";
+		/// <summary>Highest progress reported per achievement (100 is unlocked).</summary>
+		public static readonly Dictionary<string, double> AchievementProgress = new Dictionary<string, double>();
+		/// <summary>Steps added per incremental achievement.</summary>
+		public static readonly Dictionary<string, int> AchievementSteps = new Dictionary<string, int>();
+		/// <summary>Best score per leaderboard.</summary>
+		public static readonly Dictionary<string, long> Scores = new Dictionary<string, long>();
+		/// <summary>Saved games in the cloud, by file name.</summary>
+		public static readonly Dictionary<string, byte[]> SavedGames = new Dictionary<string, byte[]>();
+		/// <summary>The screens shown: "achievements", "leaderboards" or "leaderboard:ID".</summary>
+		public static readonly List<string> ShownUIs = new List<string>();
+		/// <summary>Every server auth code handed out, in order.</summary>
+		public static readonly List<string> ServerAuthCodes = new List<string>();
+
+		readonly PlayGamesClientConfiguration m_config;
+		readonly LocalUser m_localUser = new LocalUser();
+		readonly SavedGameClient m_savedGame;
+
+		PlayGamesPlatform(PlayGamesClientConfiguration config)
+		{
+			m_config = config;
+			m_savedGame = new SavedGameClient(this);
+		}
+
+		/// <summary>The platform; made with the default configuration if InitializeInstance was not called.</summary>
+		public static PlayGamesPlatform Instance
+		{
+			get
+			{
+				if (s_instance == null)
+					s_instance = new PlayGamesPlatform(PlayGamesClientConfiguration.DefaultConfiguration);
+				return s_instance;
+			}
+		}
+
+		public static void InitializeInstance(PlayGamesClientConfiguration configuration)
+		{
+			if (s_instance != null)
+			{
+				Debug.LogWarning("PlayGamesPlatform already initialized. Ignoring this call.");
+				return;
+			}
+			s_instance = new PlayGamesPlatform(configuration);
+		}
+
+		/// <summary>Not part of the plugin: forgets the platform, the settings and everything kept.</summary>
+		public static void Reset()
+		{
+			s_instance = null;
+			CancelNextSignIn = false;
+			PlayerId = "g01234567890123456789";
+			PlayerName = "Test Player";
+			AchievementProgress.Clear();
+			AchievementSteps.Clear();
+			Scores.Clear();
+			SavedGames.Clear();
+			ShownUIs.Clear();
+			ServerAuthCodes.Clear();
+			PlayGamesHelperObject.Clear();
+		}
+
+		public ILocalUser localUser { get { return m_localUser; } }
+		public ISavedGameClient SavedGame { get { return m_savedGame; } }
+		public bool IsAuthenticated() { return m_localUser.authenticated; }
+		public void SignOut() { m_localUser.SignOut(); }
+
+		public void ReportProgress(string achievementID, double progress, Action<bool> callback)
+		{
+			bool ok = IsAuthenticated();
+			if (ok)
+			{
+				double old;
+				AchievementProgress[achievementID] = AchievementProgress.TryGetValue(achievementID, out old) ? Math.Max(old, progress) : progress;
+			}
+			Reply(callback, ok);
+		}
+
+		public void IncrementAchievement(string achievementID, int steps, Action<bool> callback)
+		{
+			bool ok = IsAuthenticated() && steps >= 0;
+			if (ok)
+			{
+				int old;
+				AchievementSteps.TryGetValue(achievementID, out old);
+				AchievementSteps[achievementID] = old + steps;
+			}
+			Reply(callback, ok);
+		}
+
+		public void ReportScore(long score, string board, Action<bool> callback)
+		{
+			bool ok = IsAuthenticated();
+			if (ok)
+			{
+				long old;
+				Scores[board] = Scores.TryGetValue(board, out old) ? Math.Max(old, score) : score;
+			}
+			Reply(callback, ok);
+		}
+
+		public void ShowAchievementsUI() { Show("achievements"); }
+		public void ShowLeaderboardUI() { Show("leaderboards"); }
+		public void ShowLeaderboardUI(string leaderboardId) { Show("leaderboard:" + leaderboardId); }
+
+		void Show(string screen)
+		{
+			if (IsAuthenticated())
+				ShownUIs.Add(screen);
+			else
+				Debug.LogError("Show " + screen + " can only be called after authentication.");
+		}
+
+		/// <summary>A new one-time code for the signed-in player, for the game's server to exchange.</summary>
+		public void GetServerAuthCode(Action<CommonStatusCodes, string> callback)
+		{
+			if (!IsAuthenticated())
+			{
+				PlayGamesHelperObject.RunOnGameThread(() => callback(CommonStatusCodes.SignInRequired, null));
+				return;
+			}
+			string code = "4/" + Guid.NewGuid().ToString("N");
+			ServerAuthCodes.Add(code);
+			PlayGamesHelperObject.RunOnGameThread(() => callback(CommonStatusCodes.Success, code));
+		}
+
+		static void Reply(Action<bool> callback, bool ok)
+		{
+			if (callback != null)
+				PlayGamesHelperObject.RunOnGameThread(() => callback(ok));
+		}
+
+		class LocalUser : ILocalUser
+		{
+			public bool authenticated { get; private set; }
+			public string userName { get; private set; }
+			public string id { get; private set; }
+			public Texture2D image { get; private set; }
+
+			public void Authenticate(Action<bool> callback)
+			{
+				if (!authenticated && CancelNextSignIn)
+					CancelNextSignIn = false;
+				else if (!authenticated)
+				{
+					authenticated = true;
+					id = PlayerId;
+					userName = PlayerName;
+					image = new Texture2D(96, 96);
+				}
+				bool ok = authenticated;
+				if (callback != null)
+					PlayGamesHelperObject.RunOnGameThread(() => callback(ok));
+			}
+
+			public void SignOut()
+			{
+				authenticated = false;
+				id = userName = null;
+				image = null;
+			}
+		}
+
+		class Metadata : ISavedGameMetadata
+		{
+			public bool IsOpen { get; set; }
+			public string Filename { get; set; }
+		}
+
+		class SavedGameClient : ISavedGameClient
+		{
+			static readonly Regex ValidFilename = new Regex(@"^[a-zA-Z0-9\-._~]{1,100}$");
+			readonly PlayGamesPlatform m_platform;
+
+			public SavedGameClient(PlayGamesPlatform platform) { m_platform = platform; }
+
+			/// <summary>One copy per file is kept, so there is never a conflict to resolve.</summary>
+			public void OpenWithAutomaticConflictResolution(string filename, DataSource source, ConflictResolutionStrategy resolutionStrategy, Action<SavedGameRequestStatus, ISavedGameMetadata> callback)
+			{
+				SavedGameRequestStatus status = SavedGameRequestStatus.Success;
+				if (!m_platform.IsAuthenticated())
+					status = SavedGameRequestStatus.AuthenticationError;
+				else if (!m_platform.m_config.IsEnablingSavedGames)
+				{
+					Debug.LogError("Saved games are not enabled in the client configuration.");
+					status = SavedGameRequestStatus.InternalError;
+				}
+				else if (filename == null || !ValidFilename.IsMatch(filename))
+					status = SavedGameRequestStatus.BadInputError;
+				ISavedGameMetadata game = status == SavedGameRequestStatus.Success ? new Metadata { IsOpen = true, Filename = filename } : null;
+				PlayGamesHelperObject.RunOnGameThread(() => callback(status, game));
+			}
+
+			/// <summary>The file's bytes (a copy); empty for a file never written.</summary>
+			public void ReadBinaryData(ISavedGameMetadata metadata, Action<SavedGameRequestStatus, byte[]> completedCallback)
+			{
+				SavedGameRequestStatus status = SavedGameRequestStatus.Success;
+				byte[] data = null;
+				if (!m_platform.IsAuthenticated())
+					status = SavedGameRequestStatus.AuthenticationError;
+				else if (!(metadata is Metadata) || !metadata.IsOpen)
+					status = SavedGameRequestStatus.BadInputError;
+				else
+					data = SavedGames.TryGetValue(metadata.Filename, out data) ? (byte[])data.Clone() : new byte[0];
+				PlayGamesHelperObject.RunOnGameThread(() => completedCallback(status, data));
+			}
+		}
+	}
+}
+
+namespace GooglePlayGames.OurUtils
+{
+	/// <summary>Runs the plugin's callbacks on the game thread, in its Update, from the next frame on.</summary>
+	public class PlayGamesHelperObject : MonoBehaviour
+	{
+		static PlayGamesHelperObject s_instance;
+		static readonly List<Action> s_queue = new List<Action>();
+
+		public static void RunOnGameThread(Action action)
+		{
+			if (s_instance == null)
+			{
+				// A new scene (or none yet): callbacks queued for a destroyed one are dropped.
+				s_queue.Clear();
+				GameObject go = new GameObject("PlayGames_QueueRunnerObject");
+				DontDestroyOnLoad(go);
+				s_instance = go.AddComponent<PlayGamesHelperObject>();
+			}
+			s_queue.Add(action);
+		}
+
+		internal static void Clear()
+		{
+			s_queue.Clear();
+		}
+
+		void Update()
+		{
+			Action[] actions = s_queue.ToArray();
+			s_queue.Clear();
+			foreach (Action action in actions)
+			{
+				try
+				{
+					action();
+				}
+				catch (Exception e)
+				{
+					Debug.LogException(e);
+				}
+			}
+		}
+	}
+}

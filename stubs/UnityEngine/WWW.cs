@@ -1,0 +1,93 @@
+// Stand-in for Unity's WWW: real HTTP through the framework's HttpClient, run in the background from
+// the constructor; a coroutine yields it until isDone. Only hosts named in HostOverrides are reached,
+// as plain http on this machine; any other host fails at once (there is no outside network).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net.Http;
+using System.Threading.Tasks;
+
+namespace UnityEngine
+{
+	public class WWW : CustomYieldInstruction
+	{
+		/// <summary>Host the code names (e.g. "s3.amazonaws.com") to "127.0.0.1:PORT" on this machine.</summary>
+		public static readonly Dictionary<string, string> HostOverrides = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+
+		static readonly HttpClient s_client = new HttpClient(new SocketsHttpHandler { UseProxy = false });
+
+		volatile bool m_isDone;
+		string m_error;
+		byte[] m_bytes = new byte[0];
+		Dictionary<string, string> m_responseHeaders = new Dictionary<string, string>();
+
+		public WWW(string url) : this(url, null, null) { }
+
+		/// <summary>A POST when postData is given, else a GET; headers are sent as they are.</summary>
+		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
+		{
+			this.url = url;
+			Uri uri;
+			string target;
+			if (!Uri.TryCreate(url, UriKind.Absolute, out uri) || (uri.Scheme != "http" && uri.Scheme != "https"))
+			{
+				Finish("Invalid URL: " + url);
+				return;
+			}
+			if (!HostOverrides.TryGetValue(uri.Host, out target))
+			{
+				Finish("Cannot resolve destination host");
+				return;
+			}
+			HttpRequestMessage request = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, "http://" + target + uri.PathAndQuery);
+			if (postData != null)
+				request.Content = new ByteArrayContent(postData);
+			if (headers != null)
+				foreach (KeyValuePair<string, string> header in headers)
+					if (!request.Headers.TryAddWithoutValidation(header.Key, header.Value) && request.Content != null)
+						request.Content.Headers.TryAddWithoutValidation(header.Key, header.Value);
+			Task.Run(() => Fetch(request));
+		}
+
+		void Fetch(HttpRequestMessage request)
+		{
+			try
+			{
+				using (HttpResponseMessage response = s_client.Send(request))
+				{
+					MemoryStream body = new MemoryStream();
+					response.Content.ReadAsStream().CopyTo(body);
+					Dictionary<string, string> headers = new Dictionary<string, string>();
+					headers["STATUS"] = "HTTP/" + response.Version.ToString(2) + " " + (int)response.StatusCode + " " + response.ReasonPhrase;
+					foreach (KeyValuePair<string, IEnumerable<string>> h in response.Headers)
+						headers[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);
+					foreach (KeyValuePair<string, IEnumerable<string>> h in response.Content.Headers)
+						headers[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);
+					m_bytes = body.ToArray();
+					m_responseHeaders = headers;
+					Finish(response.IsSuccessStatusCode ? null : (int)response.StatusCode + " " + response.ReasonPhrase);
+				}
+			}
+			catch (Exception e)
+			{
+				Finish(e.GetBaseException().Message);
+			}
+		}
+
+		void Finish(string error)
+		{
+			m_error = error;
+			m_isDone = true;
+		}
+
+		public string url { get; private set; }
+		public bool isDone { get { return m_isDone; } }
+		public override bool keepWaiting { get { return !m_isDone; } }
+		/// <summary>Null when the request succeeded; the HTTP status ("403 Forbidden") or the failure otherwise.</summary>
+		public string error { get { return m_isDone ? m_error : null; } }
+		public byte[] bytes { get { return m_isDone ? m_bytes : new byte[0]; } }
+		public string text { get { return m_isDone ? new System.Text.UTF8Encoding(false).GetString(m_bytes).TrimStart('\uFEFF') : ""; } }
+		/// <summary>Header names in upper case, with "STATUS" holding the status line.</summary>
+		public Dictionary<string, string> responseHeaders { get { return m_isDone ? m_responseHeaders : new Dictionary<string, string>(); } }
+	}
+}
