@@ -130,7 +130,7 @@ namespace UnityEngine
 			if (Path.GetExtension(file) == ".font")
 				asset = ScriptableObject.CreateInstance<TMPro.TextMeshProFont>();
 			else if (Path.GetExtension(file) == ".png")
-				asset = new Texture2D();
+				asset = new Texture2D(0, 0);
 			else
 				asset = new TextAsset(File.ReadAllBytes(file));
 			asset.name = Path.GetFileNameWithoutExtension(file);
