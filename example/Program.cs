@@ -1,3 +1,4 @@
+using System.IO;
 using UnityEngine;
 
 /// <summary>
@@ -8,6 +9,14 @@ static class Program
 	static void Main(string[] args)
 	{
 		int frames = args.Length > 0 ? int.Parse(args[0]) : 90;
+
+		// the S3 and time-server replacement on this machine, serving the bucket's files
+		string s3Folder = Path.Combine(Application.persistentDataPath, "s3");
+		Directory.CreateDirectory(Path.Combine(s3Folder, PTServerSettings.AWSBucketName));
+		File.WriteAllText(Path.Combine(s3Folder, PTServerSettings.AWSBucketName, "settings.json"), "{\"version\":1}");
+		S3.LocalS3Server s3 = new S3.LocalS3Server();
+		s3.Start(s3Folder, PTServerSettings.AWSAccessKeyID, PTServerSettings.AWSSecretAccessKey);
+		s3.RouteHosts("s3.amazonaws.com", "timeserver.example");
 
 		new GameObject("[Global]").AddComponent<Global>();
 		PTMusic music = Scene.Audio();
@@ -27,12 +36,33 @@ static class Program
 
 		EngineHost.Frame(1f / 30f);
 		music.PlayMusic(null, true, 1f, 0.5f);
-		EngineHost.Frames(frames, 1f / 30f);
+		GameObject downloads = new GameObject("[Downloads]");
+		downloads.AddComponent<DownloadLog>();
+		downloads.AddComponent<PTS3FileRetriever>().S3Request_GET("settings.json", PTS3FileRetriever.S3AuthType.SigV2, "OnDownloaded");
+		for (int i = 0; i < frames; i++)
+		{
+			EngineHost.Frame(1f / 30f);
+			// real time passes too, for the downloads
+			System.Threading.Thread.Sleep(10);
+		}
 
 		Debug.Log("Example: debris at " + piece.transform.position + " after " + Time.frameCount + " frames; internet " + (PTInternet.IsConnected() ? "reachable" : "not reachable"));
 		Debug.Log("Example: camera at " + mission.Cameras.GetMainCamera().transform.position + ", enemy '" + enemy.UnitID + "' " + (enemy.IsOnScreen() ? "on screen" : "off screen"));
 		FreebladeIAPs catalogue = GameData.GetInstance().IAPCollection;
 		Debug.Log("Example: store catalogue of " + catalogue.GetNumItems() + " packs, " + catalogue.GetCurrentAvailableIAPList(FB_IAPItem.IAPType.SoftCurrency | FB_IAPItem.IAPType.HardCurrency | FB_IAPItem.IAPType.Deal).Count + " on offer (the store stand-in is unpaid)");
+		Debug.Log("Example: back end " + (BackEnd.GetInstance().IsGameSparksLoggedIn ? "signed in as " + BackEnd.GetInstance().GetUserID() : "signed out") + ", Play Games " + (PTGPGServicesManager.GetInstance().IsAuthenticated() ? "signed in" : "signed out"));
 		Debug.Log("Example: music '" + music.GetCurrentClipMusicID() + "' playing " + music.IsMusicPlaying() + "; screen '" + PTUIScreenManager.GetInstance().GetCurrentScreen().GetName() + "'");
+		s3.Stop();
+	}
+}
+
+/// <summary>
+/// Logs what the start's download delivers.
+/// </summary>
+class DownloadLog : MonoBehaviour
+{
+	void OnDownloaded(S3ResponseRecievedMessageArgs args)
+	{
+		Debug.Log("Example: S3 download " + (args.Response == null ? "offline" : (string.IsNullOrEmpty(args.Response.error) ? "delivered " + args.Response.text : "failed: " + args.Response.error)));
 	}
 }

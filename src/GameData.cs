@@ -11,12 +11,13 @@ public class GameData
 	public delegate void SaveGameHandler(PTKeyValueStore kvs);
 
 	private const string SaveFileName = "savegame.txt";
+	private const int c_iSaveVersion = 1;
 
 	private static GameData s_instance;
 
 	private List<SaveGameHandler> m_loadHandlers = new List<SaveGameHandler>();
 	private List<SaveGameHandler> m_saveHandlers = new List<SaveGameHandler>();
-	private PTKeyValueStore m_saveData;
+	private PTCloudSaveKeyValueStore m_saveData;
 	private GameDataSettings m_settings = new GameDataSettings();
 	private GameDataLevelling m_levelling = new GameDataLevelling();
 	private GameDataPlayer m_player = new GameDataPlayer();
@@ -140,9 +141,35 @@ public class GameData
 		get { return m_IAPCollection; }
 	}
 
-	public PTKeyValueStore GetSaveData()
+	public PTCloudSaveKeyValueStore GetSaveData()
 	{
 		return m_saveData;
+	}
+
+	public int GetSaveVersion()
+	{
+		return c_iSaveVersion;
+	}
+
+	public bool IsPrologueDone()
+	{
+		return m_settings.PrologueDone;
+	}
+
+	/// <summary>
+	/// Settles a conflict with the cloud copy: the cloud copy is loaded in place of the local save,
+	/// or the local save is kept; either way the result is saved and the cloud copy dropped.
+	/// </summary>
+	public void OnSetUseCloudData(bool bUseCloud)
+	{
+		PTKeyValueStore cloud = m_saveData.GetCloudData();
+		if (bUseCloud && cloud != null)
+		{
+			m_saveData.ReadText(cloud.ToText());
+			CallHandlers(m_loadHandlers);
+		}
+		m_saveData.RemoveCloudData();
+		SaveGameNow();
 	}
 
 	/// <summary>
@@ -152,7 +179,11 @@ public class GameData
 	public void LoadSaveGame()
 	{
 		string path = GetSaveFilePath();
-		m_saveData = File.Exists(path) ? PTKeyValueStore.FromText(File.ReadAllText(path)) : new PTKeyValueStore();
+		m_saveData = new PTCloudSaveKeyValueStore();
+		if (File.Exists(path))
+		{
+			m_saveData.ReadText(File.ReadAllText(path));
+		}
 		Debug.Log(File.Exists(path) ? "GameData: save loaded" : "GameData: no save yet, starting from defaults");
 		CallHandlers(m_loadHandlers);
 	}
@@ -177,6 +208,9 @@ public class GameData
 	{
 		m_bSaveRequested = false;
 		CallHandlers(m_saveHandlers);
+		m_saveData.SetInt("SaveVersion", c_iSaveVersion);
+		m_saveData.SetString("DeviceName", SystemInfo.deviceName);
+		m_saveData.SetLastSuccessfulSave();
 		File.WriteAllText(GetSaveFilePath(), m_saveData.ToText());
 	}
 
@@ -196,7 +230,7 @@ public class GameData
 	/// </summary>
 	public void ResetToDefaults()
 	{
-		m_saveData = new PTKeyValueStore();
+		m_saveData = new PTCloudSaveKeyValueStore();
 		CallHandlers(m_loadHandlers);
 		SaveGameNow();
 	}

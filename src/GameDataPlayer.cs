@@ -9,6 +9,27 @@ public class GameDataPlayer
 	private int m_iSoftCurrency = 0;
 	private int m_iHardCurrency = 0;
 	private int m_iVIPTokens = 0;
+	private string m_knightName = string.Empty;
+	private bool m_bHasEverCancelledGPGSLogin = false;
+
+	public string GetKnightName()
+	{
+		return m_knightName;
+	}
+
+	/// <summary>
+	/// Set once the player has cancelled a Play Games sign-in: it is not offered by itself again.
+	/// </summary>
+	public bool GetHasEverCancelledGPGSLogin()
+	{
+		return m_bHasEverCancelledGPGSLogin;
+	}
+
+	public void SetHasEverCancelledGPGSLogin(bool bCancelled)
+	{
+		m_bHasEverCancelledGPGSLogin = bCancelled;
+		GameData.GetInstance().RequestSaveGame();
+	}
 
 	public PlayerStats GetStats()
 	{
@@ -72,6 +93,8 @@ public class GameDataPlayer
 		m_iSoftCurrency = kvs.GetInt("Player.m_SoftCurrency", 0);
 		m_iHardCurrency = kvs.GetInt("Player.m_HardCurrency", 0);
 		m_iVIPTokens = kvs.GetInt("Player.VIPTokens", 0);
+		m_knightName = kvs.GetString("Player.KnightName", string.Empty);
+		m_bHasEverCancelledGPGSLogin = kvs.GetBool("Player.HasEverCancelledGPGSLogin", false);
 	}
 
 	public void Save(PTKeyValueStore kvs)
@@ -81,5 +104,7 @@ public class GameDataPlayer
 		kvs.SetInt("Player.m_SoftCurrency", m_iSoftCurrency);
 		kvs.SetInt("Player.m_HardCurrency", m_iHardCurrency);
 		kvs.SetInt("Player.VIPTokens", m_iVIPTokens);
+		kvs.SetString("Player.KnightName", m_knightName);
+		kvs.SetBool("Player.HasEverCancelledGPGSLogin", m_bHasEverCancelledGPGSLogin);
 	}
 }

@@ -14,15 +14,29 @@ public class Global : MonoBehaviour
 		CoreValues.Init();
 		PTInterventionSystem.Init((PTUIIInterventionData)PTXmlResources.Instance.Find("PTUIIInterventionData"));
 
-		// the IAP catalogue and the remote campaigns register their parts of the save before it loads
+		// the IAP catalogue, the remote campaigns and the social layer register their parts of the
+		// save before it loads
 		GameData.GetInstance().IAPCollection.Initialise();
 		GameData.GetInstance().RegisterSaveGameHandlers(PTIAPs.GetInstance().Load, PTIAPs.GetInstance().Save);
 		DDNACampaignManager.GetInstance().Init();
+		GameData.GetInstance().RegisterSaveGameHandlers(PTFacebookInterface.GetInstance().Load, PTFacebookInterface.GetInstance().Save);
 		GameData.GetInstance().LoadSaveGame();
 		DDNACampaignManager.GetInstance().OnBoot();
 
+		PTFacebookInterface.GetInstance().Init();
+		PTGPGServicesManager.GetInstance().Initialise(OnPlayGamesSignIn);
+		BackEnd.GetInstance().Login();
+
 		PTPoolManager.Init();
 		Debug.Log("Global: version " + PTVersionNumber.GetCurrentVersionNumberStr() + ", core values " + (CoreValues.Get() != null ? "loaded" : "missing"));
+	}
+
+	private static void OnPlayGamesSignIn(bool bSuccess)
+	{
+		if (bSuccess)
+		{
+			BackEnd.GetInstance().LoginWithGoogle();
+		}
 	}
 
 	/// <summary>
@@ -36,6 +50,7 @@ public class Global : MonoBehaviour
 	void Update()
 	{
 		PTIAPs.GetInstance().Update();
+		PTFacebookInterface.GetInstance().Update();
 	}
 
 	void LateUpdate()

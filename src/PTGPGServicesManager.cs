@@ -200,10 +200,10 @@ public class PTGPGServicesManager
 
     public void RequestServerAuthCode(Action<bool, string> onGetAuthCode)
     {
-        // The callback is stored after the request starts, so a synchronous reply would find it
-        // unset; only one request can be pending at a time.
-        PlayGamesPlatform.Instance.GetServerAuthCode(OnGetServerAuthCode);
+        // The callback is stored before the request starts, so a reply that comes at once finds
+        // it; only one request can be pending at a time.
         m_authCodeCallback = onGetAuthCode;
+        PlayGamesPlatform.Instance.GetServerAuthCode(OnGetServerAuthCode);
     }
 
     public void OnGetServerAuthCode(CommonStatusCodes status, string code)

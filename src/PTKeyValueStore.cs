@@ -107,18 +107,20 @@ public class PTKeyValueStore
 		return sb.ToString();
 	}
 
-	public static PTKeyValueStore FromText(string text)
+	/// <summary>
+	/// Replaces the values with those of a text form.
+	/// </summary>
+	public void ReadText(string text)
 	{
-		PTKeyValueStore kvs = new PTKeyValueStore();
+		m_values.Clear();
 		foreach (string line in text.Split('\n'))
 		{
 			int tab = line.IndexOf('\t');
 			if (tab > 0)
 			{
-				kvs.m_values[Unescape(line.Substring(0, tab))] = Unescape(line.Substring(tab + 1));
+				m_values[Unescape(line.Substring(0, tab))] = Unescape(line.Substring(tab + 1));
 			}
 		}
-		return kvs;
 	}
 
 	static string Escape(string s)

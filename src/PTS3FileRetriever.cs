@@ -133,9 +133,8 @@ public class PTS3FileRetriever : MonoBehaviour
 				yield return requestDate;
 				dateString = GetServerTime( requestDate.text );
 
-				// GetServerTime returns null for unparsable JSON, but a blank body gives an empty
-				// string and reaches signing.
-				if( !string.IsNullOrEmpty( requestDate.error ) || dateString == null )
+				// GetServerTime returns null for unparsable JSON and an empty string for a blank body.
+				if( !string.IsNullOrEmpty( requestDate.error ) || string.IsNullOrEmpty( dateString ) )
 				{
 					PassResponseToObject (null, responseHandlerFunction, TargetObject);
 					yield break;
@@ -342,7 +341,7 @@ public class PTS3FileRetriever : MonoBehaviour
 	
 	/// <summary>
 	/// Leaves A-Z, a-z, 0-9, '_', '-', '~' and '.' as they are, and slash unless encodeSlash is
-	/// set; other characters become their UTF-8 bytes in uppercase hex, e.g. space gives "20".
+	/// set; other characters become their UTF-8 bytes in uppercase hex, e.g. space gives "%20".
 	/// </summary>
 	public static string UriEncode (string input, bool encodeSlash)
 	{
@@ -356,8 +355,9 @@ public class PTS3FileRetriever : MonoBehaviour
 			} else if (ch == '/') {
 				result.Append (encodeSlash ? "%2F" : ch.ToString ());
 			} else {
-				// ConvertStringToHex returns just the hex digits, so no '%' is placed before them.
-				result.Append (ConvertStringToHex (ch.ToString (), Encoding.UTF8));
+				foreach (byte b in Encoding.UTF8.GetBytes (ch.ToString ())) {
+					result.AppendFormat ("%{0:X2}", b);
+				}
 			}
 		}
 		

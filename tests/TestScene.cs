@@ -16,6 +16,11 @@ public abstract class TestScene
 		ForgetSingletons();
 		PTInterventionSystem.ClearIntervention();
 		PTStoreManager.ResetForTest();
+		PTCloudFile.SetRetrievedCloudSave(null);
+		FB.Reset();
+		GooglePlayGames.PlayGamesPlatform.Reset();
+		Prime31.EtceteraAndroid.Calls.Clear();
+		WWW.HostOverrides.Clear();
 		PTAdvertisingOfferwall.SetAvailableForTest(false);
 		foreach (string decisionPoint in Enum.GetNames(typeof(DDNACampaignManager.DecisionPoints)))
 			DeltaDNA.DDNA.Instance.SetEngagementResponse(decisionPoint, null);

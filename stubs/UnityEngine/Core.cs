@@ -176,3 +176,13 @@ namespace UnityEngine.Assertions
 	/// <summary>Unity's assertions (no script calls one).</summary>
 	public static class Assert { }
 }
+
+namespace UnityEngine
+{
+	/// <summary>The device's identity, as the host sets it.</summary>
+	public static class SystemInfo
+	{
+		public static string deviceUniqueIdentifier = "headless-device-0001";
+		public static string deviceName = "Headless";
+	}
+}

@@ -1,0 +1,215 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+using GooglePlayGames;
+using UnityEngine;
+using Xunit;
+
+public class OnlineTests : TestScene
+{
+	[Fact]
+	public void BootSignsInToTheBackEndWithTheDeviceThenGoogle()
+	{
+		Boot();
+		Assert.True(BackEnd.GetInstance().IsGameSparksLoggedIn);
+		string deviceUser = BackEnd.GetInstance().GetUserID();
+		EngineHost.Frames(3, 0.1f);
+		Assert.True(PTGPGServicesManager.GetInstance().IsAuthenticated());
+		Assert.Single(PlayGamesPlatform.ServerAuthCodes);
+		Assert.NotEqual(deviceUser, BackEnd.GetInstance().GetUserID());
+	}
+
+	[Fact]
+	public void FacebookLoginPermissionsLogoutAndSavedState()
+	{
+		Boot();
+		PTFacebookInterface fb = PTFacebookInterface.GetInstance();
+		List<string> results = new List<string>();
+		fb.LoginCallback = (success, first) => results.Add(success + "/" + first);
+		fb.Login();
+		Assert.Equal(new[] { "True/True" }, results.ToArray());
+		Assert.True(fb.IsLoggedIn());
+		Assert.True(fb.HasPermission("user_friends"));
+		Assert.False(fb.HasPublishPermissions());
+		Assert.Equal("Test User", fb.UserName);
+		GameData.GetInstance().SaveGameNow();
+
+		Boot();
+		fb = PTFacebookInterface.GetInstance();
+		Assert.True(fb.WasLoggedIn && fb.HasEverLoggedIn);
+		Assert.Equal("True/False", results[1]);
+		fb.Logout();
+		Assert.False(fb.IsLoggedIn());
+		FB.CancelNextLogin = true;
+		fb.Login();
+		Assert.False(fb.IsLoggedIn());
+		Assert.Equal(2, results.Count);
+	}
+
+	[Fact]
+	public void PlayGamesSignInAchievementsScoresAndCancel()
+	{
+		Boot();
+		EngineHost.Frames(2, 0.1f);
+		PTGPGServicesManager gpgs = PTGPGServicesManager.GetInstance();
+		Assert.Equal("Test Player", gpgs.GetLocalPlayerName());
+		gpgs.UnlockAchievement("ach_first_blood");
+		gpgs.IncrementAchievement("ach_hundred_kills", 3);
+		gpgs.SubmitScore("lb_score", 1234);
+		string code = null;
+		gpgs.RequestServerAuthCode((ok, c) => code = ok ? c : "failed");
+		EngineHost.Frames(2, 0.1f);
+		Assert.Equal(100.0, PlayGamesPlatform.AchievementProgress["ach_first_blood"]);
+		Assert.Equal(3, PlayGamesPlatform.AchievementSteps["ach_hundred_kills"]);
+		Assert.Equal(1234, PlayGamesPlatform.Scores["lb_score"]);
+		Assert.Equal(PlayGamesPlatform.ServerAuthCodes[PlayGamesPlatform.ServerAuthCodes.Count - 1], code);
+
+		gpgs.SignOut();
+		PlayGamesPlatform.CancelNextSignIn = true;
+		gpgs.Authenticate(true);
+		EngineHost.Frames(2, 0.1f);
+		Assert.False(gpgs.IsAuthenticated());
+		Assert.True(GameData.GetInstance().GetPlayerData().GetHasEverCancelledGPGSLogin());
+		EngineHost.Frame(0.1f);
+
+		Boot();
+		EngineHost.Frames(2, 0.1f);
+		Assert.False(PTGPGServicesManager.GetInstance().IsAuthenticated());
+		Assert.True(PTGPGServicesManager.GetInstance().AuthenticationAttempted());
+	}
+
+	static PTCloudSaveManager CloudSaveScene()
+	{
+		new GameObject("[PTAudio]").AddComponent<PTAudio>();
+		Boot();
+		PTUIDialogBase conflict = Scene.Inactive<PTUIDialogBase>("UIDialog_SaveConflict");
+		PTUIDialogManager dialogs = Scene.Dialogs();
+		EngineHost.Set(dialogs, "m_externallyReferencedDialogs", new List<PTUIDialogBase> { conflict });
+		PTCloudSaveManager manager = Scene.Inactive<PTCloudSaveManager>("[CloudSave]");
+		EngineHost.Set(manager, "m_confirmCloudDialog", Scene.Definition("ConfirmCloud", "", "STR_OK", "STR_OK", null));
+		EngineHost.Set(manager, "m_confirmLocalDialog", Scene.Definition("ConfirmLocal", "", "STR_OK", "STR_OK", null));
+		manager.gameObject.SetActive(true);
+
+		PTKeyValueStore cloud = new PTKeyValueStore();
+		cloud.SetInt("SaveVersion", 1);
+		cloud.SetInt("Player.m_HardCurrency", 999);
+		cloud.SetString("DeviceName", "Other phone");
+		cloud.SetDateTime("DateTimeStamp", DateTime.UtcNow.AddDays(-1));
+		PlayGamesPlatform.SavedGames["savedata.dat"] = Encoding.UTF8.GetBytes(cloud.ToText());
+		GameData.GetInstance().GetPlayerData().AddCurrency(5, ECurrencyType.Hard);
+		EngineHost.Frames(2, 0.1f);
+		manager.RequestCloudSaveRead();
+		EngineHost.Frames(3, 0.1f);
+		Assert.True(PTCloudSaveManager.NeedsResolve());
+		Assert.Equal("Other phone", PTCloudSaveManager.GetCloudSaveInfo().device);
+		Assert.Equal(5, PTCloudSaveManager.GetLocalSaveInfo().hardCurr);
+		PTCloudSaveManager.CheckConflicts();
+		EngineHost.Frame(0.1f);
+		Assert.True(conflict.IsOpen());
+		return manager;
+	}
+
+	[Fact]
+	public void ChoosingTheCloudSaveConfirmsAndLoadsIt()
+	{
+		PTCloudSaveManager manager = CloudSaveScene();
+		PTCloudSaveManager.TakeCloudSave(true);
+		EngineHost.Frames(2, 0.1f);
+		Assert.Same(PTUIDialogManager.GetDefaultDialog(), PTUIDialogManager.GetActiveDialog());
+		manager.OnConfirmCloud();
+		Assert.Equal(999, GameData.GetInstance().GetPlayerData().GetCurrency(ECurrencyType.Hard));
+		Assert.False(PTCloudSaveManager.NeedsResolveOrResolveInProgress());
+	}
+
+	[Fact]
+	public void ChoosingTheLocalSaveKeepsIt()
+	{
+		PTCloudSaveManager manager = CloudSaveScene();
+		PTCloudSaveManager.TakeCloudSave(false);
+		manager.OnCancelChoice();
+		PTCloudSaveManager.TakeCloudSave(false);
+		manager.OnConfirmLocal();
+		Assert.Equal(5, GameData.GetInstance().GetPlayerData().GetCurrency(ECurrencyType.Hard));
+		Assert.False(GameData.GetInstance().GetSaveData().IsConflicted());
+	}
+
+	class Receiver : MonoBehaviour
+	{
+		public List<S3ResponseRecievedMessageArgs> Responses = new List<S3ResponseRecievedMessageArgs>();
+		void OnFile(S3ResponseRecievedMessageArgs args) { Responses.Add(args); }
+	}
+
+	static string Download(PTS3FileRetriever retriever, Receiver receiver, PTS3FileRetriever.S3AuthType auth)
+	{
+		receiver.Responses.Clear();
+		retriever.S3Request_GET("settings.json", auth, "OnFile", receiver.gameObject);
+		for (int i = 0; i < 200 && receiver.Responses.Count == 0; i++)
+		{
+			EngineHost.Frame(0.02f);
+			System.Threading.Thread.Sleep(5);
+		}
+		WWW response = receiver.Responses[0].Response;
+		return response == null ? null : (string.IsNullOrEmpty(response.error) ? response.text : "error " + response.error);
+	}
+
+	[Fact]
+	public void S3DownloadsPublicAndSignedFilesAndRetriesWithTheServerDate()
+	{
+		string folder = Path.Combine(EngineHost.PersistentDataPath, "s3");
+		Directory.CreateDirectory(Path.Combine(folder, PTServerSettings.AWSBucketName));
+		File.WriteAllText(Path.Combine(folder, PTServerSettings.AWSBucketName, "settings.json"), "{\"reward\":5}");
+		S3.LocalS3Server server = new S3.LocalS3Server();
+		server.Start(folder, PTServerSettings.AWSAccessKeyID, PTServerSettings.AWSSecretAccessKey, true);
+		server.RouteHosts("s3.amazonaws.com", "timeserver.example");
+		try
+		{
+			PTS3FileRetriever retriever = new GameObject("S3").AddComponent<PTS3FileRetriever>();
+			Receiver receiver = new GameObject("Receiver").AddComponent<Receiver>();
+			Assert.Equal("{\"reward\":5}", Download(retriever, receiver, PTS3FileRetriever.S3AuthType.None));
+			Assert.Equal("{\"reward\":5}", Download(retriever, receiver, PTS3FileRetriever.S3AuthType.SigV2));
+
+			server.ClockOffset = TimeSpan.FromHours(3);
+			int before = server.Requests.Length;
+			Assert.Equal("{\"reward\":5}", Download(retriever, receiver, PTS3FileRetriever.S3AuthType.SigV2));
+			Assert.Equal(3, server.Requests.Length - before);
+			Assert.Contains(" 403", server.Requests[before]);
+
+			server.ClockOffset = TimeSpan.Zero;
+			PTServerSettings.AWSSecretAccessKey = "wrong";
+			PTS3FileRetriever wrongKey = new GameObject("S3Wrong").AddComponent<PTS3FileRetriever>();
+			Assert.StartsWith("error 403", Download(wrongKey, receiver, PTS3FileRetriever.S3AuthType.SigV2));
+
+			EngineHost.Reachability = NetworkReachability.NotReachable;
+			Assert.Null(Download(retriever, receiver, PTS3FileRetriever.S3AuthType.SigV2));
+			Assert.Equal("%20%E2%82%AC/a", PTS3FileRetriever.UriEncode(" €/a", false));
+		}
+		finally
+		{
+			PTServerSettings.AWSSecretAccessKey = "game-content-reader-secret";
+			server.Stop();
+		}
+	}
+
+	[Fact]
+	public void RatingMarksRatedOrCountsDeclines()
+	{
+		Boot();
+		GameDataSettings settings = GameData.GetInstance().GetSettings();
+		settings.MissionCompletedCountSinceLastReviewGameDialogPrompted = 4;
+		PTRating.GetInstance().OnUserDeclinedToRate();
+		PTRating.GetInstance().OnUserDeclinedToRate();
+		Assert.Equal(2, settings.PlayerDeclinedToRateGameCount);
+		Assert.Equal(0, settings.MissionCompletedCountSinceLastReviewGameDialogPrompted);
+		Assert.False(PTRating.GetInstance().HasUserRatedBefore());
+		PTRating.GetInstance().GoToAppStorePage();
+		Assert.True(settings.PlayerHasRatedGameBefore);
+		Assert.Contains("openReviewPageInPlayStore(False)", Prime31.EtceteraAndroid.Calls);
+		PTRating.GetInstance().OnUserDeclinedToRateForever();
+		EngineHost.Frame(0.1f);
+
+		Boot();
+		Assert.True(PTRating.GetInstance().HasUserRatedBefore());
+		Assert.True(GameData.GetInstance().GetSettings().PlayerDeclinedToRateGameForever);
+	}
+}
