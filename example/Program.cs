@@ -27,6 +27,7 @@ static class Program
 		Scene.Screens(Scene.Inactive<UIScreen_UpdateInfo>("UpdateInfo"));
 		Scene.MissionParts mission = Scene.Mission();
 		AttackableObject enemy = Scene.Enemy("Ork Boy", AttackableLockType.GroundTroop, new Vector3(0, 0, 40));
+		FB_BaseTutorial tutorial = IntroTutorial();
 
 		// a pooled piece of debris, thrown by an explosion
 		GameObject debris = EngineHost.NewPrefab("Debris");
@@ -36,6 +37,7 @@ static class Program
 
 		EngineHost.Frame(1f / 30f);
 		music.PlayMusic(null, true, 1f, 0.5f);
+		tutorial.Show();
 		GameObject downloads = new GameObject("[Downloads]");
 		downloads.AddComponent<DownloadLog>();
 		downloads.AddComponent<PTS3FileRetriever>().S3Request_GET("settings.json", PTS3FileRetriever.S3AuthType.SigV2, "OnDownloaded");
@@ -48,11 +50,25 @@ static class Program
 
 		Debug.Log("Example: debris at " + piece.transform.position + " after " + Time.frameCount + " frames; internet " + (PTInternet.IsConnected() ? "reachable" : "not reachable"));
 		Debug.Log("Example: camera at " + mission.Cameras.GetMainCamera().transform.position + ", enemy '" + enemy.UnitID + "' " + (enemy.IsOnScreen() ? "on screen" : "off screen"));
+		Debug.Log("Example: tutorial '" + tutorial.name + "' " + (tutorial.IsRunning() ? "running" : "done"));
 		FreebladeIAPs catalogue = GameData.GetInstance().IAPCollection;
 		Debug.Log("Example: store catalogue of " + catalogue.GetNumItems() + " packs, " + catalogue.GetCurrentAvailableIAPList(FB_IAPItem.IAPType.SoftCurrency | FB_IAPItem.IAPType.HardCurrency | FB_IAPItem.IAPType.Deal).Count + " on offer (the store stand-in is unpaid)");
 		Debug.Log("Example: back end " + (BackEnd.GetInstance().IsGameSparksLoggedIn ? "signed in as " + BackEnd.GetInstance().GetUserID() : "signed out") + ", Play Games " + (PTGPGServicesManager.GetInstance().IsAuthenticated() ? "signed in" : "signed out"));
 		Debug.Log("Example: music '" + music.GetCurrentClipMusicID() + "' playing " + music.IsMusicPlaying() + "; screen '" + PTUIScreenManager.GetInstance().GetCurrentScreen().GetName() + "'");
 		s3.Stop();
+	}
+
+	/// <summary>
+	/// The level's intro tutorial: an info box for a second, then it closes.
+	/// </summary>
+	static FB_BaseTutorial IntroTutorial()
+	{
+		FB_BaseTutorial tutorial = Scene.Inactive<FB_BaseTutorial>("IntroTutorial");
+		BaseTutorial_ToggleLargeCentralInfoBox show = Scene.Under<BaseTutorial_ToggleLargeCentralInfoBox>("ShowInfo", tutorial.transform);
+		EngineHost.Set(show, "StringID", "STR_TUT_SHOP_MESSAGE");
+		EngineHost.Set(Scene.Under<BaseTutorial_Wait>("Wait", tutorial.transform), "fTimeToWait", 1.0f);
+		EngineHost.Set(Scene.Under<BaseTutorial_ToggleLargeCentralInfoBox>("HideInfo", tutorial.transform), "visible", false);
+		return tutorial;
 	}
 }
 

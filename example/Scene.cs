@@ -151,6 +151,7 @@ public static class Scene
 		public Player Player;
 		public CameraManager Cameras;
 		public HUD Hud;
+		public TutorialHUD TutorialHud;
 	}
 
 	/// <summary>Armour that takes full damage from every attack type.</summary>
@@ -177,6 +178,14 @@ public static class Scene
 		m.Player.Armor = Armour(1000f);
 		m.Player.Armor.IsPlayer = true;
 		EngineHost.Set(m.Player, "m_footStepAudio", m.Player.gameObject.AddComponent<PlayerFootStepAudio>());
+		MeleePlayer melee = m.Player.gameObject.AddComponent<MeleePlayer>();
+		AttackDef meleeAttack = ScriptableObject.CreateInstance<AttackDef>();
+		meleeAttack.Source = AttackSource.Player;
+		meleeAttack.Type = AttackType.Melee;
+		meleeAttack.PlayerSlot = ItemSlot.Weapon_Melee;
+		meleeAttack.PlayerDamageScale = 1.5f;
+		EngineHost.Set(melee, "m_meleeAttack", meleeAttack);
+		EngineHost.Set(m.Player, "m_meleePlayer", melee);
 
 		Camera main = Under<Camera>("MainCamera", root.transform);
 		main.gameObject.AddComponent<OffCenterProjection>();
@@ -194,11 +203,24 @@ public static class Scene
 		EngineHost.Set(m.Hud, "m_lockedTargetTemplate", Inactive<HUDLockedTarget>("LockedTarget", m.Hud.transform));
 		EngineHost.Set(m.Hud, "m_cutsceneWeaponsDisabledText", Inactive<RectTransform>("WeaponsDisabled", m.Hud.transform).gameObject);
 		EngineHost.Set(m.Hud, "m_outOfAmmoText", Inactive<RectTransform>("OutOfAmmo", m.Hud.transform).gameObject);
+		EngineHost.Set(m.Hud, "m_pauseButton", Under<HUDPauseButton>("PauseButton", m.Hud.transform));
+		EngineHost.Set(m.Hud, "m_shieldButton", new GameObject("ShieldButton"));
+		m.Hud.m_MeleeTimingIndicator = Under<HUDMeleeTimingIndicator>("MeleeBar", m.Hud.transform);
+		m.Hud.m_MeleeTimingIndicator.m_AllChevrons = new[] { new GameObject("ChevronTop"), new GameObject("ChevronBottom") };
+
+		m.TutorialHud = Under<TutorialHUD>("TutorialHUD", root.transform);
+		foreach (string part in new[] { "m_tapOnMeleeIndicator", "m_demoText", "m_meleeBarInteraction", "m_zoomTutorialElements", "m_largeCentralDialog" })
+			EngineHost.Set(m.TutorialHud, part, new GameObject(part.Substring(2)));
+		EngineHost.Set(m.TutorialHud, "m_largeCentralText", Text("LargeCentralText", m.TutorialHud.transform));
+		EngineHost.Set(m.TutorialHud, "m_zoomKnightImage", Under<UnityEngine.UI.RawImage>("ZoomKnight", m.TutorialHud.transform));
+		EngineHost.Set(m.TutorialHud, "m_zoomKnightImagePath", "ore_40000");
+		Under<TutorialBackgroundWithHole>("TutorialBackground", root.transform);
 
 		m.Game = root.AddComponent<Game>();
 		EngineHost.Set(m.Game, "m_player", m.Player);
 		EngineHost.Set(m.Game, "m_HUD", m.Hud);
 		EngineHost.Set(m.Game, "m_cameraManager", m.Cameras);
+		EngineHost.Set(m.Game, "m_tutorialHUD", m.TutorialHud);
 		root.SetActive(true);
 		return m;
 	}

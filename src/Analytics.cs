@@ -51,6 +51,32 @@ public class Analytics : PTAnalytics
 		RecordEvent("transaction", parameters);
 	}
 
+	public void RecordEvent_TutorialStarted(string tutorialName)
+	{
+		RecordTutorialEvent("tutorialStarted", tutorialName, null);
+	}
+
+	public void RecordEvent_Tutorial(string tutorialName)
+	{
+		RecordTutorialEvent("tutorialCompleted", tutorialName, null);
+	}
+
+	public void RecordEvent_TutorialAborted(string tutorialName, string reason)
+	{
+		RecordTutorialEvent("tutorialAborted", tutorialName, reason);
+	}
+
+	private void RecordTutorialEvent(string eventName, string tutorialName, string reason)
+	{
+		Dictionary<string, object> parameters = new Dictionary<string, object>();
+		parameters["tutorialName"] = tutorialName;
+		if (reason != null)
+		{
+			parameters["reason"] = reason;
+		}
+		RecordEvent(eventName, parameters);
+	}
+
 	public void RecordEvent_OfferwallState(EOfferwallType type, string placement, int reward, int visits, int successes)
 	{
 		Dictionary<string, object> parameters = new Dictionary<string, object>();

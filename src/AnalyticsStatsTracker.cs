@@ -8,6 +8,8 @@ public class AnalyticsStatsTracker
 	public enum ECount
 	{
 		CarapaceUses,
+		TutorialsStarted,
+		TutorialsCompleted,
 	}
 
 	private Dictionary<ECount, int> m_counts = new Dictionary<ECount, int>();
@@ -15,6 +17,16 @@ public class AnalyticsStatsTracker
 	public void Count(ECount what)
 	{
 		m_counts[what] = GetCount(what) + 1;
+	}
+
+	public void OnTutorialStarted()
+	{
+		Count(ECount.TutorialsStarted);
+	}
+
+	public void OnTutorialCompleted()
+	{
+		Count(ECount.TutorialsCompleted);
 	}
 
 	public int GetCount(ECount what)

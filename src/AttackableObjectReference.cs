@@ -10,9 +10,9 @@ public class AttackableObjectReference
 		m_object = obj;
 	}
 
-	public AttackableObject Get()
+	public AttackableObject Attackable
 	{
-		return m_object;
+		get { return m_object; }
 	}
 
 	public bool IsValid()

@@ -17,6 +17,11 @@ public class Game : MonoBehaviour
 	[SerializeField]
 	private CameraManager m_cameraManager;
 
+	[SerializeField]
+	private TutorialHUD m_tutorialHUD;
+
+	private bool m_bPaused = false;
+
 	public static Game GetInstance()
 	{
 		return s_instance;
@@ -60,6 +65,25 @@ public class Game : MonoBehaviour
 	public CameraManager GetCameraManager()
 	{
 		return m_cameraManager;
+	}
+
+	public TutorialHUD GetTutorialHUD()
+	{
+		return m_tutorialHUD;
+	}
+
+	public bool IsPaused()
+	{
+		return m_bPaused;
+	}
+
+	/// <summary>
+	/// Pausing stops game time.
+	/// </summary>
+	public void SetPaused(bool bPaused)
+	{
+		m_bPaused = bPaused;
+		Time.timeScale = bPaused ? 0.0f : 1.0f;
 	}
 
 	public void OnWeaponOutOfAmmo(SelectedWeaponType weapon)

@@ -19,6 +19,7 @@ public class GameData
 	private List<SaveGameHandler> m_saveHandlers = new List<SaveGameHandler>();
 	private PTCloudSaveKeyValueStore m_saveData;
 	private GameDataSettings m_settings = new GameDataSettings();
+	private GameDataTutorials m_tutorials = new GameDataTutorials();
 	private GameDataLevelling m_levelling = new GameDataLevelling();
 	private GameDataPlayer m_player = new GameDataPlayer();
 	private KnightState m_activeKnight = new KnightState();
@@ -50,6 +51,7 @@ public class GameData
 		data.m_IAPCollection = (FreebladeIAPs)PTXmlResources.Instance.Find("FreebladeIAPs");
 		data.m_levels = (LevelDefs)PTXmlResources.Instance.Find("LevelDefs");
 		data.RegisterSaveGameHandlers(data.m_settings.Load, data.m_settings.Save);
+		data.RegisterSaveGameHandlers(data.m_tutorials.Load, data.m_tutorials.Save);
 		data.RegisterSaveGameHandlers(data.m_player.Load, data.m_player.Save);
 		data.RegisterSaveGameHandlers(data.m_consumables.Load, data.m_consumables.Save);
 		data.RegisterSaveGameHandlers(data.m_advertising.Load, data.m_advertising.Save);
@@ -70,6 +72,11 @@ public class GameData
 	public GameDataSettings GetSettings()
 	{
 		return m_settings;
+	}
+
+	public GameDataTutorials GetTutorials()
+	{
+		return m_tutorials;
 	}
 
 	public GameDataLevelling GetLevellingData()

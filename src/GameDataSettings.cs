@@ -9,6 +9,8 @@ public class GameDataSettings
 	public int PlayerDeclinedToRateGameCount = 0;
 	public bool PlayerDeclinedToRateGameForever = false;
 	public int MissionCompletedCountSinceLastReviewGameDialogPrompted = 0;
+	public bool SeenTutorial_Zoom_Pencil = false;
+	public bool SeenTutorial_Zoom_3DTouch = false;
 
 	public void Load(PTKeyValueStore kvs)
 	{
@@ -18,6 +20,8 @@ public class GameDataSettings
 		PlayerDeclinedToRateGameCount = kvs.GetInt("Settings.DeclinedToRateCount", 0);
 		PlayerDeclinedToRateGameForever = kvs.GetBool("Settings.DeclinedToRateForever", false);
 		MissionCompletedCountSinceLastReviewGameDialogPrompted = kvs.GetInt("Settings.MissionsSinceRatePrompt", 0);
+		SeenTutorial_Zoom_Pencil = kvs.GetBool("Settings.SeenZoomPencil", false);
+		SeenTutorial_Zoom_3DTouch = kvs.GetBool("Settings.SeenZoom3DTouch", false);
 	}
 
 	public void Save(PTKeyValueStore kvs)
@@ -28,5 +32,7 @@ public class GameDataSettings
 		kvs.SetInt("Settings.DeclinedToRateCount", PlayerDeclinedToRateGameCount);
 		kvs.SetBool("Settings.DeclinedToRateForever", PlayerDeclinedToRateGameForever);
 		kvs.SetInt("Settings.MissionsSinceRatePrompt", MissionCompletedCountSinceLastReviewGameDialogPrompted);
+		kvs.SetBool("Settings.SeenZoomPencil", SeenTutorial_Zoom_Pencil);
+		kvs.SetBool("Settings.SeenZoom3DTouch", SeenTutorial_Zoom_3DTouch);
 	}
 }

@@ -12,7 +12,11 @@ public class HUD : MonoBehaviour
 		LockOn,
 	}
 
+	public HUDMeleeTimingIndicator m_MeleeTimingIndicator;
+
 	[SerializeField] private HUDLockedTarget m_lockedTargetTemplate;
+	[SerializeField] private HUDPauseButton m_pauseButton;
+	[SerializeField] private GameObject m_shieldButton;
 	[SerializeField] private GameObject m_cutsceneWeaponsDisabledText;
 	[SerializeField] private GameObject m_outOfAmmoText;
 	[SerializeField] private float m_fNoticeTime = 2.0f;
@@ -50,6 +54,40 @@ public class HUD : MonoBehaviour
 		m_bCrosshairVisible = bVisible;
 		m_vCrosshairPos = vScreenPos;
 		m_fCrosshairColour = fColour;
+	}
+
+	public bool IsCrosshairVisible()
+	{
+		return m_bCrosshairVisible;
+	}
+
+	public HUDPauseButton GetPauseButton()
+	{
+		return m_pauseButton;
+	}
+
+	public void ToggleAbilityToBlockWithShield(bool bEnabled)
+	{
+		m_shieldButton.SetActive(bEnabled);
+	}
+
+	public void ToggleMeleeBar(bool bShow)
+	{
+		m_MeleeTimingIndicator.gameObject.SetActive(bShow);
+	}
+
+	/// <summary>
+	/// A screen position (pixels) on the HUD's canvas.
+	/// </summary>
+	public Vector2 ScreenCoordsToCanvasCoords(Vector2 vScreenPos)
+	{
+		RectTransform canvas = transform as RectTransform;
+		if (canvas == null)
+		{
+			return vScreenPos;
+		}
+		Rect rect = canvas.rect;
+		return new Vector2(vScreenPos.x / Screen.width * rect.width, vScreenPos.y / Screen.height * rect.height);
 	}
 
 	public void TriggerCutsceneWeaponsDisabledText()

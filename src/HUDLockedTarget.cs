@@ -35,7 +35,7 @@ public class HUDLockedTarget : MonoBehaviour
 	{
 		if (m_target != null && m_target.IsValid() && CameraManager.GetInstance() != null)
 		{
-			transform.position = CameraManager.GetInstance().GetMainCamera().WorldToScreenPoint(m_target.Get().transform.position);
+			transform.position = CameraManager.GetInstance().GetMainCamera().WorldToScreenPoint(m_target.Attackable.transform.position);
 		}
 	}
 }

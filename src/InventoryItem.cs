@@ -22,6 +22,16 @@ public class InventoryItem
 		return m_template.m_name;
 	}
 
+	public ItemSlot GetSlot()
+	{
+		return m_template.m_slot;
+	}
+
+	public ItemSubType GetSubType()
+	{
+		return m_template.m_subType;
+	}
+
 	public int GetLevel()
 	{
 		return m_iLevel;

@@ -10,6 +10,14 @@ public class KnightState
 	private Dictionary<ItemSlot, InventoryItem> m_equipped = new Dictionary<ItemSlot, InventoryItem>();
 
 	/// <summary>
+	/// Equips an item in its slot, in place of the one there.
+	/// </summary>
+	public void EquipItem(InventoryItem item)
+	{
+		m_equipped[item.GetSlot()] = item;
+	}
+
+	/// <summary>
 	/// Null when the slot is empty.
 	/// </summary>
 	public InventoryItem GetEquippedItem(ItemSlot slot)

@@ -13,6 +13,10 @@ public class Player : AttackableObject
 
 	public PlayerCarapaceWeapon m_CarapaceWeapon;
 	public bool EnableShooting = true;
+	/// <summary>
+	/// Called for every tap on the screen.
+	/// </summary>
+	public System.Action m_onTapDel;
 
 	[SerializeField]
 	private EPlayerState m_eState = EPlayerState.Normal;
@@ -32,16 +36,63 @@ public class Player : AttackableObject
 	[SerializeField]
 	private float m_fFacingDistance = 100.0f;
 
-	private AttackableObject m_meleeOpponent = null;
+	[SerializeField]
+	private MeleePlayer m_meleePlayer;
 
+	private bool m_bThreatIndicatorTapEnabled = true;
+
+	/// <summary>
+	/// In melee while the melee player has an opponent.
+	/// </summary>
 	public EPlayerState GetState()
 	{
-		return m_eState;
+		return (m_meleePlayer != null && m_meleePlayer.IsInMelee()) ? EPlayerState.Melee : m_eState;
 	}
 
 	public bool IsInMeleeMode()
 	{
-		return m_eState == EPlayerState.Melee;
+		return GetState() == EPlayerState.Melee;
+	}
+
+	public MeleePlayer GetMeleePlayer()
+	{
+		return m_meleePlayer;
+	}
+
+	public bool IsThreatIndicatorTapEnabled()
+	{
+		return m_bThreatIndicatorTapEnabled;
+	}
+
+	public void SetThreatIndicatorTapEnabled(bool bEnabled)
+	{
+		m_bThreatIndicatorTapEnabled = bEnabled;
+	}
+
+	/// <summary>
+	/// A tap on the screen: the tap callbacks hear it, and in melee it is the melee tap.
+	/// </summary>
+	public void OnTap()
+	{
+		if (m_onTapDel != null)
+		{
+			m_onTapDel();
+		}
+		if (IsInMeleeMode())
+		{
+			m_meleePlayer.Tap();
+		}
+	}
+
+	void Update()
+	{
+		foreach (Touch touch in Input.touches)
+		{
+			if (touch.phase == TouchPhase.Began)
+			{
+				OnTap();
+			}
+		}
 	}
 
 	public float InvMeleeTimeScale()
@@ -51,7 +102,7 @@ public class Player : AttackableObject
 
 	public AttackableObject GetMeleeOpponent()
 	{
-		return m_meleeOpponent;
+		return (m_meleePlayer != null) ? m_meleePlayer.GetOpponent() : null;
 	}
 
 	public Transform GetTransform()

@@ -41,7 +41,7 @@ public class PlayerCarapaceMissiles : PlayerCarapaceWeapon
 		m_burstCoolDown = m_burstCoolDownTime;
 		if (m_firingTarget.AttackRef.IsValid())
 		{
-			m_firingTarget.AttackRef.Get().TakeDamage(GetBurstDamage());
+			m_firingTarget.AttackRef.Attackable.TakeDamage(GetBurstDamage());
 		}
 		if (--m_iBurstsLeft <= 0)
 		{
@@ -57,7 +57,7 @@ public class PlayerCarapaceMissiles : PlayerCarapaceWeapon
 		}
 		if (m_currentState == State.Turning)
 		{
-			Vector3 target = m_attackTargets[0].AttackRef.Get().transform.position;
+			Vector3 target = m_attackTargets[0].AttackRef.Attackable.transform.position;
 			m_endFacingVec = target - (transform.position + m_barrellOffset);
 		}
 		if (m_currentState != State.Idle && m_currentState != State.Locking)

@@ -24,6 +24,7 @@ namespace UnityEngine
 		/// <summary>The touches and keys Input reports.</summary>
 		public static readonly List<Touch> Touches = new List<Touch>();
 		public static readonly HashSet<KeyCode> KeysDown = new HashSet<KeyCode>();
+		public static bool TouchPressureSupported, StylusTouchSupported;
 		/// <summary>Stand-ins' own work for each frame (answers that arrive later), run after Update.</summary>
 		public static event Action FrameCallbacks;
 		/// <summary>Exceptions thrown by scripts during messages and coroutines (logged, as Unity does).</summary>
@@ -80,6 +81,7 @@ namespace UnityEngine
 			Exceptions.Clear();
 			Touches.Clear();
 			KeysDown.Clear();
+			TouchPressureSupported = StylusTouchSupported = false;
 			Time.Reset();
 			TriggerTracker.Reset();
 			Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;

@@ -1,5 +1,5 @@
-// Stand-in for Unity's input: the touches and keys the host sets (EngineHost.Touches, KeysDown);
-// there is no device.
+// Stand-in for Unity's input: the touches, keys and touch abilities the host sets (EngineHost.Touches,
+// KeysDown, TouchPressureSupported, StylusTouchSupported); there is no device.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -23,5 +23,7 @@ namespace UnityEngine
 		public static Touch[] touches { get { return EngineHost.Touches.ToArray(); } }
 		public static int touchCount { get { return EngineHost.Touches.Count; } }
 		public static bool GetKey(KeyCode key) { return EngineHost.KeysDown.Contains(key); }
+		public static bool touchPressureSupported { get { return EngineHost.TouchPressureSupported; } }
+		public static bool stylusTouchSupported { get { return EngineHost.StylusTouchSupported; } }
 	}
 }

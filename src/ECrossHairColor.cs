@@ -1,0 +1,8 @@
+/// <summary>
+/// The tutorial crosshair's colour.
+/// </summary>
+public enum ECrossHairColor
+{
+	Original,
+	Grey,
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// The size of the hole in the tutorial background.
+/// </summary>
+public enum ETutorialBackgroundHoleScale
+{
+	Small,
+	Big,
+	Giant,
+}
