@@ -24,7 +24,7 @@ static class Program
 		Scene.Dialogs();
 		Scene.Notifications();
 		Scene.PurchaseHelper();
-		Scene.Screens(Scene.Inactive<UIScreen_UpdateInfo>("UpdateInfo"));
+		Scene.FrontEnd(Scene.Inactive<UIScreen_UpdateInfo>("UpdateInfo"));
 		Scene.MissionParts mission = Scene.Mission();
 		AttackableObject enemy = Scene.Enemy("Ork Boy", AttackableLockType.GroundTroop, new Vector3(0, 0, 40));
 		FB_BaseTutorial tutorial = IntroTutorial();

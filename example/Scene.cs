@@ -286,4 +286,50 @@ public static class Scene
 		panel.gameObject.SetActive(true);
 		return panel;
 	}
+
+	/// <summary>Sets each named field to a styled text under the component.</summary>
+	public static void Texts(Component component, params string[] fields)
+	{
+		foreach (string field in fields)
+			EngineHost.Set(component, field, Text(field, component.transform));
+	}
+
+	/// <summary>
+	/// The front end: FrontEnd, the supply-drop and salvage screens, the dev menu (the first
+	/// screen), the dev missions and name entry screens, and "Home" with its popup manager.
+	/// </summary>
+	public static PTUIScreenManager FrontEnd(params PTUIScreen[] more)
+	{
+		Under<FrontEnd>("[FrontEnd]", null);
+		GameObject global = GameObject.Find("[Global]");
+		foreach (string debugView in new[] { "Debug_PerformanceCanvas", "Debug_MultiTouchDisplay" })
+			new GameObject(debugView).transform.SetParent(global.transform, false);
+
+		UIScreen_DevMenu devMenu = Inactive<UIScreen_DevMenu>("DevMenu");
+		Texts(devMenu, "m_lockToggleText", "m_autoLoadoutButtonText", "m_wargearCheatsButtonText", "m_interventionsButtonText", "m_qualityButton",
+			"m_resolutionButton", "m_bloomButton", "m_lutButton", "m_fakeMissionsButtonText", "m_languageText", "m_hideHUDButtonText", "m_showFPSButtonText",
+			"m_unlockXMissionsText", "m_showTouchesButtonText", "m_showGameplaySafezoneText", "m_meleeDebugButtonText",
+			"m_togglePatrolUnitDespawnDebugButtonText", "m_toggleAdDebugText", "m_abTestOutput", "m_iapSaleOutput");
+		EngineHost.Set(devMenu, "m_incrFakeCampaignMedalBtn", Under<PTUIScreenButton>("IncrCampaignMedals", devMenu.transform));
+		EngineHost.Set(devMenu, "m_incrFakePatrolMedalBtn", Under<PTUIScreenButton>("IncrPatrolMedals", devMenu.transform));
+		EngineHost.Set(devMenu, "m_debugAdvertsDialogDef", Definition("DebugAdverts", "", "", "STR_CONTINUE", Application.Quit));
+		EngineHost.Set(devMenu, "m_localNotificationDialogDef", Definition("LocalNotification", "", "", "STR_OK", null));
+
+		UIScreen_DevMissions devMissions = Inactive<UIScreen_DevMissions>("DevMissions");
+		LevelListEntry entry = Under<LevelListEntry>("LevelEntry", Under<RectTransform>("LevelList", devMissions.transform));
+		Texts(entry, "m_nameText");
+		devMissions.m_LevelListEntryTemplate = entry;
+
+		UIScreen_EnterName enterName = Inactive<UIScreen_EnterName>("EnterName");
+		foreach (string part in new[] { "m_hiddenElements", "m_buttonsFirstTime", "m_buttonsRename" })
+			EngineHost.Set(enterName, part, Under<RectTransform>(part.Substring(2), enterName.transform).gameObject);
+		EngineHost.Set(enterName, "m_knightNameInput", Under<KnightNameInput>("NameInput", enterName.transform));
+
+		UIFrontEndScreen home = Inactive<UIFrontEndScreen>("Home");
+		EngineHost.Set(home.gameObject.AddComponent<FrontEndPopupManager>(), "m_newVersionAvailableDialogDef", Definition("NewVersion", "STR_NEW_VERSION_TITLE", "STR_NEW_VERSION_MESSAGE", "STR_OK", null));
+
+		List<PTUIScreen> screens = new List<PTUIScreen> { devMenu, devMissions, enterName, home, Inactive<UIFrontEndScreen>("SupplyDrops"), Inactive<UIScreen_OpenSalvage>("OpenSalvage") };
+		screens.AddRange(more);
+		return Screens(screens.ToArray());
+	}
 }

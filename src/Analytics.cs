@@ -77,6 +77,13 @@ public class Analytics : PTAnalytics
 		RecordEvent(eventName, parameters);
 	}
 
+	public void RecordEvent_NameUpdated(string knightName)
+	{
+		Dictionary<string, object> parameters = new Dictionary<string, object>();
+		parameters["knightName"] = knightName;
+		RecordEvent("nameUpdated", parameters);
+	}
+
 	public void RecordEvent_OfferwallState(EOfferwallType type, string placement, int reward, int visits, int successes)
 	{
 		Dictionary<string, object> parameters = new Dictionary<string, object>();

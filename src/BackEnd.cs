@@ -11,6 +11,7 @@ public class BackEnd
 	private static BackEnd s_instance;
 
 	private string m_userID = string.Empty;
+	private string m_sentDisplayName = string.Empty;
 
 	public static BackEnd GetInstance()
 	{
@@ -46,6 +47,75 @@ public class BackEnd
 			if (success)
 			{
 				new GoogleConnectRequest().setParam("code", code).Send(OnAuthenticated);
+			}
+		});
+	}
+
+	/// <summary>
+	/// Signs in again when the server is not signed in (bForce: always).
+	/// </summary>
+	public void UpdateBackEndSupported(bool bForce, bool bSilent)
+	{
+		if (bForce || !IsGameSparksLoggedIn)
+		{
+			Login();
+		}
+	}
+
+	/// <summary>
+	/// Sends the knight's name when it differs from the one last sent (bForce: always).
+	/// </summary>
+	public void CheckForUserNameUpdate(bool bForce)
+	{
+		string name = GameData.GetInstance().GetPlayerData().GetKnightName();
+		if (IsGameSparksLoggedIn && (bForce || name != m_sentDisplayName))
+		{
+			SendEvent("SET_DISPLAY_NAME", "displayName", name, response => m_sentDisplayName = name);
+		}
+	}
+
+	public void TestGetFriends()
+	{
+		SendEvent("GET_FRIENDS", null, null, response => Debug.Log("BackEnd: friends " + (response.ScriptData != null ? response.ScriptData.GetString("friends") : "none")));
+	}
+
+	public void MarkTestEventCompleted()
+	{
+		SendEvent("TEST_EVENT_COMPLETED", null, null, null);
+	}
+
+	/// <summary>
+	/// The rewards the server holds for the player: each with its id, currency and amount.
+	/// </summary>
+	public void RequestPendingRewards(System.Action<System.Collections.Generic.List<GameSparks.Core.GSData>> onRewards)
+	{
+		SendEvent("GET_PENDING_REWARDS", null, null, response => onRewards(response.ScriptData != null ? response.ScriptData.GetGSDataList("rewards") : new System.Collections.Generic.List<GameSparks.Core.GSData>()));
+	}
+
+	public void ClaimReward(string rewardID)
+	{
+		SendEvent("CLAIM_REWARD", "rewardId", rewardID, null);
+	}
+
+	/// <summary>
+	/// Sends a cloud-code event; the handler hears only answers without errors.
+	/// </summary>
+	private void SendEvent(string eventKey, string attribute, string value, System.Action<LogEventResponse> onResponse)
+	{
+		LogEventRequest request = new LogEventRequest().SetEventKey(eventKey);
+		if (attribute != null)
+		{
+			request.SetEventAttribute(attribute, value);
+		}
+		request.Send(response =>
+		{
+			if (response.HasErrors)
+			{
+				Debug.LogWarning("BackEnd: " + eventKey + " failed");
+			}
+			else if (onResponse != null)
+			{
+				onResponse(response);
 			}
 		});
 	}

@@ -31,6 +31,22 @@ public class GameData
 	private UnlockDefs m_unlockDefs;
 	private FreebladeIAPs m_IAPCollection;
 	private LevelDefs m_levels;
+	private GameDataNotifications m_notifications = new GameDataNotifications();
+	private int m_iNewVersionNotified = 0;
+	private bool m_bPatrolNotificationShown = false;
+
+	private const int c_iPatrolUnlockLevel = 5;
+
+	// development switches (the dev menu's), kept in the save
+	public bool AutoLoadoutEnabled;
+	public bool WargearCheatButtonsEnabled;
+	public bool InterventionsDisabled;
+	public bool HideHUD;
+	public bool MeleeDebugTextEnabled;
+	public bool PatrolUnitDespawnAssertEnabled;
+	public bool ShowFPS;
+	public bool FakeMissionsEnabled;
+	public bool ShowGameplaySafezone;
 	private bool m_bSaveRequested = false;
 
 	public static GameData GetInstance()
@@ -56,6 +72,7 @@ public class GameData
 		data.RegisterSaveGameHandlers(data.m_consumables.Load, data.m_consumables.Save);
 		data.RegisterSaveGameHandlers(data.m_advertising.Load, data.m_advertising.Save);
 		data.RegisterSaveGameHandlers(data.m_unlockDefs.Load, data.m_unlockDefs.Save);
+		data.RegisterSaveGameHandlers(data.LoadOwnState, data.SaveOwnState);
 	}
 
 	private static string GetSaveFilePath()
@@ -130,6 +147,99 @@ public class GameData
 	public UnlockDefs GetUnlockDefs()
 	{
 		return m_unlockDefs;
+	}
+
+	private void LoadOwnState(PTKeyValueStore kvs)
+	{
+		AutoLoadoutEnabled = kvs.GetBool("Debug.AutoLoadout", false);
+		WargearCheatButtonsEnabled = kvs.GetBool("Debug.WargearCheats", false);
+		InterventionsDisabled = kvs.GetBool("Debug.InterventionsDisabled", false);
+		HideHUD = kvs.GetBool("Debug.HideHUD", false);
+		MeleeDebugTextEnabled = kvs.GetBool("Debug.MeleeDebugText", false);
+		PatrolUnitDespawnAssertEnabled = kvs.GetBool("Debug.PatrolUnitDespawnAssert", false);
+		ShowFPS = kvs.GetBool("Debug.ShowFPS", false);
+		FakeMissionsEnabled = kvs.GetBool("Debug.FakeMissions", false);
+		ShowGameplaySafezone = kvs.GetBool("Debug.ShowGameplaySafezone", false);
+		m_iNewVersionNotified = kvs.GetInt("NewVersionNotified", 0);
+		m_bPatrolNotificationShown = kvs.GetBool("PatrolNotificationShown", false);
+		foreach (LevelDef level in m_levels.Levels)
+		{
+			level.Unlocked = kvs.GetBool("Level." + level.ID + ".Unlocked", level.UnlockedByDefault);
+			level.ChallengesUnlocked = kvs.GetBool("Level." + level.ID + ".ChallengesUnlocked", false);
+		}
+	}
+
+	private void SaveOwnState(PTKeyValueStore kvs)
+	{
+		kvs.SetBool("Debug.AutoLoadout", AutoLoadoutEnabled);
+		kvs.SetBool("Debug.WargearCheats", WargearCheatButtonsEnabled);
+		kvs.SetBool("Debug.InterventionsDisabled", InterventionsDisabled);
+		kvs.SetBool("Debug.HideHUD", HideHUD);
+		kvs.SetBool("Debug.MeleeDebugText", MeleeDebugTextEnabled);
+		kvs.SetBool("Debug.PatrolUnitDespawnAssert", PatrolUnitDespawnAssertEnabled);
+		kvs.SetBool("Debug.ShowFPS", ShowFPS);
+		kvs.SetBool("Debug.FakeMissions", FakeMissionsEnabled);
+		kvs.SetBool("Debug.ShowGameplaySafezone", ShowGameplaySafezone);
+		kvs.SetInt("NewVersionNotified", m_iNewVersionNotified);
+		kvs.SetBool("PatrolNotificationShown", m_bPatrolNotificationShown);
+		foreach (LevelDef level in m_levels.Levels)
+		{
+			kvs.SetBool("Level." + level.ID + ".Unlocked", level.Unlocked);
+			kvs.SetBool("Level." + level.ID + ".ChallengesUnlocked", level.ChallengesUnlocked);
+		}
+	}
+
+	public GameDataNotifications GetNotifications()
+	{
+		return m_notifications;
+	}
+
+	/// <summary>
+	/// True when the server settings name a newer version (as PTVersionNumber.ToInt gives it)
+	/// than this build and the player has not been told of it yet.
+	/// </summary>
+	public bool NewVersionNotificationRequired()
+	{
+		int latest = ServerSettingsInterface.GetInstance().GetInt("LatestVersion", 0);
+		return latest > PTVersionNumber.GetCurrentVersionNumber().ToInt() && latest != m_iNewVersionNotified;
+	}
+
+	public void NewVersionNotificationDone()
+	{
+		m_iNewVersionNotified = ServerSettingsInterface.GetInstance().GetInt("LatestVersion", 0);
+		RequestSaveGame();
+	}
+
+	/// <summary>
+	/// Tells the player once that patrols are open, when they reach the patrols' level.
+	/// </summary>
+	public void DoPatrolSoftNotificationIfNeeded()
+	{
+		if (!m_bPatrolNotificationShown && m_player.GetCurrentLevel() >= c_iPatrolUnlockLevel)
+		{
+			m_bPatrolNotificationShown = true;
+			m_notifications.DoSoftNotificationRequest(GameDataNotifications.SoftNotificationMessage.Patrol);
+			RequestSaveGame();
+		}
+	}
+
+	/// <summary>
+	/// Starts the game over with the prologue as the next mission.
+	/// </summary>
+	public void BeginPrologue()
+	{
+		m_settings.PrologueDone = false;
+		RequestSaveGame();
+	}
+
+	public int GetNumLevels()
+	{
+		return m_levels.Levels.Count;
+	}
+
+	public LevelDef GetLevel(int index)
+	{
+		return m_levels.Levels[index];
 	}
 
 	/// <summary>

@@ -5,6 +5,36 @@ public class GameDataAdvertising
 {
 	private int m_iOfferwallVisits = 0;
 	private int m_iOfferwallSuccesses = 0;
+	private bool m_bDebug = false;
+	private string m_debugAdProvider = "Default";
+
+	public bool IsDebug()
+	{
+		return m_bDebug;
+	}
+
+	public void SetIsDebug(bool bDebug)
+	{
+		m_bDebug = bDebug;
+	}
+
+	/// <summary>
+	/// The ad network to use from the next launch, in debug builds.
+	/// </summary>
+	public void SetDebugAdProvider(string provider)
+	{
+		m_debugAdProvider = provider;
+	}
+
+	public string GetDebugAdProvider()
+	{
+		return m_debugAdProvider;
+	}
+
+	public void IncrementOfferwallSuccessCount()
+	{
+		m_iOfferwallSuccesses++;
+	}
 
 	public void IncrementOfferwallVisitsCount()
 	{
@@ -25,11 +55,15 @@ public class GameDataAdvertising
 	{
 		m_iOfferwallVisits = kvs.GetInt("Advertising.OfferwallVisits", 0);
 		m_iOfferwallSuccesses = kvs.GetInt("Advertising.OfferwallSuccesses", 0);
+		m_bDebug = kvs.GetBool("Advertising.Debug", false);
+		m_debugAdProvider = kvs.GetString("Advertising.DebugProvider", "Default");
 	}
 
 	public void Save(PTKeyValueStore kvs)
 	{
 		kvs.SetInt("Advertising.OfferwallVisits", m_iOfferwallVisits);
 		kvs.SetInt("Advertising.OfferwallSuccesses", m_iOfferwallSuccesses);
+		kvs.SetBool("Advertising.Debug", m_bDebug);
+		kvs.SetString("Advertising.DebugProvider", m_debugAdProvider);
 	}
 }

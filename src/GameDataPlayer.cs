@@ -11,6 +11,53 @@ public class GameDataPlayer
 	private int m_iVIPTokens = 0;
 	private string m_knightName = string.Empty;
 	private bool m_bHasEverCancelledGPGSLogin = false;
+	private bool m_bDoneNameEntry = false;
+	private bool m_bUseFakeMedalCounts = false;
+	private int m_iFakeCampaignMedals = 0;
+	private int m_iFakePatrolMedals = 0;
+	private int m_iPatrolMedals = 0;
+
+	public void SetKnightName(string name)
+	{
+		m_knightName = name;
+		GameData.GetInstance().RequestSaveGame();
+	}
+
+	public bool HasDoneNameEntry()
+	{
+		return m_bDoneNameEntry;
+	}
+
+	public void SetDoneNameEntry()
+	{
+		m_bDoneNameEntry = true;
+		GameData.GetInstance().RequestSaveGame();
+	}
+
+	/// <summary>
+	/// Development medal counts used in place of the real ones.
+	/// </summary>
+	public void SetUseFakeMedalCounts(bool bUseFake, int campaignMedals, int patrolMedals)
+	{
+		m_bUseFakeMedalCounts = bUseFake;
+		m_iFakeCampaignMedals = campaignMedals;
+		m_iFakePatrolMedals = patrolMedals;
+	}
+
+	public bool GetUseFakeMedalCount()
+	{
+		return m_bUseFakeMedalCounts;
+	}
+
+	public int GetFakeCampaignMedalCount()
+	{
+		return m_iFakeCampaignMedals;
+	}
+
+	public int GetNumPatrolMedals()
+	{
+		return m_bUseFakeMedalCounts ? m_iFakePatrolMedals : m_iPatrolMedals;
+	}
 
 	public string GetKnightName()
 	{
@@ -95,6 +142,8 @@ public class GameDataPlayer
 		m_iVIPTokens = kvs.GetInt("Player.VIPTokens", 0);
 		m_knightName = kvs.GetString("Player.KnightName", string.Empty);
 		m_bHasEverCancelledGPGSLogin = kvs.GetBool("Player.HasEverCancelledGPGSLogin", false);
+		m_bDoneNameEntry = kvs.GetBool("Player.DoneNameEntry", false);
+		m_iPatrolMedals = kvs.GetInt("Player.PatrolMedals", 0);
 	}
 
 	public void Save(PTKeyValueStore kvs)
@@ -106,5 +155,7 @@ public class GameDataPlayer
 		kvs.SetInt("Player.VIPTokens", m_iVIPTokens);
 		kvs.SetString("Player.KnightName", m_knightName);
 		kvs.SetBool("Player.HasEverCancelledGPGSLogin", m_bHasEverCancelledGPGSLogin);
+		kvs.SetBool("Player.DoneNameEntry", m_bDoneNameEntry);
+		kvs.SetInt("Player.PatrolMedals", m_iPatrolMedals);
 	}
 }

@@ -20,6 +20,8 @@ public class Global : MonoBehaviour
 		GameData.GetInstance().RegisterSaveGameHandlers(PTIAPs.GetInstance().Load, PTIAPs.GetInstance().Save);
 		DDNACampaignManager.GetInstance().Init();
 		GameData.GetInstance().RegisterSaveGameHandlers(PTFacebookInterface.GetInstance().Load, PTFacebookInterface.GetInstance().Save);
+		DailyRewards.GetInstance();
+		OfferwallProvider.GetInstance();
 		GameData.GetInstance().LoadSaveGame();
 		DDNACampaignManager.GetInstance().OnBoot();
 
@@ -37,6 +39,16 @@ public class Global : MonoBehaviour
 		{
 			BackEnd.GetInstance().LoginWithGoogle();
 		}
+	}
+
+	private static bool s_bScreenFadedOut = false;
+
+	/// <summary>
+	/// True while the screen is faded to black (between scenes).
+	/// </summary>
+	public static bool IsScreenFadedOut()
+	{
+		return s_bScreenFadedOut;
 	}
 
 	/// <summary>

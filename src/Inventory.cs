@@ -6,6 +6,15 @@ using System.Collections.Generic;
 public class Inventory
 {
 	private List<InventoryItem> m_items = new List<InventoryItem>();
+	private List<string> m_crates = new List<string>();
+
+	/// <summary>
+	/// Salvage crates held, still to be opened.
+	/// </summary>
+	public int GetNumCrates()
+	{
+		return m_crates.Count;
+	}
 
 	public void AddItem(InventoryItem item)
 	{

@@ -1,13 +1,17 @@
+using System.Xml.Serialization;
+
 /// <summary>
 /// A mission: its id, name string, whether it is in the game and whether the player has unlocked
-/// it.
+/// it and its challenges (kept in the save; UnlockedByDefault for a new game).
 /// </summary>
 public class LevelDef
 {
 	public string ID = string.Empty;
 	public string NameStringID = string.Empty;
 	public bool Enabled = true;
-	public bool Unlocked = false;
+	public bool UnlockedByDefault = false;
+	[XmlIgnore] public bool Unlocked = false;
+	[XmlIgnore] public bool ChallengesUnlocked = false;
 
 	public bool GetEnabled()
 	{

@@ -32,6 +32,14 @@ public class PTAnalytics
 		Debug.Log(sb.ToString());
 	}
 
+	/// <summary>
+	/// Tags a notification's payload so its opening can be reported.
+	/// </summary>
+	public void AddAnalyticsToInfoDict(Dictionary<string, string> payload, string notificationName)
+	{
+		payload["analyticsNotificationName"] = notificationName;
+	}
+
 	public void RecordEvent_Intervention(string interventionID)
 	{
 		Dictionary<string, object> parameters = new Dictionary<string, object>();

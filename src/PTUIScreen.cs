@@ -31,7 +31,7 @@ public class PTUIScreen : MonoBehaviour
 		BeginEnter();
 	}
 
-	public void InternalEnterDone()
+	public virtual void InternalEnterDone()
 	{
 		m_eScreenState = PTUIScreenState.Active;
 		Enter();

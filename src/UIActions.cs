@@ -6,6 +6,9 @@ public class UIActions
 {
 	private static UIActions s_instance;
 
+	private string m_delayedGoToScreenID = string.Empty;
+	private CustomiseScreenMode m_eCustomiseScreenMode = CustomiseScreenMode.Normal;
+
 	public static UIActions GetInstance()
 	{
 		if (s_instance == null)
@@ -20,9 +23,47 @@ public class UIActions
 		PTUIScreenManager.ActivateScreen(screenID);
 	}
 
+	public void GoToPreviousScreen()
+	{
+		PTUIScreenManager.GoBackToPreviousScreen();
+	}
+
+	/// <summary>
+	/// A screen to go to on the next front-end screen's entry.
+	/// </summary>
+	public void SetDelayedGoToScreenID(string screenID)
+	{
+		m_delayedGoToScreenID = screenID;
+	}
+
+	public string GetDelayedGoToScreenID()
+	{
+		return m_delayedGoToScreenID;
+	}
+
+	public void ClearDelayedGoToScreenID()
+	{
+		m_delayedGoToScreenID = string.Empty;
+	}
+
+	public void SetCustomiseScreenMode(CustomiseScreenMode eMode)
+	{
+		m_eCustomiseScreenMode = eMode;
+	}
+
+	public CustomiseScreenMode GetCustomiseScreenMode()
+	{
+		return m_eCustomiseScreenMode;
+	}
+
 	public void RequestDialog(PTUIDialogDefinition definition)
 	{
 		PTUIDialogManager.QueueDialog(definition);
+	}
+
+	public void RequestDialog(PTUIDialogBase dialog)
+	{
+		PTUIDialogManager.QueueDialog(dialog);
 	}
 
 	public void GoToShopValuePacks()

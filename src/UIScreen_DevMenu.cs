@@ -591,6 +591,7 @@ public class UIScreen_DevMenu : UIScreen
     public void CreateFakeSales()
     {
         IAPSaleManager.GetInstance().KillAllSales(true);
+        IAPSaleManager.GetInstance().DEBUG_GenerateFakeSales();
 
         UpdateIAPSaleText();
     }

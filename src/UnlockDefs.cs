@@ -31,6 +31,14 @@ public class UnlockDefs : PTXmlResource
 		return Unlocks.TrueForAll(unlock => unlock.Category != category || unlock.Unlocked);
 	}
 
+	public void UnlockAll()
+	{
+		foreach (UnlockDef unlock in Unlocks)
+		{
+			unlock.MarkAsUnlocked();
+		}
+	}
+
 	public void Load(PTKeyValueStore kvs)
 	{
 		foreach (UnlockDef unlock in Unlocks)

@@ -144,7 +144,8 @@ public class OnlineTests : TestScene
 	{
 		receiver.Responses.Clear();
 		retriever.S3Request_GET("settings.json", auth, "OnFile", receiver.gameObject);
-		for (int i = 0; i < 200 && receiver.Responses.Count == 0; i++)
+		DateTime deadline = DateTime.UtcNow.AddSeconds(20);
+		while (receiver.Responses.Count == 0 && DateTime.UtcNow < deadline)
 		{
 			EngineHost.Frame(0.02f);
 			System.Threading.Thread.Sleep(5);

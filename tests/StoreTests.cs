@@ -40,11 +40,11 @@ public class StoreTests : TestScene
 	{
 		BootStore();
 		FreebladeIAPs catalogue = GameData.GetInstance().IAPCollection;
-		Assert.Equal(4, catalogue.GetNumItems());
-		Assert.Equal(new[] { "gold_small_base" }, catalogue.GetCurrentIAPList(FB_IAPItem.IAPType.HardCurrency).ConvertAll(i => i.StoreConnectID).ToArray());
-		Assert.Equal(2, catalogue.GetCurrentIAPList(FB_IAPItem.IAPType.Deal).Count);
+		Assert.Equal(5, catalogue.GetNumItems());
+		Assert.Equal(new[] { "gold_medium_base" }, catalogue.GetCurrentIAPList(FB_IAPItem.IAPType.HardCurrency).ConvertAll(i => i.StoreConnectID).ToArray());
+		Assert.Equal(3, catalogue.GetCurrentIAPList(FB_IAPItem.IAPType.Deal).Count);
 		EngineHost.Frames(2, 0.1f);
-		Assert.False(Item("gold_small").IsAvailable());
+		Assert.False(Item("gold_medium").IsAvailable());
 		Assert.True(Item("ore_large").IsAvailable());
 		Assert.Equal("Crate of Ore", Item("ore_large").GetProductTitle());
 		Assert.Equal("100 Gold", Item("ore_large").GetProductFormattedPrice());
@@ -85,24 +85,24 @@ public class StoreTests : TestScene
 		BootStore();
 		GameDataPlayer player = GameData.GetInstance().GetPlayerData();
 		EngineHost.Frame(0.1f);
-		UIActions.GetInstance().ShopPurchase(Item("gold_small"));
+		UIActions.GetInstance().ShopPurchase(Item("gold_medium"));
 		EngineHost.Frames(3, 0.1f);
 		Assert.Equal("Couldn't connect to the store.", DialogMessage());
 		Assert.Equal(0, player.GetCurrency(ECurrencyType.Hard));
 		PTUIDialogManager.GetDefaultDialog().PressButtonB();
 
-		PTStoreManager.SetProductForTest("gold_small_base", "Pouch of Gold", "A little gold.", 0.99f, "GBP", "£");
+		PTStoreManager.SetProductForTest("gold_medium_base", "Pouch of Gold", "A little gold.", 0.99f, "GBP", "£");
 		EngineHost.Frames(40, 0.1f);
-		Assert.True(Item("gold_small").IsAvailable());
+		Assert.True(Item("gold_medium").IsAvailable());
 		PTStoreManager.AnswerNextPurchaseSucceededForTest();
-		UIActions.GetInstance().ShopPurchase(Item("gold_small"));
+		UIActions.GetInstance().ShopPurchase(Item("gold_medium"));
 		EngineHost.Frames(3, 0.1f);
 		Assert.Equal(250, player.GetCurrency(ECurrencyType.Hard));
 		Assert.Equal(1, player.GetVIPTokens());
 		Assert.True(PTIAPs.GetInstance().APurchaseHasBeenMade());
 		PTUIDialogManager.GetDefaultDialog().PressButtonB();
 
-		UIActions.GetInstance().ShopPurchase(Item("gold_small"));
+		UIActions.GetInstance().ShopPurchase(Item("gold_medium"));
 		EngineHost.Frames(40, 0.1f);
 		Assert.Equal(250, player.GetCurrency(ECurrencyType.Hard));
 		Assert.StartsWith("The purchase failed.", DialogMessage());
@@ -112,7 +112,7 @@ public class StoreTests : TestScene
 	public void RestoreWithNothingToRestoreSaysSo()
 	{
 		BootStore();
-		PTStoreManager.SetProductForTest("gold_small_base", "Pouch of Gold", "A little gold.", 0.99f, "GBP", "£");
+		PTStoreManager.SetProductForTest("gold_medium_base", "Pouch of Gold", "A little gold.", 0.99f, "GBP", "£");
 		EngineHost.Frames(3, 0.1f);
 		UIPurchaseHelper.GetInstance().StartRestorePurchases();
 		Assert.True(UIPurchaseHelper.GetInstance().IsRestorePurchasesInProgress());
@@ -132,23 +132,23 @@ public class StoreTests : TestScene
 		IAPSale sale;
 		Assert.True(IAPSaleManager.GetInstance().GetCurrentBroadSale(out sale));
 		Assert.InRange(sale.TimeRemaining.TotalMinutes, 29, 30);
-		Assert.True(Item("gold_small").IsCurrentlyOnSale());
-		Assert.Equal("gold_small_sale", Item("gold_small").StoreConnectID);
+		Assert.True(Item("gold_medium").IsCurrentlyOnSale());
+		Assert.Equal("gold_medium_sale", Item("gold_medium").StoreConnectID);
 
 		Engage("RefreshBroadSale", "Big sale", "SaleType:BigSale\nItemFilter:gold\nEndDate:" + UtcIn(60));
 		DDNACampaignManager.GetInstance().OnEnterLoadingScreen();
-		Assert.Equal("gold_small_sale", Item("gold_small").StoreConnectID);
+		Assert.Equal("gold_medium_sale", Item("gold_medium").StoreConnectID);
 		GameData.GetInstance().SaveGameNow();
 
 		Engage("RefreshBroadSale", "Nothing", "");
 		Boot();
 		Assert.True(IAPSaleManager.GetInstance().GetCurrentBroadSale(out sale));
-		Assert.Equal("gold_small_sale", Item("gold_small").StoreConnectID);
+		Assert.Equal("gold_medium_sale", Item("gold_medium").StoreConnectID);
 
 		Engage("RefreshSalesKillSwitch", "Kill all sales", "");
 		DDNACampaignManager.GetInstance().OnBoot();
 		Assert.False(IAPSaleManager.GetInstance().GetCurrentBroadSale(out sale));
-		Assert.False(Item("gold_small").IsCurrentlyOnSale());
+		Assert.False(Item("gold_medium").IsCurrentlyOnSale());
 	}
 
 	[Fact]
@@ -182,12 +182,12 @@ public class StoreTests : TestScene
 	public void ShopPanelShowsNamePriceSaleAndCountdown()
 	{
 		Engage("RefreshBroadSale", "Sale", "SaleType:BigSale\nItemFilter:gold\nEndDate:" + UtcIn(125));
-		PTStoreManager.SetProductForTest("gold_small_base", "Pouch of Gold", "", 0.99f, "GBP", "£");
-		PTStoreManager.SetProductForTest("gold_small_bigsale", "Pouch of Gold", "", 0.49f, "GBP", "£");
+		PTStoreManager.SetProductForTest("gold_medium_base", "Pouch of Gold", "", 0.99f, "GBP", "£");
+		PTStoreManager.SetProductForTest("gold_medium_bigsale", "Pouch of Gold", "", 0.49f, "GBP", "£");
 		BootStore();
 		EngineHost.Frames(2, 0.1f);
 		UIShopCurrencyPanel panel = Scene.ShopPanel<UIShopCurrencyPanel>("GoldPanel");
-		panel.SetUp(Item("gold_small"));
+		panel.SetUp(Item("gold_medium"));
 		Assert.Equal("Pouch of Gold", panel.transform.Find("nameText").GetComponent<PTTextMeshPro>().text);
 		Assert.Equal("£0.49", panel.transform.Find("priceText").GetComponent<PTTextMeshPro>().text);
 		Assert.Equal("£0.99", panel.transform.Find("preSalePriceText").GetComponent<PTTextMeshPro>().text);
@@ -239,7 +239,7 @@ public class StoreTests : TestScene
 		EngineHost.Frame(0.1f);
 		Assert.Same(Item("starter_deal_full"), deal.GetIAPItem());
 
-		PTStoreManager.SetProductForTest("gold_small_base", "Pouch of Gold", "", 0.99f, "GBP", "£");
+		PTStoreManager.SetProductForTest("gold_medium_base", "Pouch of Gold", "", 0.99f, "GBP", "£");
 		PTIAPs.GetInstance().RequestStoreData();
 		EngineHost.Frame(0.1f);
 		Item("starter_deal_full").AwardIAPContent();
@@ -251,9 +251,9 @@ public class StoreTests : TestScene
 	[Fact]
 	public void ThemedSaleScreenShowsTheSaleHandedToIt()
 	{
-		Engage("RefreshTargetedSale", "Targeted sale", "SaleType:Sale\nItemFilter:gold_small\nDurationMins:45\nThemeRef:gw_customisation");
-		PTStoreManager.SetProductForTest("gold_small_base", "Pouch of Gold", "", 1.00f, "GBP", "£");
-		PTStoreManager.SetProductForTest("gold_small_sale", "Pouch of Gold", "", 0.75f, "GBP", "£");
+		Engage("RefreshTargetedSale", "Targeted sale", "SaleType:Sale\nItemFilter:gold_medium\nDurationMins:45\nThemeRef:gw_customisation");
+		PTStoreManager.SetProductForTest("gold_medium_base", "Pouch of Gold", "", 1.00f, "GBP", "£");
+		PTStoreManager.SetProductForTest("gold_medium_sale", "Pouch of Gold", "", 0.75f, "GBP", "£");
 		BootStore();
 		new GameObject("[CurrencyBar]").AddComponent<UICurrencyBar>();
 		UIScreen_ThemedSale screen = Scene.Inactive<UIScreen_ThemedSale>("ThemedSale");

@@ -17,6 +17,8 @@ namespace GameSparks.Core
 		public string GetString(string name) { object v; return m_data.TryGetValue(name, out v) && v != null ? v.ToString() : null; }
 		public bool? GetBoolean(string name) { object v; return m_data.TryGetValue(name, out v) && v is bool ? (bool?)v : null; }
 		public GSData GetGSData(string name) { object v; return m_data.TryGetValue(name, out v) ? v as GSData : null; }
+		public long? GetLong(string name) { object v; return m_data.TryGetValue(name, out v) && v is long ? (long?)v : null; }
+		public List<GSData> GetGSDataList(string name) { object v; return m_data.TryGetValue(name, out v) ? v as List<GSData> : null; }
 	}
 
 	public class GSObject : GSData
@@ -26,6 +28,8 @@ namespace GameSparks.Core
 		public GSObject AddString(string name, string value) { m_data[name] = value; return this; }
 		public GSObject AddBoolean(string name, bool value) { m_data[name] = value; return this; }
 		public GSObject AddObject(string name, GSData value) { m_data[name] = value; return this; }
+		public GSObject AddNumber(string name, long value) { m_data[name] = value; return this; }
+		public GSObject AddObjectList(string name, List<GSData> value) { m_data[name] = value; return this; }
 	}
 
 	public class GSRequest : GSObject
@@ -59,13 +63,28 @@ namespace GameSparks.Core
 		}
 	}
 
-	/// <summary>The in-memory server: players by device or Google id; other requests answer an error.</summary>
+	/// <summary>
+	/// The in-memory server: players by device or Google id. A LogEventRequest is answered by the
+	/// handler registered for its event key (Events), as the game's cloud code would be; other
+	/// requests answer an error.
+	/// </summary>
 	public static class GSServer
 	{
 		static readonly Dictionary<string, string> s_players = new Dictionary<string, string>();
+		static string s_currentPlayer;
+
+		/// <summary>Cloud-code handlers by event key: the request and the signed-in player's id give the answer.</summary>
+		public static readonly Dictionary<string, Func<GSData, string, GSObject>> Events = new Dictionary<string, Func<GSData, string, GSObject>>();
 
 		public static GSObject Handle(GSRequest request)
 		{
+			if (request.Type == "LogEventRequest")
+			{
+				Func<GSData, string, GSObject> handler;
+				if (s_currentPlayer != null && Events.TryGetValue(request.GetString("eventKey") ?? "", out handler))
+					return handler(request, s_currentPlayer);
+				return (GSObject)new GSObject("LogEventResponse").AddObject("error", new GSObject("Error").AddString("eventKey", s_currentPlayer == null ? "NOTAUTHENTICATED" : "INVALID"));
+			}
 			GSObject answer = new GSObject(request.Type.Replace("Request", "Response"));
 			string key = null;
 			if (request.Type == "DeviceAuthenticationRequest")
@@ -81,6 +100,7 @@ namespace GameSparks.Core
 				userId = "player-" + (s_players.Count + 1);
 				s_players[key] = userId;
 			}
+			s_currentPlayer = userId;
 			return answer.AddString("userId", userId).AddBoolean("newPlayer", newPlayer).AddString("authToken", Guid.NewGuid().ToString("N")).AddString("displayName", request.GetString("displayName"));
 		}
 	}
@@ -95,6 +115,28 @@ namespace GameSparks.Api.Responses
 		public string AuthToken { get { return response.GetString("authToken"); } }
 		public string DisplayName { get { return response.GetString("displayName"); } }
 		public bool? NewPlayer { get { return response.GetBoolean("newPlayer"); } }
+	}
+}
+
+namespace GameSparks.Api.Requests
+{
+	/// <summary>Sends an event to the server's cloud code by its key, with attributes.</summary>
+	public class LogEventRequest : GameSparks.Core.GSTypedRequest<LogEventRequest, GameSparks.Api.Responses.LogEventResponse>
+	{
+		public LogEventRequest() : base("LogEventRequest") { }
+		public LogEventRequest SetEventKey(string key) { request.AddString("eventKey", key); return this; }
+		public LogEventRequest SetEventAttribute(string name, string value) { request.AddString(name, value); return this; }
+		public LogEventRequest SetEventAttribute(string name, long value) { request.AddNumber(name, value); return this; }
+		protected override GameSparks.Core.GSTypedResponse BuildResponse(GameSparks.Core.GSObject response) { return new GameSparks.Api.Responses.LogEventResponse(response); }
+	}
+}
+
+namespace GameSparks.Api.Responses
+{
+	public class LogEventResponse : GameSparks.Core.GSTypedResponse
+	{
+		public LogEventResponse(GameSparks.Core.GSData data) : base(data) { }
+		public GameSparks.Core.GSData ScriptData { get { return response.GetGSData("scriptData"); } }
 	}
 }
 

@@ -57,6 +57,7 @@ namespace UnityEngine
 		}
 	}
 
+	public enum SystemLanguage { English = 10, French = 14, German = 15, Italian = 21, Russian = 30, Spanish = 34 }
 	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
 
@@ -73,6 +74,10 @@ namespace UnityEngine
 		}
 
 		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
+		public static SystemLanguage systemLanguage { get { return EngineHost.SystemLanguage; } }
+		public static int QuitCount { get; private set; }
+		/// <summary>Recorded; the host decides when to stop.</summary>
+		public static void Quit() { QuitCount++; }
 		public static NetworkReachability internetReachability { get { return EngineHost.Reachability; } }
 		public static string persistentDataPath { get { Directory.CreateDirectory(EngineHost.PersistentDataPath); return EngineHost.PersistentDataPath; } }
 	}

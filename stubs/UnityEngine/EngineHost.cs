@@ -25,6 +25,7 @@ namespace UnityEngine
 		public static readonly List<Touch> Touches = new List<Touch>();
 		public static readonly HashSet<KeyCode> KeysDown = new HashSet<KeyCode>();
 		public static bool TouchPressureSupported, StylusTouchSupported;
+		public static SystemLanguage SystemLanguage = SystemLanguage.English;
 		/// <summary>Stand-ins' own work for each frame (answers that arrive later), run after Update.</summary>
 		public static event Action FrameCallbacks;
 		/// <summary>Exceptions thrown by scripts during messages and coroutines (logged, as Unity does).</summary>

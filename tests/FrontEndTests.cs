@@ -1,0 +1,192 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using GameSparks.Core;
+using UnityEngine;
+using Xunit;
+
+public class FrontEndTests : TestScene
+{
+	readonly List<string> m_log = new List<string>();
+
+	void BootFrontEnd(params PTUIScreen[] more)
+	{
+		new GameObject("[PTAudio]").AddComponent<PTAudio>();
+		new GameObject("[CurrencyBar]").AddComponent<UICurrencyBar>();
+		Boot();
+		Scene.Dialogs();
+		Scene.Notifications();
+		Scene.PurchaseHelper();
+		Scene.FrontEnd(more);
+		Application.logMessageReceived += (text, stack, type) => m_log.Add(text);
+		EngineHost.Frame(0.1f);
+	}
+
+	static string Label(Component screen, string field)
+	{
+		return screen.transform.Find(field).GetComponent<TMPro.TextMeshProUGUI>().text;
+	}
+
+	[Fact]
+	public void FrontEndPopupsCollectCratesHandOutRewardsRestoreAndTellOfANewVersionOnce()
+	{
+		string folder = Path.Combine(EngineHost.PersistentDataPath, "s3");
+		Directory.CreateDirectory(Path.Combine(folder, PTServerSettings.AWSBucketName));
+		File.WriteAllText(Path.Combine(folder, PTServerSettings.AWSBucketName, "settings.json"), "{\"LatestVersion\":1010000}");
+		S3.LocalS3Server server = new S3.LocalS3Server();
+		server.Start(folder, PTServerSettings.AWSAccessKeyID, PTServerSettings.AWSSecretAccessKey);
+		server.RouteHosts("s3.amazonaws.com", "timeserver.example");
+		List<GSData> rewards = new List<GSData> { new GSObject("Reward").AddString("rewardId", "r1").AddString("currency", "Hard").AddNumber("amount", 30) };
+		GSServer.Events["GET_PENDING_REWARDS"] = (request, player) => (GSObject)new GSObject("LogEventResponse").AddObject("scriptData", new GSObject("ScriptData").AddObjectList("rewards", new List<GSData>(rewards)));
+		GSServer.Events["CLAIM_REWARD"] = (request, player) => { rewards.RemoveAll(r => r.GetString("rewardId") == request.GetString("rewardId")); return new GSObject("LogEventResponse"); };
+		PTStoreManager.SetProductForTest("gold_medium_base", "Pouch of Gold", "", 0.99f, "GBP", "£");
+		try
+		{
+			BootFrontEnd();
+			EngineHost.Frames(40, 0.1f);
+			global::FrontEnd.GetInstance().GetSupplyDrops().CratesToCollect = 1;
+			PTUIScreenManager.ActivateScreen("Home", PTUIScreenActivate.Normal, true);
+			EngineHost.Frames(3, 0.1f);
+			Assert.Equal("SupplyDrops", PTUIScreenManager.GetInstance().GetCurrentScreen().GetName());
+
+			global::FrontEnd.GetInstance().GetSupplyDrops().CratesToCollect = 0;
+			PTUIScreenManager.ActivateScreen("Home", PTUIScreenActivate.Normal, true);
+			EngineHost.Frame(0.1f);
+			Assert.Equal(30, GameData.GetInstance().GetPlayerData().GetCurrency(ECurrencyType.Hard));
+			Assert.Empty(rewards);
+			Assert.True(UIPurchaseHelper.GetInstance().IsRestorePurchasesInProgress());
+			for (int i = 0; i < 300 && !PTUIDialogManager.IsDialogActive(); i++)
+			{
+				EngineHost.Frame(0.05f);
+				System.Threading.Thread.Sleep(5);
+			}
+			Assert.Equal("Update available", PTUIDialogManager.GetDefaultDialog().transform.Find("Title").GetComponent<PTTextMeshPro>().text);
+			PTUIDialogManager.GetDefaultDialog().PressButtonA();
+			EngineHost.Frames(60, 0.05f);
+			Assert.False(PTUIDialogManager.IsDialogActiveOrQueued());
+			Assert.False(UIPurchaseHelper.GetInstance().IsRestorePurchasesInProgress());
+			Assert.Equal(1, DailyRewards.GetInstance().GetDayIndex());
+			Assert.Equal(500, GameData.GetInstance().GetPlayerData().GetCurrency(ECurrencyType.Soft));
+		}
+		finally
+		{
+			server.Stop();
+			GSServer.Events.Clear();
+		}
+	}
+
+	[Fact]
+	public void NameEntryWaitsForTheFirstDialogThenKeepsTheNameAndRenamingCanBeCancelled()
+	{
+		BootFrontEnd();
+		PTUIScreenManager.ActivateScreen("EnterName", PTUIScreenActivate.Normal, true);
+		UIScreen_EnterName screen = (UIScreen_EnterName)PTUIScreenManager.GetInstance().GetCurrentScreen();
+		GameObject hidden = screen.transform.Find("hiddenElements").gameObject;
+		EngineHost.Frame(0.1f);
+		Assert.False(hidden.activeSelf);
+		PTUIDialogManager.QueueDialog(Scene.Definition("Welcome", "STR_OK", "STR_OK", "STR_OK", null));
+		EngineHost.Frames(2, 0.1f);
+		Assert.False(hidden.activeSelf);
+		PTUIDialogManager.GetDefaultDialog().PressButtonA();
+		EngineHost.Frames(2, 0.1f);
+		Assert.True(hidden.activeSelf);
+
+		screen.transform.Find("NameInput").GetComponent<KnightNameInput>().OnEndEdit("Sir Test");
+		PTUIScreenManager.ActivateScreen("Home", PTUIScreenActivate.Normal, true);
+		Assert.True(GameData.GetInstance().GetPlayerData().HasDoneNameEntry());
+		Assert.Contains("Analytics event: nameUpdated knightName=Sir Test", m_log);
+		Assert.Equal(CustomiseScreenMode.NoExit, UIActions.GetInstance().GetCustomiseScreenMode());
+
+		UIScreen_EnterName.SetIsRenaming();
+		PTUIScreenManager.ActivateScreen("EnterName", PTUIScreenActivate.Normal, true);
+		Assert.True(screen.transform.Find("buttonsRename").gameObject.activeSelf);
+		screen.transform.Find("NameInput").GetComponent<KnightNameInput>().OnEndEdit("Sir Oops");
+		screen.CancelRename();
+		EngineHost.Frames(3, 0.1f);
+		Assert.Equal("Sir Test", GameData.GetInstance().GetPlayerData().GetKnightName());
+		Assert.Equal("Home", PTUIScreenManager.GetInstance().GetCurrentScreen().GetName());
+		EngineHost.Frame(0.1f);
+		Assert.Contains("Player.KnightName\tSir Test", File.ReadAllText(Path.Combine(Application.persistentDataPath, "savegame.txt")));
+	}
+
+	[Fact]
+	public void DevMenuFillsItsLabelsAndItsButtonsChangeTheGame()
+	{
+		BootFrontEnd();
+		UIScreen_DevMenu menu = (UIScreen_DevMenu)PTUIScreenManager.GetInstance().GetCurrentScreen();
+		Assert.Equal("DevMenu", menu.name);
+		foreach (string label in new[] { "m_autoLoadoutButtonText", "m_qualityButton", "m_resolutionButton", "m_interventionsButtonText", "m_unlockXMissionsText", "m_toggleAdDebugText", "m_iapSaleOutput" })
+			Assert.NotEqual("", Label(menu, label));
+		Assert.Equal("English [en]", Label(menu, "m_languageText"));
+
+		menu.AddSoftCurrency(100);
+		menu.AddHardCurrency(7);
+		menu.AddConsumables();
+		GameData data = GameData.GetInstance();
+		Assert.Equal(7, data.GetPlayerData().GetCurrency(ECurrencyType.Hard));
+		Assert.Equal(9001, data.GetConsumables().GetConsumableCount(EConsumable.BoostKnight));
+
+		menu.ToggleInterventions();
+		menu.ToggleShowFPS();
+		menu.WargearCheatsToggle();
+		Assert.Equal("Interventions: OFF", Label(menu, "m_interventionsButtonText"));
+		Assert.Equal("Show FPS: ON", Label(menu, "m_showFPSButtonText"));
+		EngineHost.Frame(0.1f);
+		string save = File.ReadAllText(Path.Combine(Application.persistentDataPath, "savegame.txt"));
+		Assert.Contains("Debug.InterventionsDisabled\tTrue", save);
+		Assert.Contains("Debug.WargearCheats\tTrue", save);
+
+		EngineHost.Frames(16, 0.1f);
+		menu.QualityButtonPressed();
+		Assert.Equal("Perf: Higher", Label(menu, "m_qualityButton"));
+		menu.QualityButtonPressed();
+		Assert.Equal(EPerformanceLevel.Higher, PerformanceManager.GetPerformanceLevel());
+		menu.ResolutionButtonPressed();
+		menu.ResolutionButtonPressed();
+		menu.ResolutionButtonPressed();
+		Assert.Equal(EUserResolutionLevels.Full, PerformanceManager.GetOutputResolution());
+
+		menu.CreateFakeSales();
+		Assert.Contains("Broad Sale Currently Active", Label(menu, "m_iapSaleOutput"));
+		menu.KillActiveSales();
+		Assert.Contains("(no sales currently active)", Label(menu, "m_iapSaleOutput"));
+		menu.CreateFakeTimedEvent();
+		Assert.True(DDNACampaignManager.GetInstance().IsServerTimedEventActive(DDNACampaignManager.TimedEventTypes.GWPhotoComp));
+		menu.CreateLocalNotification();
+		Assert.Equal("test", PTNotifications.GetInstance().ScheduledNotifications[0].ID);
+		Assert.Equal("TestNotification", PTNotifications.GetInstance().ScheduledNotifications[0].Payload["analyticsNotificationName"]);
+
+		menu.UnlockAllMissions();
+		menu.ResetGameData();
+		EngineHost.Frames(3, 0.1f);
+		Assert.Equal(0, data.GetPlayerData().GetCurrency(ECurrencyType.Hard));
+		Assert.False(data.InterventionsDisabled);
+		Assert.False(data.GetLevelByID("M02").GetUnlocked());
+		Assert.True(data.GetLevelByID("M01").GetUnlocked());
+		Assert.Equal("EnterName", PTUIScreenManager.GetInstance().GetCurrentScreen().GetName());
+	}
+
+	[Fact]
+	public void DevMissionsListsTheEnabledLevelsAndItsButtonsLeadOn()
+	{
+		BootFrontEnd(Scene.Inactive<UIScreen>("Equipment"));
+		PTUIScreenManager.ActivateScreen("DevMissions", PTUIScreenActivate.Normal, true);
+		UIScreen_DevMissions screen = (UIScreen_DevMissions)PTUIScreenManager.GetInstance().GetCurrentScreen();
+		LevelListEntry[] entries = screen.GetComponentsInChildren<LevelListEntry>();
+		Assert.Equal(2, entries.Length);
+		Assert.Equal("M02", entries[1].GetLevel().ID);
+		Assert.Equal("Default", global::FrontEnd.GetInstance().GetCameraShot());
+		entries[1].Pressed();
+		Assert.Equal(1, UIActions_Missions.GetInstance().GetCurrentMission());
+		Assert.True(global::FrontEnd.GetInstance().IsExiting());
+
+		screen.EquipmentButtonPressed();
+		EngineHost.Frames(3, 0.1f);
+		Assert.Equal("Equipment", PTUIScreenManager.GetInstance().GetCurrentScreen().GetName());
+		((UIScreen)PTUIScreenManager.GetInstance().GetCurrentScreen()).GoToScreen("DevMissions");
+		EngineHost.Frames(3, 0.1f);
+		screen.DevMenuButtonPressed();
+		EngineHost.Frames(3, 0.1f);
+		Assert.Equal("DevMenu", PTUIScreenManager.GetInstance().GetCurrentScreen().GetName());
+	}
+}
