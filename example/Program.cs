@@ -55,6 +55,7 @@ static class Program
 		Debug.Log("Example: store catalogue of " + catalogue.GetNumItems() + " packs, " + catalogue.GetCurrentAvailableIAPList(FB_IAPItem.IAPType.SoftCurrency | FB_IAPItem.IAPType.HardCurrency | FB_IAPItem.IAPType.Deal).Count + " on offer (the store stand-in is unpaid)");
 		Debug.Log("Example: back end " + (BackEnd.GetInstance().IsGameSparksLoggedIn ? "signed in as " + BackEnd.GetInstance().GetUserID() : "signed out") + ", Play Games " + (PTGPGServicesManager.GetInstance().IsAuthenticated() ? "signed in" : "signed out"));
 		Debug.Log("Example: music '" + music.GetCurrentClipMusicID() + "' playing " + music.IsMusicPlaying() + "; screen '" + PTUIScreenManager.GetInstance().GetCurrentScreen().GetName() + "'");
+		Debug.Log("Example: supply run " + (SupplyRun.IsFreeSalvageAvailable() ? "free run due" : "free run in " + SupplyRun.GetLeftTime()) + ", paid run costs " + CoreValues.Get().SupplyRunCosts[GameData.GetInstance().GetPlayerData().GetSalvageSpinCostIndex()] + " gold");
 		s3.Stop();
 	}
 

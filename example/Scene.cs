@@ -300,7 +300,8 @@ public static class Scene
 	/// </summary>
 	public static PTUIScreenManager FrontEnd(params PTUIScreen[] more)
 	{
-		Under<FrontEnd>("[FrontEnd]", null);
+		FrontEnd frontEnd = Under<FrontEnd>("[FrontEnd]", null);
+		EngineHost.Set(frontEnd, "m_supplyRun", SupplyRun(frontEnd.transform));
 		GameObject global = GameObject.Find("[Global]");
 		foreach (string debugView in new[] { "Debug_PerformanceCanvas", "Debug_MultiTouchDisplay" })
 			new GameObject(debugView).transform.SetParent(global.transform, false);
@@ -328,8 +329,71 @@ public static class Scene
 		UIFrontEndScreen home = Inactive<UIFrontEndScreen>("Home");
 		EngineHost.Set(home.gameObject.AddComponent<FrontEndPopupManager>(), "m_newVersionAvailableDialogDef", Definition("NewVersion", "STR_NEW_VERSION_TITLE", "STR_NEW_VERSION_MESSAGE", "STR_OK", null));
 
-		List<PTUIScreen> screens = new List<PTUIScreen> { devMenu, devMissions, enterName, home, Inactive<UIFrontEndScreen>("SupplyDrops"), Inactive<UIScreen_OpenSalvage>("OpenSalvage") };
+		List<PTUIScreen> screens = new List<PTUIScreen> { devMenu, devMissions, enterName, home, Inactive<UIFrontEndScreen>("SupplyDrops"), Inactive<UIScreen_OpenSalvage>("OpenSalvage"), SupplyRunScreen() };
 		screens.AddRange(more);
 		return Screens(screens.ToArray());
+	}
+
+	/// <summary>
+	/// The supply run's scene object: its six rewards and three dropsites (hidden), and its
+	/// scanner beside it.
+	/// </summary>
+	static SupplyRun SupplyRun(Transform frontEnd)
+	{
+		SupplyRun run = Inactive<SupplyRun>("SupplyRun");
+		SupplyRunRewardDef[] defs =
+		{
+			new SupplyRunRewardDef { m_currency = ECurrencyType.Soft, m_amount = 1000 },
+			new SupplyRunRewardDef { m_currency = ECurrencyType.Soft, m_amount = 5000 },
+			new SupplyRunRewardDef { m_type = SupplyRunRewardDef.ERewardType.Item, m_itemNames = new List<string> { "Avenger_Gatling", "Thermal_Cannon" }, m_itemLevel = 5 },
+			new SupplyRunRewardDef { m_type = SupplyRunRewardDef.ERewardType.Item, m_itemNames = new List<string> { "Thermal_Cannon", "Avenger_Gatling" }, m_itemLevel = 8 },
+			new SupplyRunRewardDef { m_currency = ECurrencyType.Hard, m_amount = 25 },
+			new SupplyRunRewardDef { m_type = SupplyRunRewardDef.ERewardType.Crate, m_amount = 1 },
+		};
+		EngineHost.Set(run, "m_rewardDefs", defs);
+		SupplyRunScaner scaner = Under<SupplyRunScaner>("Scanner", frontEnd);
+		scaner.gameObject.SetActive(false);
+		EngineHost.Set(run, "m_scaner", scaner);
+		for (int i = 0; i < 3; i++)
+		{
+			SupplyRunDropsite site = Under<SupplyRunDropsite>("Dropsite" + i, run.transform);
+			EngineHost.Set(site, "m_id", i);
+			Under<Transform>("DA_Droppod_Decorative", Under<Transform>("Launch_POD", site.transform));
+		}
+		return run;
+	}
+
+	/// <summary>The supply run ("salvage") screen with its buttons, six reward slots and map.</summary>
+	static UIScreen_SupplyRun SupplyRunScreen()
+	{
+		UIScreen_SupplyRun screen = Inactive<UIScreen_SupplyRun>("SupplyRun");
+		Transform t = screen.transform;
+		foreach (string button in new[] { "m_backButton", "m_freeButton", "m_videoAdButton", "m_buyButton" })
+			EngineHost.Set(screen, button, Under<UINavButton>(button.Substring(2), t));
+		UINavButtonTimer timer = Under<UINavButtonTimer>("timer", t);
+		Texts(timer, "m_timeText");
+		EngineHost.Set(screen, "m_timer", timer);
+		foreach (string panel in new[] { "m_rewardsPanel", "m_subtitlePanel", "m_rewardsGridPanel", "m_devButton" })
+			EngineHost.Set(screen, panel, Under<RectTransform>(panel.Substring(2), t).gameObject);
+		Texts(screen, "m_noRewardsText", "m_costText");
+		UISupplyRunReward[] rewards = new UISupplyRunReward[6];
+		for (int i = 0; i < rewards.Length; i++)
+		{
+			rewards[i] = Under<UISupplyRunReward>("Reward" + i, t);
+			UIRewardView view = Under<UIRewardView>("View", rewards[i].transform);
+			Texts(view, "m_descriptionText");
+			EngineHost.Set(rewards[i], "m_rewardView", view);
+			Texts(rewards[i], "m_chanceText");
+		}
+		EngineHost.Set(screen, "m_rewards", rewards);
+		UISupplyRunLocatorManager map = Under<UISupplyRunLocatorManager>("Map", t);
+		for (int i = 0; i < 3; i++)
+		{
+			UISupplyRunLocator locator = Under<UISupplyRunLocator>("Locator" + i, map.transform);
+			EngineHost.Set(locator, "m_id", i);
+			Texts(locator, "m_titleText");
+		}
+		EngineHost.Set(screen, "m_map", map.gameObject);
+		return screen;
 	}
 }

@@ -77,6 +77,23 @@ public class Analytics : PTAnalytics
 		RecordEvent(eventName, parameters);
 	}
 
+	public void RecordEvent_AdVideoStarted(string placement, string extra)
+	{
+		m_statsTracker.SetVideoAdvertFinished(false);
+		Dictionary<string, object> parameters = new Dictionary<string, object>();
+		parameters["placement"] = placement;
+		RecordEvent("adVideoStarted", parameters);
+	}
+
+	public void RecordEvent_AdVideoFinished(string placement, bool bFinished, string extra)
+	{
+		m_statsTracker.SetVideoAdvertFinished(true);
+		Dictionary<string, object> parameters = new Dictionary<string, object>();
+		parameters["placement"] = placement;
+		parameters["finished"] = bFinished;
+		RecordEvent("adVideoFinished", parameters);
+	}
+
 	public void RecordEvent_NameUpdated(string knightName)
 	{
 		Dictionary<string, object> parameters = new Dictionary<string, object>();

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 /// <summary>
 /// Counts what the player does, for the analytics events.
 /// </summary>
-public class AnalyticsStatsTracker
+public class AnalyticsStatsTracker : PTStatsTracker
 {
 	public enum ECount
 	{

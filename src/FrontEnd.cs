@@ -9,6 +9,8 @@ public class FrontEnd : MonoBehaviour
 
 	private static FrontEnd s_instance;
 
+	[SerializeField] private SupplyRun m_supplyRun;
+
 	private SupplyDrops m_supplyDrops = new SupplyDrops();
 	private string m_cameraShot = "Default";
 	private bool m_bExiting = false;
@@ -42,6 +44,11 @@ public class FrontEnd : MonoBehaviour
 	public string GetCameraShot()
 	{
 		return m_cameraShot;
+	}
+
+	public SupplyRun GetSupplyRun()
+	{
+		return m_supplyRun;
 	}
 
 	public SupplyDrops GetSupplyDrops()

@@ -7,6 +7,20 @@ public class GameDataAdvertising
 	private int m_iOfferwallSuccesses = 0;
 	private bool m_bDebug = false;
 	private string m_debugAdProvider = "Default";
+	private bool m_bFreeSalvageAvailable = true;
+
+	/// <summary>
+	/// A video advert may pay for a salvage run (once per free run used).
+	/// </summary>
+	public bool IsFreeSalvageAvailable()
+	{
+		return m_bFreeSalvageAvailable;
+	}
+
+	public void SetFreeSalvageAvailable(bool bAvailable)
+	{
+		m_bFreeSalvageAvailable = bAvailable;
+	}
 
 	public bool IsDebug()
 	{
@@ -57,6 +71,7 @@ public class GameDataAdvertising
 		m_iOfferwallSuccesses = kvs.GetInt("Advertising.OfferwallSuccesses", 0);
 		m_bDebug = kvs.GetBool("Advertising.Debug", false);
 		m_debugAdProvider = kvs.GetString("Advertising.DebugProvider", "Default");
+		m_bFreeSalvageAvailable = kvs.GetBool("Advertising.FreeSalvage", true);
 	}
 
 	public void Save(PTKeyValueStore kvs)
@@ -65,5 +80,6 @@ public class GameDataAdvertising
 		kvs.SetInt("Advertising.OfferwallSuccesses", m_iOfferwallSuccesses);
 		kvs.SetBool("Advertising.Debug", m_bDebug);
 		kvs.SetString("Advertising.DebugProvider", m_debugAdProvider);
+		kvs.SetBool("Advertising.FreeSalvage", m_bFreeSalvageAvailable);
 	}
 }

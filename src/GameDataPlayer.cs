@@ -1,3 +1,5 @@
+using System;
+
 /// <summary>
 /// The player's part of the save: level, currencies and loyalty tokens, and the combat stats.
 /// </summary>
@@ -16,6 +18,59 @@ public class GameDataPlayer
 	private int m_iFakeCampaignMedals = 0;
 	private int m_iFakePatrolMedals = 0;
 	private int m_iPatrolMedals = 0;
+	private int m_iSalvageSpinCostIndex = 0;
+	private bool m_bUsedSupplyRunBefore = false;
+	private bool[] m_supplyRunRewardCollected = new bool[6];
+	private int m_iSupplyRunSeed = 0;
+	private DateTime m_nextFreeSupplyRun = DateTime.MinValue;
+
+	public int GetSalvageSpinCostIndex()
+	{
+		return m_iSalvageSpinCostIndex;
+	}
+
+	public void SetSalvageSpinCostIndex(int index)
+	{
+		m_iSalvageSpinCostIndex = index;
+	}
+
+	public bool HasUsedSupplyRunBefore()
+	{
+		return m_bUsedSupplyRunBefore;
+	}
+
+	/// <summary>
+	/// The live array of the six slots: true for a slot won this run.
+	/// </summary>
+	public bool[] GetSupplyRunRewardCollected()
+	{
+		return m_supplyRunRewardCollected;
+	}
+
+	public int GetSupplyRunSeed()
+	{
+		return m_iSupplyRunSeed;
+	}
+
+	public DateTime GetNextFreeSupplyRun()
+	{
+		return m_nextFreeSupplyRun;
+	}
+
+	/// <summary>
+	/// The free run is used: the next is due then.
+	/// </summary>
+	public void SetNextFreeSupplyRun(DateTime next)
+	{
+		m_nextFreeSupplyRun = next;
+		m_bUsedSupplyRunBefore = true;
+	}
+
+	public void ResetSupplyRun(int seed)
+	{
+		Array.Clear(m_supplyRunRewardCollected, 0, m_supplyRunRewardCollected.Length);
+		m_iSupplyRunSeed = seed;
+	}
 
 	public void SetKnightName(string name)
 	{
@@ -144,6 +199,14 @@ public class GameDataPlayer
 		m_bHasEverCancelledGPGSLogin = kvs.GetBool("Player.HasEverCancelledGPGSLogin", false);
 		m_bDoneNameEntry = kvs.GetBool("Player.DoneNameEntry", false);
 		m_iPatrolMedals = kvs.GetInt("Player.PatrolMedals", 0);
+		m_iSalvageSpinCostIndex = kvs.GetInt("Player.SalvageSpinCostIndex", 0);
+		m_bUsedSupplyRunBefore = kvs.GetBool("Player.UsedSupplyRun", false);
+		m_iSupplyRunSeed = kvs.GetInt("Player.SupplyRunSeed", 0);
+		m_nextFreeSupplyRun = kvs.GetDateTime("Player.NextFreeSupplyRun", DateTime.MinValue);
+		for (int i = 0; i < m_supplyRunRewardCollected.Length; i++)
+		{
+			m_supplyRunRewardCollected[i] = kvs.GetBool("Player.SupplyRunReward" + i, false);
+		}
 	}
 
 	public void Save(PTKeyValueStore kvs)
@@ -157,5 +220,13 @@ public class GameDataPlayer
 		kvs.SetBool("Player.HasEverCancelledGPGSLogin", m_bHasEverCancelledGPGSLogin);
 		kvs.SetBool("Player.DoneNameEntry", m_bDoneNameEntry);
 		kvs.SetInt("Player.PatrolMedals", m_iPatrolMedals);
+		kvs.SetInt("Player.SalvageSpinCostIndex", m_iSalvageSpinCostIndex);
+		kvs.SetBool("Player.UsedSupplyRun", m_bUsedSupplyRunBefore);
+		kvs.SetInt("Player.SupplyRunSeed", m_iSupplyRunSeed);
+		kvs.SetDateTime("Player.NextFreeSupplyRun", m_nextFreeSupplyRun);
+		for (int i = 0; i < m_supplyRunRewardCollected.Length; i++)
+		{
+			kvs.SetBool("Player.SupplyRunReward" + i, m_supplyRunRewardCollected[i]);
+		}
 	}
 }

@@ -49,6 +49,11 @@ public static class GameText
 		return InventoryItem.GetTMProColor(color);
 	}
 
+	public static string GetHoursMinsSecs(int hours, int minutes, int seconds)
+	{
+		return string.Format("{0:00}:{1:00}:{2:00}", hours, minutes, seconds);
+	}
+
 	public static string GetGearScoreString(int gearScore)
 	{
 		return string.Format(Get("STR_GEAR_SCORE"), gearScore);

@@ -6,7 +6,12 @@ using System.Collections.Generic;
 public class Inventory
 {
 	private List<InventoryItem> m_items = new List<InventoryItem>();
-	private List<string> m_crates = new List<string>();
+	private List<ItemCrateType> m_crates = new List<ItemCrateType>();
+
+	public void AddCrate(ItemCrateType crateType)
+	{
+		m_crates.Add(crateType);
+	}
 
 	/// <summary>
 	/// Salvage crates held, still to be opened.

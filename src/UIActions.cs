@@ -79,6 +79,31 @@ public class UIActions
 	}
 
 	/// <summary>
+	/// Spends an amount of a currency on something (titleID names it): with enough currency it is
+	/// taken and onSuccess runs; otherwise the shop for that currency opens and onFailure runs.
+	/// bConfirm and the five flags shape a confirmation dialog, which is not asked for here.
+	/// </summary>
+	public void SpendCurrency(string titleID, bool bConfirm, ECurrencyType currency, int amount, System.Action onSuccess, System.Action onFailure, bool bA, bool bB, bool bC, bool bD, bool bE)
+	{
+		if (GameData.GetInstance().GetPlayerData().SubtractCurrency(amount, currency))
+		{
+			PTAudio.GetInstance().PlayUIButtonSound(PTAudio.EUIButtonAudio.HardCurrencySpent);
+			GameData.GetInstance().RequestSaveGame();
+			if (onSuccess != null)
+			{
+				onSuccess();
+			}
+			return;
+		}
+		UIScreen_ShopPackDetails.SetFilter(currency == ECurrencyType.Hard ? FB_IAPItem.IAPType.HardCurrency : FB_IAPItem.IAPType.SoftCurrency);
+		GoToScreen("ShopPackDetails");
+		if (onFailure != null)
+		{
+			onFailure();
+		}
+	}
+
+	/// <summary>
 	/// Buys a shop item. An item bought with in-game currency takes the currency first; without
 	/// enough of it the shop for that currency opens instead.
 	/// </summary>

@@ -1,0 +1,9 @@
+/// <summary>
+/// Where a salvage crate came from.
+/// </summary>
+public enum ItemCrateType
+{
+	Standard,
+	Bonus,
+	Premium,
+}

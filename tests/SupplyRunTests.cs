@@ -1,0 +1,147 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class SupplyRunTests : TestScene
+{
+	UIScreen_SupplyRun m_screen;
+
+	GameDataPlayer Player { get { return GameData.GetInstance().GetPlayerData(); } }
+
+	void BootSupplyRun(bool freeRunDue)
+	{
+		new GameObject("[PTAudio]").AddComponent<PTAudio>();
+		new GameObject("[CurrencyBar]").AddComponent<UICurrencyBar>();
+		Boot();
+		Scene.Dialogs();
+		Scene.Notifications();
+		Scene.PurchaseHelper();
+		Scene.FrontEnd();
+		EngineHost.Frame(0.1f);
+		if (!freeRunDue)
+			Player.SetNextFreeSupplyRun(PTAntiCheatTime.GetDeviceDateTimeUTC().AddHours(1));
+		Enter();
+	}
+
+	void Enter()
+	{
+		PTUIScreenManager.ActivateScreen("SupplyRun", PTUIScreenActivate.Normal, true);
+		EngineHost.Frame(0.1f);
+		m_screen = (UIScreen_SupplyRun)PTUIScreenManager.GetInstance().GetCurrentScreen();
+	}
+
+	string Text(string path)
+	{
+		return m_screen.transform.Find(path).GetComponent<TMPro.TextMeshProUGUI>().text;
+	}
+
+	bool Interactable(string button)
+	{
+		return m_screen.transform.Find(button).GetComponent<UINavButton>().IsInteractable();
+	}
+
+	int Claimed()
+	{
+		return Player.GetSupplyRunRewardCollected().Count(claimed => claimed);
+	}
+
+	[Fact]
+	public void EnterShowsTheFreeRunOrThePaidCostTheSixChancesAndTheAllCollectedState()
+	{
+		BootSupplyRun(true);
+		Assert.Equal("Send salvage team ", Text("m_costText"));
+		Assert.True(Interactable("freeButton"));
+		Assert.False(Interactable("buyButton"));
+		string[] chances = Enumerable.Range(0, 6).Select(i => Text("Reward" + i + "/m_chanceText")).ToArray();
+		Assert.Equal(new[] { "40%", "25%", "15%", "10%", "7%", "3%" }, chances);
+
+		Player.SetNextFreeSupplyRun(PTAntiCheatTime.GetDeviceDateTimeUTC().AddHours(1));
+		Player.SetSalvageSpinCostIndex(1);
+		Player.GetSupplyRunRewardCollected()[0] = true;
+		Enter();
+		Assert.Equal("Send salvage team 20 Gold", Text("m_costText"));
+		Assert.False(Interactable("freeButton"));
+		Assert.True(Interactable("buyButton"));
+		Assert.False(m_screen.transform.Find("Reward0").gameObject.activeSelf);
+		Assert.Equal("42%", Text("Reward1/m_chanceText"));
+
+		for (int i = 0; i < 6; i++)
+			Player.GetSupplyRunRewardCollected()[i] = true;
+		Enter();
+		EngineHost.Frame(0.1f);
+		Assert.False(Interactable("buyButton"));
+		Assert.StartsWith("All salvage found. More in 0", Text("m_noRewardsText"));
+		Assert.True(m_screen.transform.Find("timer").gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void TheFirstFreeRunGivesTheSetRewardScansDropsThenOpensTheSalvageScreenAndWaitsForItsTimer()
+	{
+		BootSupplyRun(true);
+		string shown = Text("Reward2/View/m_descriptionText");
+		m_screen.SendFreeSalvageTeam();
+		Assert.True(Player.GetSupplyRunRewardCollected()[CoreValues.Get().SupplyRunFreeRewardIndex]);
+		Assert.Equal(shown, GameText.Get(GameData.GetInstance().GetInventory().GetItems().Last().GetName() + "_FULLNAME"));
+		Assert.False(m_screen.transform.Find("rewardsPanel").gameObject.activeSelf);
+		Assert.False(SupplyRun.IsFreeSalvageAvailable());
+		Assert.InRange(SupplyRun.GetLeftTime().TotalMinutes, 239, 240);
+
+		EngineHost.Frames(25, 0.1f);
+		SupplyRun run = global::FrontEnd.GetInstance().GetSupplyRun();
+		GameObject site = run.GetDropsites().Single(d => d.activeSelf);
+		int id = site.GetComponent<SupplyRunDropsite>().GetID();
+		Transform locator = m_screen.transform.Find("Map/Locator" + id);
+		Assert.True(locator.gameObject.activeSelf);
+		Assert.Equal(GameText.Get("STR_SUPPLY_RUN_DROPSITE" + (id + 1)), locator.Find("m_titleText").GetComponent<TMPro.TextMeshProUGUI>().text);
+		Assert.Equal("SupplyRun", PTUIScreenManager.GetInstance().GetCurrentScreen().GetName());
+
+		EngineHost.Frames(30, 0.1f);
+		Assert.Equal("OpenSalvage", PTUIScreenManager.GetInstance().GetCurrentScreen().GetName());
+		Assert.True(UIScreen_SupplyRun.RunningSequence());
+	}
+
+	[Fact]
+	public void APaidRunSpendsTheCostGivesARewardAndStepsTheCostUpToTheLast()
+	{
+		BootSupplyRun(false);
+		Player.AddCurrency(100, ECurrencyType.Hard);
+		Player.GetSupplyRunRewardCollected()[4] = true;
+		Enter();
+		m_screen.BuyAdditionalSalvage();
+		Assert.Equal(90, Player.GetCurrency(ECurrencyType.Hard));
+		Assert.Equal(2, Claimed());
+		Assert.Equal(1, Player.GetSalvageSpinCostIndex());
+
+		Player.SetSalvageSpinCostIndex(2);
+		Enter();
+		m_screen.BuyAdditionalSalvage();
+		Assert.Equal(50, Player.GetCurrency(ECurrencyType.Hard));
+		Assert.Equal(3, Claimed());
+		Assert.Equal(2, Player.GetSalvageSpinCostIndex());
+
+		m_screen.BuyAdditionalSalvage();
+		Assert.Equal(10, Player.GetCurrency(ECurrencyType.Hard));
+		m_screen.BuyAdditionalSalvage();
+		Assert.Equal(10, Player.GetCurrency(ECurrencyType.Hard));
+		Assert.Equal(4, Claimed());
+	}
+
+	[Fact]
+	public void AFinishedVideoPaysForARunOnlyOncePerFreeRun()
+	{
+		PTAdvertisingRewardedVideo.SetAvailableForTest(true);
+		BootSupplyRun(false);
+		Assert.True(m_screen.transform.Find("videoAdButton").gameObject.activeSelf);
+		Assert.False(m_screen.transform.Find("freeButton").gameObject.activeSelf);
+
+		m_screen.DisplayAdvertDialog();
+		Assert.Equal(1, Claimed());
+		Assert.False(GameData.GetInstance().GetAdvertisingData().IsFreeSalvageAvailable());
+		Assert.False(m_screen.transform.Find("rewardsPanel").gameObject.activeSelf);
+
+		PTAdvertisingRewardedVideo.SetAvailableForTest(true);
+		Enter();
+		Assert.False(m_screen.transform.Find("videoAdButton").gameObject.activeSelf);
+	}
+}
