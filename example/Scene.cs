@@ -302,6 +302,9 @@ public static class Scene
 	{
 		FrontEnd frontEnd = Under<FrontEnd>("[FrontEnd]", null);
 		EngineHost.Set(frontEnd, "m_supplyRun", SupplyRun(frontEnd.transform));
+		UIIcons icons = Under<UIIcons>("[UIIcons]", null);
+		foreach (string field in new[] { "m_wargearIconsSmall", "m_wargearIconBackgroundsSmall" })
+			EngineHost.Set(icons, field, System.Array.ConvertAll(System.Enum.GetNames(typeof(ItemSubType)), name => new Sprite { name = field + "_" + name }));
 		GameObject global = GameObject.Find("[Global]");
 		foreach (string debugView in new[] { "Debug_PerformanceCanvas", "Debug_MultiTouchDisplay" })
 			new GameObject(debugView).transform.SetParent(global.transform, false);
@@ -329,7 +332,7 @@ public static class Scene
 		UIFrontEndScreen home = Inactive<UIFrontEndScreen>("Home");
 		EngineHost.Set(home.gameObject.AddComponent<FrontEndPopupManager>(), "m_newVersionAvailableDialogDef", Definition("NewVersion", "STR_NEW_VERSION_TITLE", "STR_NEW_VERSION_MESSAGE", "STR_OK", null));
 
-		List<PTUIScreen> screens = new List<PTUIScreen> { devMenu, devMissions, enterName, home, Inactive<UIFrontEndScreen>("SupplyDrops"), Inactive<UIScreen_OpenSalvage>("OpenSalvage"), SupplyRunScreen() };
+		List<PTUIScreen> screens = new List<PTUIScreen> { devMenu, devMissions, enterName, home, Inactive<UIFrontEndScreen>("SupplyDrops"), Inactive<UIScreen_OpenSalvage>("OpenSalvage"), SupplyRunScreen(), Equipment() };
 		screens.AddRange(more);
 		return Screens(screens.ToArray());
 	}
@@ -394,6 +397,61 @@ public static class Scene
 			Texts(locator, "m_titleText");
 		}
 		EngineHost.Set(screen, "m_map", map.gameObject);
+		return screen;
+	}
+
+	static T Rect<T>(string name, Transform parent, float width, float height) where T : Component
+	{
+		RectTransform rect = Under<RectTransform>(name, parent);
+		rect.sizeDelta = new Vector2(width, height);
+		return rect.GetComponent<T>() ?? rect.gameObject.AddComponent<T>();
+	}
+
+	/// <summary>
+	/// The equipment screen: the knight (a drop receiver, left of the list), the dragged item, the
+	/// scrapper, and the item list (400 x 300 at the centre, dragged out by its left edge) with its
+	/// entry and sub-heading templates in a content laid out from the top.
+	/// </summary>
+	static UIScreen_Equipment Equipment()
+	{
+		UIScreen_Equipment screen = Inactive<UIScreen_Equipment>("Equipment");
+		Transform t = screen.transform;
+		Texts(screen, "m_selectedItemText");
+		Rect<PTUIDragReceiver>("Knight", t, 200, 400).transform.localPosition = new Vector3(-500, 0, 0);
+		DraggableInventoryItem dragged = Rect<DraggableInventoryItem>("DraggedItem", t, 100, 100);
+		foreach (string image in new[] { "m_border", "m_iconBackground", "m_icon" })
+			EngineHost.Set(dragged, image, Under<Image>(image, dragged.transform));
+		Texts(dragged, "m_gearScoreLabel");
+		dragged.gameObject.SetActive(false);
+
+		InventoryItemList list = Rect<InventoryItemList>("List", Rect<RectTransform>("ListArea", t, 400, 300), 400, 300);
+		EngineHost.Set(list, "m_itemDragDir", InventoryItemList.ItemDragDirections.LeftEdge);
+		ScrollRect scroll = Rect<ScrollRect>("Scroll", list.transform, 400, 300);
+		RectTransform content = Rect<RectTransform>("Content", scroll.transform, 400, 300);
+		content.anchorMin = content.anchorMax = content.pivot = new Vector2(0.5f, 1f);
+		content.anchoredPosition = Vector2.zero;
+		content.gameObject.AddComponent<VerticalLayoutGroup>();
+		scroll.content = content;
+		SubHeaderListEntry header = Rect<SubHeaderListEntry>("SubHeader", content, 400, 40);
+		Texts(header, "m_titleText");
+		InventoryItemListEntry entry = Rect<InventoryItemListEntry>("Entry", content, 400, 100);
+		EngineHost.Set(entry, "m_itemList", list);
+		EngineHost.Set(entry, "m_draggableItem", dragged);
+		EngineHost.Set(entry, "m_mainButton", Rect<Button>("MainButton", entry.transform, 400, 100));
+		EngineHost.Set(entry, "m_scrapButton", Under<Button>("ScrapButton", entry.transform));
+		EngineHost.Set(entry, "m_icon", Under<Image>("Icon", entry.transform));
+		Texts(entry, "m_nameText", "m_gearScoreText");
+		foreach (string marker in new[] { "m_selectedHighlight", "m_newMarker", "m_equippedMarker", "m_betterMarker" })
+			EngineHost.Set(entry, marker, Under<RectTransform>(marker, entry.transform).gameObject);
+		ItemScrapper scrapper = Under<ItemScrapper>("Scrapper", t);
+		EngineHost.Set(scrapper, "m_itemList", list);
+		scrapper.gameObject.SetActive(false);
+		EngineHost.Set(list, "m_itemListParent", content.gameObject);
+		EngineHost.Set(list, "m_itemListEntryTemplate", entry);
+		EngineHost.Set(list, "m_subHeaderEntryTemplate", header);
+		EngineHost.Set(list, "m_itemScrollRect", scroll);
+		EngineHost.Set(list, "m_scrapper", scrapper);
+		EngineHost.Set(screen, "m_itemList", list);
 		return screen;
 	}
 }

@@ -11,6 +11,7 @@ public class GameDataTutorials
 	public int WeaponTutorial_ThermalCannonHintShowCount = 0;
 	public int WeaponTutorial_GatlingCannonHintShowCount = 0;
 	public int ShieldTutorial_RS02ShowCount = 0;
+	public int WargearTutorial_DragEquipDoneCount = 0;
 
 	public void Load(PTKeyValueStore kvs)
 	{

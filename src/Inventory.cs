@@ -26,6 +26,11 @@ public class Inventory
 		m_items.Add(item);
 	}
 
+	public void RemoveItem(InventoryItem item)
+	{
+		m_items.Remove(item);
+	}
+
 	public List<InventoryItem> GetItems()
 	{
 		return m_items;

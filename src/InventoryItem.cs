@@ -9,6 +9,7 @@ public class InventoryItem
 	private ItemDatabaseItem m_template;
 	private int m_iLevel;
 	private ItemQuality m_quality;
+	private bool m_bNew = false;
 
 	public InventoryItem(ItemDatabaseItem template, int iLevel, ItemQuality quality)
 	{
@@ -45,6 +46,71 @@ public class InventoryItem
 	public ItemStats GetStats()
 	{
 		return m_stats;
+	}
+
+	public bool IsNew()
+	{
+		return m_bNew;
+	}
+
+	public void SetNew(bool bNew)
+	{
+		m_bNew = bNew;
+	}
+
+	public bool IsWeapon()
+	{
+		return GetSlot() != ItemSlot.Armour;
+	}
+
+	/// <summary>
+	/// Equipped on the active knight.
+	/// </summary>
+	public bool IsEquipped()
+	{
+		return GameData.GetInstance().GetActiveKnightState().GetEquippedItem(GetSlot()) == this;
+	}
+
+	public int CalcGearScore()
+	{
+		return CalcGearScore(m_iLevel, m_quality);
+	}
+
+	public Color GetQualityColor()
+	{
+		return GetQualityColor(m_quality);
+	}
+
+	/// <summary>
+	/// The colour of an item that fails the mission's entry conditions.
+	/// </summary>
+	public static Color GetWarningColor()
+	{
+		return Color.red;
+	}
+
+	/// <summary>
+	/// The item's gear score reaches the chosen mission's minimum.
+	/// </summary>
+	public bool GetSatisfiesMissionEntryConditions()
+	{
+		return CalcGearScore() >= GetMissionMinGearScore();
+	}
+
+	/// <summary>
+	/// The item falls short of the chosen mission's minimum, but would reach it upgraded to the
+	/// level cap.
+	/// </summary>
+	public bool CanBeUpgradedToSatisfyEntryConditions()
+	{
+		return !GetSatisfiesMissionEntryConditions() && CalcGearScore(GameDataLevelling.GetPlayerLevelCap(), m_quality) >= GetMissionMinGearScore();
+	}
+
+	private static int GetMissionMinGearScore()
+	{
+		GameData gameData = GameData.GetInstance();
+		int mission = UIActions_Missions.GetInstance().GetCurrentMission();
+		return (mission < gameData.GetNumLevels()) ? gameData.GetLevel(mission).MinGearScore : 0;
 	}
 
 	/// <summary>

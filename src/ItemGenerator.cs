@@ -27,6 +27,8 @@ public class ItemGenerator
 	public InventoryItem GenerateNamedItem(string name, int iLevel, bool bMarkNew, ItemQuality? quality)
 	{
 		ItemDatabaseItem template = m_database.FindItem(name);
-		return new InventoryItem(template, iLevel, quality.HasValue ? quality.Value : template.GetDefaultQuality());
+		InventoryItem item = new InventoryItem(template, iLevel, quality.HasValue ? quality.Value : template.GetDefaultQuality());
+		item.SetNew(bMarkNew);
+		return item;
 	}
 }

@@ -10,6 +10,8 @@ public class LevelDef
 	public string NameStringID = string.Empty;
 	public bool Enabled = true;
 	public bool UnlockedByDefault = false;
+	/// <summary>The least gear score an item needs for this mission.</summary>
+	public int MinGearScore = 0;
 	[XmlIgnore] public bool Unlocked = false;
 	[XmlIgnore] public bool ChallengesUnlocked = false;
 

@@ -178,4 +178,24 @@ namespace UnityEngine
 			}
 		}
 	}
+
+	/// <summary>
+	/// Screen points against rect transforms; the stand-in's canvases are screen-space overlays, so a
+	/// screen point is a world point and the camera is not used.
+	/// </summary>
+	public static class RectTransformUtility
+	{
+		public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
+		{
+			Vector3 p = rect.InverseTransformPoint(new Vector3(screenPoint.x, screenPoint.y, rect.position.z));
+			localPoint = new Vector2(p.x, p.y);
+			return true;
+		}
+
+		public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam)
+		{
+			Vector2 localPoint;
+			return ScreenPointToLocalPointInRectangle(rect, screenPoint, cam, out localPoint) && rect.rect.Contains(localPoint);
+		}
+	}
 }
