@@ -13,6 +13,14 @@ public class Analytics : PTAnalytics
 
 	private AnalyticsStatsTracker m_statsTracker = new AnalyticsStatsTracker();
 
+	/// <summary>
+	/// The ID of the mission the player chose.
+	/// </summary>
+	public static string GetCurrentMissionName()
+	{
+		return GameData.GetInstance().GetLevel(UIActions_Missions.GetInstance().GetCurrentMission()).ID;
+	}
+
 	public static Analytics GetCastedInstance()
 	{
 		return (Analytics)GetInstance();

@@ -12,6 +12,8 @@ public class BackEnd
 
 	private string m_userID = string.Empty;
 	private string m_sentDisplayName = string.Empty;
+	private System.TimeSpan m_serverTimeOffset = System.TimeSpan.Zero;
+	private bool m_bSyncedTimeValid = false;
 
 	public static BackEnd GetInstance()
 	{
@@ -98,6 +100,47 @@ public class BackEnd
 	}
 
 	/// <summary>
+	/// The server's time has been heard since signing in.
+	/// </summary>
+	public bool IsSyncedTimeValid()
+	{
+		return m_bSyncedTimeValid;
+	}
+
+	/// <summary>
+	/// The device's clock moved to the server's.
+	/// </summary>
+	public System.DateTime GetCurrentSyncedUTCTime()
+	{
+		return PTAntiCheatTime.GetDeviceDateTimeUTC() + m_serverTimeOffset;
+	}
+
+	/// <summary>
+	/// The periodic challenges running now, each in the back end's form (a dictionary).
+	/// </summary>
+	public void GetAllAvailablePeriodicChallenges(System.Action<System.Collections.Generic.List<object>> onReceived)
+	{
+		SendEvent("GET_PERIODIC_CHALLENGES", null, null, response => onReceived((System.Collections.Generic.List<object>)response.ScriptData.BaseData["challenges"]));
+	}
+
+	/// <summary>
+	/// Posts a score to a challenge run's leaderboard (unless it is -1) and hears the player's
+	/// score, rank, reward tier and the number of players ranked.
+	/// </summary>
+	public void RequestPeriodicChallengeRankAndTierAndParticipantCountAndOptionallyPostScore(string challengeID, int challengeIndex, System.Action<int, int, int, int> onSuccess, int score)
+	{
+		LogEventRequest request = new LogEventRequest().SetEventKey("PC_RANK")
+			.SetEventAttribute("challengeId", challengeID)
+			.SetEventAttribute("challengeIndex", challengeIndex)
+			.SetEventAttribute("score", score);
+		Send(request, "PC_RANK", response =>
+		{
+			GameSparks.Core.GSData data = response.ScriptData;
+			onSuccess((int)data.GetLong("score").Value, (int)data.GetLong("rank").Value, (int)data.GetLong("tier").Value, (int)data.GetLong("count").Value);
+		});
+	}
+
+	/// <summary>
 	/// Sends a cloud-code event; the handler hears only answers without errors.
 	/// </summary>
 	private void SendEvent(string eventKey, string attribute, string value, System.Action<LogEventResponse> onResponse)
@@ -107,6 +150,11 @@ public class BackEnd
 		{
 			request.SetEventAttribute(attribute, value);
 		}
+		Send(request, eventKey, onResponse);
+	}
+
+	private void Send(LogEventRequest request, string eventKey, System.Action<LogEventResponse> onResponse)
+	{
 		request.Send(response =>
 		{
 			if (response.HasErrors)
@@ -130,5 +178,11 @@ public class BackEnd
 		m_userID = response.UserId;
 		IsGameSparksLoggedIn = true;
 		Debug.Log("BackEnd: signed in as " + m_userID);
+		SendEvent("GET_SERVER_TIME", null, null, timeResponse =>
+		{
+			System.DateTime serverTime = new System.DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc).AddMilliseconds(timeResponse.ScriptData.GetLong("serverTime").Value);
+			m_serverTimeOffset = serverTime - PTAntiCheatTime.GetDeviceDateTimeUTC();
+			m_bSyncedTimeValid = true;
+		});
 	}
 }

@@ -32,10 +32,21 @@ public class GameData
 	private FreebladeIAPs m_IAPCollection;
 	private LevelDefs m_levels;
 	private GameDataNotifications m_notifications = new GameDataNotifications();
+	private QuestSystem m_questSystem = new QuestSystem();
+	private PeriodicChallengeCollection m_periodicChallenges;
 	private int m_iNewVersionNotified = 0;
 	private bool m_bPatrolNotificationShown = false;
 
 	private const int c_iPatrolUnlockLevel = 5;
+	private const int c_iDailyChallengeUnlockLevel = 5;
+
+	/// <summary>
+	/// The features the player unlocks as they level up.
+	/// </summary>
+	public enum FeatureAccess
+	{
+		DailyChallenge,
+	}
 
 	// development switches (the dev menu's), kept in the save
 	public bool AutoLoadoutEnabled;
@@ -72,7 +83,9 @@ public class GameData
 		data.RegisterSaveGameHandlers(data.m_consumables.Load, data.m_consumables.Save);
 		data.RegisterSaveGameHandlers(data.m_advertising.Load, data.m_advertising.Save);
 		data.RegisterSaveGameHandlers(data.m_unlockDefs.Load, data.m_unlockDefs.Save);
+		data.RegisterSaveGameHandlers(data.m_questSystem.Load, data.m_questSystem.Save);
 		data.RegisterSaveGameHandlers(data.LoadOwnState, data.SaveOwnState);
+		data.m_periodicChallenges = new PeriodicChallengeCollection();
 	}
 
 	private static string GetSaveFilePath()
@@ -132,6 +145,26 @@ public class GameData
 	public GameDataAdvertising GetAdvertisingData()
 	{
 		return m_advertising;
+	}
+
+	public QuestSystem GetQuestSystem()
+	{
+		return m_questSystem;
+	}
+
+	public PeriodicChallengeCollection GetPeriodicChallenges()
+	{
+		return m_periodicChallenges;
+	}
+
+	public bool IsFeatureUnlocked(FeatureAccess feature)
+	{
+		switch (feature)
+		{
+			case FeatureAccess.DailyChallenge:
+				return m_player.GetCurrentLevel() >= c_iDailyChallengeUnlockLevel;
+		}
+		return true;
 	}
 
 	public Inventory GetInventory()
@@ -336,6 +369,7 @@ public class GameData
 	/// </summary>
 	public void Update()
 	{
+		m_periodicChallenges.RefreshPeriodicChallengesIfNeeded();
 		if (m_bSaveRequested)
 		{
 			SaveGameNow();

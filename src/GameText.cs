@@ -54,6 +54,19 @@ public static class GameText
 		return string.Format("{0:00}:{1:00}:{2:00}", hours, minutes, seconds);
 	}
 
+	/// <summary>
+	/// A time span as hours (all of them, past a day too), minutes and seconds.
+	/// </summary>
+	public static string GetHoursMinsSecs(System.TimeSpan span)
+	{
+		return GetHoursMinsSecs((int)span.TotalHours, span.Minutes, span.Seconds);
+	}
+
+	public static string GetDays(int days)
+	{
+		return string.Format(Get("STR_DAYS"), days);
+	}
+
 	public static string GetGearScoreString(int gearScore)
 	{
 		return string.Format(Get("STR_GEAR_SCORE"), gearScore);

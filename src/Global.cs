@@ -27,6 +27,7 @@ public class Global : MonoBehaviour
 
 		PTFacebookInterface.GetInstance().Init();
 		PTGPGServicesManager.GetInstance().Initialise(OnPlayGamesSignIn);
+		GSManager.GetInstance();
 		BackEnd.GetInstance().Login();
 
 		PTPoolManager.Init();

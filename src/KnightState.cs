@@ -8,6 +8,7 @@ public class KnightState
 	public int Level = 1;
 
 	private Dictionary<ItemSlot, InventoryItem> m_equipped = new Dictionary<ItemSlot, InventoryItem>();
+	private string m_specialLivery = string.Empty;
 
 	/// <summary>
 	/// Equips an item in its slot, in place of the one there.
@@ -25,5 +26,26 @@ public class KnightState
 		InventoryItem item;
 		m_equipped.TryGetValue(slot, out item);
 		return item;
+	}
+
+	/// <summary>
+	/// The sum of the equipped items' gear scores.
+	/// </summary>
+	public int CalcTotalGearScore()
+	{
+		int total = 0;
+		foreach (InventoryItem item in m_equipped.Values)
+		{
+			total += item.CalcGearScore();
+		}
+		return total;
+	}
+
+	/// <summary>
+	/// A livery the knight wears in place of the player's own.
+	/// </summary>
+	public void ApplySpecialLivery(string livery)
+	{
+		m_specialLivery = livery;
 	}
 }

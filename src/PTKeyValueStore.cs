@@ -97,6 +97,29 @@ public class PTKeyValueStore
 
 	//###################################################################
 
+	/// <summary>
+	/// A list kept as its count and each string under the key with its index.
+	/// </summary>
+	public List<string> GetStringList(string key)
+	{
+		List<string> list = new List<string>();
+		int count = GetInt(key + ".Count", 0);
+		for (int i = 0; i < count; i++)
+		{
+			list.Add(GetString(key + "." + i, string.Empty));
+		}
+		return list;
+	}
+
+	public void SetStringList(string key, List<string> list)
+	{
+		SetInt(key + ".Count", list.Count);
+		for (int i = 0; i < list.Count; i++)
+		{
+			SetString(key + "." + i, list[i]);
+		}
+	}
+
 	public string ToText()
 	{
 		StringBuilder sb = new StringBuilder();

@@ -8,6 +8,7 @@ public class ScoreData
 	private static ScoreData s_instance;
 
 	private int m_iMultiplierFrozenFrame = -1;
+	private int m_iTotalScore = 0;
 
 	public static ScoreData GetInstance()
 	{
@@ -36,8 +37,31 @@ public class ScoreData
 		return (span.Days > 0) ? span.Days + "d " + time : time;
 	}
 
+	public void AddScore(int iPoints)
+	{
+		m_iTotalScore += iPoints;
+	}
+
+	/// <summary>
+	/// The mission's results so far.
+	/// </summary>
+	public ScoreDataResults GetResults()
+	{
+		ScoreDataResults results = new ScoreDataResults();
+		results.m_totalScore = m_iTotalScore;
+		return results;
+	}
+
 	public bool IsMultiplierFrozen()
 	{
 		return m_iMultiplierFrozenFrame == Time.frameCount;
 	}
+}
+
+/// <summary>
+/// A mission's results.
+/// </summary>
+public class ScoreDataResults
+{
+	public int m_totalScore;
 }

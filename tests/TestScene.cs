@@ -22,6 +22,9 @@ public abstract class TestScene
 		Prime31.EtceteraAndroid.Calls.Clear();
 		WWW.HostOverrides.Clear();
 		PTAdvertisingOfferwall.SetAvailableForTest(false);
+		PTAdvertisingRewardedVideo.SetAvailableForTest(false);
+		GameSparks.Core.GSServer.PeriodicChallenges.Clear();
+		GameSparks.Core.GSServer.Leaderboards.Clear();
 		foreach (string decisionPoint in Enum.GetNames(typeof(DDNACampaignManager.DecisionPoints)))
 			DeltaDNA.DDNA.Instance.SetEngagementResponse(decisionPoint, null);
 	}

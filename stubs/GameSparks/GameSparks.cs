@@ -68,7 +68,7 @@ namespace GameSparks.Core
 	/// handler registered for its event key (Events), as the game's cloud code would be; other
 	/// requests answer an error.
 	/// </summary>
-	public static class GSServer
+	public static partial class GSServer
 	{
 		static readonly Dictionary<string, string> s_players = new Dictionary<string, string>();
 		static string s_currentPlayer;
@@ -83,6 +83,9 @@ namespace GameSparks.Core
 				Func<GSData, string, GSObject> handler;
 				if (s_currentPlayer != null && Events.TryGetValue(request.GetString("eventKey") ?? "", out handler))
 					return handler(request, s_currentPlayer);
+				GSObject gameAnswer = s_currentPlayer != null ? HandleGameEvent(request.GetString("eventKey"), request, s_currentPlayer) : null;
+				if (gameAnswer != null)
+					return gameAnswer;
 				return (GSObject)new GSObject("LogEventResponse").AddObject("error", new GSObject("Error").AddString("eventKey", s_currentPlayer == null ? "NOTAUTHENTICATED" : "INVALID"));
 			}
 			GSObject answer = new GSObject(request.Type.Replace("Request", "Response"));
