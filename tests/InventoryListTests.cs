@@ -137,4 +137,19 @@ public class InventoryListTests : TestScene
 		dragged.Show(EntryOf(m_upgradeable), false);
 		Assert.Equal(m_upgradeable.GetQualityColor(), dragged.transform.Find("m_icon").GetComponent<Image>().color);
 	}
+
+	[Fact]
+	public void ScrappingAnItemRemovesItOnceTheScrapperHasRun()
+	{
+		BootEquipment();
+		ItemScrapper scrapper = m_screen.GetComponentInChildren<ItemScrapper>(true);
+		EntryOf(m_armour).transform.Find("ScrapButton").GetComponent<Button>().onClick.Invoke();
+		Assert.True(scrapper.gameObject.activeSelf);
+		Assert.Contains(m_armour, GameData.GetInstance().GetInventory().GetItems());
+
+		EngineHost.Frames(11, 0.1f);
+		Assert.DoesNotContain(m_armour, GameData.GetInstance().GetInventory().GetItems());
+		Assert.DoesNotContain("Armour", Rows().Select(row => row.GetComponent<SubHeaderListEntry>() != null ? Label(row, "m_titleText") : null));
+		Assert.False(scrapper.gameObject.activeSelf);
+	}
 }
