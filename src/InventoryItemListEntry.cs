@@ -81,12 +81,12 @@ public class InventoryItemListEntry : MonoBehaviour
 		return m_bWasSeen;
 	}
 
-	public void OnMainButtonPressed()
+	private void OnMainButtonPressed()
 	{
 		m_itemList.OnItemSelected(this);
 	}
 
-	public void OnScrapButtonPressed()
+	private void OnScrapButtonPressed()
 	{
 		m_itemList.OnItemScrapStart(this);
 	}

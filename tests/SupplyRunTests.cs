@@ -38,7 +38,7 @@ public class SupplyRunTests : TestScene
 
 	bool Interactable(string button)
 	{
-		return m_screen.transform.Find(button).GetComponent<UINavButton>().IsInteractable();
+		return m_screen.transform.Find(button).GetComponent<UnityEngine.UI.Button>().interactable;
 	}
 
 	int Claimed()

@@ -20,7 +20,7 @@ namespace UnityEngine.UI
 {
 	using UnityEngine.EventSystems;
 
-	public class ScrollRect : UIBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
+	public class ScrollRect : UIBehaviour
 	{
 		public RectTransform content;
 		Vector2 m_pointerStart;
@@ -29,13 +29,7 @@ namespace UnityEngine.UI
 		/// <summary>1 at the top of the content, 0 at its bottom.</summary>
 		public float verticalNormalizedPosition
 		{
-			get { float range = Range(); return range <= 0f ? 1f : 1f - content.anchoredPosition.y / range; }
-			set { content.anchoredPosition = new Vector2(content.anchoredPosition.x, (1f - value) * Range()); }
-		}
-
-		float Range()
-		{
-			return Mathf.Max(0f, content.rect.height - ((RectTransform)transform).rect.height);
+			set { content.anchoredPosition = new Vector2(content.anchoredPosition.x, (1f - value) * Mathf.Max(0f, content.rect.height - ((RectTransform)transform).rect.height)); }
 		}
 
 		public virtual void OnBeginDrag(PointerEventData eventData)
@@ -62,8 +56,6 @@ namespace UnityEngine.UI
 	/// </summary>
 	public class VerticalLayoutGroup : EventSystems.UIBehaviour
 	{
-		public float spacing;
-
 		void LateUpdate()
 		{
 			RectTransform rt = (RectTransform)transform;
@@ -74,7 +66,7 @@ namespace UnityEngine.UI
 				if (child == null || !child.gameObject.activeSelf)
 					continue;
 				child.localPosition = new Vector3(child.localPosition.x, y - child.rect.yMax, child.localPosition.z);
-				y -= child.rect.height + spacing;
+				y -= child.rect.height;
 			}
 		}
 	}
