@@ -30,6 +30,7 @@ static class Program
 		PTMusic music = Scene.Audio();
 		new GameObject("[CurrencyBar]").AddComponent<UICurrencyBar>();
 		Scene.Dialogs();
+		Scene.CloudSave();
 		Scene.Notifications();
 		Scene.PurchaseHelper();
 		Scene.FrontEnd(Scene.Inactive<UIScreen_UpdateInfo>("UpdateInfo"));

@@ -51,6 +51,7 @@ public static class Scene
 		EngineHost.Set(manager, "m_backgroundSolid", solid);
 		EngineHost.Set(manager, "m_defaultDialog", bits.Dialog);
 		EngineHost.Set(manager, "m_externallyReferencedDialogDefs", new List<PTUIDialogDefinition>(listed));
+		EngineHost.Set(manager, "m_externallyReferencedDialogs", new List<PTUIDialogBase> { SaveConflict() });
 		manager.gameObject.SetActive(true);
 		return manager;
 	}
@@ -453,5 +454,48 @@ public static class Scene
 		EngineHost.Set(list, "m_scrapper", scrapper);
 		EngineHost.Set(screen, "m_itemList", list);
 		return screen;
+	}
+
+	/// <summary>
+	/// The cloud-save conflict dialog: the cloud and local summaries and a button taking each.
+	/// </summary>
+	static UIDialog_SaveConflict SaveConflict()
+	{
+		UIDialog_SaveConflict dialog = Inactive<UIDialog_SaveConflict>("UIDialog_SaveConflict");
+		foreach (string side in new[] { "m_cloudLabels", "m_localLabels" })
+		{
+			Transform t = Under<RectTransform>(side.Substring(2), dialog.transform);
+			UIDialog_SaveConflict.SaveInfoLabels labels = new UIDialog_SaveConflict.SaveInfoLabels();
+			foreach (string field in new[] { "m_device", "m_time", "m_level", "m_hardCurrency", "m_softCurrency", "m_knightName" })
+				EngineHost.Set(labels, field, Text(field.Substring(2), t));
+			EngineHost.Set(dialog, side, labels);
+		}
+		PTTextMeshPro label;
+		Button("TakeCloud", dialog.transform, out label).onClick.AddListener(dialog.TakeCloudSave);
+		Button("TakeLocal", dialog.transform, out label).onClick.AddListener(dialog.TakeLocalSave);
+		return dialog;
+	}
+
+	/// <summary>
+	/// The cloud-save manager with its two confirmation dialogs: A confirms the choice, B goes back
+	/// to the conflict dialog.
+	/// </summary>
+	public static PTCloudSaveManager CloudSave()
+	{
+		PTCloudSaveManager manager = Inactive<PTCloudSaveManager>("[CloudSave]");
+		PTUIDialogDefinition cloud = Definition("ConfirmCloud", "STR_CLOUD_SAVE_TITLE", "STR_CLOUD_SAVE_CONFIRM_CLOUD", "STR_OK", manager.OnConfirmCloud);
+		PTUIDialogDefinition local = Definition("ConfirmLocal", "STR_CLOUD_SAVE_TITLE", "STR_CLOUD_SAVE_CONFIRM_LOCAL", "STR_OK", manager.OnConfirmLocal);
+		foreach (PTUIDialogDefinition def in new[] { cloud, local })
+		{
+			def.transform.SetParent(manager.transform, false);
+			EngineHost.Set(def, "m_buttonBStringID", "STR_CANCEL");
+			UnityEngine.Events.UnityEvent back = new UnityEngine.Events.UnityEvent();
+			back.AddListener(manager.OnCancelChoice);
+			def.SetOnButtonBEvent(back);
+		}
+		EngineHost.Set(manager, "m_confirmCloudDialog", cloud);
+		EngineHost.Set(manager, "m_confirmLocalDialog", local);
+		manager.gameObject.SetActive(true);
+		return manager;
 	}
 }

@@ -64,6 +64,23 @@ public class Global : MonoBehaviour
 	{
 		PTIAPs.GetInstance().Update();
 		PTFacebookInterface.GetInstance().Update();
+
+		// the cloud copy is read once Play Games is signed in, and again after a resume resets it
+		if (PTCloudSaveManager.GetInstance() != null && PTGPGServicesManager.GetInstance().IsAuthenticated() && PTCloudSaveManager.GetLastCloudRetrieval() == System.DateTime.MinValue)
+		{
+			PTCloudSaveManager.GetInstance().RequestCloudSaveRead();
+		}
+	}
+
+	/// <summary>
+	/// On resume the remote campaigns are asked for again.
+	/// </summary>
+	void OnApplicationPause(bool paused)
+	{
+		if (!paused)
+		{
+			DDNACampaignManager.GetInstance().OnResumeApp();
+		}
 	}
 
 	void LateUpdate()

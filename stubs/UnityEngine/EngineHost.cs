@@ -67,6 +67,14 @@ namespace UnityEngine
 				Frame(dt);
 		}
 
+		/// <summary>The app goes to the background (true) or comes back (false): OnApplicationPause on every active behaviour.</summary>
+		public static void ApplicationPause(bool paused)
+		{
+			foreach (MonoBehaviour b in Behaviours())
+				if (b.m_onEnabled)
+					Call(b, "OnApplicationPause", paused);
+		}
+
 		/// <summary>Empties the scene at once (no messages) and restarts the clock.</summary>
 		public static void Reset()
 		{

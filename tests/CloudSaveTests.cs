@@ -1,0 +1,110 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Text;
+using GooglePlayGames;
+using UnityEngine;
+using Xunit;
+
+public class CloudSaveTests : TestScene
+{
+	/// <summary>A new program run: the cloud-save manager's statics start again.</summary>
+	public CloudSaveTests()
+	{
+		foreach (string name in new[] { "s_conflictFlowInProgress", "s_lastCloudRetrievedDateTime" })
+		{
+			FieldInfo field = typeof(PTCloudSaveManager).GetField(name, BindingFlags.Static | BindingFlags.NonPublic);
+			field.SetValue(null, Activator.CreateInstance(field.FieldType));
+		}
+	}
+
+	/// <summary>The start's scene, with a local knight "Local" of level 1 holding 5 gold.</summary>
+	static void BootStart()
+	{
+		Boot();
+		Scene.Audio();
+		new GameObject("[CurrencyBar]").AddComponent<UICurrencyBar>();
+		Scene.Dialogs();
+		Scene.CloudSave();
+		Scene.Notifications();
+		Scene.PurchaseHelper();
+		Scene.FrontEnd();
+		GameDataPlayer player = GameData.GetInstance().GetPlayerData();
+		player.SetKnightName("Local");
+		player.AddCurrency(5, ECurrencyType.Hard);
+		GameData.GetInstance().SaveGameNow();
+	}
+
+	static void EnterHome()
+	{
+		EngineHost.Frames(5, 0.1f);
+		PTUIScreenManager.ActivateScreen("Home", PTUIScreenActivate.Normal, true);
+		EngineHost.Frames(3, 0.1f);
+	}
+
+	static string Label(Component dialog, string path)
+	{
+		return dialog.transform.Find(path).GetComponent<PTTextMeshPro>().text;
+	}
+
+	[Theory]
+	[InlineData(true)]
+	[InlineData(false)]
+	public void ACopyFromAnotherDeviceIsOfferedAndTheConfirmedChoiceIsLoaded(bool takeCloud)
+	{
+		PTKeyValueStore cloud = new PTKeyValueStore();
+		cloud.SetInt("SaveVersion", 1);
+		cloud.SetString("DeviceName", "Other phone");
+		DateTime saved = DateTime.UtcNow.AddDays(-1);
+		cloud.SetDateTime("DateTimeStamp", saved);
+		cloud.SetInt("Player.Level", 7);
+		cloud.SetInt("Player.m_HardCurrency", 250);
+		cloud.SetInt("Player.m_SoftCurrency", 9000);
+		cloud.SetString("Player.KnightName", "Cloud Knight");
+		PlayGamesPlatform.SavedGames["savedata.dat"] = Encoding.UTF8.GetBytes(cloud.ToText());
+		BootStart();
+		EnterHome();
+
+		UIDialog_SaveConflict dialog = (UIDialog_SaveConflict)PTUIDialogManager.GetListedDialog("UIDialog_SaveConflict");
+		Assert.True(dialog.IsOpen());
+		GameDataPlayer player = GameData.GetInstance().GetPlayerData();
+		int localSoft = player.GetCurrency(ECurrencyType.Soft);
+		Assert.Equal(new[] { "Other phone", saved.ToLocalTime().ToString("g"), "7", "250", "9000", "Cloud Knight" }, new[] { Label(dialog, "cloudLabels/device"), Label(dialog, "cloudLabels/time"), Label(dialog, "cloudLabels/level"), Label(dialog, "cloudLabels/hardCurrency"), Label(dialog, "cloudLabels/softCurrency"), Label(dialog, "cloudLabels/knightName") });
+		Assert.Equal(new[] { SystemInfo.deviceName, "1", "5", localSoft.ToString(), "Local" }, new[] { Label(dialog, "localLabels/device"), Label(dialog, "localLabels/level"), Label(dialog, "localLabels/hardCurrency"), Label(dialog, "localLabels/softCurrency"), Label(dialog, "localLabels/knightName") });
+
+		dialog.transform.Find(takeCloud ? "TakeCloud" : "TakeLocal").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+		EngineHost.Frames(2, 0.1f);
+		Assert.False(dialog.IsOpen());
+		Assert.Equal(takeCloud ? "Load the cloud save? Progress on this device will be replaced." : "Keep the progress on this device? The cloud save will not be loaded.", Label(PTUIDialogManager.GetDefaultDialog(), "Message"));
+		PTUIDialogManager.GetDefaultDialog().PressButtonA();
+		EngineHost.Frames(3, 0.1f);
+
+		player = GameData.GetInstance().GetPlayerData();
+		Assert.Equal(takeCloud ? "Cloud Knight" : "Local", player.GetKnightName());
+		Assert.Equal(takeCloud ? 7 : 1, player.GetCurrentLevel());
+		Assert.Equal(takeCloud ? 250 : 5, player.GetCurrency(ECurrencyType.Hard));
+		Assert.Equal(takeCloud ? 9000 : localSoft, player.GetCurrency(ECurrencyType.Soft));
+		Assert.False(dialog.IsOpen());
+		Assert.False(PTCloudSaveManager.NeedsResolveOrResolveInProgress());
+	}
+
+	[Fact]
+	public void ThisDevicesCopyBringsNoDialogAndResumeAsksTheCampaignServerAndTheCloudAgain()
+	{
+		BootStart();
+		PlayGamesPlatform.SavedGames["savedata.dat"] = Encoding.UTF8.GetBytes(GameData.GetInstance().GetSaveData().ToText());
+		EnterHome();
+		Assert.NotNull(PTCloudFile.GetRetrievedCloudSave());
+		Assert.False(PTUIDialogManager.GetListedDialog("UIDialog_SaveConflict").IsOpen());
+		Assert.False(PTCloudSaveManager.NeedsResolveOrResolveInProgress());
+		DateTime firstRead = PTCloudSaveManager.GetLastCloudRetrieval();
+		Assert.NotEqual(DateTime.MinValue, firstRead);
+
+		DeltaDNA.DDNA.Instance.SetEngagementResponse("RefreshTimedEvents", new Dictionary<string, object> { { "heading", "Timed event" }, { "message", "EventName:GWPhotoComp\nEndDate:" + DateTime.UtcNow.AddHours(1).ToString(DDNACampaignManager.c_dateFormat) } });
+		EngineHost.ApplicationPause(true);
+		EngineHost.ApplicationPause(false);
+		EngineHost.Frame(0.1f);
+		Assert.True(DDNACampaignManager.GetInstance().IsServerTimedEventActive(DDNACampaignManager.TimedEventTypes.GWPhotoComp));
+		Assert.True(PTCloudSaveManager.GetLastCloudRetrieval() > firstRead);
+	}
+}
