@@ -638,9 +638,6 @@ public class FreebladeIAPs : PTXmlResource, IIAPCollection
 			text = "A";
 			break;
 		}
-		// The group letter is fixed to "A" here, so the value from the server variable has no
-		// effect.
-		text = "A";
 		m_currentIAPlist.Clear();
 		for (int i = 0; i < m_fullIAPList.Count; i++)
 		{

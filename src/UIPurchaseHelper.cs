@@ -183,6 +183,7 @@ public class UIPurchaseHelper : MonoBehaviour
 	{
 		m_bRestoreIsAutomated = true;
 		StartRestorePurchases();
+		m_bRestoreIsAutomated = m_bRestoreInProgress;
 	}
 
 	public void StartRestorePurchases()
@@ -280,6 +281,7 @@ public class UIPurchaseHelper : MonoBehaviour
 							// Ends the restore at once, without waiting for notifications to drain
 							// as the normal finish does.
 							m_bRestoreInProgress = false;
+							m_bRestoreIsAutomated = false;
 							break;
 
 						case PTIAPs.ERestoreEvent.ProcessSuccess:

@@ -125,6 +125,19 @@ public class StoreTests : TestScene
 	}
 
 	[Fact]
+	public void ManualRestoreAfterAFailedAutomaticOneSaysSo()
+	{
+		BootStore();
+		UIPurchaseHelper.GetInstance().StartAutomaticRestorePurchases();
+		PTStoreManager.SetProductForTest("gold_medium_base", "Pouch of Gold", "A little gold.", 0.99f, "GBP", "£");
+		EngineHost.Frames(3, 0.1f);
+		UIPurchaseHelper.GetInstance().StartRestorePurchases();
+		EngineHost.Frames(5, 0.1f);
+		Assert.Equal("Nothing to restore.", PTUINotificationManager.GetActiveNotification().transform.Find("Message").GetComponent<PTTextMeshPro>().text);
+		Assert.Equal("Restore complete.", DialogMessage());
+	}
+
+	[Fact]
 	public void SaleMessagesPutItemsOnSaleUntilKilledAndSurviveALoad()
 	{
 		Engage("RefreshBroadSale", "Big sale", "SaleType:Sale\nItemFilter:gold\nEndDate:" + UtcIn(30));
@@ -176,6 +189,18 @@ public class StoreTests : TestScene
 		Assert.False(DDNACampaignManager.GetInstance().IsServerTimedEventActive(DDNACampaignManager.TimedEventTypes.GWPhotoComp));
 		DDNACampaignManager.GetInstance().DEBUG_GenFakeGWPhotoEvent();
 		Assert.True(DDNACampaignManager.GetInstance().IsServerTimedEventActive(DDNACampaignManager.TimedEventTypes.GWPhotoComp));
+	}
+
+	[Fact]
+	public void TheServersCurrencyGroupSelectsThePacks()
+	{
+		DeltaDNA.DDNA.Instance.SetEngagementResponse("RefreshIAPs", new Dictionary<string, object> { { "parameters", new Dictionary<string, object> { { "currencyIAPSet", "GroupC" } } } });
+		Boot();
+		Item("gold_medium").Set = "C";
+		Item("ore_large").Set = "A";
+		GameData.GetInstance().IAPCollection.RefreshCurrentIAPList();
+		Assert.Contains(Item("gold_medium"), GameData.GetInstance().IAPCollection.GetCurrentIAPList());
+		Assert.DoesNotContain(Item("ore_large"), GameData.GetInstance().IAPCollection.GetCurrentIAPList());
 	}
 
 	[Fact]
