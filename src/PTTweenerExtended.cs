@@ -386,6 +386,14 @@ public abstract class PTTweenerExtended : MonoBehaviour
 			break;
 			
 			case LoopType.Loop:
+				// Fires the triggers this pass left pending and re-arms them for the next pass.
+				for (int i=0; i<m_triggers_combined.Count; i++)
+				{
+					if (m_triggers_combined[i].Pending)
+						m_triggers_combined[i].TriggerNow();
+					m_triggers_combined[i].Pending = true;
+				}
+
 				// Wraps the overhang: a value of 1.2 becomes 0.2 going forwards, or 0.8 going
 				// backwards.
 				m_fValue = forwards ? 0 + overhang : 1-overhang;
@@ -410,8 +418,7 @@ public abstract class PTTweenerExtended : MonoBehaviour
 
 		for (int i=0; i<m_triggers_combined.Count; i++)
 		{
-			// Pending is reset only in Play. A Loop without loopDelay therefore fires each trigger
-			// only on its first pass.
+			// Pending is reset in Play and, for a Loop, at the end of each pass.
 			if (m_triggers_combined[i].Pending && m_fValue >= m_triggers_combined[i].AtProgress)
 			{
 				m_triggers_combined[i].TriggerNow();

@@ -21,15 +21,15 @@ public class PTUIFadeTweener : PTBaseFromToValueTweener
 			CanvasRenderer a_renderer = a_transform.GetComponent<CanvasRenderer>();
 			if (a_renderer != null)
 			{
-				// Caps alpha at the larger endpoint, so overshoot is not shown. Example: 0 to 1
-				// with a current value of 1.1 gives 1.
+				// Caps alpha at the end value, so overshoot is not shown. Example: 0 to 1 with a
+				// current value of 1.1 gives 1; 1 to 0.5 with 0.4 gives 0.5.
 				if (m_fromValue < m_toValue )
 				{
 					a_renderer.SetAlpha(Mathf.Min (m_toValue,m_currentValue));
 				}
 				else
 				{
-					a_renderer.SetAlpha( Mathf.Min (m_fromValue,m_currentValue));
+					a_renderer.SetAlpha( Mathf.Max (m_toValue,m_currentValue));
 				}
 			}
 		}

@@ -50,6 +50,19 @@ public class TweenTests : TestScene
 	}
 
 	[Fact]
+	public void FadeTweenerCapsAlphaAtItsEndGoingDown()
+	{
+		PTUIFadeTweener fade = Scene.Inactive<PTUIFadeTweener>("Fade");
+		CanvasRenderer a = new GameObject("A").AddComponent<CanvasRenderer>();
+		EngineHost.Set(fade, "m_fromValue", 1f);
+		EngineHost.Set(fade, "m_toValue", 0.5f);
+		EngineHost.Set(fade, "m_transformList", new List<Transform> { a.transform });
+		fade.gameObject.SetActive(true);
+		EngineHost.Frames(3, 0.2f);
+		Assert.Equal(0.5f, a.GetAlpha());
+	}
+
+	[Fact]
 	public void ExtendedTweenerFiresItsTriggersAtTheirProgress()
 	{
 		new GameObject("[PTAudio]").AddComponent<PTAudio>();
@@ -77,5 +90,29 @@ public class TweenTests : TestScene
 		EngineHost.Frames(3, 0.1f);
 		Assert.True(finished);
 		Assert.Equal(1f, tween.GetComponent<CanvasGroup>().alpha);
+	}
+
+	[Fact]
+	public void LoopingTweenerFiresEachTriggerOnEveryPass()
+	{
+		ParticleSystem mid = new GameObject("Mid").AddComponent<ParticleSystem>();
+		ParticleSystem late = new GameObject("Late").AddComponent<ParticleSystem>();
+		PTAlphaTweener tween = Scene.Inactive<PTAlphaTweener>("Fader");
+		tween.duration = 1f;
+		tween.loop = PTTweenerExtended.LoopType.Loop;
+		tween.m_triggerPFX.Add(new PTTweenerTriggerPFX { AtProgress = 0.5f, m_particleSystem = mid });
+		tween.m_triggerPFX.Add(new PTTweenerTriggerPFX { AtProgress = 0.9f, m_particleSystem = late });
+		tween.gameObject.SetActive(true);
+		int midFired = 0, lateFired = 0;
+		for (int i = 0; i < 12; i++)
+		{
+			EngineHost.Frame(0.25f);
+			midFired += mid.isPlaying ? 1 : 0;
+			lateFired += late.isPlaying ? 1 : 0;
+			mid.Stop();
+			late.Stop();
+		}
+		Assert.Equal(3, midFired);
+		Assert.Equal(3, lateFired);
 	}
 }
