@@ -40,6 +40,8 @@ public class PTUICommon : MonoBehaviour
         {
             pencilMode = ForceTouchProcessor.IsPencilInUse;
             eventSystem.pixelDragThreshold = pencilMode == false ? PIXEL_THRESHOLD_NORMAL : PIXEL_THRESHOLD_PENCIL;
+            if (!pencilMode)
+                m_dpi = 0.0f; // back to the dpi-based threshold below
         }
 
         float dpi = Screen.dpi;

@@ -67,6 +67,8 @@ public class TextAndLayoutTests : TestScene
 		EngineHost.Frame(0.1f);
 		Assert.Equal(25, system.pixelDragThreshold);
 		EngineHost.Touches.Add(new Touch { type = TouchType.Direct });
+		EngineHost.Frame(0.1f);
+		Assert.Equal(21, system.pixelDragThreshold);
 		Screen.dpi = 700f;
 		EngineHost.Frame(0.1f);
 		Assert.Equal(35, system.pixelDragThreshold);
