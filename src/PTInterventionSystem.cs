@@ -71,7 +71,8 @@ public class PTInterventionSystem
 			TutorialCallOut.CloseCurrent();
 		}
 
-        if (s_data != null)
+        // The dev menu's switch keeps every intervention from triggering.
+        if (s_data != null && !GameData.GetInstance().InterventionsDisabled)
         {
             // No new intervention can trigger until EndIntervention clears the current one.
             if (s_currentIntervention == null)

@@ -85,4 +85,18 @@ public class ScreenTests : TestScene
 		Assert.False(PTUIDialogManager.IsDialogQueued());
 		Application.logMessageReceived -= listen;
 	}
+
+	[Fact]
+	public void NoInterventionTriggersWhileInterventionsAreDisabled()
+	{
+		new GameObject("[PTAudio]").AddComponent<PTAudio>();
+		new GameObject("CurrencyBar").AddComponent<UICurrencyBar>();
+		Boot();
+		Scene.Dialogs(Scene.Definition("ShopIntro", "STR_TUT_SHOP_TITLE", "STR_TUT_SHOP_MESSAGE", "STR_OK", null));
+		Scene.Screens(Screen("Home", false), Screen("Shop", true));
+		EngineHost.Frame(0.1f);
+		GameData.GetInstance().InterventionsDisabled = true;
+		PTUIScreenManager.ActivateScreen("Shop", PTUIScreenActivate.Normal, true);
+		Assert.False(PTUIDialogManager.IsDialogActiveOrQueued());
+	}
 }

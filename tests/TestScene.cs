@@ -15,6 +15,7 @@ public abstract class TestScene
 		EngineHost.PersistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests", Path.GetRandomFileName());
 		ForgetSingletons();
 		PTInterventionSystem.ClearIntervention();
+		PTInterventionSystem.Init(new PTUIIInterventionData());
 		PTStoreManager.ResetForTest();
 		PTCloudFile.SetRetrievedCloudSave(null);
 		FB.Reset();
