@@ -33,6 +33,10 @@ public class UIScreen_DevMissions : UIScreen
 		GameData	gameData = GameData.GetInstance();
 		int			numLevels = gameData.GetNumLevels();
 
+		foreach (LevelListEntry entry in m_LevelEntries)
+			Destroy(entry.gameObject);
+		m_LevelEntries.Clear();
+
         // Hide the template before cloning so each copy starts inactive; copies are only shown
         // after Init at the activation step below.
         m_LevelListEntryTemplate.gameObject.SetActive(false);

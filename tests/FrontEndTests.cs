@@ -185,6 +185,7 @@ public class FrontEndTests : TestScene
 		Assert.Equal("Equipment", PTUIScreenManager.GetInstance().GetCurrentScreen().GetName());
 		((UIScreen)PTUIScreenManager.GetInstance().GetCurrentScreen()).GoToScreen("DevMissions");
 		EngineHost.Frames(3, 0.1f);
+		Assert.Equal(3, screen.GetComponentsInChildren<LevelListEntry>(true).Length);
 		screen.DevMenuButtonPressed();
 		EngineHost.Frames(3, 0.1f);
 		Assert.Equal("DevMenu", PTUIScreenManager.GetInstance().GetCurrentScreen().GetName());
