@@ -186,6 +186,11 @@ public static class Scene
 		meleeAttack.PlayerDamageScale = 1.5f;
 		EngineHost.Set(melee, "m_meleeAttack", meleeAttack);
 		EngineHost.Set(m.Player, "m_meleePlayer", melee);
+		AttackDef ammo = ScriptableObject.CreateInstance<AttackDef>();
+		ammo.Source = AttackSource.Player;
+		ammo.Type = AttackType.Missile;
+		ammo.PlayerSlot = ItemSlot.Weapon_Carapace;
+		EngineHost.Set(Under<PlayerCarapaceMissiles>("Carapace", m.Player.transform), "m_ammoDef", ammo);
 
 		Camera main = Under<Camera>("MainCamera", root.transform);
 		main.gameObject.AddComponent<OffCenterProjection>();

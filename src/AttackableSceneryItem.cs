@@ -7,4 +7,13 @@ public class AttackableSceneryItem : AttackableObject
 	{
 		Kill();
 	}
+
+	/// <summary>
+	/// Dead scenery goes out of the scene.
+	/// </summary>
+	protected override void Kill()
+	{
+		base.Kill();
+		Destroy(gameObject);
+	}
 }

@@ -4,8 +4,8 @@ using UnityEngine;
 /// <summary>
 /// The player's side of a melee. A timing bar sweeps from 0 to 1 over m_fBarTime seconds of real
 /// time (held still, and taps ignored, while MeleeTutorialPause is set); a tap inside the hit window hits the
-/// opponent, a tap outside it or a bar that runs out misses, and a new bar starts. The opponent's
-/// death ends the melee.
+/// opponent, a tap outside it or a bar that runs out misses, and a new bar starts. Time runs at the
+/// player's melee time scale until the opponent's death ends the melee.
 /// </summary>
 public class MeleePlayer : MonoBehaviour
 {
@@ -29,6 +29,8 @@ public class MeleePlayer : MonoBehaviour
 	public void BeginMelee(AttackableObject opponent)
 	{
 		m_opponent = opponent;
+		// the melee runs in slow motion, at the player's melee time scale
+		Time.timeScale = 1.0f / GetComponentInParent<Player>().InvMeleeTimeScale();
 		StartBar();
 	}
 
@@ -98,6 +100,7 @@ public class MeleePlayer : MonoBehaviour
 		if (m_opponent.IsDead())
 		{
 			m_opponent = null;
+			Time.timeScale = 1.0f;
 			Raise(OnMeleeKill);
 		}
 		else

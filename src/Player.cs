@@ -42,6 +42,19 @@ public class Player : AttackableObject
 	private bool m_bThreatIndicatorTapEnabled = true;
 
 	/// <summary>
+	/// The carapace weapon the knight carries attaches itself to it.
+	/// </summary>
+	protected override void Awake()
+	{
+		base.Awake();
+		PlayerCarapaceWeapon weapon = GetComponentInChildren<PlayerCarapaceWeapon>(true);
+		if (weapon != null)
+		{
+			weapon.OnAttach(gameObject);
+		}
+	}
+
+	/// <summary>
 	/// In melee while the melee player has an opponent.
 	/// </summary>
 	public EPlayerState GetState()

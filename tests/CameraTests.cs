@@ -95,4 +95,26 @@ public class CameraTests : TestScene
 		Assert.True(m_mission.Cameras.FrustumCheck(new Vector3(0, 5, -11), 2f));
 		Assert.True(enemy.IsOnScreen());
 	}
+
+	[Fact]
+	public void ZoomNarrowsTheViewAboutItsPoint()
+	{
+		EngineHost.Frames(2, 0.1f);
+		Camera cam = m_mission.Cameras.GetMainCamera();
+		Vector3 eye = cam.transform.position, centre = new Vector3(Screen.width / 2, Screen.height / 2);
+		Vector3 point = cam.ScreenPointToRay(new Vector3(Screen.width * 0.75f, centre.y)).GetPoint(40f);
+		AttackableObject edge = Scene.Enemy("Edge", AttackableLockType.GroundTroop, cam.ScreenPointToRay(new Vector3(100, centre.y)).GetPoint(40f));
+		System.Func<float> aimMiss = () =>
+		{
+			Vector3 hit;
+			m_mission.Cameras.RaycastAimPos(centre, out hit);
+			return Vector3.Cross((hit - eye).normalized, point - eye).magnitude;
+		};
+		float unzoomed = aimMiss();
+
+		m_mission.Cameras.ZoomInOn(cam.WorldToScreenPoint(point), 2f, true);
+		EngineHost.Frame(0.1f);
+		Assert.True(aimMiss() < unzoomed * 0.6f);
+		Assert.True(cam.WorldToScreenPoint(edge.transform.position).x < 0f);
+	}
 }

@@ -12,15 +12,8 @@ public class CarapaceTests : TestScene
 		AttackableObject large = Scene.Enemy("Gargant", AttackableLockType.LargeUnit, new Vector3(-5, 0, 30));
 		AttackableObject troop = Scene.Enemy("Boy", AttackableLockType.GroundTroop, new Vector3(5, 0, 30));
 		AttackableObject behind = Scene.Enemy("Sneak", AttackableLockType.GroundTroop, new Vector3(0, 0, -60));
-		AttackDef ammo = ScriptableObject.CreateInstance<AttackDef>();
-		ammo.Source = AttackSource.Player;
-		ammo.Type = AttackType.Missile;
-		ammo.PlayerSlot = ItemSlot.Weapon_Carapace;
-		PlayerCarapaceMissiles weapon = Scene.Inactive<PlayerCarapaceMissiles>("Carapace", mission.Player.transform);
-		EngineHost.Set(weapon, "m_ammoDef", ammo);
-		weapon.gameObject.SetActive(true);
-		weapon.OnAttach(mission.Player.gameObject);
-		Assert.Same(weapon, mission.Player.m_CarapaceWeapon);
+		PlayerCarapaceWeapon weapon = mission.Player.m_CarapaceWeapon;
+		Assert.Same(mission.Player.GetComponentInChildren<PlayerCarapaceMissiles>(), weapon);
 		EngineHost.Frames(2, 0.05f);
 
 		int usesBefore = Analytics.GetCastedInstance().GetStatsTracker().GetCount(AnalyticsStatsTracker.ECount.CarapaceUses);

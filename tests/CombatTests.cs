@@ -75,4 +75,48 @@ public class CombatTests : TestScene
 		Assert.Equal(0.25f, shortList.Resistances[0]);
 		Assert.False(shortList.ValidateResistances());
 	}
+
+	[Fact]
+	public void MeleeRunsAtThePlayersMeleeTimeScaleWithTheMusicAtItsPitch()
+	{
+		PTMusic music = Scene.Audio();
+		Scene.MissionParts mission = Scene.Mission();
+		AttackableObject nob = Scene.Enemy("Nob", AttackableLockType.LargeUnit, new Vector3(0, 0, 5));
+		MeleePlayer melee = mission.Player.GetMeleePlayer();
+		melee.BeginMelee(nob);
+		EngineHost.Frame(0.05f);
+		Assert.Equal(0.5f, Time.timeScale);
+		Assert.Equal(1f, music.GetCurrentPitch());
+		for (int taps = 0; melee.IsInMelee() && taps < 20; taps++)
+		{
+			while (melee.GetBarPosition() < 0.7f)
+				EngineHost.Frame(0.05f);
+			mission.Player.OnTap();
+		}
+		EngineHost.Frame(0.05f);
+		Assert.True(nob.IsDead());
+		Assert.Equal(1f, Time.timeScale);
+		Assert.Equal(1f, music.GetCurrentPitch());
+	}
+
+	[Fact]
+	public void TriggeredSceneryNoLongerStopsTheAim()
+	{
+		Scene.MissionParts mission = Scene.Mission();
+		AttackableSceneryItem wall = Scene.Inactive<AttackableSceneryItem>("Wall");
+		wall.gameObject.AddComponent<BoxCollider>();
+		wall.transform.position = new Vector3(0, 2, 20);
+		wall.Armor = Scene.Armour(100f);
+		wall.gameObject.SetActive(true);
+		EngineHost.Frame(0.1f);
+		Vector2 onWall = mission.Cameras.GetMainCamera().WorldToScreenPoint(wall.transform.position);
+		Vector3 hit;
+		mission.Cameras.RaycastAimPos(onWall, out hit);
+		Assert.True(hit.z < 20f);
+
+		wall.Trigger(null);
+		EngineHost.Frame(0.1f);
+		mission.Cameras.RaycastAimPos(onWall, out hit);
+		Assert.True(hit.z > 20f);
+	}
 }

@@ -31,7 +31,7 @@ namespace UnityEngine
 		/// <summary>Exceptions thrown by scripts during messages and coroutines (logged, as Unity does).</summary>
 		public static readonly List<Exception> Exceptions = new List<Exception>();
 
-		/// <summary>Runs one frame of dt seconds: Start, Update, coroutines, LateUpdate, end of frame, destroys.</summary>
+		/// <summary>Runs one frame of dt seconds: Start, Update, coroutines, LateUpdate, cameras' OnPreCull, end of frame, destroys.</summary>
 		public static void Frame(float dt)
 		{
 			Time.Advance(dt);
@@ -51,6 +51,9 @@ namespace UnityEngine
 			foreach (MonoBehaviour b in Behaviours())
 				if (b.m_started && b.m_onEnabled)
 					Call(b, "LateUpdate", null);
+			foreach (MonoBehaviour b in Behaviours())
+				if (b.m_started && b.m_onEnabled && b.GetComponent<Camera>() != null)
+					Call(b, "OnPreCull", null);
 			StepCoroutines(true);
 			foreach (KeyValuePair<Object, float> entry in s_destroyQueue.ToArray())
 				if (entry.Value <= Time.time)
