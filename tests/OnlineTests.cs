@@ -9,15 +9,21 @@ using Xunit;
 public class OnlineTests : TestScene
 {
 	[Fact]
-	public void BootSignsInToTheBackEndWithTheDeviceThenGoogle()
+	public void BootSignsInToTheBackEndWithTheDeviceThenGoogleToOneAccountPerPlayGamesPlayer()
 	{
 		Boot();
 		Assert.True(BackEnd.GetInstance().IsGameSparksLoggedIn);
 		string deviceUser = BackEnd.GetInstance().GetUserID();
 		EngineHost.Frames(3, 0.1f);
 		Assert.True(PTGPGServicesManager.GetInstance().IsAuthenticated());
-		Assert.Single(PlayGamesPlatform.ServerAuthCodes);
-		Assert.NotEqual(deviceUser, BackEnd.GetInstance().GetUserID());
+		string googleUser = BackEnd.GetInstance().GetUserID();
+		Assert.NotEqual(deviceUser, googleUser);
+
+		PTGPGServicesManager.GetInstance().SignOut();
+		PTGPGServicesManager.GetInstance().Authenticate(true);
+		EngineHost.Frames(3, 0.1f);
+		Assert.Equal(2, PlayGamesPlatform.ServerAuthCodes.Count);
+		Assert.Equal(googleUser, BackEnd.GetInstance().GetUserID());
 	}
 
 	[Fact]
@@ -63,7 +69,7 @@ public class OnlineTests : TestScene
 		Assert.Equal(100.0, PlayGamesPlatform.AchievementProgress["ach_first_blood"]);
 		Assert.Equal(3, PlayGamesPlatform.AchievementSteps["ach_hundred_kills"]);
 		Assert.Equal(1234, PlayGamesPlatform.Scores["lb_score"]);
-		Assert.Equal(PlayGamesPlatform.ServerAuthCodes[PlayGamesPlatform.ServerAuthCodes.Count - 1], code);
+		Assert.Equal(PlayGamesPlatform.PlayerId, PlayGamesPlatform.ServerAuthCodes[code]);
 
 		gpgs.SignOut();
 		PlayGamesPlatform.CancelNextSignIn = true;

@@ -1,5 +1,6 @@
 // Stand-in for the game's own server scripts on GameSparks, with in-memory state: the server's
-// clock, the periodic challenges the server runs (set by the host) and their leaderboards.
+// clock, the periodic challenges the server runs (set by the host) and their leaderboards, the
+// players' pending rewards and display names.
 using System;
 using System.Collections.Generic;
 
@@ -18,6 +19,12 @@ namespace GameSparks.Core
 		/// <summary>Best scores by leaderboard ("challengeId.index"), then by player.</summary>
 		public static readonly Dictionary<string, Dictionary<string, long>> Leaderboards = new Dictionary<string, Dictionary<string, long>>();
 
+		/// <summary>Rewards waiting for each player (by player id): "rewardId", "currency" and "amount".</summary>
+		public static readonly Dictionary<string, List<GSData>> PendingRewards = new Dictionary<string, List<GSData>>();
+
+		/// <summary>Display names by player id.</summary>
+		public static readonly Dictionary<string, string> DisplayNames = new Dictionary<string, string>();
+
 		static GSObject HandleGameEvent(string eventKey, GSData request, string player)
 		{
 			switch (eventKey)
@@ -28,6 +35,25 @@ namespace GameSparks.Core
 					return Answer(new Dictionary<string, object> { { "challenges", PeriodicChallenges.ConvertAll(challenge => (object)challenge) } });
 				case "PC_RANK":
 					return Rank(request, player);
+				case "GET_PENDING_REWARDS":
+					List<GSData> rewards;
+					PendingRewards.TryGetValue(player, out rewards);
+					return Answer(new Dictionary<string, object> { { "rewards", new List<GSData>(rewards ?? new List<GSData>()) } });
+				case "CLAIM_REWARD":
+					if (PendingRewards.ContainsKey(player))
+						PendingRewards[player].RemoveAll(reward => reward.GetString("rewardId") == request.GetString("rewardId"));
+					return Answer(new Dictionary<string, object>());
+				case "SET_DISPLAY_NAME":
+					DisplayNames[player] = request.GetString("displayName");
+					return Answer(new Dictionary<string, object>());
+				case "GET_FRIENDS":
+					List<string> friends = new List<string>();
+					foreach (string other in new HashSet<string>(s_players.Values))
+						if (other != player)
+							friends.Add(DisplayNames.ContainsKey(other) ? DisplayNames[other] : other);
+					return Answer(new Dictionary<string, object> { { "friends", string.Join(", ", friends) } });
+				case "TEST_EVENT_COMPLETED":
+					return Answer(new Dictionary<string, object>());
 			}
 			return null;
 		}
@@ -40,7 +66,7 @@ namespace GameSparks.Core
 		/// <summary>
 		/// Posts the score (unless -1) while the run is open, keeping the player's best, then
 		/// answers the player's best, rank (1 is top), reward tier (the first whose top percentage
-		/// holds the rank; -1 unranked) and the number ranked.
+		/// holds the rank; -1 unranked or without rewards) and the number ranked.
 		/// </summary>
 		static GSObject Rank(GSData request, string player)
 		{
@@ -69,8 +95,9 @@ namespace GameSparks.Core
 				foreach (long other in scores.Values)
 					if (other > playerBest)
 						rank++;
-				List<object> tiers = (List<object>)((Dictionary<string, object>)challenge["rewards"])["tiers"];
-				tier = tiers.FindIndex(percent => rank * 100.0 / scores.Count <= Convert.ToDouble(percent));
+				object rewards;
+				if (challenge.TryGetValue("rewards", out rewards))
+					tier = ((List<object>)((Dictionary<string, object>)rewards)["tiers"]).FindIndex(percent => rank * 100.0 / scores.Count <= Convert.ToDouble(percent));
 			}
 			return Answer(new Dictionary<string, object> { { "score", playerBest }, { "rank", (long)rank }, { "tier", (long)tier }, { "count", (long)scores.Count } });
 		}

@@ -64,7 +64,7 @@ namespace GameSparks.Core
 	}
 
 	/// <summary>
-	/// The in-memory server: players by device or Google id. A LogEventRequest is answered by the
+	/// The in-memory server: players by device id or Play Games player (resolved from the auth code). A LogEventRequest is answered by the
 	/// handler registered for its event key (Events), as the game's cloud code would be; other
 	/// requests answer an error.
 	/// </summary>
@@ -93,7 +93,12 @@ namespace GameSparks.Core
 			if (request.Type == "DeviceAuthenticationRequest")
 				key = "device:" + request.GetString("deviceId");
 			else if (request.Type == "GooglePlusConnectRequest")
-				key = "google:" + (request.GetString("code") ?? request.GetString("accessToken"));
+			{
+				string googlePlayer = null;
+				if (request.GetString("code") != null)
+					GooglePlayGames.PlayGamesPlatform.ServerAuthCodes.TryGetValue(request.GetString("code"), out googlePlayer);
+				key = "google:" + googlePlayer;
+			}
 			if (key == null || key.EndsWith(":"))
 				return answer.AddObject("error", new GSObject("Error").AddString(key == null ? "@class" : "authentication", key == null ? "UNKNOWN_REQUEST" : "NOTAUTHORIZED"));
 			string userId;

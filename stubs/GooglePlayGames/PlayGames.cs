@@ -82,8 +82,8 @@ namespace GooglePlayGames
 		public static readonly Dictionary<string, byte[]> SavedGames = new Dictionary<string, byte[]>();
 		/// <summary>The screens shown: "achievements", "leaderboards" or "leaderboard:ID".</summary>
 		public static readonly List<string> ShownUIs = new List<string>();
-		/// <summary>Every server auth code handed out, in order.</summary>
-		public static readonly List<string> ServerAuthCodes = new List<string>();
+		/// <summary>Every server auth code handed out, with the player it was issued for (the game's server resolves it).</summary>
+		public static readonly Dictionary<string, string> ServerAuthCodes = new Dictionary<string, string>();
 
 		readonly PlayGamesClientConfiguration m_config;
 		readonly LocalUser m_localUser = new LocalUser();
@@ -192,7 +192,7 @@ namespace GooglePlayGames
 				return;
 			}
 			string code = "4/" + Guid.NewGuid().ToString("N");
-			ServerAuthCodes.Add(code);
+			ServerAuthCodes[code] = m_localUser.id;
 			PlayGamesHelperObject.RunOnGameThread(() => callback(CommonStatusCodes.Success, code));
 		}
 
