@@ -64,9 +64,9 @@ namespace GameSparks.Core
 	}
 
 	/// <summary>
-	/// The in-memory server: players by device id or Play Games player (resolved from the auth code). A LogEventRequest is answered by the
-	/// handler registered for its event key (Events), as the game's cloud code would be; other
-	/// requests answer an error.
+	/// The in-memory server: players by device id or by the Play Games player an auth code was
+	/// issued for. A LogEventRequest is answered by the handler registered for its event key
+	/// (Events), as the game's cloud code would be; other requests answer an error.
 	/// </summary>
 	public static partial class GSServer
 	{
