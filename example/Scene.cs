@@ -51,6 +51,7 @@ public static class Scene
 		EngineHost.Set(manager, "m_backgroundSolid", solid);
 		EngineHost.Set(manager, "m_defaultDialog", bits.Dialog);
 		EngineHost.Set(manager, "m_externallyReferencedDialogDefs", new List<PTUIDialogDefinition>(listed));
+		ListedDialogs(manager);
 		manager.gameObject.SetActive(true);
 		return manager;
 	}
@@ -141,6 +142,7 @@ public static class Scene
 		EngineHost.Set(simple, "m_messageText", Text("Message", simple.transform));
 		PTUINotificationManager manager = Inactive<PTUINotificationManager>("[NotificationManager]");
 		EngineHost.Set(manager, "m_externallyReferencedNotifications", new List<PTUINotification> { simple });
+		ListedNotifications(manager);
 		manager.gameObject.SetActive(true);
 		return manager;
 	}
@@ -296,7 +298,8 @@ public static class Scene
 
 	/// <summary>
 	/// The front end: FrontEnd, the supply-drop and salvage screens, the dev menu (the first
-	/// screen), the dev missions and name entry screens, and "Home" with its popup manager.
+	/// screen), the dev missions and name entry screens, "Home" with its popup manager and special
+	/// offer, and the shop screens.
 	/// </summary>
 	public static PTUIScreenManager FrontEnd(params PTUIScreen[] more)
 	{
@@ -330,9 +333,11 @@ public static class Scene
 		EngineHost.Set(enterName, "m_knightNameInput", Under<KnightNameInput>("NameInput", enterName.transform));
 
 		UIFrontEndScreen home = Inactive<UIFrontEndScreen>("Home");
+		SpecialOffer(home.transform);
 		EngineHost.Set(home.gameObject.AddComponent<FrontEndPopupManager>(), "m_newVersionAvailableDialogDef", Definition("NewVersion", "STR_NEW_VERSION_TITLE", "STR_NEW_VERSION_MESSAGE", "STR_OK", null));
 
 		List<PTUIScreen> screens = new List<PTUIScreen> { devMenu, devMissions, enterName, home, Inactive<UIFrontEndScreen>("SupplyDrops"), Inactive<UIScreen_OpenSalvage>("OpenSalvage"), SupplyRunScreen(), Equipment() };
+		screens.AddRange(ShopScreens());
 		screens.AddRange(more);
 		return Screens(screens.ToArray());
 	}
@@ -370,6 +375,7 @@ public static class Scene
 	static UIScreen_SupplyRun SupplyRunScreen()
 	{
 		UIScreen_SupplyRun screen = Inactive<UIScreen_SupplyRun>("SupplyRun");
+		EngineHost.Set(screen, "UsesCurrencyBar", true);
 		Transform t = screen.transform;
 		foreach (string button in new[] { "m_backButton", "m_freeButton", "m_videoAdButton", "m_buyButton" })
 			EngineHost.Set(screen, button, Under<UINavButton>(button.Substring(2), t));
@@ -453,5 +459,97 @@ public static class Scene
 		EngineHost.Set(list, "m_scrapper", scrapper);
 		EngineHost.Set(screen, "m_itemList", list);
 		return screen;
+	}
+
+	/// <summary>A list field of a component, to add to what the scene lists there.</summary>
+	static List<T> ListField<T>(Component component, string field)
+	{
+		return (List<T>)component.GetType().GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(component);
+	}
+
+	/// <summary>
+	/// Adds the dialogs the code looks up by name: the pack details dialog (with its pack panel), the
+	/// dev menu's patrol seed test, and the intervention data's "ShopIntro".
+	/// </summary>
+	static void ListedDialogs(PTUIDialogManager manager)
+	{
+		UIDialog_ShopPackDetails details = Inactive<UIDialog_ShopPackDetails>("UIDialog_ShopPackDetails");
+		UIShopPackPanel pack = ShopPanel<UIShopPackPanel>("PackPanel");
+		pack.transform.SetParent(details.transform, false);
+		EngineHost.Set(details, "m_packPanel", pack);
+		ListField<PTUIDialogBase>(manager, "m_externallyReferencedDialogs").AddRange(new PTUIDialogBase[] { details, Inactive<UIDialog_DEVSeededPatrolTest>("UIDialog_DEVSeededPatrolTest") });
+		ListField<PTUIDialogDefinition>(manager, "m_externallyReferencedDialogDefs").Add(Definition("ShopIntro", "STR_TUT_SHOP_TITLE", "STR_TUT_SHOP_MESSAGE", "STR_OK", null));
+	}
+
+	/// <summary>Adds the achievement notification, listed as "AchievementNotification".</summary>
+	static void ListedNotifications(PTUINotificationManager manager)
+	{
+		UIAchievementNotification achievement = Inactive<UIAchievementNotification>("AchievementNotification");
+		achievement.gameObject.AddComponent<RectTransform>();
+		Texts(achievement, "m_achievementTitle", "m_achievementDescription");
+		ListField<PTUINotification>(manager, "m_externallyReferencedNotifications").Add(achievement);
+	}
+
+	/// <summary>
+	/// The shop screens, all using the currency bar: "Shop" and "ShopPackDetails" list the packs of
+	/// the shop's filter from their (hidden) pack and currency panel templates; "ThemedSale" shows a
+	/// themed sale of one pack.
+	/// </summary>
+	static PTUIScreen[] ShopScreens()
+	{
+		List<UIScreen> screens = new List<UIScreen>();
+		foreach (string name in new[] { "Shop", "ShopPackDetails" })
+		{
+			UIScreen_ShopPackDetails shop = Inactive<UIScreen_ShopPackDetails>(name);
+			Transform list = Under<RectTransform>("List", shop.transform);
+			UIShopPanel pack = ShopPanel<UIShopPackPanel>("PackPanel"), currency = ShopPanel<UIShopCurrencyPanel>("CurrencyPanel");
+			foreach (UIShopPanel template in new[] { pack, currency })
+			{
+				template.transform.SetParent(list, false);
+				template.gameObject.SetActive(false);
+			}
+			EngineHost.Set(shop, "m_packPanelTemplate", pack);
+			EngineHost.Set(shop, "m_currencyPanelTemplate", currency);
+			screens.Add(shop);
+		}
+		UIScreen_ThemedSale sale = Inactive<UIScreen_ThemedSale>("ThemedSale");
+		Texts(sale, "m_saleTitleText", "m_saleTimerText", "m_saleSavingText");
+		UIShopPanel salePanel = ShopPanel<UIShopCurrencyPanel>("SalePanel");
+		salePanel.transform.SetParent(sale.transform, false);
+		EngineHost.Set(sale, "m_itemPanels", new List<UIShopPanel> { salePanel });
+		screens.Add(sale);
+		foreach (UIScreen screen in screens)
+			EngineHost.Set(screen, "UsesCurrencyBar", true);
+		return screens.ToArray();
+	}
+
+	/// <summary>
+	/// Home's special offer: its deal, currency, themed sale and supply-drop panels, title, sparkles
+	/// (six of each currency) and ad buttons.
+	/// </summary>
+	static UISpecialOfferPanel SpecialOffer(Transform home)
+	{
+		UISpecialOfferPanel offer = Inactive<UISpecialOfferPanel>("SpecialOffer", home);
+		Transform t = offer.transform;
+		UIShopPanel deal = ShopPanel<UIShopPackPanel>("DealPanel"), currency = ShopPanel<UIShopCurrencyPanel>("CurrencyPanel");
+		deal.transform.SetParent(t, false);
+		currency.transform.SetParent(t, false);
+		EngineHost.Set(offer, "m_valuePackPanel", deal);
+		EngineHost.Set(offer, "m_currencyPackPanel", currency);
+		UIThemedSalePanel themed = Under<UIThemedSalePanel>("ThemedSalePanel", t);
+		Texts(themed, "m_savingText", "m_timerText");
+		EngineHost.Set(offer, "m_themedSalePanel", themed);
+		EngineHost.Set(offer, "m_supplyDropsPanel", Under<RectTransform>("SupplyDropsPanel", t).gameObject);
+		Texts(offer, "m_title");
+		foreach (string sparkles in new[] { "m_softCurrencySparkles", "m_hardCurrencySparkles" })
+			EngineHost.Set(offer, sparkles, System.Array.ConvertAll(new int[6], i => Under<RectTransform>(sparkles.Substring(2), t).gameObject));
+		foreach (string button in new[] { "m_videoAdButton", "m_offerwallAdButton" })
+		{
+			UIAdButton ad = Under<UIAdButton>(button.Substring(2), t);
+			Texts(ad, "m_label");
+			EngineHost.Set(offer, button, ad);
+		}
+		offer.gameObject.SetActive(true);
+		return offer;
 	}
 }

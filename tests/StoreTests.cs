@@ -203,33 +203,18 @@ public class StoreTests : TestScene
 		PTStoreManager.SetProductForTest("starter_deal", "Starter Deal", "", 4.99f, "GBP", "£");
 		PTStoreManager.SetProductForTest("starter_deal_full", "Starter Deal", "", 9.99f, "GBP", "£");
 		BootStore();
+		new GameObject("[CurrencyBar]").AddComponent<UICurrencyBar>();
+		Scene.FrontEnd();
 		EngineHost.Frames(2, 0.1f);
-		UIShopPackPanel deal = Scene.ShopPanel<UIShopPackPanel>("DealPanel");
-		UIShopCurrencyPanel currency = Scene.ShopPanel<UIShopCurrencyPanel>("CurrencyPanel");
-		UIAdButton video = Scene.Inactive<UIAdButton>("Video"), offerwall = Scene.Inactive<UIAdButton>("Offerwall");
-		EngineHost.Set(offerwall, "m_label", Scene.Text("Label", offerwall.transform));
-		UISpecialOfferPanel offer = Scene.Inactive<UISpecialOfferPanel>("SpecialOffer");
-		EngineHost.Set(offer, "m_valuePackPanel", deal);
-		EngineHost.Set(offer, "m_currencyPackPanel", currency);
-		EngineHost.Set(offer, "m_themedSalePanel", Scene.Inactive<UIThemedSalePanel>("Themed"));
-		EngineHost.Set(offer, "m_supplyDropsPanel", new GameObject("SupplyDrops"));
-		EngineHost.Set(offer, "m_title", Scene.Text("Title", offer.transform));
-		EngineHost.Set(offer, "m_videoAdButton", video);
-		EngineHost.Set(offer, "m_offerwallAdButton", offerwall);
-		foreach (string sparkles in new[] { "m_softCurrencySparkles", "m_hardCurrencySparkles" })
-		{
-			GameObject[] set = new GameObject[6];
-			for (int i = 0; i < set.Length; i++)
-				set[i] = new GameObject(sparkles + i);
-			EngineHost.Set(offer, sparkles, set);
-		}
-		offer.gameObject.SetActive(true);
+		PTUIScreenManager.ActivateScreen("Home", PTUIScreenActivate.Normal, true);
+		UISpecialOfferPanel offer = GameObject.Find("SpecialOffer").GetComponent<UISpecialOfferPanel>();
+		UIShopPanel deal = offer.transform.Find("DealPanel").GetComponent<UIShopPanel>(), currency = offer.transform.Find("CurrencyPanel").GetComponent<UIShopPanel>();
+		GameObject offerwall = offer.transform.Find("offerwallAdButton").gameObject;
 
-		offer.Refresh();
 		Assert.Same(Item("starter_deal"), deal.GetIAPItem());
 		Assert.True(deal.gameObject.activeSelf && !currency.gameObject.activeSelf);
 		Assert.Equal("50% more", deal.transform.Find("saleSavingText").GetComponent<PTTextMeshPro>().text);
-		Assert.False(offerwall.gameObject.activeSelf);
+		Assert.False(offerwall.activeSelf);
 
 		GameData.GetInstance().SaveGameNow();
 		string path = Path.Combine(Application.persistentDataPath, "savegame.txt");
@@ -245,7 +230,7 @@ public class StoreTests : TestScene
 		Item("starter_deal_full").AwardIAPContent();
 		offer.Refresh();
 		Assert.True(currency.gameObject.activeSelf);
-		Assert.False(GameObject.Find("SupplyDrops") != null);
+		Assert.False(GameObject.Find("SupplyDropsPanel") != null);
 	}
 
 	[Fact]

@@ -1,0 +1,102 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+public class ShopTests : TestScene
+{
+	static void BootShop()
+	{
+		new GameObject("[PTAudio]").AddComponent<PTAudio>();
+		new GameObject("[CurrencyBar]").AddComponent<UICurrencyBar>();
+		Boot();
+		Scene.Dialogs();
+		Scene.Notifications();
+		Scene.PurchaseHelper();
+		Scene.FrontEnd();
+		EngineHost.Frame(0.1f);
+	}
+
+	static PTUIScreen Current()
+	{
+		return PTUIScreenManager.GetInstance().GetCurrentScreen();
+	}
+
+	static UIShopPanel[] Listed()
+	{
+		return Current().GetComponentsInChildren<UIShopPanel>();
+	}
+
+	static string[] ListedIDs()
+	{
+		return Array.ConvertAll(Listed(), panel => panel.GetIAPItem().GetUnSuffixedStoreID);
+	}
+
+	static UIShopPanel[] Enter(FB_IAPItem.IAPType filter)
+	{
+		UIScreen_ShopPackDetails.SetFilter(filter);
+		PTUIScreenManager.ActivateScreen("ShopPackDetails", PTUIScreenActivate.Normal, true);
+		return Listed();
+	}
+
+	[Fact]
+	public void ShopListsTheAvailablePacksOfItsFilterAndBuysAnInGamePack()
+	{
+		BootShop();
+		Assert.Empty(Enter(FB_IAPItem.IAPType.Deal));
+		Assert.Empty(Enter(FB_IAPItem.IAPType.HardCurrency));
+		UIShopPanel ore = Assert.Single(Enter(FB_IAPItem.IAPType.SoftCurrency));
+		Assert.IsType<UIShopCurrencyPanel>(ore);
+		Assert.Equal("ore_large", ore.GetIAPItem().GetUnSuffixedStoreID);
+		Assert.True(UICurrencyBar.GetInstance().gameObject.activeSelf);
+
+		GameDataPlayer player = GameData.GetInstance().GetPlayerData();
+		player.AddCurrency(150, ECurrencyType.Hard);
+		ore.Purchase();
+		EngineHost.Frames(25, 0.1f);
+		Assert.Equal(50, player.GetCurrency(ECurrencyType.Hard));
+		Assert.Equal(40000, player.GetCurrency(ECurrencyType.Soft));
+
+		PTStoreManager.SetProductForTest("gold_medium_base", "Pouch of Gold", "", 0.99f, "GBP", "£");
+		PTIAPs.GetInstance().RequestStoreData();
+		EngineHost.Frame(0.1f);
+		Assert.Equal(new[] { "ore_large" }, ListedIDs());
+		Listed()[0].Purchase();
+		EngineHost.Frames(3, 0.1f);
+		Assert.Equal("ShopPackDetails", Current().GetName());
+		Assert.Equal(new[] { "gold_medium" }, ListedIDs());
+		Assert.Equal(50, player.GetCurrency(ECurrencyType.Hard));
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void ShopShowsItsInterventionOnceAndADealsDetails()
+	{
+		PTStoreManager.SetProductForTest("starter_deal", "Starter Deal", "", 4.99f, "GBP", "£");
+		BootShop();
+		PTUIScreenManager.ActivateScreen("Home", PTUIScreenActivate.Normal, true);
+		UIActions.GetInstance().GoToShopValuePacks();
+		EngineHost.Frames(4, 0.1f);
+		Assert.Equal("Shop", Current().GetName());
+		PTUIDefaultDialog intro = PTUIDialogManager.GetDefaultDialog();
+		Assert.True(intro.IsOpen());
+		Assert.Equal("The shop", intro.transform.Find("Title").GetComponent<PTTextMeshPro>().text);
+		intro.PressButtonA();
+
+		UIShopPackPanel deal = Assert.IsType<UIShopPackPanel>(Assert.Single(Listed()));
+		Assert.Equal("starter_deal", deal.GetIAPItem().GetUnSuffixedStoreID);
+		deal.ViewDetails();
+		EngineHost.Frames(2, 0.1f);
+		PTUIDialogBase details = PTUIDialogManager.GetActiveDialog();
+		Assert.Equal("UIDialog_ShopPackDetails", details.name);
+		Assert.Equal("Starter Deal", details.transform.Find("PackPanel/nameText").GetComponent<PTTextMeshPro>().text);
+		details.Close();
+		EngineHost.Frame(0.1f);
+
+		PTUIScreenManager.ActivateScreen("Home", PTUIScreenActivate.Normal, true);
+		UIActions.GetInstance().GoToShopValuePacks();
+		EngineHost.Frames(4, 0.1f);
+		Assert.Equal("Shop", Current().GetName());
+		Assert.False(PTUIDialogManager.IsDialogActiveOrQueued());
+		Assert.Empty(EngineHost.Exceptions);
+	}
+}
