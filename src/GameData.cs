@@ -84,6 +84,8 @@ public class GameData
 		data.RegisterSaveGameHandlers(data.m_advertising.Load, data.m_advertising.Save);
 		data.RegisterSaveGameHandlers(data.m_unlockDefs.Load, data.m_unlockDefs.Save);
 		data.RegisterSaveGameHandlers(data.m_questSystem.Load, data.m_questSystem.Save);
+		data.RegisterSaveGameHandlers(data.m_inventory.Load, data.m_inventory.Save);
+		data.RegisterSaveGameHandlers(data.m_activeKnight.Load, data.m_activeKnight.Save);
 		data.RegisterSaveGameHandlers(data.LoadOwnState, data.SaveOwnState);
 		data.m_periodicChallenges = new PeriodicChallengeCollection();
 	}
@@ -130,10 +132,11 @@ public class GameData
 	}
 
 	/// <summary>
-	/// The knight the player owns first.
+	/// The knight the player owns first; its level is the player's.
 	/// </summary>
 	public KnightState GetMainKnightState()
 	{
+		m_activeKnight.Level = m_player.GetCurrentLevel();
 		return m_activeKnight;
 	}
 

@@ -21,6 +21,23 @@ public class Inventory
 		return m_crates.Count;
 	}
 
+	/// <summary>
+	/// Takes a held crate out: the first of the type crateID names, or the first held when
+	/// crateID is null. False when there is none.
+	/// </summary>
+	public bool RemoveCrate(string crateID, out ItemCrateType crateType)
+	{
+		int index = string.IsNullOrEmpty(crateID) ? 0 : m_crates.FindIndex(crate => crate.ToString() == crateID);
+		crateType = ItemCrateType.Standard;
+		if (index < 0 || index >= m_crates.Count)
+		{
+			return false;
+		}
+		crateType = m_crates[index];
+		m_crates.RemoveAt(index);
+		return true;
+	}
+
 	public void AddItem(InventoryItem item)
 	{
 		m_items.Add(item);
@@ -52,5 +69,41 @@ public class Inventory
 	public List<InventoryItem> GetItems()
 	{
 		return m_items;
+	}
+
+	public void Load(PTKeyValueStore kvs)
+	{
+		m_items.Clear();
+		m_crates.Clear();
+		ItemGenerator generator = GameData.GetInstance().GetItemGenerator();
+		int numItems = kvs.GetInt("Inventory.NumItems", 0);
+		for (int i = 0; i < numItems; i++)
+		{
+			string key = "Inventory.Item" + i + ".";
+			m_items.Add(generator.GenerateNamedItem(kvs.GetString(key + "Name", string.Empty), kvs.GetInt(key + "Level", 1), kvs.GetBool(key + "New", false), kvs.GetEnum(key + "Quality", ItemQuality.Common)));
+		}
+		int numCrates = kvs.GetInt("Inventory.NumCrates", 0);
+		for (int i = 0; i < numCrates; i++)
+		{
+			m_crates.Add(kvs.GetEnum("Inventory.Crate" + i, ItemCrateType.Standard));
+		}
+	}
+
+	public void Save(PTKeyValueStore kvs)
+	{
+		kvs.SetInt("Inventory.NumItems", m_items.Count);
+		for (int i = 0; i < m_items.Count; i++)
+		{
+			string key = "Inventory.Item" + i + ".";
+			kvs.SetString(key + "Name", m_items[i].GetName());
+			kvs.SetInt(key + "Level", m_items[i].GetLevel());
+			kvs.SetEnum(key + "Quality", m_items[i].GetQuality());
+			kvs.SetBool(key + "New", m_items[i].IsNew());
+		}
+		kvs.SetInt("Inventory.NumCrates", m_crates.Count);
+		for (int i = 0; i < m_crates.Count; i++)
+		{
+			kvs.SetEnum("Inventory.Crate" + i, m_crates[i]);
+		}
 	}
 }

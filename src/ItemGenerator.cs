@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 /// <summary>
 /// Makes inventory items from the item database.
 /// </summary>
@@ -30,5 +32,23 @@ public class ItemGenerator
 		InventoryItem item = new InventoryItem(template, iLevel, quality.HasValue ? quality.Value : template.GetDefaultQuality());
 		item.SetNew(bMarkNew);
 		return item;
+	}
+
+	/// <summary>
+	/// A crate's contents: as many items as the loot parameters give, picked at random from the
+	/// database, at the level and in the quality the loot parameters give the crate's type; marked
+	/// new.
+	/// </summary>
+	public List<InventoryItem> GenerateCrateItems(ItemCrateType crateType, int iLevel)
+	{
+		LootParams loot = CoreValues.Get().Loot;
+		List<InventoryItem> items = new List<InventoryItem>();
+		for (int i = 0; i < loot.CrateItemCount; i++)
+		{
+			InventoryItem item = new InventoryItem(m_database.Items[UnityEngine.Random.Range(0, m_database.Items.Count)], iLevel, loot.CrateQualities[(int)crateType]);
+			item.SetNew(true);
+			items.Add(item);
+		}
+		return items;
 	}
 }

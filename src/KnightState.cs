@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 
 /// <summary>
@@ -47,5 +48,31 @@ public class KnightState
 	public void ApplySpecialLivery(string livery)
 	{
 		m_specialLivery = livery;
+	}
+
+	/// <summary>
+	/// The player's knight: the save keeps each slot's item as its place in the inventory.
+	/// </summary>
+	public void Load(PTKeyValueStore kvs)
+	{
+		m_equipped.Clear();
+		List<InventoryItem> items = GameData.GetInstance().GetInventory().GetItems();
+		foreach (ItemSlot slot in Enum.GetValues(typeof(ItemSlot)))
+		{
+			int index = kvs.GetInt("Knight.Equipped." + slot, -1);
+			if (index >= 0)
+			{
+				m_equipped[slot] = items[index];
+			}
+		}
+	}
+
+	public void Save(PTKeyValueStore kvs)
+	{
+		List<InventoryItem> items = GameData.GetInstance().GetInventory().GetItems();
+		foreach (ItemSlot slot in Enum.GetValues(typeof(ItemSlot)))
+		{
+			kvs.SetInt("Knight.Equipped." + slot, items.IndexOf(GetEquippedItem(slot)));
+		}
 	}
 }

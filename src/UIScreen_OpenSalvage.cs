@@ -1,3 +1,5 @@
+using UnityEngine;
+
 /// <summary>
 /// The screen where salvage crates are opened; it returns to the screen it was entered from.
 /// </summary>
@@ -29,6 +31,25 @@ public class UIScreen_OpenSalvage : UIFrontEndScreen
 		m_crateID = crateID;
 		m_source = source;
 		PTUIScreenManager.ActivateScreen(GetName());
+	}
+
+	/// <summary>
+	/// Opens the crate: takes it from the inventory and gives its items, at the player's level.
+	/// </summary>
+	public override void Enter()
+	{
+		GameData gameData = GameData.GetInstance();
+		Inventory inventory = gameData.GetInventory();
+		ItemCrateType crateType;
+		if (inventory.RemoveCrate(m_crateID, out crateType))
+		{
+			foreach (InventoryItem item in gameData.GetItemGenerator().GenerateCrateItems(crateType, gameData.GetPlayerData().GetCurrentLevel()))
+			{
+				inventory.AddItem(item);
+				Debug.Log("Crate opened: " + item.GetName());
+			}
+			gameData.RequestSaveGame();
+		}
 	}
 
 	public void Leave()

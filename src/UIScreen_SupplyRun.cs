@@ -130,9 +130,11 @@ public class UIScreen_SupplyRun : UIFrontEndScreen
 
 
 
+		// The device tells the player when the next free run is due, and the soft notice says so.
 		if(SupplyRun.IsFreeSalvageAvailable() == false)
 		{
-			GameData.GetInstance().GetNotifications().DoSoftNotificationRequest(GameDataNotifications.SoftNotificationMessage.SupplyRun);
+			PTNotifications.GetInstance().CancelNotification("SupplyRun", null);
+			GameData.GetInstance().GetNotifications().CreateNotification("SupplyRun", GameText.Get("STR_NOTIFICATION_SUPPLYRUN"), GameText.Get("STR_NOTIFICATION_SUPPLYRUN_DESC"), null, GameData.GetInstance().GetPlayerData().GetNextFreeSupplyRun(), null, GameDataNotifications.SoftNotificationMessage.SupplyRun);
 		}
 	}
 
@@ -373,8 +375,9 @@ public class UIScreen_SupplyRun : UIFrontEndScreen
 		bool[] claimRewards = GameData.GetInstance().GetPlayerData().GetSupplyRunRewardCollected();
 		SupplyRun supplyRun = FrontEnd.GetInstance().GetSupplyRun();
 
-		// Only slots 2 and 3 draw from the saved seed, each taking the next value, so they resolve
-		// to the same items every time the screen opens; other slots pass -1.
+		// Only slots 2 and 3 draw from the saved seed, slot 2 from the seed and slot 3 from the
+		// next value, so they resolve to the same items every time the screen opens, whichever
+		// slots are claimed; other slots pass -1.
 		int itemSeed = gameDataPlayer.GetSupplyRunSeed();
 
 		for(int i=0; i<claimRewards.Length; ++i)
@@ -384,8 +387,7 @@ public class UIScreen_SupplyRun : UIFrontEndScreen
 				m_rewards[i].gameObject.SetActive(true);
 				if(i == 2 || i == 3)
 				{
-					m_rewards[i].RewardInstance = supplyRun.GetReward(i, itemSeed);
-					++itemSeed;
+					m_rewards[i].RewardInstance = supplyRun.GetReward(i, itemSeed + i - 2);
 				}
 				else
 				{

@@ -123,4 +123,14 @@ public class PeriodicChallengeTests : TestScene
 		Assert.Equal("[Error parsing date!]", daily.GetFormattedChallengeNumberOrDateString("pc.date.2014"));
 		Assert.Equal("Event #12", daily.GetFormattedChallengeNumberOrDateString("pc.number.week_12_b"));
 	}
+
+	[Fact]
+	public void TheMainKnightHasThePlayersLevelForAChallengesMinimum()
+	{
+		BootWithChallenges(Challenge("daily", 3, TimeSpan.FromHours(1), TimeSpan.FromHours(23), 5));
+		Assert.True(m_challenges.GetPCByID("daily").DoesPlayerMeetRequirements());
+		File.WriteAllText(Path.Combine(Application.persistentDataPath, "savegame.txt"), "Player.Level\t4\n");
+		GameData.GetInstance().LoadSaveGame();
+		Assert.False(m_challenges.GetPCByID("daily").DoesPlayerMeetRequirements());
+	}
 }

@@ -144,4 +144,34 @@ public class SupplyRunTests : TestScene
 		Enter();
 		Assert.False(m_screen.transform.Find("videoAdButton").gameObject.activeSelf);
 	}
+
+	[Fact]
+	public void SlotThreeShowsAndGivesTheSameItemBeforeAndAfterSlotTwoIsWon()
+	{
+		BootSupplyRun(true);
+		Player.ResetSupplyRun(1);
+		Enter();
+		string shown = Text("Reward3/View/m_descriptionText");
+		m_screen.SendFreeSalvageTeam();
+		Assert.True(Player.GetSupplyRunRewardCollected()[2]);
+		Enter();
+		Assert.Equal(shown, Text("Reward3/View/m_descriptionText"));
+
+		foreach (int slot in new[] { 0, 1, 4, 5 })
+			Player.GetSupplyRunRewardCollected()[slot] = true;
+		Player.AddCurrency(100, ECurrencyType.Hard);
+		Enter();
+		m_screen.BuyAdditionalSalvage();
+		Assert.Equal(shown, GameText.Get(GameData.GetInstance().GetInventory().GetItems().Last().GetName() + "_FULLNAME"));
+	}
+
+	[Fact]
+	public void EnteringWhileTheFreeRunIsNotDueSchedulesOneDeviceNotificationForTheDueTime()
+	{
+		BootSupplyRun(false);
+		Enter();
+		PTNotifications.Scheduled notification = Assert.Single(PTNotifications.GetInstance().ScheduledNotifications);
+		Assert.Equal(Player.GetNextFreeSupplyRun(), notification.FireTime);
+		Assert.Equal("A free salvage run is ready.", notification.Message);
+	}
 }

@@ -23,6 +23,7 @@ public abstract class TestScene
 		WWW.HostOverrides.Clear();
 		PTAdvertisingOfferwall.SetAvailableForTest(false);
 		PTAdvertisingRewardedVideo.SetAvailableForTest(false);
+		PTNotifications.GetInstance().ScheduledNotifications.Clear();
 		GameSparks.Core.GSServer.PeriodicChallenges.Clear();
 		GameSparks.Core.GSServer.Leaderboards.Clear();
 		foreach (string decisionPoint in Enum.GetNames(typeof(DDNACampaignManager.DecisionPoints)))
