@@ -47,6 +47,8 @@ public class BackEndEventTests : TestScene
 		UIScreen_EnterName screen = (UIScreen_EnterName)PTUIScreenManager.GetInstance().GetCurrentScreen();
 		screen.transform.Find("NameInput").GetComponent<KnightNameInput>().OnEndEdit("Sir Renamed");
 		screen.AcceptRename();
+		EngineHost.Frames(3, 0.1f);
+		Assert.NotEqual("EnterName", PTUIScreenManager.GetInstance().GetCurrentScreen().GetName());
 		Assert.Equal("Sir Renamed", GSServer.DisplayNames[BackEnd.GetInstance().GetUserID()]);
 	}
 
