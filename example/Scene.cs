@@ -40,12 +40,13 @@ public static class Scene
 		return button;
 	}
 
-	/// <summary>The dialog manager with its two backdrops and the default dialog.</summary>
+	/// <summary>The dialog manager with its two backdrops (hidden, at alpha 0) and the default dialog.</summary>
 	public static PTUIDialogManager Dialogs(params PTUIDialogDefinition[] listed)
 	{
 		PTUIDialogDefaultDialogBits bits = DefaultDialog();
 		PTUIDialogBoxBackground blur = Inactive<PTUIDialogBoxBackground>("Blur");
 		PTUIDialogBoxBackground solid = Inactive<PTUIDialogBoxBackground>("Solid");
+		blur.GetComponent<CanvasGroup>().alpha = solid.GetComponent<CanvasGroup>().alpha = 0f;
 		PTUIDialogManager manager = Inactive<PTUIDialogManager>("[DialogManager]");
 		EngineHost.Set(manager, "m_backgroundBlur", blur);
 		EngineHost.Set(manager, "m_backgroundSolid", solid);
@@ -115,7 +116,7 @@ public static class Scene
 		new GameObject("[PTAudio]").AddComponent<PTAudio>();
 		PTAudioBank bank = ScriptableObject.CreateInstance<PTAudioBank>();
 		bank.m_AudioBankName = "Main";
-		foreach (string id in new[] { "UI_Default", "UI_HardCurrencySpent", "Player_CarapaceAim", "Player_CarapaceLockOn" })
+		foreach (string id in new[] { "UI_Default", "UI_HardCurrencySpent", "Player_CarapaceAim", "Player_CarapaceLockOn", "FrontEnd_SalvageScan", "FrontEnd_SalvageDrop", "FrontEnd_SalvageWhoosh" })
 			bank.m_Sounds.Add(new PTSoundEffect { m_ID = id, m_Clips = new List<AudioClip> { AudioClip.Create(id, 22050, 1, 44100, false) } });
 		GameObject banks = new GameObject("[AudioBanks]");
 		banks.SetActive(false);
@@ -447,6 +448,8 @@ public static class Scene
 		EngineHost.Set(scrapper, "m_itemList", list);
 		scrapper.gameObject.SetActive(false);
 		EngineHost.Set(list, "m_itemListParent", content.gameObject);
+		header.gameObject.AddComponent<PTPoolable>();
+		entry.gameObject.AddComponent<PTPoolable>();
 		EngineHost.Set(list, "m_itemListEntryTemplate", entry);
 		EngineHost.Set(list, "m_subHeaderEntryTemplate", header);
 		EngineHost.Set(list, "m_itemScrollRect", scroll);

@@ -47,16 +47,19 @@ public class DialogTests : TestScene
 	}
 
 	[Fact]
-	public void DelayedDialogOpensAfterItsDelay()
+	public void DelayedDialogOpensAfterItsDelayWithItsBackdropUp()
 	{
 		Scene.Dialogs();
 		PTUIDialogManager.QueueDialog(Scene.Definition("Later", "STR_OK", "STR_OK", "STR_OK", null), PTUIDialogManager.BackgroundMode.Blur, 0.5f);
 		EngineHost.Frame(0.1f);
 		Assert.True(PTUIDialogManager.IsDialogActive());
 		Assert.Null(PTUIDialogManager.GetActiveDialog());
-		Assert.Equal(0f, GameObject.Find("Blur").GetComponent<CanvasGroup>().alpha);
+		CanvasGroup blur = GameObject.Find("Blur").GetComponent<CanvasGroup>();
 		EngineHost.Frames(5, 0.1f);
 		Assert.Null(PTUIDialogManager.GetActiveDialog());
+		// the backdrop covers the screen at alpha 0 while the dialog waits
+		Assert.True(blur.gameObject.activeSelf);
+		Assert.Equal(0f, blur.alpha);
 		EngineHost.Frame(0.1f);
 		Assert.True(PTUIDialogManager.GetActiveDialog().IsOpen());
 	}

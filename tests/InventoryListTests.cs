@@ -54,6 +54,12 @@ public class InventoryListTests : TestScene
 		return Enumerable.Range(0, content.childCount).Select(i => content.GetChild(i)).Where(row => row.gameObject.activeSelf).ToList();
 	}
 
+	/// <summary>Each shown row's text: a heading's title or an item's name.</summary>
+	string[] RowTexts()
+	{
+		return Rows().Select(row => row.GetComponent<SubHeaderListEntry>() != null ? Label(row, "m_titleText") : Label(row, "m_nameText")).ToArray();
+	}
+
 	InventoryItemListEntry EntryOf(InventoryItem item)
 	{
 		return Rows().Select(row => row.GetComponent<InventoryItemListEntry>()).Single(entry => entry != null && entry.GetItem() == item);
@@ -63,8 +69,7 @@ public class InventoryListTests : TestScene
 	public void TheListShowsHeadingsAndItemsByCategorySelectsAndMarksOnlyItemsFullyInViewAsSeen()
 	{
 		BootEquipment();
-		string[] rows = Rows().Select(row => row.GetComponent<SubHeaderListEntry>() != null ? Label(row, "m_titleText") : Label(row, "m_nameText")).ToArray();
-		Assert.Equal(new[] { "Upgradeable", "Thermal Cannon", "Equipped weapons", "Avenger Gatling Cannon", "Weapons", "Thermal Cannon", "Armour", "Ion Shield" }, rows);
+		Assert.Equal(new[] { "Upgradeable", "Thermal Cannon", "Equipped weapons", "Avenger Gatling Cannon", "Weapons", "Thermal Cannon", "Armour", "Ion Shield" }, RowTexts());
 		Assert.Equal(InventoryItem.GetWarningColor(), EntryOf(m_upgradeable).transform.Find("Icon").GetComponent<Image>().color);
 		Assert.True(EntryOf(m_weapon).transform.Find("m_betterMarker").gameObject.activeSelf);
 
@@ -116,7 +121,7 @@ public class InventoryListTests : TestScene
 
 		((IEndDragHandler)m_list).OnEndDrag(pointer);
 		Assert.Equal(0f, button.localPosition.x);
-		Assert.Equal("Equipped weapons", Label(Rows()[2], "m_titleText"));
+		Assert.Equal(new[] { "Upgradeable", "Thermal Cannon", "Equipped weapons", "Thermal Cannon", "Avenger Gatling Cannon", "Armour", "Ion Shield" }, RowTexts());
 	}
 
 	[Fact]
@@ -149,7 +154,7 @@ public class InventoryListTests : TestScene
 
 		EngineHost.Frames(11, 0.1f);
 		Assert.DoesNotContain(m_armour, GameData.GetInstance().GetInventory().GetItems());
-		Assert.DoesNotContain("Armour", Rows().Select(row => row.GetComponent<SubHeaderListEntry>() != null ? Label(row, "m_titleText") : null));
+		Assert.Equal(new[] { "Upgradeable", "Thermal Cannon", "Equipped weapons", "Avenger Gatling Cannon", "Weapons", "Thermal Cannon" }, RowTexts());
 		Assert.False(scrapper.gameObject.activeSelf);
 	}
 }
