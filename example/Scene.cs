@@ -51,7 +51,7 @@ public static class Scene
 		EngineHost.Set(manager, "m_backgroundBlur", blur);
 		EngineHost.Set(manager, "m_backgroundSolid", solid);
 		EngineHost.Set(manager, "m_defaultDialog", bits.Dialog);
-		EngineHost.Set(manager, "m_externallyReferencedDialogDefs", new List<PTUIDialogDefinition>(listed));
+		EngineHost.Set(manager, "m_externallyReferencedDialogDefs", new List<PTUIDialogDefinition>(listed) { NameEntryIntro() });
 		manager.gameObject.SetActive(true);
 		return manager;
 	}
@@ -456,5 +456,11 @@ public static class Scene
 		EngineHost.Set(list, "m_scrapper", scrapper);
 		EngineHost.Set(screen, "m_itemList", list);
 		return screen;
+	}
+
+	/// <summary>The name entry screen's first-visit popup, listed for its intervention.</summary>
+	public static PTUIDialogDefinition NameEntryIntro()
+	{
+		return Definition("NameEntryIntro", "STR_TUT_NAME_ENTRY_TITLE", "STR_TUT_NAME_ENTRY_MESSAGE", "STR_OK", null);
 	}
 }

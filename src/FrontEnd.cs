@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The front-end controller: its camera shots, its supply drops, and leaving for a mission.
+/// The front-end controller: its music, camera shots, supply drops, and leaving for a mission.
 /// </summary>
 public class FrontEnd : MonoBehaviour
 {
@@ -23,6 +23,17 @@ public class FrontEnd : MonoBehaviour
 	void Awake()
 	{
 		s_instance = this;
+	}
+
+	/// <summary>
+	/// The front end starts its music (the music player's default), when the scene has the player.
+	/// </summary>
+	void Start()
+	{
+		if (PTMusic.GetInstance() != null)
+		{
+			PTMusic.GetInstance().PlayMusic(null, true, 1.0f, 0.5f);
+		}
 	}
 
 	/// <summary>

@@ -76,16 +76,15 @@ public class FrontEndTests : TestScene
 	}
 
 	[Fact]
-	public void NameEntryWaitsForTheFirstDialogThenKeepsTheNameAndRenamingCanBeCancelled()
+	public void NameEntryAfterAResetShowsItsFirstVisitPopupThenKeepsTheNameAndRenamingCanBeCancelled()
 	{
 		BootFrontEnd();
-		PTUIScreenManager.ActivateScreen("EnterName", PTUIScreenActivate.Normal, true);
+		((UIScreen_DevMenu)PTUIScreenManager.GetInstance().GetCurrentScreen()).ResetGameData();
+		EngineHost.Frames(5, 0.1f);
 		UIScreen_EnterName screen = (UIScreen_EnterName)PTUIScreenManager.GetInstance().GetCurrentScreen();
 		GameObject hidden = screen.transform.Find("hiddenElements").gameObject;
-		EngineHost.Frame(0.1f);
-		Assert.False(hidden.activeSelf);
-		PTUIDialogManager.QueueDialog(Scene.Definition("Welcome", "STR_OK", "STR_OK", "STR_OK", null));
-		EngineHost.Frames(2, 0.1f);
+		Assert.True(PTUIDialogManager.GetDefaultDialog().IsOpen());
+		Assert.Equal("Welcome, pilot", PTUIDialogManager.GetDefaultDialog().transform.Find("Title").GetComponent<PTTextMeshPro>().text);
 		Assert.False(hidden.activeSelf);
 		PTUIDialogManager.GetDefaultDialog().PressButtonA();
 		EngineHost.Frames(2, 0.1f);
@@ -175,6 +174,7 @@ public class FrontEndTests : TestScene
 		LevelListEntry[] entries = screen.GetComponentsInChildren<LevelListEntry>();
 		Assert.Equal(2, entries.Length);
 		Assert.Equal("M02", entries[1].GetLevel().ID);
+		Assert.Equal("The Refinery", entries[1].transform.Find("m_nameText").GetComponent<PTTextMeshPro>().text);
 		Assert.Equal("Default", global::FrontEnd.GetInstance().GetCameraShot());
 		entries[1].Pressed();
 		Assert.Equal(1, UIActions_Missions.GetInstance().GetCurrentMission());

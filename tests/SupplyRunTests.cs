@@ -11,7 +11,7 @@ public class SupplyRunTests : TestScene
 
 	void BootSupplyRun(bool freeRunDue)
 	{
-		new GameObject("[PTAudio]").AddComponent<PTAudio>();
+		Scene.Audio();
 		new GameObject("[CurrencyBar]").AddComponent<UICurrencyBar>();
 		Boot();
 		Scene.Dialogs();
@@ -39,6 +39,12 @@ public class SupplyRunTests : TestScene
 	bool Interactable(string button)
 	{
 		return m_screen.transform.Find(button).GetComponent<UnityEngine.UI.Button>().interactable;
+	}
+
+	/// <summary>The clips of the sounds playing now.</summary>
+	static string[] Sounds()
+	{
+		return PTAudio.GetInstance().GetComponentsInChildren<AudioSource>().Where(src => src.isPlaying).Select(src => src.clip.name).ToArray();
 	}
 
 	int Claimed()
@@ -86,8 +92,10 @@ public class SupplyRunTests : TestScene
 		Assert.False(m_screen.transform.Find("rewardsPanel").gameObject.activeSelf);
 		Assert.False(SupplyRun.IsFreeSalvageAvailable());
 		Assert.InRange(SupplyRun.GetLeftTime().TotalMinutes, 239, 240);
+		Assert.Equal(new[] { "FrontEnd_SalvageScan" }, Sounds());
 
 		EngineHost.Frames(25, 0.1f);
+		Assert.Equal(new[] { "FrontEnd_SalvageDrop", "FrontEnd_SalvageWhoosh" }, Sounds());
 		SupplyRun run = global::FrontEnd.GetInstance().GetSupplyRun();
 		GameObject site = run.GetDropsites().Single(d => d.activeSelf);
 		int id = site.GetComponent<SupplyRunDropsite>().GetID();
