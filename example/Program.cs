@@ -37,26 +37,16 @@ static class Program
 		AttackableObject enemy = Scene.Enemy("Ork Boy", AttackableLockType.GroundTroop, new Vector3(0, 0, 40));
 		FB_BaseTutorial tutorial = IntroTutorial();
 
-		// a pooled piece of debris, thrown by an explosion
-		GameObject debris = EngineHost.NewPrefab("Debris");
-		debris.AddComponent<ExplosionDebris>();
-		PTPoolManager.InitPool(debris, 4);
-		GameObject piece = PTPoolManager.AllocExplosionDebisWithCustomAdditionalVelocityFromPool(debris, PTPoolManager.EObjectType.FX, new Vector3(0, 2, 0));
-
 		EngineHost.Frame(1f / 30f);
-		music.PlayMusic(null, true, 1f, 0.5f);
 		tutorial.Show();
-		GameObject downloads = new GameObject("[Downloads]");
-		downloads.AddComponent<DownloadLog>();
-		downloads.AddComponent<PTS3FileRetriever>().S3Request_GET("settings.json", PTS3FileRetriever.S3AuthType.SigV2, "OnDownloaded");
 		for (int i = 0; i < frames; i++)
 		{
 			EngineHost.Frame(1f / 30f);
-			// real time passes too, for the downloads
+			// real time passes too, for the game's downloads
 			System.Threading.Thread.Sleep(10);
 		}
 
-		Debug.Log("Example: debris at " + piece.transform.position + " after " + Time.frameCount + " frames; internet " + (PTInternet.IsConnected() ? "reachable" : "not reachable"));
+		Debug.Log("Example: " + Time.frameCount + " frames; internet " + (PTInternet.IsConnected() ? "reachable" : "not reachable"));
 		Debug.Log("Example: camera at " + mission.Cameras.GetMainCamera().transform.position + ", enemy '" + enemy.UnitID + "' " + (enemy.IsOnScreen() ? "on screen" : "off screen"));
 		Debug.Log("Example: tutorial '" + tutorial.name + "' " + (tutorial.IsRunning() ? "running" : "done"));
 		FreebladeIAPs catalogue = GameData.GetInstance().IAPCollection;
@@ -80,16 +70,5 @@ static class Program
 		EngineHost.Set(Scene.Under<BaseTutorial_Wait>("Wait", tutorial.transform), "fTimeToWait", 1.0f);
 		EngineHost.Set(Scene.Under<BaseTutorial_ToggleLargeCentralInfoBox>("HideInfo", tutorial.transform), "visible", false);
 		return tutorial;
-	}
-}
-
-/// <summary>
-/// Logs what the start's download delivers.
-/// </summary>
-class DownloadLog : MonoBehaviour
-{
-	void OnDownloaded(S3ResponseRecievedMessageArgs args)
-	{
-		Debug.Log("Example: S3 download " + (args.Response == null ? "offline" : (string.IsNullOrEmpty(args.Response.error) ? "delivered " + args.Response.text : "failed: " + args.Response.error)));
 	}
 }
