@@ -6,10 +6,7 @@ namespace UnityEngine.EventSystems
 
 	public class EventSystem : UIBehaviour
 	{
-		public static EventSystem current { get; set; }
 		public int pixelDragThreshold = 5;
-
-		protected virtual void OnEnable() { current = this; }
 	}
 
 	public class BaseInputModule : UIBehaviour { }

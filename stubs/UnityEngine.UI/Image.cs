@@ -11,8 +11,6 @@ namespace UnityEngine.Events
 	{
 		readonly List<UnityAction> m_listeners = new List<UnityAction>();
 		public void AddListener(UnityAction call) { m_listeners.Add(call); }
-		public void RemoveListener(UnityAction call) { m_listeners.Remove(call); }
-		public void RemoveAllListeners() { m_listeners.Clear(); }
 		public void Invoke()
 		{
 			foreach (UnityAction call in m_listeners.ToArray())
@@ -26,9 +24,7 @@ namespace UnityEngine.UI
 	public class Graphic : EventSystems.UIBehaviour
 	{
 		public Color color = Color.white;
-		/// <summary>Counts redraw requests; nothing is redrawn.</summary>
-		public int dirtyCount;
-		public virtual void SetAllDirty() { dirtyCount++; }
+		public virtual void SetAllDirty() { }
 	}
 
 	public class MaskableGraphic : Graphic { }
@@ -92,7 +88,5 @@ namespace UnityEngine
 	public class CanvasGroup : Component
 	{
 		public float alpha = 1f;
-		public bool interactable = true;
-		public bool blocksRaycasts = true;
 	}
 }

@@ -3,10 +3,7 @@
 namespace UnityEngine
 {
 	public class Sprite : Object { }
-	public class AnimationClip : Object
-	{
-		public float length = 1f;
-	}
+	public class AnimationClip : Object { }
 
 	/// <summary>A clip's playback state on an Animation.</summary>
 	public class AnimationState
@@ -16,18 +13,17 @@ namespace UnityEngine
 		public bool enabled;
 	}
 
-	/// <summary>Keeps its clips by name and their states; Sample records the sampled times.</summary>
+	/// <summary>Keeps its clips by name and their states.</summary>
 	public class Animation : Behaviour
 	{
 		readonly System.Collections.Generic.Dictionary<string, AnimationState> m_states = new System.Collections.Generic.Dictionary<string, AnimationState>();
-		public int sampleCount;
 		public bool isPlaying { get; private set; }
 
 		public AnimationState this[string name] { get { AnimationState s; return m_states.TryGetValue(name, out s) ? s : null; } }
 		public void AddClip(AnimationClip clip, string newName) { m_states[newName] = new AnimationState { clip = clip }; }
 		public bool Play() { isPlaying = m_states.Count > 0; return isPlaying; }
 		/// <summary>Poses the enabled states at their times (nothing to draw).</summary>
-		public void Sample() { sampleCount++; }
+		public void Sample() { }
 	}
 
 	/// <summary>Keeps the triggers set on it, in order.</summary>
@@ -44,7 +40,6 @@ namespace UnityEngine
 		public bool enableEmission = true;
 		public float time { get; private set; }
 		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
 		/// <summary>Advances the simulated time (restart: from zero).</summary>
 		public void Simulate(float t, bool withChildren, bool restart) { time = (restart ? 0f : time) + t; }
 	}

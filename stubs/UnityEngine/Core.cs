@@ -13,7 +13,6 @@ namespace UnityEngine
 		public static float time { get; private set; }
 		public static float unscaledDeltaTime { get; private set; }
 		public static float unscaledTime { get; private set; }
-		public static float realtimeSinceStartup { get { return unscaledTime; } }
 		public static int frameCount { get; private set; }
 		public static float timeScale { get { return s_timeScale; } set { s_timeScale = Mathf.Max(0f, value); } }
 
@@ -45,11 +44,8 @@ namespace UnityEngine
 		}
 
 		public static void Log(object message) { Write(LogType.Log, message == null ? "Null" : message.ToString()); }
-		public static void Log(object message, Object context) { Log(message); }
 		public static void LogWarning(object message) { Write(LogType.Warning, message == null ? "Null" : message.ToString()); }
-		public static void LogWarning(object message, Object context) { LogWarning(message); }
 		public static void LogError(object message) { Write(LogType.Error, message == null ? "Null" : message.ToString()); }
-		public static void LogError(object message, Object context) { LogError(message); }
 		public static void LogException(Exception e)
 		{
 			EngineHost.Exceptions.Add(e);
@@ -59,7 +55,6 @@ namespace UnityEngine
 
 	public enum SystemLanguage { English = 10, French = 14, German = 15, Italian = 21, Russian = 30, Spanish = 34 }
 	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
 
 	public static class Application
 	{
@@ -73,11 +68,9 @@ namespace UnityEngine
 				handler(text, "", type);
 		}
 
-		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
 		public static SystemLanguage systemLanguage { get { return EngineHost.SystemLanguage; } }
-		public static int QuitCount { get; private set; }
 		/// <summary>Recorded; the host decides when to stop.</summary>
-		public static void Quit() { QuitCount++; }
+		public static void Quit() { }
 		public static NetworkReachability internetReachability { get { return EngineHost.Reachability; } }
 		public static string persistentDataPath { get { Directory.CreateDirectory(EngineHost.PersistentDataPath); return EngineHost.PersistentDataPath; } }
 	}
@@ -94,7 +87,6 @@ namespace UnityEngine
 		readonly byte[] m_bytes;
 		public TextAsset(byte[] bytes) { m_bytes = bytes; }
 		public string text { get { return System.Text.Encoding.UTF8.GetString(m_bytes); } }
-		public byte[] bytes { get { return m_bytes; } }
 	}
 
 	/// <summary>Loads from the Resources folder copied beside the program (any file extension).</summary>
@@ -162,8 +154,7 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
 	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
 	[AttributeUsage(AttributeTargets.Field)] public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public sealed class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
+	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public sealed class SpaceAttribute : Attribute { public SpaceAttribute(float height) { } }
 	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
 	[AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
 	[AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName, int order) { } }

@@ -1,5 +1,5 @@
 // Stand-in for Unity's WWW: real HTTP through the framework's HttpClient, run in the background from
-// the constructor; a coroutine yields it until isDone. Only hosts named in HostOverrides are reached,
+// the constructor; a coroutine yields it until it is done. Only hosts named in HostOverrides are reached,
 // as plain http on this machine; any other host fails at once (there is no outside network).
 using System;
 using System.Collections.Generic;
@@ -19,7 +19,6 @@ namespace UnityEngine
 		volatile bool m_isDone;
 		string m_error;
 		byte[] m_bytes = new byte[0];
-		Dictionary<string, string> m_responseHeaders = new Dictionary<string, string>();
 
 		public WWW(string url) : this(url, null, null) { }
 
@@ -57,14 +56,7 @@ namespace UnityEngine
 				{
 					MemoryStream body = new MemoryStream();
 					response.Content.ReadAsStream().CopyTo(body);
-					Dictionary<string, string> headers = new Dictionary<string, string>();
-					headers["STATUS"] = "HTTP/" + response.Version.ToString(2) + " " + (int)response.StatusCode + " " + response.ReasonPhrase;
-					foreach (KeyValuePair<string, IEnumerable<string>> h in response.Headers)
-						headers[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);
-					foreach (KeyValuePair<string, IEnumerable<string>> h in response.Content.Headers)
-						headers[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);
 					m_bytes = body.ToArray();
-					m_responseHeaders = headers;
 					Finish(response.IsSuccessStatusCode ? null : (int)response.StatusCode + " " + response.ReasonPhrase);
 				}
 			}
@@ -81,13 +73,9 @@ namespace UnityEngine
 		}
 
 		public string url { get; private set; }
-		public bool isDone { get { return m_isDone; } }
 		public override bool keepWaiting { get { return !m_isDone; } }
 		/// <summary>Null when the request succeeded; the HTTP status ("403 Forbidden") or the failure otherwise.</summary>
 		public string error { get { return m_isDone ? m_error : null; } }
-		public byte[] bytes { get { return m_isDone ? m_bytes : new byte[0]; } }
 		public string text { get { return m_isDone ? new System.Text.UTF8Encoding(false).GetString(m_bytes).TrimStart('\uFEFF') : ""; } }
-		/// <summary>Header names in upper case, with "STATUS" holding the status line.</summary>
-		public Dictionary<string, string> responseHeaders { get { return m_isDone ? m_responseHeaders : new Dictionary<string, string>(); } }
 	}
 }
