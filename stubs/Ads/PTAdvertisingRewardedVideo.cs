@@ -9,8 +9,6 @@ public static class PTAdvertisingRewardedVideo
 	static VideoAdvertFinishedDelegate s_onFinished;
 	static VideoAdvertClosedDelegate s_onClosed;
 
-	public static int DisplayCount { get; private set; }
-
 	/// <summary>A test's own call: one video is ready to show.</summary>
 	public static void SetAvailableForTest(bool available) { s_availableForTest = available; }
 
@@ -21,7 +19,6 @@ public static class PTAdvertisingRewardedVideo
 
 	public static void DisplayVideoAdvert(string placement)
 	{
-		DisplayCount++;
 		if (!s_availableForTest)
 			return;
 		s_availableForTest = false;

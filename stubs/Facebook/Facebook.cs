@@ -22,12 +22,6 @@ public class FBUser
 	/// <summary>Permission name to "granted" or "declined", as me/permissions reports it.</summary>
 	public readonly Dictionary<string, string> Permissions = new Dictionary<string, string>();
 	public readonly List<FBUser> Friends = new List<FBUser>();
-	/// <summary>The score posted to me/scores (null until one is).</summary>
-	public long? Score;
-	/// <summary>Feed dialog posts: link, name, caption, description, picture.</summary>
-	public readonly List<Dictionary<string, string>> Posts = new List<Dictionary<string, string>>();
-	/// <summary>Ids of the friends sent an app request.</summary>
-	public readonly List<string> InvitedIds = new List<string>();
 
 	public FBUser(string id, string name)
 	{
@@ -147,18 +141,18 @@ public static class FB
 			token = s_accessToken;
 		if (token == "")
 		{
-			GraphError(callback, 2500, "An active access token must be used to query information about the current user.");
+			Fail(callback, "not signed in");
 			return;
 		}
 		if (token != s_accessToken)
 		{
-			GraphError(callback, 190, "Invalid OAuth access token.");
+			Fail(callback, "not this session's access token");
 			return;
 		}
 		FBUser node = path.Count == 0 ? null : path[0] == "me" ? User : FindUser(path[0]);
 		if (node == null)
 		{
-			GraphError(callback, 803, "(#803) Some of the aliases you requested do not exist: " + (path.Count == 0 ? "" : path[0]));
+			Fail(callback, "no such user");
 			return;
 		}
 		string edge = path.Count > 1 ? path[1] : "";
@@ -174,7 +168,7 @@ public static class FB
 					fields["name"] = node.Name;
 				else
 				{
-					GraphError(callback, 100, "(#100) Tried accessing nonexisting field (" + field + ")");
+					Fail(callback, "no field " + field);
 					return;
 				}
 			}
@@ -203,17 +197,14 @@ public static class FB
 			long score;
 			string status;
 			if (!User.Permissions.TryGetValue("publish_actions", out status) || status != "granted")
-				GraphError(callback, 200, "(#200) Requires extended permission: publish_actions");
+				Fail(callback, "publish_actions not granted");
 			else if (!args.TryGetValue("score", out scoreText) || !long.TryParse(scoreText, out score))
-				GraphError(callback, 100, "(#100) Param score must be an integer");
+				Fail(callback, "the score is not a number");
 			else
-			{
-				User.Score = score;
 				Answer(callback, Json("success", true), null, null);
-			}
 		}
 		else
-			GraphError(callback, 100, "Unsupported " + method + " request.");
+			Fail(callback, "not answered here: " + method + " " + query);
 	}
 
 	/// <summary>
@@ -225,7 +216,7 @@ public static class FB
 		CheckInit();
 		if (!IsLoggedIn || string.IsNullOrEmpty(message))
 		{
-			DialogError(callback, IsLoggedIn ? "The parameter message is required" : "The user is not logged in");
+			Fail(callback, IsLoggedIn ? "no message" : "not signed in");
 			return;
 		}
 		List<string> ids = new List<string>();
@@ -243,27 +234,25 @@ public static class FB
 			Answer(callback, Json("cancelled", true), null, null);
 			return;
 		}
-		User.InvitedIds.AddRange(ids);
 		Answer(callback, Json("request", NextId(), "to", ids), null, null);
 	}
 
-	/// <summary>The feed dialog: the user posts it; the post is kept in User.Posts.</summary>
+	/// <summary>The feed dialog: the user posts it.</summary>
 	public static void Feed(string toId = "", string link = "", string linkName = "", string linkCaption = "", string linkDescription = "", string picture = "", string mediaSource = "", string actionName = "", string actionLink = "", string reference = "", Dictionary<string, string[]> properties = null, Facebook.FacebookDelegate callback = null)
 	{
 		CheckInit();
 		if (!IsLoggedIn)
 		{
-			DialogError(callback, "The user is not logged in");
+			Fail(callback, "not signed in");
 			return;
 		}
-		User.Posts.Add(new Dictionary<string, string> { { "link", link }, { "name", linkName }, { "caption", linkCaption }, { "description", linkDescription }, { "picture", picture } });
 		Answer(callback, Json("id", User.Id + "_" + NextId()), null, null);
 	}
 
 	static void CheckInit()
 	{
 		if (!s_initialized)
-			throw new InvalidOperationException("Facebook object is not yet loaded. Did you call FB.Init()?");
+			throw new InvalidOperationException("FB.Init was not called");
 	}
 
 	static FBUser FindUser(string id)
@@ -286,13 +275,8 @@ public static class FB
 		return JsonSerializer.Serialize(obj);
 	}
 
-	static void GraphError(Facebook.FacebookDelegate callback, int code, string message)
-	{
-		Dictionary<string, object> error = new Dictionary<string, object> { { "message", message }, { "code", code } };
-		Answer(callback, Json("error", error), message, null);
-	}
-
-	static void DialogError(Facebook.FacebookDelegate callback, string message)
+	/// <summary>A failure: Error is set and the text holds it under "error".</summary>
+	static void Fail(Facebook.FacebookDelegate callback, string message)
 	{
 		Answer(callback, Json("error", message), message, null);
 	}

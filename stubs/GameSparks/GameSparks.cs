@@ -41,7 +41,6 @@ namespace GameSparks.Core
 	{
 		protected readonly GSData response;
 		public GSTypedResponse(GSData response) { this.response = response; }
-		public GSData BaseData { get { return response; } }
 		public GSData Errors { get { return response.GetGSData("error"); } }
 		public bool HasErrors { get { return Errors != null; } }
 	}
@@ -115,8 +114,6 @@ namespace GameSparks.Api.Responses
 	{
 		public AuthenticationResponse(GameSparks.Core.GSData data) : base(data) { }
 		public string UserId { get { return response.GetString("userId"); } }
-		public string AuthToken { get { return response.GetString("authToken"); } }
-		public string DisplayName { get { return response.GetString("displayName"); } }
 		public bool? NewPlayer { get { return response.GetBoolean("newPlayer"); } }
 	}
 }

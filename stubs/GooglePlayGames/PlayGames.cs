@@ -110,7 +110,7 @@ namespace GooglePlayGames
 		{
 			if (s_instance != null)
 			{
-				Debug.LogWarning("PlayGamesPlatform already initialized. Ignoring this call.");
+				Debug.LogWarning("Play Games: set up already; the first configuration stays");
 				return;
 			}
 			s_instance = new PlayGamesPlatform(configuration);
@@ -180,7 +180,7 @@ namespace GooglePlayGames
 			if (IsAuthenticated())
 				ShownUIs.Add(screen);
 			else
-				Debug.LogError("Show " + screen + " can only be called after authentication.");
+				Debug.LogError("Play Games: no " + screen + " screen before sign-in");
 		}
 
 		/// <summary>A new one-time code for the signed-in player, for the game's server to exchange.</summary>
@@ -294,7 +294,7 @@ namespace GooglePlayGames.OurUtils
 			{
 				// A new scene (or none yet): callbacks queued for a destroyed one are dropped.
 				s_queue.Clear();
-				GameObject go = new GameObject("PlayGames_QueueRunnerObject");
+				GameObject go = new GameObject("PlayGamesHelperObject");
 				DontDestroyOnLoad(go);
 				s_instance = go.AddComponent<PlayGamesHelperObject>();
 			}

@@ -1,5 +1,5 @@
-// Stand-in for the device's local notifications: records what is scheduled and cancelled; nothing
-// is shown.
+// Stand-in for the device's local notifications: records what is scheduled and drops what is
+// cancelled; nothing is shown.
 using System;
 using System.Collections.Generic;
 
@@ -15,7 +15,6 @@ public class PTNotifications
 	static PTNotifications s_instance;
 
 	public readonly List<Scheduled> ScheduledNotifications = new List<Scheduled>();
-	public readonly List<string> Cancelled = new List<string>();
 
 	public static PTNotifications GetInstance() { return s_instance ?? (s_instance = new PTNotifications()); }
 
@@ -27,7 +26,6 @@ public class PTNotifications
 	/// <summary>Cancels the notification with that id (and, when given, that payload value).</summary>
 	public void CancelNotification(string id, string payloadValue)
 	{
-		Cancelled.Add(id);
 		ScheduledNotifications.RemoveAll(n => n.ID == id && (payloadValue == null || n.Payload == null || n.Payload.ContainsValue(payloadValue)));
 	}
 }

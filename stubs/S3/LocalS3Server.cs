@@ -136,7 +136,7 @@ namespace S3
 				rawPath = rawPath.Substring(0, q);
 			int status;
 			if (request.HttpMethod != "GET")
-				status = Error(response, 405, "MethodNotAllowed", "The specified method is not allowed against this resource.");
+				status = Error(response, 405);
 			else if (rawPath == "/time.php")
 			{
 				DateTime now = UtcNow;
@@ -154,34 +154,34 @@ namespace S3
 			if (authorization == null)
 			{
 				if (!IsPublic)
-					return Error(response, 403, "AccessDenied", "Access Denied");
+					return Error(response, 403);
 			}
 			else
 			{
 				int colon = authorization.LastIndexOf(':');
 				if (!authorization.StartsWith("AWS ") || colon < 0)
-					return Error(response, 400, "InvalidArgument", "Unsupported Authorization Type");
+					return Error(response, 400);
 				if (authorization.Substring(4, colon - 4) != m_accessKeyId)
-					return Error(response, 403, "InvalidAccessKeyId", "The AWS Access Key Id you provided does not exist in our records.");
+					return Error(response, 403);
 				string amzDate = request.Headers["x-amz-date"];
 				DateTime sent;
 				if (!TryParseDate(amzDate ?? request.Headers["Date"], out sent))
-					return Error(response, 403, "AccessDenied", "AWS authentication requires a valid Date or x-amz-date header");
+					return Error(response, 403);
 				if ((sent - UtcNow).Duration() > MaxSkew)
-					return Error(response, 403, "RequestTimeTooSkewed", "The difference between the request time and the current time is too large.");
+					return Error(response, 403);
 				string expected = Sign(StringToSign(request, amzDate == null, rawPath));
 				if (!CryptographicOperations.FixedTimeEquals(Encoding.ASCII.GetBytes(expected), Encoding.ASCII.GetBytes(authorization.Substring(colon + 1))))
-					return Error(response, 403, "SignatureDoesNotMatch", "The request signature we calculated does not match the signature you provided.");
+					return Error(response, 403);
 			}
 			string[] parts = Uri.UnescapeDataString(rawPath).TrimStart('/').Split(new[] { '/' }, 2);
 			if (parts.Length < 2 || parts[1] == "")
-				return Error(response, 400, "InvalidRequest", "Only objects can be read.");
+				return Error(response, 400);
 			string bucket = Path.GetFullPath(Path.Combine(m_folder, parts[0]));
 			string file = Path.GetFullPath(Path.Combine(bucket, parts[1]));
 			if (!Directory.Exists(bucket) || Path.GetDirectoryName(bucket) != m_folder.TrimEnd(Path.DirectorySeparatorChar))
-				return Error(response, 404, "NoSuchBucket", "The specified bucket does not exist");
+				return Error(response, 404);
 			if (!file.StartsWith(bucket + Path.DirectorySeparatorChar) || !File.Exists(file))
-				return Error(response, 404, "NoSuchKey", "The specified key does not exist.");
+				return Error(response, 404);
 			byte[] body = File.ReadAllBytes(file);
 			response.StatusCode = 200;
 			response.ContentType = "application/octet-stream";
@@ -238,9 +238,11 @@ namespace S3
 			return status;
 		}
 
-		static int Error(HttpListenerResponse response, int status, string code, string message)
+		/// <summary>A refusal: the status alone, which is what the game reads.</summary>
+		static int Error(HttpListenerResponse response, int status)
 		{
-			return Send(response, status, "application/xml", "<?xml version=\"1.0\" encoding=\"UTF-8\"?>\n<Error><Code>" + code + "</Code><Message>" + message + "</Message></Error>");
+			response.StatusCode = status;
+			return status;
 		}
 	}
 }
