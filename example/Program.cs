@@ -34,7 +34,7 @@ static class Program
 		Scene.PurchaseHelper();
 		Scene.FrontEnd(Scene.Inactive<UIScreen_UpdateInfo>("UpdateInfo"));
 		Scene.MissionParts mission = Scene.Mission();
-		AttackableObject enemy = Scene.Enemy("Ork Boy", AttackableLockType.GroundTroop, new Vector3(0, 0, 40));
+		AttackableObject enemy = Scene.Enemy("Trooper", AttackableLockType.GroundTroop, new Vector3(0, 0, 40));
 		FB_BaseTutorial tutorial = IntroTutorial();
 
 		// a pooled piece of debris, thrown by an explosion

@@ -348,8 +348,8 @@ public static class Scene
 		{
 			new SupplyRunRewardDef { m_currency = ECurrencyType.Soft, m_amount = 1000 },
 			new SupplyRunRewardDef { m_currency = ECurrencyType.Soft, m_amount = 5000 },
-			new SupplyRunRewardDef { m_type = SupplyRunRewardDef.ERewardType.Item, m_itemNames = new List<string> { "Avenger_Gatling", "Thermal_Cannon" }, m_itemLevel = 5 },
-			new SupplyRunRewardDef { m_type = SupplyRunRewardDef.ERewardType.Item, m_itemNames = new List<string> { "Thermal_Cannon", "Avenger_Gatling" }, m_itemLevel = 8 },
+			new SupplyRunRewardDef { m_type = SupplyRunRewardDef.ERewardType.Item, m_itemNames = new List<string> { "Gatling_Cannon", "Thermal_Cannon" }, m_itemLevel = 5 },
+			new SupplyRunRewardDef { m_type = SupplyRunRewardDef.ERewardType.Item, m_itemNames = new List<string> { "Thermal_Cannon", "Gatling_Cannon" }, m_itemLevel = 8 },
 			new SupplyRunRewardDef { m_currency = ECurrencyType.Hard, m_amount = 25 },
 			new SupplyRunRewardDef { m_type = SupplyRunRewardDef.ERewardType.Crate, m_amount = 1 },
 		};

@@ -4,6 +4,4 @@
 public enum FactionType
 {
 	Ork,
-	Chaos,
-	Imperium,
 }

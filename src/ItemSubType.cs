@@ -10,5 +10,4 @@ public enum ItemSubType
 	MeltaGun,
 	ThermalCannon,
 	Missiles,
-	Chainsword,
 }

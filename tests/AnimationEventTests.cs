@@ -18,7 +18,7 @@ public class AnimationEventTests : TestScene
 		vfx.SetActive(false);
 		AttackableSceneryItem wall = Scene.Inactive<AttackableSceneryItem>("Wall");
 		wall.gameObject.SetActive(true);
-		PTAnimationEventTrigger trigger = Scene.Inactive<PTAnimationEventTrigger>("Dreadnought");
+		PTAnimationEventTrigger trigger = Scene.Inactive<PTAnimationEventTrigger>("Walker");
 		NPCMissileLauncher launcher = Scene.Under<NPCMissileLauncher>("Carapace", trigger.transform);
 		Transform jaw = new GameObject("Jaw").transform;
 		jaw.position = new Vector3(3, 4, 5);

@@ -9,7 +9,7 @@ public class CarapaceTests : TestScene
 		Boot();
 		new GameObject("[PTAudio]").AddComponent<PTAudio>();
 		Scene.MissionParts mission = Scene.Mission();
-		AttackableObject large = Scene.Enemy("Gargant", AttackableLockType.LargeUnit, new Vector3(-5, 0, 30));
+		AttackableObject large = Scene.Enemy("Giant", AttackableLockType.LargeUnit, new Vector3(-5, 0, 30));
 		AttackableObject troop = Scene.Enemy("Boy", AttackableLockType.GroundTroop, new Vector3(5, 0, 30));
 		AttackableObject behind = Scene.Enemy("Sneak", AttackableLockType.GroundTroop, new Vector3(0, 0, -60));
 		AttackDef ammo = ScriptableObject.CreateInstance<AttackDef>();

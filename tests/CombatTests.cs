@@ -54,7 +54,7 @@ public class CombatTests : TestScene
 	[Fact]
 	public void ArmourResistsAndLimitsLockOns()
 	{
-		AttackableObject enemy = Scene.Enemy("Nob", AttackableLockType.LargeUnit, Vector3.zero);
+		AttackableObject enemy = Scene.Enemy("Brute", AttackableLockType.LargeUnit, Vector3.zero);
 		Assert.Equal(1000f, enemy.GetHP());
 		enemy.Armor.Resistances[(int)AttackType.Missile] = 0.5f;
 		AttackInfo attack = new AttackInfo(AttackType.Missile, AttackSource.Player, 300f);
@@ -62,7 +62,7 @@ public class CombatTests : TestScene
 		Assert.Equal(7, ArmorDef.GetMaxLockOns(enemy, attack));
 		Assert.Equal(150f, attack.Damage);
 
-		AttackableObject unarmoured = Scene.Enemy("Grot", AttackableLockType.GroundTroop, Vector3.zero);
+		AttackableObject unarmoured = Scene.Enemy("Minion", AttackableLockType.GroundTroop, Vector3.zero);
 		unarmoured.Armor = null;
 		attack = new AttackInfo(AttackType.Missile, AttackSource.Player, 300f);
 		ArmorDef.ApplyResistances(attack, unarmoured);

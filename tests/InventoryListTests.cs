@@ -31,7 +31,7 @@ public class InventoryListTests : TestScene
 		Scene.Notifications();
 		Scene.FrontEnd();
 		EngineHost.Frame(0.1f);
-		m_equipped = Give("Avenger_Gatling", 10, ItemQuality.Rare);
+		m_equipped = Give("Gatling_Cannon", 10, ItemQuality.Rare);
 		m_upgradeable = Give("Thermal_Cannon", 5, ItemQuality.Epic);
 		m_armour = Give("Ion_Shield", 8, ItemQuality.Legendary);
 		m_weapon = Give("Thermal_Cannon", 20, ItemQuality.Rare);
@@ -64,7 +64,7 @@ public class InventoryListTests : TestScene
 	{
 		BootEquipment();
 		string[] rows = Rows().Select(row => row.GetComponent<SubHeaderListEntry>() != null ? Label(row, "m_titleText") : Label(row, "m_nameText")).ToArray();
-		Assert.Equal(new[] { "Upgradeable", "Thermal Cannon", "Equipped weapons", "Avenger Gatling Cannon", "Weapons", "Thermal Cannon", "Armour", "Ion Shield" }, rows);
+		Assert.Equal(new[] { "Upgradeable", "Thermal Cannon", "Equipped weapons", "Gatling Cannon", "Weapons", "Thermal Cannon", "Armour", "Ion Shield" }, rows);
 		Assert.Equal(InventoryItem.GetWarningColor(), EntryOf(m_upgradeable).transform.Find("Icon").GetComponent<Image>().color);
 		Assert.True(EntryOf(m_weapon).transform.Find("m_betterMarker").gameObject.activeSelf);
 

@@ -45,7 +45,7 @@ public class SequenceTests : TestScene
 		ParticleSystem smoke = new GameObject("Smoke").AddComponent<ParticleSystem>();
 		GameObject wreck = new GameObject("Wreck");
 		GameObject spark = EngineHost.NewPrefab("Spark");
-		CharacterEffects effects = new GameObject("Warboss").AddComponent<CharacterEffects>();
+		CharacterEffects effects = new GameObject("Boss").AddComponent<CharacterEffects>();
 		effects.m_Effects.Add(new CharacterEffects.Effect { ID = "Roar", Prefab = spark });
 
 		CutsceneSequencer cutscene = Scene.Inactive<CutsceneSequencer>("Cutscene");

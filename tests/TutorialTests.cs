@@ -56,22 +56,22 @@ public class TutorialTests : TestScene
 	[Fact]
 	public void StagesFindTheirTargetsAndTheShotShell()
 	{
-		AttackableLargeEnemy nob = Scene.Inactive<AttackableLargeEnemy>("Nob");
+		AttackableLargeEnemy brute = Scene.Inactive<AttackableLargeEnemy>("Brute");
 		HUDThreatIndicator indicator = Scene.Inactive<HUDThreatIndicator>("Threat");
-		EngineHost.Set(nob, "m_meleeIndicator", indicator);
-		nob.UnitID = "NOB";
-		nob.gameObject.SetActive(true);
+		EngineHost.Set(brute, "m_meleeIndicator", indicator);
+		brute.UnitID = "BRUTE";
+		brute.gameObject.SetActive(true);
 		FB_BaseTutorial finder = Tutorial<FB_BaseTutorial>("Finder",
-			Stage<BaseTutorial_FindAttackableObject>("UnitID", "NOB"),
+			Stage<BaseTutorial_FindAttackableObject>("UnitID", "BRUTE"),
 			Stage<MeleeTutorial_FindMeleeIndicator>(),
 			Stage<BaseTutorial_CheckAttackableObjectIsAlive>());
 		finder.Show();
 		EngineHost.Frames(3, 0.1f);
-		Assert.Same(nob, finder.AttackableObject);
+		Assert.Same(brute, finder.AttackableObject);
 		Assert.Same(indicator, finder.ThreatIndicator);
 		Assert.False(finder.IsRunning());
 
-		FB_BaseTutorial missing = Tutorial<FB_BaseTutorial>("Missing", Stage<BaseTutorial_FindAttackableObject>("UnitID", "NOBODY"));
+		FB_BaseTutorial missing = Tutorial<FB_BaseTutorial>("Missing", Stage<BaseTutorial_FindAttackableObject>("UnitID", "NONE"));
 		missing.Show();
 		EngineHost.Frame(0.1f);
 		Assert.Contains("Tutorial aborted: Missing", m_log);
@@ -127,7 +127,7 @@ public class TutorialTests : TestScene
 		Assert.NotNull(GameObject.Find("ShieldButton"));
 
 		BaseTutorial_ToggleWeaponAndShielAvailability off = Stage<BaseTutorial_ToggleWeaponAndShielAvailability>("m_available", false);
-		FB_BaseTutorial hiding = Tutorial<FB_BaseTutorial>("Hiding", Stage<BaseTutorial_ToggleLargeCentralInfoBox>("StringID", "STR_OK"), Stage<BaseTutorial_SetTimeScale>("m_timeScale", 0.2f), off, Stage<BaseTutorial_FindAttackableObject>("UnitID", "NOBODY"));
+		FB_BaseTutorial hiding = Tutorial<FB_BaseTutorial>("Hiding", Stage<BaseTutorial_ToggleLargeCentralInfoBox>("StringID", "STR_OK"), Stage<BaseTutorial_SetTimeScale>("m_timeScale", 0.2f), off, Stage<BaseTutorial_FindAttackableObject>("UnitID", "NONE"));
 		hiding.Show();
 		EngineHost.Frames(4, 0.1f);
 		Assert.False(GameFeatures.GetInstance().GetGameFeaturesData().BasicWeapon);
@@ -137,15 +137,15 @@ public class TutorialTests : TestScene
 
 	MeleeTutorial MeleeRun(string name)
 	{
-		AttackableLargeEnemy nob = Scene.Inactive<AttackableLargeEnemy>(name + "Nob");
+		AttackableLargeEnemy brute = Scene.Inactive<AttackableLargeEnemy>(name + "Brute");
 		HUDThreatIndicator indicator = Scene.Inactive<HUDThreatIndicator>("Threat");
-		EngineHost.Set(indicator, "m_owner", nob);
-		EngineHost.Set(nob, "m_meleeIndicator", indicator);
-		nob.Armor = Scene.Armour(1000f);
-		nob.UnitID = name + "NOB";
-		nob.gameObject.SetActive(true);
+		EngineHost.Set(indicator, "m_owner", brute);
+		EngineHost.Set(brute, "m_meleeIndicator", indicator);
+		brute.Armor = Scene.Armour(1000f);
+		brute.UnitID = name + "BRUTE";
+		brute.gameObject.SetActive(true);
 		MeleeTutorial tutorial = Tutorial<MeleeTutorial>(name,
-			Stage<BaseTutorial_FindAttackableObject>("UnitID", name + "NOB"),
+			Stage<BaseTutorial_FindAttackableObject>("UnitID", name + "BRUTE"),
 			Stage<MeleeTutorial_FindMeleeIndicator>(),
 			Stage<MeleeTutorial_ShowMeleeBarInteraction>(),
 			Stage<MeleeTutorial_MeleeTap>("m_chevronScaleAnimCurve", AnimationCurve.Linear(0, 1, 1, 2)),

@@ -143,10 +143,7 @@ namespace GameSparks.Api.Responses
 namespace GameSparks.Api.Messages
 {
 	/// <summary>A message the server pushes (none is pushed by the in-memory server).</summary>
-	public class GSMessage : GameSparks.Core.GSTypedResponse
-	{
-		public GSMessage(GameSparks.Core.GSData data) : base(data) { }
-	}
+	public class GSMessage { }
 }
 
 namespace GameSparks.RT
