@@ -32,9 +32,8 @@ public class AnimationEventTests : TestScene
 		trigger.TriggerDestructable(0);
 		trigger.TriggerDestructable(1);
 		Assert.True(wall.IsDead());
-		AudioSource crunch = PTAudio.GetInstance().GetComponentInChildren<AudioSource>();
 		trigger.AnimEventAudio(0);
-		crunch = PTAudio.GetInstance().GetComponentInChildren<AudioSource>();
+		AudioSource crunch = PTAudio.GetInstance().GetComponentInChildren<AudioSource>();
 		Assert.Equal(jaw.position, crunch.transform.position);
 		trigger.WeaponFire("Melee");
 		Assert.Null(launcher.GetTarget());

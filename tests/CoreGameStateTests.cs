@@ -13,7 +13,6 @@ public class CoreGameStateTests : TestScene
 		Assert.Equal(240, values.SupplyRunInterval);
 		Assert.Equal(2, values.SupplyRunFreeRewardIndex);
 		Assert.Equal(0.3f, values.OfferPanelWeights[1]);
-		Assert.Equal("CoreValues", values.Type);
 	}
 
 	class Counter

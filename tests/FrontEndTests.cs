@@ -115,8 +115,13 @@ public class FrontEndTests : TestScene
 		BootFrontEnd();
 		UIScreen_DevMenu menu = (UIScreen_DevMenu)PTUIScreenManager.GetInstance().GetCurrentScreen();
 		Assert.Equal("DevMenu", menu.name);
-		foreach (string label in new[] { "m_autoLoadoutButtonText", "m_qualityButton", "m_resolutionButton", "m_interventionsButtonText", "m_unlockXMissionsText", "m_toggleAdDebugText", "m_iapSaleOutput" })
-			Assert.NotEqual("", Label(menu, label));
+		Assert.Equal("Auto Loadout: OFF", Label(menu, "m_autoLoadoutButtonText"));
+		Assert.Equal("Perf: High", Label(menu, "m_qualityButton"));
+		Assert.Equal("Resolution: Full\n", Label(menu, "m_resolutionButton"));
+		Assert.Equal("Interventions: ON", Label(menu, "m_interventionsButtonText"));
+		Assert.Equal("Unlock 1 Missions", Label(menu, "m_unlockXMissionsText"));
+		Assert.Equal("Adverts Debug: Off", Label(menu, "m_toggleAdDebugText"));
+		Assert.EndsWith("(no sales currently active)", Label(menu, "m_iapSaleOutput"));
 		Assert.Equal("English [en]", Label(menu, "m_languageText"));
 
 		menu.AddSoftCurrency(100);
