@@ -46,7 +46,11 @@ namespace UnityEngine
 		public static void Log(object message) { Write(LogType.Log, message == null ? "Null" : message.ToString()); }
 		public static void LogWarning(object message) { Write(LogType.Warning, message == null ? "Null" : message.ToString()); }
 		public static void LogError(object message) { Write(LogType.Error, message == null ? "Null" : message.ToString()); }
-		public static void LogException(Exception e) { Write(LogType.Exception, e.ToString()); }
+		public static void LogException(Exception e)
+		{
+			EngineHost.Exceptions.Add(e);
+			Write(LogType.Exception, e.ToString());
+		}
 	}
 
 	public enum SystemLanguage { English = 10, French = 14, German = 15, Italian = 21, Russian = 30, Spanish = 34 }

@@ -28,6 +28,8 @@ namespace UnityEngine
 		public static SystemLanguage SystemLanguage = SystemLanguage.English;
 		/// <summary>Stand-ins' own work for each frame (answers that arrive later), run after Update.</summary>
 		public static event Action FrameCallbacks;
+		/// <summary>Exceptions thrown by scripts during messages and coroutines (logged, as Unity does).</summary>
+		public static readonly List<Exception> Exceptions = new List<Exception>();
 
 		/// <summary>Runs one frame of dt seconds: Start, Update, coroutines, LateUpdate, end of frame, destroys.</summary>
 		public static void Frame(float dt)
@@ -77,6 +79,7 @@ namespace UnityEngine
 			s_objects.Clear();
 			s_coroutines.Clear();
 			s_destroyQueue.Clear();
+			Exceptions.Clear();
 			Touches.Clear();
 			KeysDown.Clear();
 			TouchPressureSupported = StylusTouchSupported = false;

@@ -222,6 +222,7 @@ namespace UnityEngine
 		public T GetComponentInChildren<T>(bool includeInactive) { return m_gameObject.GetComponentInChildren<T>(includeInactive); }
 		public T[] GetComponentsInChildren<T>() { return m_gameObject.GetComponentsInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_gameObject.GetComponentsInChildren<T>(includeInactive); }
+		public T GetComponentInParent<T>() { return m_gameObject.GetComponentInParent<T>(); }
 		public void SendMessage(string methodName, object value) { m_gameObject.SendMessage(methodName, value); }
 	}
 

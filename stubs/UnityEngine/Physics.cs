@@ -1,7 +1,7 @@
 // Stand-in for Unity's physics: colliders and rigidbodies keep their settings; raycasts test sphere
-// colliders with real geometry and layer masks; trigger messages (OnTriggerEnter and OnTriggerExit)
-// are sent when a trigger and another collider, one of them with a Rigidbody, start or stop
-// overlapping.
+// and box colliders with real geometry and layer masks; trigger messages (OnTriggerEnter and
+// OnTriggerExit) are sent when a trigger and another collider, one of them with a Rigidbody, start
+// or stop overlapping. Only spheres are tested for overlap.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -44,6 +44,40 @@ namespace UnityEngine
 			if (t < 0f)
 				t = -b + Mathf.Sqrt(disc);
 			return t >= 0f ? (c <= 0f ? 0f : t) : -1f;
+		}
+	}
+
+	public class BoxCollider : Collider
+	{
+		public Vector3 center = Vector3.zero;
+		public Vector3 size = Vector3.one;
+
+		/// <summary>The slab test in the box's own space.</summary>
+		internal override float Intersect(Ray ray)
+		{
+			Matrix4x4 toLocal = transform.worldToLocalMatrix;
+			Vector3 o = toLocal.MultiplyPoint3x4(ray.origin) - center;
+			Vector3 d = toLocal.MultiplyVector(ray.direction);
+			float tMin = float.NegativeInfinity, tMax = float.PositiveInfinity;
+			for (int i = 0; i < 3; i++)
+			{
+				float half = size[i] * 0.5f;
+				if (Mathf.Abs(d[i]) < 1e-8f)
+				{
+					if (o[i] < -half || o[i] > half)
+						return -1f;
+					continue;
+				}
+				float t1 = (-half - o[i]) / d[i], t2 = (half - o[i]) / d[i];
+				tMin = Mathf.Max(tMin, Mathf.Min(t1, t2));
+				tMax = Mathf.Min(tMax, Mathf.Max(t1, t2));
+			}
+			if (tMax < Mathf.Max(tMin, 0f))
+				return -1f;
+			float tLocal = Mathf.Max(tMin, 0f);
+			// the local parameter measures along the scaled direction: back to a world distance
+			Vector3 hit = transform.localToWorldMatrix.MultiplyPoint3x4(o + center + d * tLocal);
+			return (hit - ray.origin).magnitude;
 		}
 	}
 
