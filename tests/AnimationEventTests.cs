@@ -18,7 +18,7 @@ public class AnimationEventTests : TestScene
 		vfx.SetActive(false);
 		AttackableSceneryItem wall = Scene.Inactive<AttackableSceneryItem>("Wall");
 		wall.gameObject.SetActive(true);
-		PTAnimationEventTrigger trigger = Scene.Inactive<PTAnimationEventTrigger>("Dreadnought");
+		PTAnimationEventTrigger trigger = Scene.Inactive<PTAnimationEventTrigger>("Walker");
 		NPCMissileLauncher launcher = Scene.Under<NPCMissileLauncher>("Carapace", trigger.transform);
 		Transform jaw = new GameObject("Jaw").transform;
 		jaw.position = new Vector3(3, 4, 5);
@@ -32,9 +32,8 @@ public class AnimationEventTests : TestScene
 		trigger.TriggerDestructable(0);
 		trigger.TriggerDestructable(1);
 		Assert.True(wall.IsDead());
-		AudioSource crunch = PTAudio.GetInstance().GetComponentInChildren<AudioSource>();
 		trigger.AnimEventAudio(0);
-		crunch = PTAudio.GetInstance().GetComponentInChildren<AudioSource>();
+		AudioSource crunch = PTAudio.GetInstance().GetComponentInChildren<AudioSource>();
 		Assert.Equal(jaw.position, crunch.transform.position);
 		trigger.WeaponFire("Melee");
 		Assert.Null(launcher.GetTarget());

@@ -54,7 +54,7 @@ public class CombatTests : TestScene
 	[Fact]
 	public void ArmourResistsAndLimitsLockOns()
 	{
-		AttackableObject enemy = Scene.Enemy("Nob", AttackableLockType.LargeUnit, Vector3.zero);
+		AttackableObject enemy = Scene.Enemy("Brute", AttackableLockType.LargeUnit, Vector3.zero);
 		Assert.Equal(1000f, enemy.GetHP());
 		enemy.Armor.Resistances[(int)AttackType.Missile] = 0.5f;
 		AttackInfo attack = new AttackInfo(AttackType.Missile, AttackSource.Player, 300f);
@@ -62,7 +62,7 @@ public class CombatTests : TestScene
 		Assert.Equal(7, ArmorDef.GetMaxLockOns(enemy, attack));
 		Assert.Equal(150f, attack.Damage);
 
-		AttackableObject unarmoured = Scene.Enemy("Grot", AttackableLockType.GroundTroop, Vector3.zero);
+		AttackableObject unarmoured = Scene.Enemy("Minion", AttackableLockType.GroundTroop, Vector3.zero);
 		unarmoured.Armor = null;
 		attack = new AttackInfo(AttackType.Missile, AttackSource.Player, 300f);
 		ArmorDef.ApplyResistances(attack, unarmoured);
@@ -81,9 +81,9 @@ public class CombatTests : TestScene
 	{
 		PTMusic music = Scene.Audio();
 		Scene.MissionParts mission = Scene.Mission();
-		AttackableObject nob = Scene.Enemy("Nob", AttackableLockType.LargeUnit, new Vector3(0, 0, 5));
+		AttackableObject brute = Scene.Enemy("Brute", AttackableLockType.LargeUnit, new Vector3(0, 0, 5));
 		MeleePlayer melee = mission.Player.GetMeleePlayer();
-		melee.BeginMelee(nob);
+		melee.BeginMelee(brute);
 		EngineHost.Frame(0.05f);
 		Assert.Equal(0.5f, Time.timeScale);
 		Assert.Equal(1f, music.GetCurrentPitch());
@@ -94,7 +94,7 @@ public class CombatTests : TestScene
 			mission.Player.OnTap();
 		}
 		EngineHost.Frame(0.05f);
-		Assert.True(nob.IsDead());
+		Assert.True(brute.IsDead());
 		Assert.Equal(1f, Time.timeScale);
 		Assert.Equal(1f, music.GetCurrentPitch());
 	}

@@ -31,7 +31,7 @@ public class InventoryListTests : TestScene
 		Scene.Notifications();
 		Scene.FrontEnd();
 		EngineHost.Frame(0.1f);
-		m_equipped = Give("Avenger_Gatling", 10, ItemQuality.Rare);
+		m_equipped = Give("Gatling_Cannon", 10, ItemQuality.Rare);
 		m_upgradeable = Give("Thermal_Cannon", 5, ItemQuality.Epic);
 		m_armour = Give("Ion_Shield", 8, ItemQuality.Legendary);
 		m_weapon = Give("Thermal_Cannon", 20, ItemQuality.Rare);
@@ -69,7 +69,7 @@ public class InventoryListTests : TestScene
 	public void TheListShowsHeadingsAndItemsByCategorySelectsAndMarksOnlyItemsFullyInViewAsSeen()
 	{
 		BootEquipment();
-		Assert.Equal(new[] { "Upgradeable", "Thermal Cannon", "Equipped weapons", "Avenger Gatling Cannon", "Weapons", "Thermal Cannon", "Armour", "Ion Shield" }, RowTexts());
+		Assert.Equal(new[] { "Upgradeable", "Thermal Cannon", "Equipped weapons", "Gatling Cannon", "Weapons", "Thermal Cannon", "Armour", "Ion Shield" }, RowTexts());
 		Assert.Equal(InventoryItem.GetWarningColor(), EntryOf(m_upgradeable).transform.Find("Icon").GetComponent<Image>().color);
 		Assert.True(EntryOf(m_weapon).transform.Find("m_betterMarker").gameObject.activeSelf);
 
@@ -121,7 +121,7 @@ public class InventoryListTests : TestScene
 
 		((IEndDragHandler)m_list).OnEndDrag(pointer);
 		Assert.Equal(0f, button.localPosition.x);
-		Assert.Equal(new[] { "Upgradeable", "Thermal Cannon", "Equipped weapons", "Thermal Cannon", "Avenger Gatling Cannon", "Armour", "Ion Shield" }, RowTexts());
+		Assert.Equal(new[] { "Upgradeable", "Thermal Cannon", "Equipped weapons", "Thermal Cannon", "Gatling Cannon", "Armour", "Ion Shield" }, RowTexts());
 	}
 
 	[Fact]
@@ -154,7 +154,7 @@ public class InventoryListTests : TestScene
 
 		EngineHost.Frames(11, 0.1f);
 		Assert.DoesNotContain(m_armour, GameData.GetInstance().GetInventory().GetItems());
-		Assert.Equal(new[] { "Upgradeable", "Thermal Cannon", "Equipped weapons", "Avenger Gatling Cannon", "Weapons", "Thermal Cannon" }, RowTexts());
+		Assert.Equal(new[] { "Upgradeable", "Thermal Cannon", "Equipped weapons", "Gatling Cannon", "Weapons", "Thermal Cannon" }, RowTexts());
 		Assert.False(scrapper.gameObject.activeSelf);
 	}
 }

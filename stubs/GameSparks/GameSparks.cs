@@ -41,7 +41,6 @@ namespace GameSparks.Core
 	{
 		protected readonly GSData response;
 		public GSTypedResponse(GSData response) { this.response = response; }
-		public GSData BaseData { get { return response; } }
 		public GSData Errors { get { return response.GetGSData("error"); } }
 		public bool HasErrors { get { return Errors != null; } }
 	}
@@ -120,8 +119,6 @@ namespace GameSparks.Api.Responses
 	{
 		public AuthenticationResponse(GameSparks.Core.GSData data) : base(data) { }
 		public string UserId { get { return response.GetString("userId"); } }
-		public string AuthToken { get { return response.GetString("authToken"); } }
-		public string DisplayName { get { return response.GetString("displayName"); } }
 		public bool? NewPlayer { get { return response.GetBoolean("newPlayer"); } }
 	}
 }
@@ -151,10 +148,7 @@ namespace GameSparks.Api.Responses
 namespace GameSparks.Api.Messages
 {
 	/// <summary>A message the server pushes (none is pushed by the in-memory server).</summary>
-	public class GSMessage : GameSparks.Core.GSTypedResponse
-	{
-		public GSMessage(GameSparks.Core.GSData data) : base(data) { }
-	}
+	public class GSMessage { }
 }
 
 namespace GameSparks.RT
