@@ -123,6 +123,7 @@ namespace S3
 				}
 				finally
 				{
+					// the body is chunked, so the client has it only now, after the request is recorded
 					context.Response.Close();
 				}
 			}
@@ -185,7 +186,6 @@ namespace S3
 			byte[] body = File.ReadAllBytes(file);
 			response.StatusCode = 200;
 			response.ContentType = "application/octet-stream";
-			response.ContentLength64 = body.Length;
 			response.OutputStream.Write(body, 0, body.Length);
 			return 200;
 		}
@@ -233,7 +233,6 @@ namespace S3
 			byte[] body = Encoding.UTF8.GetBytes(text);
 			response.StatusCode = status;
 			response.ContentType = contentType;
-			response.ContentLength64 = body.Length;
 			response.OutputStream.Write(body, 0, body.Length);
 			return status;
 		}
