@@ -9,23 +9,16 @@ public class BackEndEventTests : TestScene
 {
 	readonly List<string> m_log = new List<string>();
 
-	void BootFrontEnd()
+	public BackEndEventTests()
 	{
-		new GameObject("[PTAudio]").AddComponent<PTAudio>();
-		new GameObject("[CurrencyBar]").AddComponent<UICurrencyBar>();
-		Boot();
-		Scene.Dialogs();
-		Scene.Notifications();
-		Scene.PurchaseHelper();
-		Scene.FrontEnd();
 		Application.logMessageReceived += (text, stack, type) => m_log.Add(text);
-		EngineHost.Frames(3, 0.1f);
 	}
 
 	[Fact]
 	public void EnteringHomeGrantsAPendingRewardOnceAndClaimsItWithoutBackEndFailures()
 	{
 		BootFrontEnd();
+		EngineHost.Frames(2, 0.1f);
 		string player = BackEnd.GetInstance().GetUserID();
 		GSServer.PendingRewards[player] = new List<GSData> { new GSObject("Reward").AddString("rewardId", "r1").AddString("currency", "Hard").AddNumber("amount", 30) };
 		for (int i = 0; i < 2; i++)
@@ -42,6 +35,7 @@ public class BackEndEventTests : TestScene
 	public void ARenameReachesTheServersDisplayName()
 	{
 		BootFrontEnd();
+		EngineHost.Frames(2, 0.1f);
 		UIScreen_EnterName.SetIsRenaming();
 		PTUIScreenManager.ActivateScreen("EnterName", PTUIScreenActivate.Normal, true);
 		UIScreen_EnterName screen = (UIScreen_EnterName)PTUIScreenManager.GetInstance().GetCurrentScreen();

@@ -9,17 +9,9 @@ public class FrontEndTests : TestScene
 {
 	readonly List<string> m_log = new List<string>();
 
-	void BootFrontEnd(params PTUIScreen[] more)
+	public FrontEndTests()
 	{
-		new GameObject("[PTAudio]").AddComponent<PTAudio>();
-		new GameObject("[CurrencyBar]").AddComponent<UICurrencyBar>();
-		Boot();
-		Scene.Dialogs();
-		Scene.Notifications();
-		Scene.PurchaseHelper();
-		Scene.FrontEnd(more);
 		Application.logMessageReceived += (text, stack, type) => m_log.Add(text);
-		EngineHost.Frame(0.1f);
 	}
 
 	static string Label(Component screen, string field)

@@ -24,13 +24,7 @@ public class InventoryListTests : TestScene
 	/// </summary>
 	void BootEquipment()
 	{
-		new GameObject("[PTAudio]").AddComponent<PTAudio>();
-		new GameObject("[CurrencyBar]").AddComponent<UICurrencyBar>();
-		Boot();
-		Scene.Dialogs();
-		Scene.Notifications();
-		Scene.FrontEnd();
-		EngineHost.Frame(0.1f);
+		BootFrontEnd();
 		m_equipped = Give("Gatling_Cannon", 10, ItemQuality.Rare);
 		m_upgradeable = Give("Thermal_Cannon", 5, ItemQuality.Epic);
 		m_armour = Give("Ion_Shield", 8, ItemQuality.Legendary);

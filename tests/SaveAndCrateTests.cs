@@ -6,18 +6,6 @@ public class SaveAndCrateTests : TestScene
 {
 	static GameData Data { get { return GameData.GetInstance(); } }
 
-	static void BootFrontEnd()
-	{
-		new GameObject("[PTAudio]").AddComponent<PTAudio>();
-		new GameObject("[CurrencyBar]").AddComponent<UICurrencyBar>();
-		Boot();
-		Scene.Dialogs();
-		Scene.Notifications();
-		Scene.PurchaseHelper();
-		Scene.FrontEnd();
-		EngineHost.Frame(0.1f);
-	}
-
 	static string[] Held()
 	{
 		return Data.GetInventory().GetItems().Select(item => item.GetName() + " " + item.GetLevel() + " " + item.GetQuality() + " " + item.IsNew() + " " + item.IsEquipped()).ToArray();

@@ -4,18 +4,6 @@ using Xunit;
 
 public class ShopTests : TestScene
 {
-	static void BootShop()
-	{
-		new GameObject("[PTAudio]").AddComponent<PTAudio>();
-		new GameObject("[CurrencyBar]").AddComponent<UICurrencyBar>();
-		Boot();
-		Scene.Dialogs();
-		Scene.Notifications();
-		Scene.PurchaseHelper();
-		Scene.FrontEnd();
-		EngineHost.Frame(0.1f);
-	}
-
 	static PTUIScreen Current()
 	{
 		return PTUIScreenManager.GetInstance().GetCurrentScreen();
@@ -41,7 +29,7 @@ public class ShopTests : TestScene
 	[Fact]
 	public void ShopListsTheAvailablePacksOfItsFilterAndBuysAnInGamePack()
 	{
-		BootShop();
+		BootFrontEnd();
 		Assert.Empty(Enter(FB_IAPItem.IAPType.Deal));
 		Assert.Empty(Enter(FB_IAPItem.IAPType.HardCurrency));
 		UIShopPanel ore = Assert.Single(Enter(FB_IAPItem.IAPType.SoftCurrency));
@@ -72,7 +60,7 @@ public class ShopTests : TestScene
 	public void ShopShowsItsInterventionOnceAndADealsDetails()
 	{
 		PTStoreManager.SetProductForTest("starter_deal", "Starter Deal", "", 4.99f, "GBP", "£");
-		BootShop();
+		BootFrontEnd();
 		PTUIScreenManager.ActivateScreen("Home", PTUIScreenActivate.Normal, true);
 		UIActions.GetInstance().GoToShopValuePacks();
 		EngineHost.Frames(4, 0.1f);

@@ -48,4 +48,17 @@ public abstract class TestScene
 	{
 		new GameObject("[Global]").AddComponent<Global>();
 	}
+
+	/// <summary>The start's front end (with more screens), run for a frame.</summary>
+	protected static void BootFrontEnd(params PTUIScreen[] more)
+	{
+		new GameObject("[PTAudio]").AddComponent<PTAudio>();
+		new GameObject("[CurrencyBar]").AddComponent<UICurrencyBar>();
+		Boot();
+		Scene.Dialogs();
+		Scene.Notifications();
+		Scene.PurchaseHelper();
+		Scene.FrontEnd(more);
+		EngineHost.Frame(0.1f);
+	}
 }
