@@ -40,7 +40,11 @@ public static class Scene
 		return button;
 	}
 
-	/// <summary>The dialog manager with its two backdrops (hidden, at alpha 0) and the default dialog.</summary>
+	/// <summary>
+	/// The dialog manager with its two backdrops (hidden, at alpha 0), the default dialog, and the
+	/// dialogs the code looks up by name: the intervention data's popups, the cloud-save conflict,
+	/// the pack details and the dev menu's patrol seed test.
+	/// </summary>
 	public static PTUIDialogManager Dialogs(params PTUIDialogDefinition[] listed)
 	{
 		PTUIDialogDefaultDialogBits bits = DefaultDialog();
@@ -51,9 +55,12 @@ public static class Scene
 		EngineHost.Set(manager, "m_backgroundBlur", blur);
 		EngineHost.Set(manager, "m_backgroundSolid", solid);
 		EngineHost.Set(manager, "m_defaultDialog", bits.Dialog);
-		EngineHost.Set(manager, "m_externallyReferencedDialogDefs", new List<PTUIDialogDefinition>(listed) { NameEntryIntro() });
-		EngineHost.Set(manager, "m_externallyReferencedDialogs", new List<PTUIDialogBase> { SaveConflict() });
-		ListedDialogs(manager);
+		EngineHost.Set(manager, "m_externallyReferencedDialogDefs", new List<PTUIDialogDefinition>(listed)
+		{
+			Definition("NameEntryIntro", "STR_TUT_NAME_ENTRY_TITLE", "STR_TUT_NAME_ENTRY_MESSAGE", "STR_OK", null),
+			Definition("ShopIntro", "STR_TUT_SHOP_TITLE", "STR_TUT_SHOP_MESSAGE", "STR_OK", null),
+		});
+		EngineHost.Set(manager, "m_externallyReferencedDialogs", new List<PTUIDialogBase> { SaveConflict(), ShopPackDetails(), Inactive<UIDialog_DEVSeededPatrolTest>("UIDialog_DEVSeededPatrolTest") });
 		manager.gameObject.SetActive(true);
 		return manager;
 	}
@@ -135,7 +142,7 @@ public static class Scene
 		return music;
 	}
 
-	/// <summary>The notification manager with a simple notification listed as "UISimpleNotification".</summary>
+	/// <summary>The notification manager listing "UISimpleNotification" and "AchievementNotification".</summary>
 	public static PTUINotificationManager Notifications()
 	{
 		UINotificationSimple simple = Inactive<UINotificationSimple>("UISimpleNotification");
@@ -143,8 +150,10 @@ public static class Scene
 		EngineHost.Set(simple, "m_titleText", Text("Title", simple.transform));
 		EngineHost.Set(simple, "m_messageText", Text("Message", simple.transform));
 		PTUINotificationManager manager = Inactive<PTUINotificationManager>("[NotificationManager]");
-		EngineHost.Set(manager, "m_externallyReferencedNotifications", new List<PTUINotification> { simple });
-		ListedNotifications(manager);
+		UIAchievementNotification achievement = Inactive<UIAchievementNotification>("AchievementNotification");
+		achievement.gameObject.AddComponent<RectTransform>();
+		Texts(achievement, "m_achievementTitle", "m_achievementDescription");
+		EngineHost.Set(manager, "m_externallyReferencedNotifications", new List<PTUINotification> { simple, achievement });
 		manager.gameObject.SetActive(true);
 		return manager;
 	}
@@ -513,33 +522,14 @@ public static class Scene
 		return manager;
 	}
 
-	/// <summary>A list field of a component, to add to what the scene lists there.</summary>
-	static List<T> ListField<T>(Component component, string field)
-	{
-		return (List<T>)component.GetType().GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(component);
-	}
-
-	/// <summary>
-	/// Adds the dialogs the code looks up by name: the pack details dialog (with its pack panel), the
-	/// dev menu's patrol seed test, and the intervention data's "ShopIntro".
-	/// </summary>
-	static void ListedDialogs(PTUIDialogManager manager)
+	/// <summary>The pack details dialog with its pack panel.</summary>
+	static UIDialog_ShopPackDetails ShopPackDetails()
 	{
 		UIDialog_ShopPackDetails details = Inactive<UIDialog_ShopPackDetails>("UIDialog_ShopPackDetails");
 		UIShopPackPanel pack = ShopPanel<UIShopPackPanel>("PackPanel");
 		pack.transform.SetParent(details.transform, false);
 		EngineHost.Set(details, "m_packPanel", pack);
-		ListField<PTUIDialogBase>(manager, "m_externallyReferencedDialogs").AddRange(new PTUIDialogBase[] { details, Inactive<UIDialog_DEVSeededPatrolTest>("UIDialog_DEVSeededPatrolTest") });
-		ListField<PTUIDialogDefinition>(manager, "m_externallyReferencedDialogDefs").Add(Definition("ShopIntro", "STR_TUT_SHOP_TITLE", "STR_TUT_SHOP_MESSAGE", "STR_OK", null));
-	}
-
-	/// <summary>Adds the achievement notification, listed as "AchievementNotification".</summary>
-	static void ListedNotifications(PTUINotificationManager manager)
-	{
-		UIAchievementNotification achievement = Inactive<UIAchievementNotification>("AchievementNotification");
-		achievement.gameObject.AddComponent<RectTransform>();
-		Texts(achievement, "m_achievementTitle", "m_achievementDescription");
-		ListField<PTUINotification>(manager, "m_externallyReferencedNotifications").Add(achievement);
+		return details;
 	}
 
 	/// <summary>
@@ -603,11 +593,5 @@ public static class Scene
 		}
 		offer.gameObject.SetActive(true);
 		return offer;
-	}
-
-	/// <summary>The name entry screen's first-visit popup, listed for its intervention.</summary>
-	public static PTUIDialogDefinition NameEntryIntro()
-	{
-		return Definition("NameEntryIntro", "STR_TUT_NAME_ENTRY_TITLE", "STR_TUT_NAME_ENTRY_MESSAGE", "STR_OK", null);
 	}
 }
