@@ -26,14 +26,11 @@ public class FrontEnd : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The front end starts its music (the music player's default), when the scene has the player.
+	/// The front end starts its music (the music player's default).
 	/// </summary>
 	void Start()
 	{
-		if (PTMusic.GetInstance() != null)
-		{
-			PTMusic.GetInstance().PlayMusic(null, true, 1.0f, 0.5f);
-		}
+		PTMusic.GetInstance().PlayMusic(null, true, 1.0f, 0.5f);
 	}
 
 	/// <summary>

@@ -13,7 +13,7 @@ public class StoreTests : TestScene
 
 	static void BootStore()
 	{
-		new GameObject("[PTAudio]").AddComponent<PTAudio>();
+		Scene.Audio();
 		Boot();
 		Scene.Dialogs();
 		Scene.Notifications();

@@ -52,7 +52,7 @@ public abstract class TestScene
 	/// <summary>The start's front end (with more screens), run for a frame.</summary>
 	protected static void BootFrontEnd(params PTUIScreen[] more)
 	{
-		new GameObject("[PTAudio]").AddComponent<PTAudio>();
+		Scene.Audio();
 		new GameObject("[CurrencyBar]").AddComponent<UICurrencyBar>();
 		Boot();
 		Scene.Dialogs();
