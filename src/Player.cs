@@ -47,11 +47,7 @@ public class Player : AttackableObject
 	protected override void Awake()
 	{
 		base.Awake();
-		PlayerCarapaceWeapon weapon = GetComponentInChildren<PlayerCarapaceWeapon>(true);
-		if (weapon != null)
-		{
-			weapon.OnAttach(gameObject);
-		}
+		GetComponentInChildren<PlayerCarapaceWeapon>(true).OnAttach(gameObject);
 	}
 
 	/// <summary>
