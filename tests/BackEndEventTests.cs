@@ -7,30 +7,6 @@ using Xunit;
 
 public class BackEndEventTests : TestScene
 {
-	readonly List<string> m_log = new List<string>();
-
-	public BackEndEventTests()
-	{
-		Application.logMessageReceived += (text, stack, type) => m_log.Add(text);
-	}
-
-	[Fact]
-	public void EnteringHomeGrantsAPendingRewardOnceAndClaimsItWithoutBackEndFailures()
-	{
-		BootFrontEnd();
-		EngineHost.Frames(2, 0.1f);
-		string player = BackEnd.GetInstance().GetUserID();
-		GSServer.PendingRewards[player] = new List<GSData> { new GSObject("Reward").AddString("rewardId", "r1").AddString("currency", "Hard").AddNumber("amount", 30) };
-		for (int i = 0; i < 2; i++)
-		{
-			PTUIScreenManager.ActivateScreen("Home", PTUIScreenActivate.Normal, true);
-			EngineHost.Frames(3, 0.1f);
-		}
-		Assert.Equal(30, GameData.GetInstance().GetPlayerData().GetCurrency(ECurrencyType.Hard));
-		Assert.Empty(GSServer.PendingRewards[player]);
-		Assert.DoesNotContain(m_log, line => line.StartsWith("BackEnd:") && line.EndsWith("failed"));
-	}
-
 	[Fact]
 	public void ARenameReachesTheServersDisplayName()
 	{

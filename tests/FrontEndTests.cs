@@ -28,14 +28,12 @@ public class FrontEndTests : TestScene
 		S3.LocalS3Server server = new S3.LocalS3Server();
 		server.Start(folder, PTServerSettings.AWSAccessKeyID, PTServerSettings.AWSSecretAccessKey);
 		server.RouteHosts("s3.amazonaws.com", "timeserver.example");
-		List<GSData> rewards = new List<GSData> { new GSObject("Reward").AddString("rewardId", "r1").AddString("currency", "Hard").AddNumber("amount", 30) };
-		GSServer.Events["GET_PENDING_REWARDS"] = (request, player) => (GSObject)new GSObject("LogEventResponse").AddObject("scriptData", new GSObject("ScriptData").AddObjectList("rewards", new List<GSData>(rewards)));
-		GSServer.Events["CLAIM_REWARD"] = (request, player) => { rewards.RemoveAll(r => r.GetString("rewardId") == request.GetString("rewardId")); return new GSObject("LogEventResponse"); };
 		PTStoreManager.SetProductForTest("gold_medium_base", "Pouch of Gold", "", 0.99f, "GBP", "£");
 		try
 		{
 			BootFrontEnd();
 			EngineHost.Frames(40, 0.1f);
+			List<GSData> rewards = GSServer.PendingRewards[BackEnd.GetInstance().GetUserID()] = new List<GSData> { new GSObject("Reward").AddString("rewardId", "r1").AddString("currency", "Hard").AddNumber("amount", 30) };
 			global::FrontEnd.GetInstance().GetSupplyDrops().CratesToCollect = 1;
 			PTUIScreenManager.ActivateScreen("Home", PTUIScreenActivate.Normal, true);
 			EngineHost.Frames(3, 0.1f);
@@ -46,6 +44,7 @@ public class FrontEndTests : TestScene
 			EngineHost.Frame(0.1f);
 			Assert.Equal(30, GameData.GetInstance().GetPlayerData().GetCurrency(ECurrencyType.Hard));
 			Assert.Empty(rewards);
+			Assert.DoesNotContain(m_log, line => line.StartsWith("BackEnd:") && line.EndsWith("failed"));
 			Assert.True(UIPurchaseHelper.GetInstance().IsRestorePurchasesInProgress());
 			for (int i = 0; i < 300 && !PTUIDialogManager.IsDialogActive(); i++)
 			{
@@ -63,7 +62,6 @@ public class FrontEndTests : TestScene
 		finally
 		{
 			server.Stop();
-			GSServer.Events.Clear();
 		}
 	}
 
