@@ -99,6 +99,21 @@ public class FrontEndTests : TestScene
 	}
 
 	[Fact]
+	public void ARenameReachesTheServersDisplayName()
+	{
+		BootFrontEnd();
+		EngineHost.Frames(2, 0.1f);
+		UIScreen_EnterName.SetIsRenaming();
+		PTUIScreenManager.ActivateScreen("EnterName", PTUIScreenActivate.Normal, true);
+		UIScreen_EnterName screen = (UIScreen_EnterName)PTUIScreenManager.GetInstance().GetCurrentScreen();
+		screen.transform.Find("NameInput").GetComponent<KnightNameInput>().OnEndEdit("Sir Renamed");
+		screen.AcceptRename();
+		EngineHost.Frames(3, 0.1f);
+		Assert.NotEqual("EnterName", PTUIScreenManager.GetInstance().GetCurrentScreen().GetName());
+		Assert.Equal("Sir Renamed", GSServer.DisplayNames[BackEnd.GetInstance().GetUserID()]);
+	}
+
+	[Fact]
 	public void DevMenuFillsItsLabelsAndItsButtonsChangeTheGame()
 	{
 		BootFrontEnd();

@@ -103,6 +103,19 @@ public class PeriodicChallengeTests : TestScene
 	}
 
 	[Fact]
+	public void AChallengeWithoutRewardsRanksWithNoTier()
+	{
+		Dictionary<string, object> challenge = Challenge("daily", 3, TimeSpan.FromHours(1), TimeSpan.FromHours(23), 1);
+		challenge.Remove("rewards");
+		BootWithChallenges(challenge);
+		GameDataPeriodicChallengeBase daily = m_challenges.GetPCByID("daily");
+		ScoreData.GetInstance().AddScore(500);
+		daily.OnChallengeEnded(true);
+		Assert.Equal(1, daily.m_playerRank);
+		Assert.Equal(-1, daily.GetLBRankTier());
+	}
+
+	[Fact]
 	public void CountersSurviveASaveAndLoadAndTheTimeAndEventNamesRead()
 	{
 		BootWithChallenges(Challenge("daily", 3, TimeSpan.FromHours(1), TimeSpan.FromHours(23), 1), Challenge("weekly", 1, TimeSpan.FromDays(1), TimeSpan.FromDays(3), 1));

@@ -11,14 +11,7 @@ public class SupplyRunTests : TestScene
 
 	void BootSupplyRun(bool freeRunDue)
 	{
-		Scene.Audio();
-		new GameObject("[CurrencyBar]").AddComponent<UICurrencyBar>();
-		Boot();
-		Scene.Dialogs();
-		Scene.Notifications();
-		Scene.PurchaseHelper();
-		Scene.FrontEnd();
-		EngineHost.Frame(0.1f);
+		BootFrontEnd();
 		if (!freeRunDue)
 			Player.SetNextFreeSupplyRun(PTAntiCheatTime.GetDeviceDateTimeUTC().AddHours(1));
 		Enter();
