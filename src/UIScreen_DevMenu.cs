@@ -152,6 +152,7 @@ public class UIScreen_DevMenu : UIScreen
     public void ResetGameData ()
     {
         GameData.GetInstance ().ResetToDefaults ();
+        PTInterventionSystem.ResetToInitialState();
         GameData.GetInstance().RequestSaveGame();
         WargearManager.GetInstance().RefreshKnight();
         BackEnd.GetInstance().UpdateBackEndSupported(false, false);

@@ -69,7 +69,14 @@ public class FrontEndTests : TestScene
 	public void NameEntryAfterAResetShowsItsFirstVisitPopupThenKeepsTheNameAndRenamingCanBeCancelled()
 	{
 		BootFrontEnd();
-		((UIScreen_DevMenu)PTUIScreenManager.GetInstance().GetCurrentScreen()).ResetGameData();
+		UIScreen_DevMenu devMenu = (UIScreen_DevMenu)PTUIScreenManager.GetInstance().GetCurrentScreen();
+		PTUIScreenManager.ActivateScreen("EnterName", PTUIScreenActivate.Normal, true);
+		EngineHost.Frames(2, 0.1f);
+		PTUIDialogManager.GetDefaultDialog().PressButtonA();
+		EngineHost.Frames(2, 0.1f);
+		PTUIScreenManager.ActivateScreen("DevMenu", PTUIScreenActivate.Normal, true);
+		EngineHost.Frames(3, 0.1f);
+		devMenu.ResetGameData();
 		EngineHost.Frames(5, 0.1f);
 		UIScreen_EnterName screen = (UIScreen_EnterName)PTUIScreenManager.GetInstance().GetCurrentScreen();
 		GameObject hidden = screen.transform.Find("hiddenElements").gameObject;
