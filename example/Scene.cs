@@ -352,7 +352,11 @@ public static class Scene
 		SpecialOffer(home.transform);
 		EngineHost.Set(home.gameObject.AddComponent<FrontEndPopupManager>(), "m_newVersionAvailableDialogDef", Definition("NewVersion", "STR_NEW_VERSION_TITLE", "STR_NEW_VERSION_MESSAGE", "STR_OK", null));
 
-		List<PTUIScreen> screens = new List<PTUIScreen> { devMenu, devMissions, enterName, home, Inactive<UIFrontEndScreen>("SupplyDrops"), Inactive<UIScreen_OpenSalvage>("OpenSalvage"), SupplyRunScreen(), Equipment() };
+		UIScreen_OpenSalvage openSalvage = Inactive<UIScreen_OpenSalvage>("OpenSalvage");
+		PTTextMeshPro backLabel;
+		Button("Back", openSalvage.transform, out backLabel).onClick.AddListener(openSalvage.Leave);
+
+		List<PTUIScreen> screens = new List<PTUIScreen> { devMenu, devMissions, enterName, home, Inactive<UIFrontEndScreen>("SupplyDrops"), openSalvage, SupplyRunScreen(), Equipment() };
 		screens.AddRange(ShopScreens());
 		screens.AddRange(more);
 		return Screens(screens.ToArray());

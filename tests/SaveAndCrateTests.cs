@@ -54,7 +54,7 @@ public class SaveAndCrateTests : TestScene
 		Assert.Equal(0, Data.GetInventory().GetNumCrates());
 		Assert.Equal(new[] { "1 Epic True", "1 Epic True" }, Data.GetInventory().GetItems().Select(item => item.GetLevel() + " " + item.GetQuality() + " " + item.IsNew()).ToArray());
 
-		UIScreen_OpenSalvage.GetInstance().Leave();
+		UIScreen_OpenSalvage.GetInstance().transform.Find("Back").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
 		EngineHost.Frames(5, 0.1f);
 		Assert.Equal("Home", Current());
 		Assert.Equal(2, Data.GetInventory().GetItems().Count);
