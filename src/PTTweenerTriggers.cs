@@ -13,7 +13,7 @@ public abstract class PTTweenerTrigger
 	public float AtProgress = 0;
 	
 	/// <summary>
-	/// Set again by the tweener on every Play and cleared when the trigger fires.
+	/// Set again by the tweener on every Play and each looping pass, and cleared when the trigger fires.
 	/// </summary>
 	[HideInInspector]
 	public bool Pending = true;
