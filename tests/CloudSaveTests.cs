@@ -72,7 +72,13 @@ public class CloudSaveTests : TestScene
 		Assert.Equal(new[] { "Other phone", saved.ToLocalTime().ToString("g"), "7", "250", "9000", "Cloud Knight" }, new[] { Label(dialog, "cloudLabels/device"), Label(dialog, "cloudLabels/time"), Label(dialog, "cloudLabels/level"), Label(dialog, "cloudLabels/hardCurrency"), Label(dialog, "cloudLabels/softCurrency"), Label(dialog, "cloudLabels/knightName") });
 		Assert.Equal(new[] { SystemInfo.deviceName, "1", "5", localSoft.ToString(), "Local" }, new[] { Label(dialog, "localLabels/device"), Label(dialog, "localLabels/level"), Label(dialog, "localLabels/hardCurrency"), Label(dialog, "localLabels/softCurrency"), Label(dialog, "localLabels/knightName") });
 
-		dialog.transform.Find(takeCloud ? "TakeCloud" : "TakeLocal").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+		UnityEngine.UI.Button take = dialog.transform.Find(takeCloud ? "TakeCloud" : "TakeLocal").GetComponent<UnityEngine.UI.Button>();
+		take.onClick.Invoke();
+		EngineHost.Frames(2, 0.1f);
+		PTUIDialogManager.GetDefaultDialog().PressButtonB();
+		EngineHost.Frames(2, 0.1f);
+		Assert.True(dialog.IsOpen());
+		take.onClick.Invoke();
 		EngineHost.Frames(2, 0.1f);
 		Assert.False(dialog.IsOpen());
 		Assert.Equal(takeCloud ? "Load the cloud save? Progress on this device will be replaced." : "Keep the progress on this device? The cloud save will not be loaded.", Label(PTUIDialogManager.GetDefaultDialog(), "Message"));

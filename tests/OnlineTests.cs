@@ -85,61 +85,6 @@ public class OnlineTests : TestScene
 		Assert.True(PTGPGServicesManager.GetInstance().AuthenticationAttempted());
 	}
 
-	static PTCloudSaveManager CloudSaveScene()
-	{
-		new GameObject("[PTAudio]").AddComponent<PTAudio>();
-		Boot();
-		PTUIDialogBase conflict = Scene.Inactive<PTUIDialogBase>("UIDialog_SaveConflict");
-		PTUIDialogManager dialogs = Scene.Dialogs();
-		EngineHost.Set(dialogs, "m_externallyReferencedDialogs", new List<PTUIDialogBase> { conflict });
-		PTCloudSaveManager manager = Scene.Inactive<PTCloudSaveManager>("[CloudSave]");
-		EngineHost.Set(manager, "m_confirmCloudDialog", Scene.Definition("ConfirmCloud", "", "STR_OK", "STR_OK", null));
-		EngineHost.Set(manager, "m_confirmLocalDialog", Scene.Definition("ConfirmLocal", "", "STR_OK", "STR_OK", null));
-		manager.gameObject.SetActive(true);
-
-		PTKeyValueStore cloud = new PTKeyValueStore();
-		cloud.SetInt("SaveVersion", 1);
-		cloud.SetInt("Player.m_HardCurrency", 999);
-		cloud.SetString("DeviceName", "Other phone");
-		cloud.SetDateTime("DateTimeStamp", DateTime.UtcNow.AddDays(-1));
-		PlayGamesPlatform.SavedGames["savedata.dat"] = Encoding.UTF8.GetBytes(cloud.ToText());
-		GameData.GetInstance().GetPlayerData().AddCurrency(5, ECurrencyType.Hard);
-		EngineHost.Frames(2, 0.1f);
-		manager.RequestCloudSaveRead();
-		EngineHost.Frames(3, 0.1f);
-		Assert.True(PTCloudSaveManager.NeedsResolve());
-		Assert.Equal("Other phone", PTCloudSaveManager.GetCloudSaveInfo().device);
-		Assert.Equal(5, PTCloudSaveManager.GetLocalSaveInfo().hardCurr);
-		PTCloudSaveManager.CheckConflicts();
-		EngineHost.Frame(0.1f);
-		Assert.True(conflict.IsOpen());
-		return manager;
-	}
-
-	[Fact]
-	public void ChoosingTheCloudSaveConfirmsAndLoadsIt()
-	{
-		PTCloudSaveManager manager = CloudSaveScene();
-		PTCloudSaveManager.TakeCloudSave(true);
-		EngineHost.Frames(2, 0.1f);
-		Assert.Same(PTUIDialogManager.GetDefaultDialog(), PTUIDialogManager.GetActiveDialog());
-		manager.OnConfirmCloud();
-		Assert.Equal(999, GameData.GetInstance().GetPlayerData().GetCurrency(ECurrencyType.Hard));
-		Assert.False(PTCloudSaveManager.NeedsResolveOrResolveInProgress());
-	}
-
-	[Fact]
-	public void ChoosingTheLocalSaveKeepsIt()
-	{
-		PTCloudSaveManager manager = CloudSaveScene();
-		PTCloudSaveManager.TakeCloudSave(false);
-		manager.OnCancelChoice();
-		PTCloudSaveManager.TakeCloudSave(false);
-		manager.OnConfirmLocal();
-		Assert.Equal(5, GameData.GetInstance().GetPlayerData().GetCurrency(ECurrencyType.Hard));
-		Assert.False(GameData.GetInstance().GetSaveData().IsConflicted());
-	}
-
 	class Receiver : MonoBehaviour
 	{
 		public List<S3ResponseRecievedMessageArgs> Responses = new List<S3ResponseRecievedMessageArgs>();
