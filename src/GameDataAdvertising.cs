@@ -40,11 +40,6 @@ public class GameDataAdvertising
 		m_debugAdProvider = provider;
 	}
 
-	public string GetDebugAdProvider()
-	{
-		return m_debugAdProvider;
-	}
-
 	public void IncrementOfferwallSuccessCount()
 	{
 		m_iOfferwallSuccesses++;

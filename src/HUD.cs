@@ -24,10 +24,7 @@ public class HUD : MonoBehaviour
 	private List<HUDLockedTarget> m_lockedTargets = new List<HUDLockedTarget>();
 	private Dictionary<GameObject, float> m_noticeTimers = new Dictionary<GameObject, float>();
 
-	private ECrosshairType m_eCrosshairType = ECrosshairType.Default;
 	private bool m_bCrosshairVisible = false;
-	private Vector3 m_vCrosshairPos = Vector3.zero;
-	private float m_fCrosshairColour = 0.0f;
 
 	/// <summary>
 	/// A free indicator, reused or copied from the template.
@@ -50,10 +47,7 @@ public class HUD : MonoBehaviour
 
 	public void SetCrosshairState(ECrosshairType eType, bool bVisible, Vector3 vScreenPos, float fColour, float fSpread, float fZoomTimer, bool bInstant)
 	{
-		m_eCrosshairType = eType;
 		m_bCrosshairVisible = bVisible;
-		m_vCrosshairPos = vScreenPos;
-		m_fCrosshairColour = fColour;
 	}
 
 	public bool IsCrosshairVisible()

@@ -26,11 +26,6 @@ public class HUDLockedTarget : MonoBehaviour
 		gameObject.SetActive(false);
 	}
 
-	public int GetLockCount()
-	{
-		return m_iLockCount;
-	}
-
 	void LateUpdate()
 	{
 		if (m_target != null && m_target.IsValid() && CameraManager.GetInstance() != null)

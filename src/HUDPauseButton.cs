@@ -12,9 +12,4 @@ public class HUDPauseButton : MonoBehaviour
 	{
 		gameObject.SetActive(bShow);
 	}
-
-	public void OnPressed()
-	{
-		Game.GetInstance().SetPaused(!Game.GetInstance().IsPaused());
-	}
 }

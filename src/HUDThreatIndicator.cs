@@ -8,11 +8,6 @@ public class HUDThreatIndicator : MonoBehaviour
 {
 	[SerializeField] private AttackableObject m_owner;
 
-	public AttackableObject GetOwner()
-	{
-		return m_owner;
-	}
-
 	public void OnTapped()
 	{
 		Player player = Game.GetInstance().GetPlayer();

@@ -13,9 +13,4 @@ public class PlayerFootStepAudio : MonoBehaviour
 	{
 		m_fVolume = m_fMaxVolume;
 	}
-
-	public float GetVolume()
-	{
-		return m_fVolume;
-	}
 }

@@ -7,14 +7,12 @@ public class PlayerLockedTarget
 {
 	public AttackableObjectReference m_AttackableRef;
 	public HUDLockedTarget m_HUDLockedTarget;
-	public bool m_bExtraLock;
 	public float m_fTimeLocked;
 
 	public PlayerLockedTarget(AttackableObjectReference attackableRef, HUDLockedTarget hudLockedTarget, bool bExtraLock)
 	{
 		m_AttackableRef = attackableRef;
 		m_HUDLockedTarget = hudLockedTarget;
-		m_bExtraLock = bExtraLock;
 		m_fTimeLocked = Time.time;
 	}
 }

@@ -8,7 +8,6 @@ public class TutorialBackgroundWithHole : PTUIDialogBoxBackground
 	private static TutorialBackgroundWithHole s_instance;
 
 	private Vector2 m_vHolePos = new Vector2(0.5f, 0.5f);
-	private ETutorialBackgroundHoleScale m_eHoleScale = ETutorialBackgroundHoleScale.Big;
 
 	public static TutorialBackgroundWithHole GetInstance()
 	{
@@ -26,7 +25,6 @@ public class TutorialBackgroundWithHole : PTUIDialogBoxBackground
 	public void SetHolePos(Vector2 vScreenFraction, ETutorialBackgroundHoleScale eScale)
 	{
 		m_vHolePos = vScreenFraction;
-		m_eHoleScale = eScale;
 	}
 
 	public Vector2 GetHolePos()

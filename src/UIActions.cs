@@ -28,14 +28,6 @@ public class UIActions
 		PTUIScreenManager.GoBackToPreviousScreen();
 	}
 
-	/// <summary>
-	/// A screen to go to on the next front-end screen's entry.
-	/// </summary>
-	public void SetDelayedGoToScreenID(string screenID)
-	{
-		m_delayedGoToScreenID = screenID;
-	}
-
 	public string GetDelayedGoToScreenID()
 	{
 		return m_delayedGoToScreenID;

@@ -31,9 +31,4 @@ public class UIActions_Missions
 	{
 		m_iSelectedChallenge = index;
 	}
-
-	public int GetSelectedChallengeIndex()
-	{
-		return m_iSelectedChallenge;
-	}
 }

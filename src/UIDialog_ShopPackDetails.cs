@@ -16,10 +16,4 @@ public class UIDialog_ShopPackDetails : PTUIDialogBase
 	{
 		m_packPanel.SetPurchaseFunction(purchaseFunction);
 	}
-
-	public void Purchase()
-	{
-		Close();
-		m_packPanel.Purchase();
-	}
 }

@@ -9,7 +9,6 @@ public class UIScreen_OpenSalvage : UIFrontEndScreen
 
 	private string m_returnScreenID;
 	private string m_crateID;
-	private string m_source;
 
 	public static UIScreen_OpenSalvage GetInstance()
 	{
@@ -22,14 +21,13 @@ public class UIScreen_OpenSalvage : UIFrontEndScreen
 	}
 
 	/// <summary>
-	/// Opens the screen for a crate (null: the next crate held), noting where it was opened from;
+	/// Opens the screen for a crate (null: the next crate held);
 	/// leaving goes back to returnScreenID, or the previous screen when that is null.
 	/// </summary>
 	public void EnterSalvageScreen(string returnScreenID, string crateID, string source)
 	{
 		m_returnScreenID = returnScreenID;
 		m_crateID = crateID;
-		m_source = source;
 		PTUIScreenManager.ActivateScreen(GetName());
 	}
 
