@@ -9,7 +9,6 @@ public class PremiumCrate
 	[Serializable]
 	public class PremiumPack
 	{
-		public int Count = 1;
 		public int Cost = 0;
 	}
 

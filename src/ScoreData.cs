@@ -33,7 +33,7 @@ public class ScoreData
 	/// </summary>
 	public static string FormatTimeSpan(System.TimeSpan span, bool bShowSeconds)
 	{
-		string time = bShowSeconds ? string.Format("{0:00}:{1:00}:{2:00}", span.Hours, span.Minutes, span.Seconds) : string.Format("{0:00}:{1:00}", span.Hours, span.Minutes);
+		string time = bShowSeconds ? GameText.GetHoursMinsSecs(span.Hours, span.Minutes, span.Seconds) : string.Format("{0:00}:{1:00}", span.Hours, span.Minutes);
 		return (span.Days > 0) ? span.Days + "d " + time : time;
 	}
 

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 /// </summary>
 public class WargearLiveryData
 {
-	public string m_ID = string.Empty;
 	public List<WargearTextureListEntry> m_patterns = new List<WargearTextureListEntry>();
 
 	/// <summary>
