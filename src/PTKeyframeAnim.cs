@@ -39,7 +39,6 @@ public class PTKeyframeAnim : MonoBehaviour
 	[Serializable]
 	public class Clip
 	{
-		public string Name = string.Empty;
 		public float Length = 1.0f;
 		public List<BoneTrack> Tracks = new List<BoneTrack>();
 	}
