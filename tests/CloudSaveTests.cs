@@ -21,14 +21,7 @@ public class CloudSaveTests : TestScene
 	/// <summary>The start's scene, with a local knight "Local" of level 1 holding 5 gold.</summary>
 	static void BootStart()
 	{
-		Boot();
-		Scene.Audio();
-		new GameObject("[CurrencyBar]").AddComponent<UICurrencyBar>();
-		Scene.Dialogs();
-		Scene.CloudSave();
-		Scene.Notifications();
-		Scene.PurchaseHelper();
-		Scene.FrontEnd();
+		BootFrontEnd();
 		GameDataPlayer player = GameData.GetInstance().GetPlayerData();
 		player.SetKnightName("Local");
 		player.AddCurrency(5, ECurrencyType.Hard);
@@ -40,11 +33,6 @@ public class CloudSaveTests : TestScene
 		EngineHost.Frames(5, 0.1f);
 		PTUIScreenManager.ActivateScreen("Home", PTUIScreenActivate.Normal, true);
 		EngineHost.Frames(3, 0.1f);
-	}
-
-	static string Label(Component dialog, string path)
-	{
-		return dialog.transform.Find(path).GetComponent<PTTextMeshPro>().text;
 	}
 
 	[Theory]

@@ -24,8 +24,8 @@ public class DialogTests : TestScene
 		EngineHost.Frame(0.1f);
 		PTUIDefaultDialog dialog = PTUIDialogManager.GetDefaultDialog();
 		Assert.True(dialog.IsOpen());
-		Assert.Equal("Update available", dialog.transform.Find("Title").GetComponent<PTTextMeshPro>().text);
-		Assert.Equal("OK", dialog.transform.Find("A/ALabel").GetComponent<PTTextMeshPro>().text);
+		Assert.Equal("Update available", Label(dialog, "Title"));
+		Assert.Equal("OK", Label(dialog, "A/ALabel"));
 		Assert.False(dialog.transform.Find("B").gameObject.activeSelf);
 		CanvasGroup solid = GameObject.Find("Solid").GetComponent<CanvasGroup>();
 		EngineHost.Frames(3, 0.1f);
@@ -38,7 +38,7 @@ public class DialogTests : TestScene
 		Assert.Equal(0, PTUIDialogManager.GetResult());
 		EngineHost.Frame(0.1f);
 		Assert.True(dialog.IsOpen());
-		Assert.Equal("Spend your salvage here.\nMore.", dialog.transform.Find("Message").GetComponent<PTTextMeshPro>().text);
+		Assert.Equal("Spend your salvage here.\nMore.", Label(dialog, "Message"));
 
 		dialog.PressButtonA();
 		EngineHost.Frames(5, 0.1f);

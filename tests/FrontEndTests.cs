@@ -14,11 +14,6 @@ public class FrontEndTests : TestScene
 		Application.logMessageReceived += (text, stack, type) => m_log.Add(text);
 	}
 
-	static string Label(Component screen, string field)
-	{
-		return screen.transform.Find(field).GetComponent<TMPro.TextMeshProUGUI>().text;
-	}
-
 	[Fact]
 	public void FrontEndPopupsCollectCratesHandOutRewardsRestoreAndTellOfANewVersionOnce()
 	{
@@ -37,7 +32,7 @@ public class FrontEndTests : TestScene
 			global::FrontEnd.GetInstance().GetSupplyDrops().CratesToCollect = 1;
 			PTUIScreenManager.ActivateScreen("Home", PTUIScreenActivate.Normal, true);
 			EngineHost.Frames(3, 0.1f);
-			Assert.Equal("SupplyDrops", PTUIScreenManager.GetInstance().GetCurrentScreen().GetName());
+			Assert.Equal("SupplyDrops", CurrentScreen());
 
 			global::FrontEnd.GetInstance().GetSupplyDrops().CratesToCollect = 0;
 			PTUIScreenManager.ActivateScreen("Home", PTUIScreenActivate.Normal, true);
@@ -51,7 +46,7 @@ public class FrontEndTests : TestScene
 				EngineHost.Frame(0.05f);
 				System.Threading.Thread.Sleep(5);
 			}
-			Assert.Equal("Update available", PTUIDialogManager.GetDefaultDialog().transform.Find("Title").GetComponent<PTTextMeshPro>().text);
+			Assert.Equal("Update available", Label(PTUIDialogManager.GetDefaultDialog(), "Title"));
 			PTUIDialogManager.GetDefaultDialog().PressButtonA();
 			EngineHost.Frames(60, 0.05f);
 			Assert.False(PTUIDialogManager.IsDialogActiveOrQueued());
@@ -81,7 +76,7 @@ public class FrontEndTests : TestScene
 		UIScreen_EnterName screen = (UIScreen_EnterName)PTUIScreenManager.GetInstance().GetCurrentScreen();
 		GameObject hidden = screen.transform.Find("hiddenElements").gameObject;
 		Assert.True(PTUIDialogManager.GetDefaultDialog().IsOpen());
-		Assert.Equal("Welcome, pilot", PTUIDialogManager.GetDefaultDialog().transform.Find("Title").GetComponent<PTTextMeshPro>().text);
+		Assert.Equal("Welcome, pilot", Label(PTUIDialogManager.GetDefaultDialog(), "Title"));
 		Assert.False(hidden.activeSelf);
 		PTUIDialogManager.GetDefaultDialog().PressButtonA();
 		EngineHost.Frames(2, 0.1f);
@@ -100,7 +95,7 @@ public class FrontEndTests : TestScene
 		screen.CancelRename();
 		EngineHost.Frames(3, 0.1f);
 		Assert.Equal("Sir Test", GameData.GetInstance().GetPlayerData().GetKnightName());
-		Assert.Equal("Home", PTUIScreenManager.GetInstance().GetCurrentScreen().GetName());
+		Assert.Equal("Home", CurrentScreen());
 		EngineHost.Frame(0.1f);
 		Assert.Contains("Player.KnightName\tSir Test", File.ReadAllText(Path.Combine(Application.persistentDataPath, "savegame.txt")));
 	}
@@ -116,7 +111,7 @@ public class FrontEndTests : TestScene
 		screen.transform.Find("NameInput").GetComponent<KnightNameInput>().OnEndEdit("Sir Renamed");
 		screen.AcceptRename();
 		EngineHost.Frames(3, 0.1f);
-		Assert.NotEqual("EnterName", PTUIScreenManager.GetInstance().GetCurrentScreen().GetName());
+		Assert.NotEqual("EnterName", CurrentScreen());
 		Assert.Equal("Sir Renamed", GSServer.DisplayNames[BackEnd.GetInstance().GetUserID()]);
 	}
 
@@ -179,7 +174,7 @@ public class FrontEndTests : TestScene
 		Assert.False(data.InterventionsDisabled);
 		Assert.False(data.GetLevelByID("M02").GetUnlocked());
 		Assert.True(data.GetLevelByID("M01").GetUnlocked());
-		Assert.Equal("EnterName", PTUIScreenManager.GetInstance().GetCurrentScreen().GetName());
+		Assert.Equal("EnterName", CurrentScreen());
 	}
 
 	[Fact]
@@ -191,7 +186,7 @@ public class FrontEndTests : TestScene
 		LevelListEntry[] entries = screen.GetComponentsInChildren<LevelListEntry>();
 		Assert.Equal(2, entries.Length);
 		Assert.Equal("M02", entries[1].GetLevel().ID);
-		Assert.Equal("The Refinery", entries[1].transform.Find("m_nameText").GetComponent<PTTextMeshPro>().text);
+		Assert.Equal("The Refinery", Label(entries[1], "m_nameText"));
 		Assert.Equal("Default", global::FrontEnd.GetInstance().GetCameraShot());
 		entries[1].Pressed();
 		Assert.Equal(1, UIActions_Missions.GetInstance().GetCurrentMission());
@@ -199,12 +194,21 @@ public class FrontEndTests : TestScene
 
 		screen.EquipmentButtonPressed();
 		EngineHost.Frames(3, 0.1f);
-		Assert.Equal("Equipment", PTUIScreenManager.GetInstance().GetCurrentScreen().GetName());
+		Assert.Equal("Equipment", CurrentScreen());
 		((UIScreen)PTUIScreenManager.GetInstance().GetCurrentScreen()).GoToScreen("DevMissions");
 		EngineHost.Frames(3, 0.1f);
 		Assert.Equal(3, screen.GetComponentsInChildren<LevelListEntry>(true).Length);
 		screen.DevMenuButtonPressed();
 		EngineHost.Frames(3, 0.1f);
-		Assert.Equal("DevMenu", PTUIScreenManager.GetInstance().GetCurrentScreen().GetName());
+		Assert.Equal("DevMenu", CurrentScreen());
+	}
+
+	[Fact]
+	public void TheFrontEndStartsItsDefaultMusic()
+	{
+		BootFrontEnd();
+		EngineHost.Frames(19, 0.1f);
+		Assert.True(PTMusic.GetInstance().IsMusicPlaying());
+		Assert.Equal("Front End", PTMusic.GetInstance().GetCurrentClipMusicID());
 	}
 }

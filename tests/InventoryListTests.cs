@@ -37,11 +37,6 @@ public class InventoryListTests : TestScene
 		EngineHost.Frames(2, 0.1f);
 	}
 
-	static string Label(Component parent, string field)
-	{
-		return parent.transform.Find(field).GetComponent<TMPro.TextMeshProUGUI>().text;
-	}
-
 	List<Transform> Rows()
 	{
 		Transform content = m_list.transform.Find("Scroll/Content");

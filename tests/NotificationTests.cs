@@ -44,7 +44,7 @@ public class NotificationTests : TestScene
 		Assert.Equal(1, PTUINotificationManager.GetQueuedNotificationCount());
 		EngineHost.Frames(2, 0.1f);
 		Assert.Equal(0, PTUINotificationManager.GetQueuedNotificationCount());
-		Assert.Equal("Pack two", simple.transform.Find("Message").GetComponent<PTTextMeshPro>().text);
+		Assert.Equal("Pack two", Label(simple, "Message"));
 		EngineHost.Frames(12, 0.1f);
 		Assert.False(PTUINotificationManager.IsNotificationActive());
 		Assert.False(simple.gameObject.activeSelf);

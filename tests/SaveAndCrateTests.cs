@@ -11,11 +11,6 @@ public class SaveAndCrateTests : TestScene
 		return Data.GetInventory().GetItems().Select(item => item.GetName() + " " + item.GetLevel() + " " + item.GetQuality() + " " + item.IsNew() + " " + item.IsEquipped()).ToArray();
 	}
 
-	static string Current()
-	{
-		return PTUIScreenManager.GetInstance().GetCurrentScreen().GetName();
-	}
-
 	[Fact]
 	public void ItemsEquippedScrappedWonAndBoughtAndCratesHeldAreTheSameAfterAFreshLoad()
 	{
@@ -50,13 +45,13 @@ public class SaveAndCrateTests : TestScene
 		Data.GetInventory().AddCrate(ItemCrateType.Premium);
 		PTUIScreenManager.ActivateScreen("Home", PTUIScreenActivate.Normal, true);
 		EngineHost.Frames(5, 0.1f);
-		Assert.Equal("OpenSalvage", Current());
+		Assert.Equal("OpenSalvage", CurrentScreen());
 		Assert.Equal(0, Data.GetInventory().GetNumCrates());
 		Assert.Equal(new[] { "1 Epic True", "1 Epic True" }, Data.GetInventory().GetItems().Select(item => item.GetLevel() + " " + item.GetQuality() + " " + item.IsNew()).ToArray());
 
 		UIScreen_OpenSalvage.GetInstance().transform.Find("Back").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
 		EngineHost.Frames(5, 0.1f);
-		Assert.Equal("Home", Current());
+		Assert.Equal("Home", CurrentScreen());
 		Assert.Equal(2, Data.GetInventory().GetItems().Count);
 	}
 }

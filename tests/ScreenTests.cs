@@ -73,7 +73,7 @@ public class ScreenTests : TestScene
 		Assert.True(PTUIDialogManager.IsDialogQueued());
 		Assert.Contains("Analytics event: intervention interventionID=FirstShopVisit", log);
 		EngineHost.Frame(0.1f);
-		Assert.Equal("The shop", PTUIDialogManager.GetDefaultDialog().transform.Find("Title").GetComponent<PTTextMeshPro>().text);
+		Assert.Equal("The shop", Label(PTUIDialogManager.GetDefaultDialog(), "Title"));
 		PTUIDialogManager.GetDefaultDialog().PressButtonA();
 		EngineHost.Frame(0.1f);
 		PTUIIIntervention shopVisit = PTInterventionSystem.GetInterventionData().GetIntervention(0);

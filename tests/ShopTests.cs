@@ -4,14 +4,9 @@ using Xunit;
 
 public class ShopTests : TestScene
 {
-	static PTUIScreen Current()
-	{
-		return PTUIScreenManager.GetInstance().GetCurrentScreen();
-	}
-
 	static UIShopPanel[] Listed()
 	{
-		return Current().GetComponentsInChildren<UIShopPanel>();
+		return PTUIScreenManager.GetInstance().GetCurrentScreen().GetComponentsInChildren<UIShopPanel>();
 	}
 
 	static string[] ListedIDs()
@@ -43,6 +38,7 @@ public class ShopTests : TestScene
 		EngineHost.Frames(25, 0.1f);
 		Assert.Equal(50, player.GetCurrency(ECurrencyType.Hard));
 		Assert.Equal(40000, player.GetCurrency(ECurrencyType.Soft));
+		Assert.Equal("You bought Crate of Ore!", Label(PTUIDialogManager.GetDefaultDialog(), "Message"));
 
 		PTStoreManager.SetProductForTest("gold_medium_base", "Pouch of Gold", "", 0.99f, "GBP", "£");
 		PTIAPs.GetInstance().RequestStoreData();
@@ -50,7 +46,7 @@ public class ShopTests : TestScene
 		Assert.Equal(new[] { "ore_large" }, ListedIDs());
 		Listed()[0].Purchase();
 		EngineHost.Frames(3, 0.1f);
-		Assert.Equal("ShopPackDetails", Current().GetName());
+		Assert.Equal("ShopPackDetails", CurrentScreen());
 		Assert.Equal(new[] { "gold_medium" }, ListedIDs());
 		Assert.Equal(50, player.GetCurrency(ECurrencyType.Hard));
 		Assert.Empty(EngineHost.Exceptions);
@@ -64,10 +60,10 @@ public class ShopTests : TestScene
 		PTUIScreenManager.ActivateScreen("Home", PTUIScreenActivate.Normal, true);
 		UIActions.GetInstance().GoToShopValuePacks();
 		EngineHost.Frames(4, 0.1f);
-		Assert.Equal("Shop", Current().GetName());
+		Assert.Equal("Shop", CurrentScreen());
 		PTUIDefaultDialog intro = PTUIDialogManager.GetDefaultDialog();
 		Assert.True(intro.IsOpen());
-		Assert.Equal("The shop", intro.transform.Find("Title").GetComponent<PTTextMeshPro>().text);
+		Assert.Equal("The shop", Label(intro, "Title"));
 		intro.PressButtonA();
 
 		UIShopPackPanel deal = Assert.IsType<UIShopPackPanel>(Assert.Single(Listed()));
@@ -76,14 +72,14 @@ public class ShopTests : TestScene
 		EngineHost.Frames(2, 0.1f);
 		PTUIDialogBase details = PTUIDialogManager.GetActiveDialog();
 		Assert.Equal("UIDialog_ShopPackDetails", details.name);
-		Assert.Equal("Starter Deal", details.transform.Find("PackPanel/nameText").GetComponent<PTTextMeshPro>().text);
+		Assert.Equal("Starter Deal", Label(details, "PackPanel/nameText"));
 		details.Close();
 		EngineHost.Frame(0.1f);
 
 		PTUIScreenManager.ActivateScreen("Home", PTUIScreenActivate.Normal, true);
 		UIActions.GetInstance().GoToShopValuePacks();
 		EngineHost.Frames(4, 0.1f);
-		Assert.Equal("Shop", Current().GetName());
+		Assert.Equal("Shop", CurrentScreen());
 		Assert.False(PTUIDialogManager.IsDialogActiveOrQueued());
 		Assert.Empty(EngineHost.Exceptions);
 	}

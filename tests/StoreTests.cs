@@ -22,7 +22,7 @@ public class StoreTests : TestScene
 
 	static string DialogMessage()
 	{
-		return PTUIDialogManager.GetDefaultDialog().transform.Find("Message").GetComponent<PTTextMeshPro>().text;
+		return Label(PTUIDialogManager.GetDefaultDialog(), "Message");
 	}
 
 	static string UtcIn(double minutes)
@@ -62,24 +62,6 @@ public class StoreTests : TestScene
 	}
 
 	[Fact]
-	public void InGamePackTakesCurrencyAndGrantsItsContent()
-	{
-		BootStore();
-		Scene.Screens(Scene.Inactive<UIScreen>("Home"), Scene.Inactive<UIScreen>("ShopPackDetails"));
-		GameDataPlayer player = GameData.GetInstance().GetPlayerData();
-		player.AddCurrency(150, ECurrencyType.Hard);
-		UIActions.GetInstance().ShopPurchase(Item("ore_large"));
-		Assert.Equal(50, player.GetCurrency(ECurrencyType.Hard));
-		EngineHost.Frames(25, 0.1f);
-		Assert.Equal(40000, player.GetCurrency(ECurrencyType.Soft));
-		Assert.Equal("You bought Crate of Ore!", DialogMessage());
-
-		UIActions.GetInstance().ShopPurchase(Item("ore_large"));
-		Assert.Equal(50, player.GetCurrency(ECurrencyType.Hard));
-		Assert.Equal(FB_IAPItem.IAPType.HardCurrency, UIScreen_ShopPackDetails.GetFilter());
-	}
-
-	[Fact]
 	public void RealMoneyPackIsGrantedOnlyOnASucceededPurchase()
 	{
 		BootStore();
@@ -109,22 +91,6 @@ public class StoreTests : TestScene
 	}
 
 	[Fact]
-	public void RestoreWithNothingToRestoreSaysSo()
-	{
-		BootStore();
-		PTStoreManager.SetProductForTest("gold_medium_base", "Pouch of Gold", "A little gold.", 0.99f, "GBP", "£");
-		EngineHost.Frames(3, 0.1f);
-		UIPurchaseHelper.GetInstance().StartRestorePurchases();
-		Assert.True(UIPurchaseHelper.GetInstance().IsRestorePurchasesInProgress());
-		EngineHost.Frames(5, 0.1f);
-		PTUINotification note = PTUINotificationManager.GetActiveNotification();
-		Assert.Equal("Nothing to restore.", note.transform.Find("Message").GetComponent<PTTextMeshPro>().text);
-		Assert.Equal("Restore complete.", DialogMessage());
-		EngineHost.Frames(40, 0.1f);
-		Assert.False(UIPurchaseHelper.GetInstance().IsRestorePurchasesInProgress());
-	}
-
-	[Fact]
 	public void ManualRestoreAfterAFailedAutomaticOneSaysSo()
 	{
 		BootStore();
@@ -132,9 +98,12 @@ public class StoreTests : TestScene
 		PTStoreManager.SetProductForTest("gold_medium_base", "Pouch of Gold", "A little gold.", 0.99f, "GBP", "£");
 		EngineHost.Frames(3, 0.1f);
 		UIPurchaseHelper.GetInstance().StartRestorePurchases();
+		Assert.True(UIPurchaseHelper.GetInstance().IsRestorePurchasesInProgress());
 		EngineHost.Frames(5, 0.1f);
-		Assert.Equal("Nothing to restore.", PTUINotificationManager.GetActiveNotification().transform.Find("Message").GetComponent<PTTextMeshPro>().text);
+		Assert.Equal("Nothing to restore.", Label(PTUINotificationManager.GetActiveNotification(), "Message"));
 		Assert.Equal("Restore complete.", DialogMessage());
+		EngineHost.Frames(40, 0.1f);
+		Assert.False(UIPurchaseHelper.GetInstance().IsRestorePurchasesInProgress());
 	}
 
 	[Fact]
@@ -213,12 +182,12 @@ public class StoreTests : TestScene
 		EngineHost.Frames(2, 0.1f);
 		UIShopCurrencyPanel panel = Scene.ShopPanel<UIShopCurrencyPanel>("GoldPanel");
 		panel.SetUp(Item("gold_medium"));
-		Assert.Equal("Pouch of Gold", panel.transform.Find("nameText").GetComponent<PTTextMeshPro>().text);
-		Assert.Equal("£0.49", panel.transform.Find("priceText").GetComponent<PTTextMeshPro>().text);
-		Assert.Equal("£0.99", panel.transform.Find("preSalePriceText").GetComponent<PTTextMeshPro>().text);
-		Assert.Equal("Save 50%", panel.transform.Find("saleSavingText").GetComponent<PTTextMeshPro>().text);
+		Assert.Equal("Pouch of Gold", Label(panel, "nameText"));
+		Assert.Equal("£0.49", Label(panel, "priceText"));
+		Assert.Equal("£0.99", Label(panel, "preSalePriceText"));
+		Assert.Equal("Save 50%", Label(panel, "saleSavingText"));
 		Assert.True(GameObject.Find("SaleBadge").activeSelf);
-		Assert.StartsWith("02:0", panel.transform.Find("saleTimer").GetComponent<PTTextMeshPro>().text);
+		Assert.StartsWith("02:0", Label(panel, "saleTimer"));
 		Assert.NotNull(panel.transform.Find("Image").GetComponent<UnityEngine.UI.RawImage>().texture);
 	}
 
@@ -227,10 +196,8 @@ public class StoreTests : TestScene
 	{
 		PTStoreManager.SetProductForTest("starter_deal", "Starter Deal", "", 4.99f, "GBP", "£");
 		PTStoreManager.SetProductForTest("starter_deal_full", "Starter Deal", "", 9.99f, "GBP", "£");
-		BootStore();
-		new GameObject("[CurrencyBar]").AddComponent<UICurrencyBar>();
-		Scene.FrontEnd();
-		EngineHost.Frames(2, 0.1f);
+		BootFrontEnd();
+		EngineHost.Frame(0.1f);
 		PTUIScreenManager.ActivateScreen("Home", PTUIScreenActivate.Normal, true);
 		UISpecialOfferPanel offer = GameObject.Find("SpecialOffer").GetComponent<UISpecialOfferPanel>();
 		UIShopPanel deal = offer.transform.Find("DealPanel").GetComponent<UIShopPanel>(), currency = offer.transform.Find("CurrencyPanel").GetComponent<UIShopPanel>();
@@ -238,7 +205,7 @@ public class StoreTests : TestScene
 
 		Assert.Same(Item("starter_deal"), deal.GetIAPItem());
 		Assert.True(deal.gameObject.activeSelf && !currency.gameObject.activeSelf);
-		Assert.Equal("50% more", deal.transform.Find("saleSavingText").GetComponent<PTTextMeshPro>().text);
+		Assert.Equal("50% more", Label(deal, "saleSavingText"));
 		Assert.False(offerwall.activeSelf);
 
 		GameData.GetInstance().SaveGameNow();
@@ -278,12 +245,12 @@ public class StoreTests : TestScene
 		Assert.True(IAPSaleManager.GetInstance().ShowInterstitialForThemedSale(sale));
 		EngineHost.Frames(3, 0.1f);
 		Assert.Equal(PTUIScreenState.Active, screen.GetState());
-		Assert.Equal("Save 25%", screen.transform.Find("Saving").GetComponent<PTTextMeshPro>().text);
-		Assert.Equal("£0.75", panel.transform.Find("priceText").GetComponent<PTTextMeshPro>().text);
+		Assert.Equal("Save 25%", Label(screen, "Saving"));
+		Assert.Equal("£0.75", Label(panel, "priceText"));
 		screen.ViewDetails();
 		EngineHost.Frames(3, 0.1f);
-		Assert.Equal("Shop", PTUIScreenManager.GetInstance().GetCurrentScreen().GetName());
+		Assert.Equal("Shop", CurrentScreen());
 		PTUIScreenManager.GoBackToPreviousScreen(PTUIScreenActivate.Normal, true);
-		Assert.Equal("Home", PTUIScreenManager.GetInstance().GetCurrentScreen().GetName());
+		Assert.Equal("Home", CurrentScreen());
 	}
 }

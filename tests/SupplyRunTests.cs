@@ -26,7 +26,7 @@ public class SupplyRunTests : TestScene
 
 	string Text(string path)
 	{
-		return m_screen.transform.Find(path).GetComponent<TMPro.TextMeshProUGUI>().text;
+		return Label(m_screen, path);
 	}
 
 	bool Interactable(string button)
@@ -95,10 +95,10 @@ public class SupplyRunTests : TestScene
 		Transform locator = m_screen.transform.Find("Map/Locator" + id);
 		Assert.True(locator.gameObject.activeSelf);
 		Assert.Equal(GameText.Get("STR_SUPPLY_RUN_DROPSITE" + (id + 1)), locator.Find("m_titleText").GetComponent<TMPro.TextMeshProUGUI>().text);
-		Assert.Equal("SupplyRun", PTUIScreenManager.GetInstance().GetCurrentScreen().GetName());
+		Assert.Equal("SupplyRun", CurrentScreen());
 
 		EngineHost.Frames(30, 0.1f);
-		Assert.Equal("OpenSalvage", PTUIScreenManager.GetInstance().GetCurrentScreen().GetName());
+		Assert.Equal("OpenSalvage", CurrentScreen());
 		Assert.True(UIScreen_SupplyRun.RunningSequence());
 	}
 

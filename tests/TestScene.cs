@@ -49,6 +49,18 @@ public abstract class TestScene
 		new GameObject("[Global]").AddComponent<Global>();
 	}
 
+	/// <summary>The text of the label at path under component.</summary>
+	protected static string Label(Component component, string path)
+	{
+		return component.transform.Find(path).GetComponent<PTTextMeshPro>().text;
+	}
+
+	/// <summary>The name of the screen shown.</summary>
+	protected static string CurrentScreen()
+	{
+		return PTUIScreenManager.GetInstance().GetCurrentScreen().GetName();
+	}
+
 	/// <summary>The start's front end (with more screens), run for a frame.</summary>
 	protected static void BootFrontEnd(params PTUIScreen[] more)
 	{
@@ -56,6 +68,7 @@ public abstract class TestScene
 		new GameObject("[CurrencyBar]").AddComponent<UICurrencyBar>();
 		Boot();
 		Scene.Dialogs();
+		Scene.CloudSave();
 		Scene.Notifications();
 		Scene.PurchaseHelper();
 		Scene.FrontEnd(more);

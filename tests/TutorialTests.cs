@@ -113,7 +113,7 @@ public class TutorialTests : TestScene
 		EngineHost.Frames(4, 0.1f);
 		Assert.False(m_mission.Player.IsThreatIndicatorTapEnabled());
 		Assert.Null(GameObject.Find("PauseButton"));
-		Assert.Equal("OK", m_mission.TutorialHud.transform.Find("LargeCentralText").GetComponent<PTTextMeshPro>().text);
+		Assert.Equal("OK", Label(m_mission.TutorialHud, "LargeCentralText"));
 		Assert.Equal(0.5f, Time.timeScale);
 
 		m_mission.Game.SetPaused(true);
