@@ -47,14 +47,13 @@ public static class Scene
 	/// </summary>
 	public static PTUIDialogManager Dialogs(params PTUIDialogDefinition[] listed)
 	{
-		PTUIDialogDefaultDialogBits bits = DefaultDialog();
 		PTUIDialogBoxBackground blur = Inactive<PTUIDialogBoxBackground>("Blur");
 		PTUIDialogBoxBackground solid = Inactive<PTUIDialogBoxBackground>("Solid");
 		blur.GetComponent<CanvasGroup>().alpha = solid.GetComponent<CanvasGroup>().alpha = 0f;
 		PTUIDialogManager manager = Inactive<PTUIDialogManager>("[DialogManager]");
 		EngineHost.Set(manager, "m_backgroundBlur", blur);
 		EngineHost.Set(manager, "m_backgroundSolid", solid);
-		EngineHost.Set(manager, "m_defaultDialog", bits.Dialog);
+		EngineHost.Set(manager, "m_defaultDialog", DefaultDialog());
 		EngineHost.Set(manager, "m_externallyReferencedDialogDefs", new List<PTUIDialogDefinition>(listed)
 		{
 			Definition("NameEntryIntro", "STR_TUT_NAME_ENTRY_TITLE", "STR_TUT_NAME_ENTRY_MESSAGE", "STR_OK", null),
@@ -65,43 +64,43 @@ public static class Scene
 		return manager;
 	}
 
-	public class PTUIDialogDefaultDialogBits
+	/// <summary>The default dialog: title, message, and buttons A, B and C with their labels.</summary>
+	static PTUIDefaultDialog DefaultDialog()
 	{
-		public PTUIDefaultDialog Dialog;
-		public PTTextMeshPro Title, Message, LabelA;
+		PTUIDefaultDialog dialog = Inactive<PTUIDefaultDialog>("DefaultDialog");
+		EngineHost.Set(dialog, "m_title", Text("Title", dialog.transform));
+		EngineHost.Set(dialog, "m_message", Text("Message", dialog.transform));
+		foreach (string b in new[] { "A", "B", "C" })
+		{
+			PTTextMeshPro label;
+			EngineHost.Set(dialog, "m_button" + b, Button(b, dialog.transform, out label));
+			EngineHost.Set(dialog, "m_button" + b + "Label", label);
+		}
+		return dialog;
 	}
 
-	public static PTUIDialogDefaultDialogBits DefaultDialog()
-	{
-		PTUIDialogDefaultDialogBits bits = new PTUIDialogDefaultDialogBits();
-		bits.Dialog = Inactive<PTUIDefaultDialog>("DefaultDialog");
-		Transform t = bits.Dialog.transform;
-		bits.Title = Text("Title", t);
-		bits.Message = Text("Message", t);
-		PTTextMeshPro labelB, labelC;
-		EngineHost.Set(bits.Dialog, "m_title", bits.Title);
-		EngineHost.Set(bits.Dialog, "m_message", bits.Message);
-		EngineHost.Set(bits.Dialog, "m_buttonA", Button("A", t, out bits.LabelA));
-		EngineHost.Set(bits.Dialog, "m_buttonB", Button("B", t, out labelB));
-		EngineHost.Set(bits.Dialog, "m_buttonC", Button("C", t, out labelC));
-		EngineHost.Set(bits.Dialog, "m_buttonALabel", bits.LabelA);
-		EngineHost.Set(bits.Dialog, "m_buttonBLabel", labelB);
-		EngineHost.Set(bits.Dialog, "m_buttonCLabel", labelC);
-		return bits;
-	}
-
-	/// <summary>A dialog definition: title and message ids, and button A's id and event.</summary>
-	public static PTUIDialogDefinition Definition(string name, string title, string message, string buttonA, UnityEngine.Events.UnityAction onA)
+	/// <summary>A dialog definition: title and message ids, button A's id and event, and button B's if given.</summary>
+	public static PTUIDialogDefinition Definition(string name, string title, string message, string buttonA, UnityEngine.Events.UnityAction onA, string buttonB = null, UnityEngine.Events.UnityAction onB = null)
 	{
 		PTUIDialogDefinition def = new GameObject(name).AddComponent<PTUIDialogDefinition>();
 		def.SetTitleStringID(title);
 		def.SetMessageStringID(message);
 		EngineHost.Set(def, "m_buttonAStringID", buttonA);
-		UnityEngine.Events.UnityEvent evt = new UnityEngine.Events.UnityEvent();
-		if (onA != null)
-			evt.AddListener(onA);
-		def.SetOnButtonAEvent(evt);
+		def.SetOnButtonAEvent(Event(onA));
+		if (buttonB != null)
+		{
+			EngineHost.Set(def, "m_buttonBStringID", buttonB);
+			def.SetOnButtonBEvent(Event(onB));
+		}
 		return def;
+	}
+
+	static UnityEngine.Events.UnityEvent Event(UnityEngine.Events.UnityAction action)
+	{
+		UnityEngine.Events.UnityEvent evt = new UnityEngine.Events.UnityEvent();
+		if (action != null)
+			evt.AddListener(action);
+		return evt;
 	}
 
 	/// <summary>The screen manager over a group holding the given screens (first one shown first).</summary>
@@ -275,17 +274,13 @@ public static class Scene
 		{
 			{ "m_Purchasing", "STRIAP_PURCHASING" }, { "m_CouldntStartPurchase", "STRIAP_COULDNT_START" },
 			{ "m_CouldntConnectToStore", "STRIAP_COULDNT_CONNECT" }, { "m_NoInternet", "STRIAP_NO_INTERNET" },
-			{ "m_RestoreItemSuccess", "STRIAP_RESTORESUCCEEDEDMESSAGE" }, { "m_RestoreItemFail", "STRIAP_RESTORE_FAILED" },
-			{ "m_RestoreProcessFail", "STRIAP_RESTORE_FAILED" }, { "m_Restoring", "STRIAP_CONTACTINGSTORE" },
+			{ "m_RestoreItemFail", "STRIAP_RESTORE_FAILED" }, { "m_RestoreProcessFail", "STRIAP_RESTORE_FAILED" },
+			{ "m_Restoring", "STRIAP_CONTACTINGSTORE" },
 		};
 		for (int i = 0; i < dialogs.GetLength(0); i++)
 		{
-			PTUIDialogDefinition def = Definition(dialogs[i, 0], "", dialogs[i, 1], "", null);
+			PTUIDialogDefinition def = Definition(dialogs[i, 0], "", dialogs[i, 1], "", null, "STR_OK", helper.DoEndOfPurchaseFlow);
 			def.transform.SetParent(helper.transform, false);
-			EngineHost.Set(def, "m_buttonBStringID", "STR_OK");
-			UnityEngine.Events.UnityEvent ok = new UnityEngine.Events.UnityEvent();
-			ok.AddListener(helper.DoEndOfPurchaseFlow);
-			def.SetOnButtonBEvent(ok);
 			EngineHost.Set(helper, dialogs[i, 0], def);
 		}
 		helper.gameObject.SetActive(true);
@@ -293,9 +288,9 @@ public static class Scene
 	}
 
 	/// <summary>A shop panel of type T with its name, price, sale and timer texts and its image.</summary>
-	public static T ShopPanel<T>(string name) where T : UIShopPanel
+	public static T ShopPanel<T>(string name, Transform parent = null) where T : UIShopPanel
 	{
-		T panel = Inactive<T>(name);
+		T panel = Inactive<T>(name, parent);
 		foreach (string field in new[] { "m_nameText", "m_priceText", "m_saleTitleText", "m_saleSavingText", "m_preSalePriceText", "m_saleTimer", "m_percentageText" })
 			EngineHost.Set(panel, field, Text(field.Substring(2), panel.transform));
 		EngineHost.Set(panel, "m_percentageStringID", "STR_SHOP_PERCENTAGE_MORE");
@@ -346,7 +341,7 @@ public static class Scene
 		UIScreen_EnterName enterName = Inactive<UIScreen_EnterName>("EnterName");
 		foreach (string part in new[] { "m_hiddenElements", "m_buttonsFirstTime", "m_buttonsRename" })
 			EngineHost.Set(enterName, part, Under<RectTransform>(part.Substring(2), enterName.transform).gameObject);
-		EngineHost.Set(enterName, "m_knightNameInput", Under<KnightNameInput>("NameInput", enterName.transform));
+		Under<KnightNameInput>("NameInput", enterName.transform);
 
 		UIFrontEndScreen home = Inactive<UIFrontEndScreen>("Home");
 		SpecialOffer(home.transform);
@@ -402,7 +397,7 @@ public static class Scene
 		UINavButtonTimer timer = Under<UINavButtonTimer>("timer", t);
 		Texts(timer, "m_timeText");
 		EngineHost.Set(screen, "m_timer", timer);
-		foreach (string panel in new[] { "m_rewardsPanel", "m_subtitlePanel", "m_rewardsGridPanel", "m_devButton" })
+		foreach (string panel in new[] { "m_rewardsPanel", "m_subtitlePanel", "m_devButton" })
 			EngineHost.Set(screen, panel, Under<RectTransform>(panel.Substring(2), t).gameObject);
 		Texts(screen, "m_noRewardsText", "m_costText");
 		UISupplyRunReward[] rewards = new UISupplyRunReward[6];
@@ -510,16 +505,10 @@ public static class Scene
 	public static PTCloudSaveManager CloudSave()
 	{
 		PTCloudSaveManager manager = Inactive<PTCloudSaveManager>("[CloudSave]");
-		PTUIDialogDefinition cloud = Definition("ConfirmCloud", "STR_CLOUD_SAVE_TITLE", "STR_CLOUD_SAVE_CONFIRM_CLOUD", "STR_OK", manager.OnConfirmCloud);
-		PTUIDialogDefinition local = Definition("ConfirmLocal", "STR_CLOUD_SAVE_TITLE", "STR_CLOUD_SAVE_CONFIRM_LOCAL", "STR_OK", manager.OnConfirmLocal);
-		foreach (PTUIDialogDefinition def in new[] { cloud, local })
-		{
-			def.transform.SetParent(manager.transform, false);
-			EngineHost.Set(def, "m_buttonBStringID", "STR_CANCEL");
-			UnityEngine.Events.UnityEvent back = new UnityEngine.Events.UnityEvent();
-			back.AddListener(manager.OnCancelChoice);
-			def.SetOnButtonBEvent(back);
-		}
+		PTUIDialogDefinition cloud = Definition("ConfirmCloud", "STR_CLOUD_SAVE_TITLE", "STR_CLOUD_SAVE_CONFIRM_CLOUD", "STR_OK", manager.OnConfirmCloud, "STR_CANCEL", manager.OnCancelChoice);
+		PTUIDialogDefinition local = Definition("ConfirmLocal", "STR_CLOUD_SAVE_TITLE", "STR_CLOUD_SAVE_CONFIRM_LOCAL", "STR_OK", manager.OnConfirmLocal, "STR_CANCEL", manager.OnCancelChoice);
+		cloud.transform.SetParent(manager.transform, false);
+		local.transform.SetParent(manager.transform, false);
 		EngineHost.Set(manager, "m_confirmCloudDialog", cloud);
 		EngineHost.Set(manager, "m_confirmLocalDialog", local);
 		manager.gameObject.SetActive(true);
@@ -530,9 +519,7 @@ public static class Scene
 	static UIDialog_ShopPackDetails ShopPackDetails()
 	{
 		UIDialog_ShopPackDetails details = Inactive<UIDialog_ShopPackDetails>("UIDialog_ShopPackDetails");
-		UIShopPackPanel pack = ShopPanel<UIShopPackPanel>("PackPanel");
-		pack.transform.SetParent(details.transform, false);
-		EngineHost.Set(details, "m_packPanel", pack);
+		EngineHost.Set(details, "m_packPanel", ShopPanel<UIShopPackPanel>("PackPanel", details.transform));
 		return details;
 	}
 
@@ -548,21 +535,16 @@ public static class Scene
 		{
 			UIScreen_ShopPackDetails shop = Inactive<UIScreen_ShopPackDetails>(name);
 			Transform list = Under<RectTransform>("List", shop.transform);
-			UIShopPanel pack = ShopPanel<UIShopPackPanel>("PackPanel"), currency = ShopPanel<UIShopCurrencyPanel>("CurrencyPanel");
-			foreach (UIShopPanel template in new[] { pack, currency })
-			{
-				template.transform.SetParent(list, false);
-				template.gameObject.SetActive(false);
-			}
+			UIShopPanel pack = ShopPanel<UIShopPackPanel>("PackPanel", list), currency = ShopPanel<UIShopCurrencyPanel>("CurrencyPanel", list);
+			pack.gameObject.SetActive(false);
+			currency.gameObject.SetActive(false);
 			EngineHost.Set(shop, "m_packPanelTemplate", pack);
 			EngineHost.Set(shop, "m_currencyPanelTemplate", currency);
 			screens.Add(shop);
 		}
 		UIScreen_ThemedSale sale = Inactive<UIScreen_ThemedSale>("ThemedSale");
 		Texts(sale, "m_saleTitleText", "m_saleTimerText", "m_saleSavingText");
-		UIShopPanel salePanel = ShopPanel<UIShopCurrencyPanel>("SalePanel");
-		salePanel.transform.SetParent(sale.transform, false);
-		EngineHost.Set(sale, "m_itemPanels", new List<UIShopPanel> { salePanel });
+		EngineHost.Set(sale, "m_itemPanels", new List<UIShopPanel> { ShopPanel<UIShopCurrencyPanel>("SalePanel", sale.transform) });
 		screens.Add(sale);
 		foreach (UIScreen screen in screens)
 			EngineHost.Set(screen, "UsesCurrencyBar", true);
@@ -577,11 +559,8 @@ public static class Scene
 	{
 		UISpecialOfferPanel offer = Inactive<UISpecialOfferPanel>("SpecialOffer", home);
 		Transform t = offer.transform;
-		UIShopPanel deal = ShopPanel<UIShopPackPanel>("DealPanel"), currency = ShopPanel<UIShopCurrencyPanel>("CurrencyPanel");
-		deal.transform.SetParent(t, false);
-		currency.transform.SetParent(t, false);
-		EngineHost.Set(offer, "m_valuePackPanel", deal);
-		EngineHost.Set(offer, "m_currencyPackPanel", currency);
+		EngineHost.Set(offer, "m_valuePackPanel", ShopPanel<UIShopPackPanel>("DealPanel", t));
+		EngineHost.Set(offer, "m_currencyPackPanel", ShopPanel<UIShopCurrencyPanel>("CurrencyPanel", t));
 		UIThemedSalePanel themed = Under<UIThemedSalePanel>("ThemedSalePanel", t);
 		Texts(themed, "m_savingText", "m_timerText");
 		EngineHost.Set(offer, "m_themedSalePanel", themed);
