@@ -45,7 +45,7 @@ public static class Scene
 	/// dialogs the code looks up by name: the intervention data's popups, the cloud-save conflict,
 	/// the pack details and the dev menu's patrol seed test.
 	/// </summary>
-	public static PTUIDialogManager Dialogs(params PTUIDialogDefinition[] listed)
+	public static PTUIDialogManager Dialogs()
 	{
 		PTUIDialogBoxBackground blur = Inactive<PTUIDialogBoxBackground>("Blur");
 		PTUIDialogBoxBackground solid = Inactive<PTUIDialogBoxBackground>("Solid");
@@ -54,7 +54,7 @@ public static class Scene
 		EngineHost.Set(manager, "m_backgroundBlur", blur);
 		EngineHost.Set(manager, "m_backgroundSolid", solid);
 		EngineHost.Set(manager, "m_defaultDialog", DefaultDialog());
-		EngineHost.Set(manager, "m_externallyReferencedDialogDefs", new List<PTUIDialogDefinition>(listed)
+		EngineHost.Set(manager, "m_externallyReferencedDialogDefs", new List<PTUIDialogDefinition>
 		{
 			Definition("NameEntryIntro", "STR_TUT_NAME_ENTRY_TITLE", "STR_TUT_NAME_ENTRY_MESSAGE", "STR_OK", null),
 			Definition("ShopIntro", "STR_TUT_SHOP_TITLE", "STR_TUT_SHOP_MESSAGE", "STR_OK", null),

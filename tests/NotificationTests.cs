@@ -1,40 +1,28 @@
-using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
 public class NotificationTests : TestScene
 {
-	static T Notification<T>(string name) where T : UINotification
+	/// <summary>The start's notification manager; its listed notification named name, shown for a second.</summary>
+	static T Listed<T>(string name) where T : UINotification
 	{
-		T n = Scene.Inactive<T>(name);
-		n.gameObject.AddComponent<RectTransform>();
+		Scene.Notifications();
+		T n = (T)PTUINotificationManager.GetListedNotification(name);
 		EngineHost.Set(n, "m_duration", 1f);
 		return n;
-	}
-
-	static PTUINotificationManager Manager(params PTUINotification[] listed)
-	{
-		PTUINotificationManager manager = Scene.Inactive<PTUINotificationManager>("[NotificationManager]");
-		EngineHost.Set(manager, "m_externallyReferencedNotifications", new List<PTUINotification>(listed));
-		manager.gameObject.SetActive(true);
-		return manager;
 	}
 
 	[Fact]
 	public void SimpleNotificationsDropInHoldAndLeaveInTurn()
 	{
-		UINotificationSimple simple = Notification<UINotificationSimple>("Simple");
-		PTTextMeshPro title = Scene.Text("Title", simple.transform);
-		EngineHost.Set(simple, "m_titleText", title);
-		EngineHost.Set(simple, "m_messageText", Scene.Text("Message", simple.transform));
+		UINotificationSimple simple = Listed<UINotificationSimple>("UISimpleNotification");
 		RectTransform rt = simple.GetComponent<RectTransform>();
-		Manager(simple);
 
 		PTUINotificationManager.QueueEntry(new UISimpleNotificationData(simple, "Restored", "Pack one"));
 		PTUINotificationManager.QueueEntry(new UISimpleNotificationData(simple, "Restored", "Pack two"));
 		EngineHost.Frame(0.1f);
 		Assert.True(PTUINotificationManager.IsNotificationActive());
-		Assert.Equal("Restored", title.text);
+		Assert.Equal("Restored", Label(simple, "Title"));
 		EngineHost.Frame(0.1f);
 		Assert.InRange(rt.anchoredPosition.y, 200f, 300f);
 		EngineHost.Frames(4, 0.1f);
@@ -53,20 +41,16 @@ public class NotificationTests : TestScene
 	[Fact]
 	public void AchievementNotificationsFollowEachOther()
 	{
-		UIAchievementNotification note = Notification<UIAchievementNotification>("AchievementNotification");
-		TMPro.TextMeshProUGUI title = Scene.Text("Title", note.transform);
-		EngineHost.Set(note, "m_achievementTitle", title);
-		EngineHost.Set(note, "m_achievementDescription", Scene.Text("Desc", note.transform));
-		Manager(note);
+		UIAchievementNotification note = Listed<UIAchievementNotification>("AchievementNotification");
 
 		Achievement.Display(new Achievement { Name = "STR_ACH_FIRST_BLOOD", Description = "STR_ACH_FIRST_BLOOD_DESC" });
 		Achievement.Display(new Achievement { Name = "STR_OK", Description = "STR_OK" });
 		EngineHost.Frame(0.1f);
-		Assert.Equal("First Blood", title.text);
+		Assert.Equal("First Blood", Label(note, "m_achievementTitle"));
 		Assert.Equal(0, PTUINotificationManager.GetQueuedNotificationCount());
-		EngineHost.Frames(11, 0.1f);
-		Assert.Equal("OK", title.text);
 		EngineHost.Frames(12, 0.1f);
+		Assert.Equal("OK", Label(note, "m_achievementTitle"));
+		EngineHost.Frames(11, 0.1f);
 		Assert.False(PTUINotificationManager.IsNotificationActive());
 	}
 }

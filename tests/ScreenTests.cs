@@ -54,21 +54,23 @@ public class ScreenTests : TestScene
 	}
 
 	[Fact]
-	public void ScreenEntryRunsTheMatchingInterventionUntilItsCompletionPoint()
+	public void ScreenEntryRunsTheMatchingInterventionUntilItsCompletionPointUnlessInterventionsAreDisabled()
 	{
 		new GameObject("[PTAudio]").AddComponent<PTAudio>();
 		new GameObject("CurrencyBar").AddComponent<UICurrencyBar>();
 		Boot();
-		PTUIDialogDefinition intro = Scene.Definition("ShopIntro", "STR_TUT_SHOP_TITLE", "STR_TUT_SHOP_MESSAGE", "STR_OK", null);
-		Scene.Dialogs(intro);
+		Scene.Dialogs();
 		List<string> log = new List<string>();
 		Application.LogCallback listen = (text, stack, type) => log.Add(text);
 		Application.logMessageReceived += listen;
-		UIScreen home = Screen("Home", false);
-		Scene.Screens(home, Screen("Shop", true));
+		Scene.Screens(Screen("Home", false), Screen("Shop", true));
 		EngineHost.Frame(0.1f);
+		GameData.GetInstance().InterventionsDisabled = true;
+		PTUIScreenManager.ActivateScreen("Shop", PTUIScreenActivate.Normal, true);
 		Assert.False(PTUIDialogManager.IsDialogActiveOrQueued());
 
+		PTUIScreenManager.ActivateScreen("Home", PTUIScreenActivate.Normal, true);
+		GameData.GetInstance().InterventionsDisabled = false;
 		PTUIScreenManager.ActivateScreen("Shop", PTUIScreenActivate.Normal, true);
 		Assert.True(PTUIDialogManager.IsDialogQueued());
 		Assert.Contains("Analytics event: intervention interventionID=FirstShopVisit", log);
@@ -84,19 +86,5 @@ public class ScreenTests : TestScene
 		PTUIScreenManager.ActivateScreen("Shop", PTUIScreenActivate.Normal, true);
 		Assert.False(PTUIDialogManager.IsDialogQueued());
 		Application.logMessageReceived -= listen;
-	}
-
-	[Fact]
-	public void NoInterventionTriggersWhileInterventionsAreDisabled()
-	{
-		new GameObject("[PTAudio]").AddComponent<PTAudio>();
-		new GameObject("CurrencyBar").AddComponent<UICurrencyBar>();
-		Boot();
-		Scene.Dialogs(Scene.Definition("ShopIntro", "STR_TUT_SHOP_TITLE", "STR_TUT_SHOP_MESSAGE", "STR_OK", null));
-		Scene.Screens(Screen("Home", false), Screen("Shop", true));
-		EngineHost.Frame(0.1f);
-		GameData.GetInstance().InterventionsDisabled = true;
-		PTUIScreenManager.ActivateScreen("Shop", PTUIScreenActivate.Normal, true);
-		Assert.False(PTUIDialogManager.IsDialogActiveOrQueued());
 	}
 }
