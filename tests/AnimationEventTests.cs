@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -8,10 +7,7 @@ public class AnimationEventTests : TestScene
 	public void AnimationEventsToggleEffectsTriggerScenerySoundAndCarapace()
 	{
 		Boot();
-		new GameObject("[PTAudio]").AddComponent<PTAudio>();
-		PTAudioBank bank = ScriptableObject.CreateInstance<PTAudioBank>();
-		bank.m_Sounds.Add(new PTSoundEffect { m_ID = "Crunch", m_Clips = new List<AudioClip> { AudioClip.Create("Crunch", 44100, 1, 44100, false) } });
-		PTAudio.GetInstance().LoadAudioBank(bank);
+		Scene.Audio();
 		Scene.MissionParts mission = Scene.Mission();
 
 		GameObject vfx = new GameObject("Muzzle");
@@ -24,7 +20,7 @@ public class AnimationEventTests : TestScene
 		jaw.position = new Vector3(3, 4, 5);
 		trigger.m_VFX = new[] { vfx };
 		trigger.m_destructibles = new[] { new GameObject("Crate"), wall.gameObject };
-		trigger.m_SFX.Add(new PTAnimSFX { ID = "Crunch", transform = jaw });
+		trigger.m_SFX.Add(new PTAnimSFX { ID = "UI_Default", transform = jaw });
 		trigger.gameObject.SetActive(true);
 
 		trigger.ActivateVFX(0);

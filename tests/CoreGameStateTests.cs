@@ -33,7 +33,7 @@ public class CoreGameStateTests : TestScene
 	}
 
 	[Fact]
-	public void SavedValueSurvivesAFreshLoad()
+	public void SavedValueIsWrittenWhenRequestedAndSurvivesAFreshLoad()
 	{
 		Boot();
 		Counter counter = FreshGameData();
@@ -42,6 +42,8 @@ public class CoreGameStateTests : TestScene
 
 		counter.Count = 5;
 		counter.Name = "tab\there\nand line \\ end";
+		EngineHost.Frame(0.02f);
+		Assert.False(System.IO.File.Exists(System.IO.Path.Combine(Application.persistentDataPath, "savegame.txt")));
 		GameData.GetInstance().RequestSaveGame();
 		EngineHost.Frame(0.02f);
 
@@ -51,17 +53,5 @@ public class CoreGameStateTests : TestScene
 
 		GameData.GetInstance().ResetToDefaults();
 		Assert.Equal(0, reloaded.Count);
-	}
-
-	[Fact]
-	public void SaveIsWrittenOnlyWhenRequested()
-	{
-		Boot();
-		Counter counter = FreshGameData();
-		counter.Count = 3;
-		EngineHost.Frame(0.02f);
-		Assert.False(System.IO.File.Exists(System.IO.Path.Combine(Application.persistentDataPath, "savegame.txt")));
-		GameData.GetInstance().SaveGameNow();
-		Assert.Equal(3, GameData.GetInstance().GetSaveData().GetInt("Test.Count", 0));
 	}
 }

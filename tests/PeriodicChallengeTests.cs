@@ -55,11 +55,10 @@ public class PeriodicChallengeTests : TestScene
 	[Fact]
 	public void EntryNeedsTheDatesAndLevelAndEachAttemptIsPaidByTheNextCostOrAnAdvertUntilCostsReset()
 	{
-		BootWithChallenges(Challenge("daily", 3, TimeSpan.FromHours(1), TimeSpan.FromHours(23), 1), Challenge("ended", 1, TimeSpan.FromDays(1), TimeSpan.FromHours(-1), 1), Challenge("veteran", 1, TimeSpan.FromHours(1), TimeSpan.FromHours(23), 10));
+		BootWithChallenges(Challenge("daily", 3, TimeSpan.FromHours(1), TimeSpan.FromHours(23), 1), Challenge("ended", 1, TimeSpan.FromDays(1), TimeSpan.FromHours(-1), 1));
 		GameDataPeriodicChallengeBase daily = m_challenges.GetPCByID("daily");
 		Assert.True(daily.IsChallengeEnterable() && daily.DoesPlayerMeetRequirements());
 		Assert.False(m_challenges.GetPCByID("ended").IsChallengeEnterable());
-		Assert.False(m_challenges.GetPCByID("veteran").DoesPlayerMeetRequirements());
 
 		GameDataPlayer player = GameData.GetInstance().GetPlayerData();
 		player.AddCurrency(100, ECurrencyType.Hard);

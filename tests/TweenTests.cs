@@ -35,31 +35,30 @@ public class TweenTests : TestScene
 		Assert.True(tween.IsTweening());
 	}
 
-	[Fact]
-	public void FadeTweenerCapsAlphaAtItsEnd()
+	static CanvasRenderer Fade(float from, float to, float duration)
 	{
 		PTUIFadeTweener fade = Scene.Inactive<PTUIFadeTweener>("Fade");
 		CanvasRenderer a = new GameObject("A").AddComponent<CanvasRenderer>();
-		EngineHost.Set(fade, "m_duration", 0.3f);
+		EngineHost.Set(fade, "m_fromValue", from);
+		EngineHost.Set(fade, "m_toValue", to);
+		EngineHost.Set(fade, "m_duration", duration);
 		EngineHost.Set(fade, "m_transformList", new List<Transform> { a.transform });
 		fade.gameObject.SetActive(true);
-		EngineHost.Frame(0.1f);
-		Assert.Equal(1f / 3f, a.GetAlpha(), 3);
-		EngineHost.Frames(3, 0.125f);
-		Assert.Equal(1f, a.GetAlpha());
+		return a;
 	}
 
 	[Fact]
-	public void FadeTweenerCapsAlphaAtItsEndGoingDown()
+	public void FadeTweenerCapsAlphaAtItsEndGoingUpOrDown()
 	{
-		PTUIFadeTweener fade = Scene.Inactive<PTUIFadeTweener>("Fade");
-		CanvasRenderer a = new GameObject("A").AddComponent<CanvasRenderer>();
-		EngineHost.Set(fade, "m_fromValue", 1f);
-		EngineHost.Set(fade, "m_toValue", 0.5f);
-		EngineHost.Set(fade, "m_transformList", new List<Transform> { a.transform });
-		fade.gameObject.SetActive(true);
+		CanvasRenderer up = Fade(0f, 1f, 0.3f);
+		EngineHost.Frame(0.1f);
+		Assert.Equal(1f / 3f, up.GetAlpha(), 3);
+		EngineHost.Frames(3, 0.125f);
+		Assert.Equal(1f, up.GetAlpha());
+
+		CanvasRenderer down = Fade(1f, 0.5f, 0.5f);
 		EngineHost.Frames(3, 0.2f);
-		Assert.Equal(0.5f, a.GetAlpha());
+		Assert.Equal(0.5f, down.GetAlpha());
 	}
 
 	[Fact]

@@ -16,7 +16,7 @@ public class VersionNumberTests : TestScene
 	}
 
 	[Fact]
-	public void ComparesAndClassifiesUpdates()
+	public void ComparesClassifiesUpdatesAndEqualsWhateverTheDevFlag()
 	{
 		PTVersionNumber v123 = PTVersionNumber.ConvertFromString("1.2.3.4");
 		PTVersionNumber v124 = PTVersionNumber.ConvertFromString("1.2.4.0");
@@ -29,15 +29,10 @@ public class VersionNumberTests : TestScene
 		Assert.True(PTVersionNumber.IsMinorUpdate(v124, v123));
 		Assert.False(PTVersionNumber.IsMajorUpdate(v124, v123));
 		Assert.False(PTVersionNumber.IsMajorUpdate(v123, v130));
-	}
 
-	[Fact]
-	public void EqualVersionsHashAlikeWhateverTheDevFlag()
-	{
-		PTVersionNumber release = new PTVersionNumber(1, 2, 3, 4);
 		PTVersionNumber dev = new PTVersionNumber(1, 2, 3, 4, true);
-		Assert.True(release.Equals(dev));
-		Assert.Equal(release.GetHashCode(), dev.GetHashCode());
-		Assert.False(release.Equals(null));
+		Assert.True(v123.Equals(dev));
+		Assert.Equal(v123.GetHashCode(), dev.GetHashCode());
+		Assert.False(v123.Equals(null));
 	}
 }
