@@ -61,7 +61,7 @@ public class FrontEndTests : TestScene
 	}
 
 	[Fact]
-	public void NameEntryAfterAResetShowsItsFirstVisitPopupThenKeepsTheNameAndRenamingCanBeCancelled()
+	public void NameEntryAfterAResetShowsItsFirstVisitPopupThenKeepsTheNameAndARenameIsCancelledOrReachesTheServer()
 	{
 		BootFrontEnd();
 		UIScreen_DevMenu devMenu = (UIScreen_DevMenu)PTUIScreenManager.GetInstance().GetCurrentScreen();
@@ -98,16 +98,9 @@ public class FrontEndTests : TestScene
 		Assert.Equal("Home", CurrentScreen());
 		EngineHost.Frame(0.1f);
 		Assert.Contains("Player.KnightName\tSir Test", File.ReadAllText(Path.Combine(Application.persistentDataPath, "savegame.txt")));
-	}
 
-	[Fact]
-	public void ARenameReachesTheServersDisplayName()
-	{
-		BootFrontEnd();
-		EngineHost.Frames(2, 0.1f);
 		UIScreen_EnterName.SetIsRenaming();
 		PTUIScreenManager.ActivateScreen("EnterName", PTUIScreenActivate.Normal, true);
-		UIScreen_EnterName screen = (UIScreen_EnterName)PTUIScreenManager.GetInstance().GetCurrentScreen();
 		screen.transform.Find("NameInput").GetComponent<KnightNameInput>().OnEndEdit("Sir Renamed");
 		screen.AcceptRename();
 		EngineHost.Frames(3, 0.1f);

@@ -85,9 +85,11 @@ public class PeriodicChallengeTests : TestScene
 	}
 
 	[Fact]
-	public void AnEndedChallengePostsItsScoreHearsRankTierAndCountAndCountsTheQuestEvent()
+	public void AnEndedChallengePostsItsScoreHearsRankTierAndCountAndCountsTheQuestEventAndOneWithoutRewardsHasNoTier()
 	{
-		BootWithChallenges(Challenge("daily", 3, TimeSpan.FromHours(1), TimeSpan.FromHours(23), 1));
+		Dictionary<string, object> plain = Challenge("plain", 1, TimeSpan.FromHours(1), TimeSpan.FromHours(23), 1);
+		plain.Remove("rewards");
+		BootWithChallenges(Challenge("daily", 3, TimeSpan.FromHours(1), TimeSpan.FromHours(23), 1), plain);
 		GSServer.Leaderboards["daily.3"] = new Dictionary<string, long> { { "rival-1", 900 }, { "rival-2", 100 }, { "rival-3", 300 } };
 		GameDataPeriodicChallengeBase daily = m_challenges.GetPCByID("daily");
 		ScoreData.GetInstance().AddScore(500);
@@ -99,19 +101,11 @@ public class PeriodicChallengeTests : TestScene
 		Assert.Equal(4, daily.m_totalRanked);
 		Assert.Equal(1, GameData.GetInstance().GetQuestSystem().GetEventCount(EQuestEvent.PeriodicChallenge));
 		Assert.True(daily.WasRecentlyEntered());
-	}
 
-	[Fact]
-	public void AChallengeWithoutRewardsRanksWithNoTier()
-	{
-		Dictionary<string, object> challenge = Challenge("daily", 3, TimeSpan.FromHours(1), TimeSpan.FromHours(23), 1);
-		challenge.Remove("rewards");
-		BootWithChallenges(challenge);
-		GameDataPeriodicChallengeBase daily = m_challenges.GetPCByID("daily");
-		ScoreData.GetInstance().AddScore(500);
-		daily.OnChallengeEnded(true);
-		Assert.Equal(1, daily.m_playerRank);
-		Assert.Equal(-1, daily.GetLBRankTier());
+		GameDataPeriodicChallengeBase withoutRewards = m_challenges.GetPCByID("plain");
+		withoutRewards.OnChallengeEnded(true);
+		Assert.Equal(1, withoutRewards.m_playerRank);
+		Assert.Equal(-1, withoutRewards.GetLBRankTier());
 	}
 
 	[Fact]

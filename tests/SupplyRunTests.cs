@@ -103,12 +103,15 @@ public class SupplyRunTests : TestScene
 	}
 
 	[Fact]
-	public void APaidRunSpendsTheCostGivesARewardAndStepsTheCostUpToTheLast()
+	public void APaidRunWhileTheFreeOneIsNotDueSchedulesOneNoticeSpendsTheCostGivesARewardAndStepsTheCostUp()
 	{
 		BootSupplyRun(false);
 		Player.AddCurrency(100, ECurrencyType.Hard);
 		Player.GetSupplyRunRewardCollected()[4] = true;
 		Enter();
+		PTNotifications.Scheduled notification = Assert.Single(PTNotifications.GetInstance().ScheduledNotifications);
+		Assert.Equal(Player.GetNextFreeSupplyRun(), notification.FireTime);
+		Assert.Equal("A free salvage run is ready.", notification.Message);
 		m_screen.BuyAdditionalSalvage();
 		Assert.Equal(90, Player.GetCurrency(ECurrencyType.Hard));
 		Assert.Equal(2, Claimed());
@@ -164,15 +167,5 @@ public class SupplyRunTests : TestScene
 		Enter();
 		m_screen.BuyAdditionalSalvage();
 		Assert.Equal(shown, GameText.Get(GameData.GetInstance().GetInventory().GetItems().Last().GetName() + "_FULLNAME"));
-	}
-
-	[Fact]
-	public void EnteringWhileTheFreeRunIsNotDueSchedulesOneDeviceNotificationForTheDueTime()
-	{
-		BootSupplyRun(false);
-		Enter();
-		PTNotifications.Scheduled notification = Assert.Single(PTNotifications.GetInstance().ScheduledNotifications);
-		Assert.Equal(Player.GetNextFreeSupplyRun(), notification.FireTime);
-		Assert.Equal("A free salvage run is ready.", notification.Message);
 	}
 }
