@@ -43,7 +43,7 @@ public class CoreGameStateTests : TestScene
 		counter.Count = 5;
 		counter.Name = "tab\there\nand line \\ end";
 		EngineHost.Frame(0.02f);
-		Assert.False(System.IO.File.Exists(System.IO.Path.Combine(Application.persistentDataPath, "savegame.txt")));
+		Assert.False(System.IO.File.Exists(SavePath));
 		GameData.GetInstance().RequestSaveGame();
 		EngineHost.Frame(0.02f);
 

@@ -17,12 +17,7 @@ public class FrontEndTests : TestScene
 	[Fact]
 	public void FrontEndPopupsCollectCratesHandOutRewardsRestoreAndTellOfANewVersionOnce()
 	{
-		string folder = Path.Combine(EngineHost.PersistentDataPath, "s3");
-		Directory.CreateDirectory(Path.Combine(folder, PTServerSettings.AWSBucketName));
-		File.WriteAllText(Path.Combine(folder, PTServerSettings.AWSBucketName, "settings.json"), "{\"LatestVersion\":1010000}");
-		S3.LocalS3Server server = new S3.LocalS3Server();
-		server.Start(folder, PTServerSettings.AWSAccessKeyID, PTServerSettings.AWSSecretAccessKey);
-		server.RouteHosts("s3.amazonaws.com", "timeserver.example");
+		S3.LocalS3Server server = S3Server("{\"LatestVersion\":1010000}", false);
 		PTStoreManager.SetProductForTest("gold_medium_base", "Pouch of Gold", "", 0.99f, "GBP", "£");
 		try
 		{
@@ -97,7 +92,7 @@ public class FrontEndTests : TestScene
 		Assert.Equal("Sir Test", GameData.GetInstance().GetPlayerData().GetKnightName());
 		Assert.Equal("Home", CurrentScreen());
 		EngineHost.Frame(0.1f);
-		Assert.Contains("Player.KnightName\tSir Test", File.ReadAllText(Path.Combine(Application.persistentDataPath, "savegame.txt")));
+		Assert.Contains("Player.KnightName\tSir Test", File.ReadAllText(SavePath));
 
 		UIScreen_EnterName.SetIsRenaming();
 		PTUIScreenManager.ActivateScreen("EnterName", PTUIScreenActivate.Normal, true);
@@ -136,7 +131,7 @@ public class FrontEndTests : TestScene
 		Assert.Equal("Interventions: OFF", Label(menu, "m_interventionsButtonText"));
 		Assert.Equal("Show FPS: ON", Label(menu, "m_showFPSButtonText"));
 		EngineHost.Frame(0.1f);
-		string save = File.ReadAllText(Path.Combine(Application.persistentDataPath, "savegame.txt"));
+		string save = File.ReadAllText(SavePath);
 		Assert.Contains("Debug.InterventionsDisabled\tTrue", save);
 		Assert.Contains("Debug.WargearCheats\tTrue", save);
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Text;
 using GooglePlayGames;
 using UnityEngine;
@@ -108,12 +107,7 @@ public class OnlineTests : TestScene
 	[Fact]
 	public void S3DownloadsPublicAndSignedFilesAndRetriesWithTheServerDate()
 	{
-		string folder = Path.Combine(EngineHost.PersistentDataPath, "s3");
-		Directory.CreateDirectory(Path.Combine(folder, PTServerSettings.AWSBucketName));
-		File.WriteAllText(Path.Combine(folder, PTServerSettings.AWSBucketName, "settings.json"), "{\"reward\":5}");
-		S3.LocalS3Server server = new S3.LocalS3Server();
-		server.Start(folder, PTServerSettings.AWSAccessKeyID, PTServerSettings.AWSSecretAccessKey, true);
-		server.RouteHosts("s3.amazonaws.com", "timeserver.example");
+		S3.LocalS3Server server = S3Server("{\"reward\":5}", true);
 		try
 		{
 			PTS3FileRetriever retriever = new GameObject("S3").AddComponent<PTS3FileRetriever>();

@@ -32,7 +32,7 @@ public class PeriodicChallengeTests : TestScene
 	{
 		GSServer.PeriodicChallenges.AddRange(challenges);
 		Directory.CreateDirectory(Application.persistentDataPath);
-		File.WriteAllText(Path.Combine(Application.persistentDataPath, "savegame.txt"), "Player.Level\t6\ndaily.LastIndexAvailable\t3\ndaily.AttemptCount\t2\ndaily.HardAttemptCount\t1\n");
+		File.WriteAllText(SavePath, "Player.Level\t6\ndaily.LastIndexAvailable\t3\ndaily.AttemptCount\t2\ndaily.HardAttemptCount\t1\n");
 		Boot();
 		EngineHost.Frame(0.1f);
 		m_challenges = GameData.GetInstance().GetPeriodicChallenges();
@@ -135,7 +135,7 @@ public class PeriodicChallengeTests : TestScene
 	{
 		BootWithChallenges(Challenge("daily", 3, TimeSpan.FromHours(1), TimeSpan.FromHours(23), 5));
 		Assert.True(m_challenges.GetPCByID("daily").DoesPlayerMeetRequirements());
-		File.WriteAllText(Path.Combine(Application.persistentDataPath, "savegame.txt"), "Player.Level\t4\n");
+		File.WriteAllText(SavePath, "Player.Level\t4\n");
 		GameData.GetInstance().LoadSaveGame();
 		Assert.False(m_challenges.GetPCByID("daily").DoesPlayerMeetRequirements());
 	}

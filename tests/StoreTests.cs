@@ -209,7 +209,7 @@ public class StoreTests : TestScene
 		Assert.False(offerwall.activeSelf);
 
 		GameData.GetInstance().SaveGameNow();
-		string path = Path.Combine(Application.persistentDataPath, "savegame.txt");
+		string path = SavePath;
 		File.WriteAllText(path, File.ReadAllText(path).Replace("IAP.starter_deal.ExpiryTime\t" + Item("starter_deal").GetExpiryTime().Ticks, "IAP.starter_deal.ExpiryTime\t" + DateTime.UtcNow.AddHours(-1).Ticks));
 		GameData.GetInstance().LoadSaveGame();
 		Assert.True(Item("starter_deal").HasExpired());

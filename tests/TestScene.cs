@@ -49,6 +49,9 @@ public abstract class TestScene
 		new GameObject("[Global]").AddComponent<Global>();
 	}
 
+	/// <summary>The save file.</summary>
+	protected static string SavePath { get { return Path.Combine(Application.persistentDataPath, "savegame.txt"); } }
+
 	/// <summary>The text of the label at path under component.</summary>
 	protected static string Label(Component component, string path)
 	{
@@ -59,6 +62,18 @@ public abstract class TestScene
 	protected static string CurrentScreen()
 	{
 		return PTUIScreenManager.GetInstance().GetCurrentScreen().GetName();
+	}
+
+	/// <summary>The S3 and time-server replacement serving the bucket's settings.json, the game's hosts pointed at it.</summary>
+	protected static S3.LocalS3Server S3Server(string settings, bool isPublic)
+	{
+		string folder = Path.Combine(EngineHost.PersistentDataPath, "s3");
+		Directory.CreateDirectory(Path.Combine(folder, PTServerSettings.AWSBucketName));
+		File.WriteAllText(Path.Combine(folder, PTServerSettings.AWSBucketName, "settings.json"), settings);
+		S3.LocalS3Server server = new S3.LocalS3Server();
+		server.Start(folder, PTServerSettings.AWSAccessKeyID, PTServerSettings.AWSSecretAccessKey, isPublic);
+		server.RouteHosts("s3.amazonaws.com", "timeserver.example");
+		return server;
 	}
 
 	/// <summary>The start's front end (with more screens), run for a frame.</summary>

@@ -43,7 +43,7 @@ public class TutorialTests : TestScene
 		EngineHost.Frames(3, 0.1f);
 		Assert.Contains("Analytics event: tutorialCompleted tutorialName=MeleeTutorial_FD01", m_log);
 		Assert.Equal(1, GameData.GetInstance().GetTutorials().MeleeTutorial_SecondBaseHitShowCount);
-		Assert.Contains("Tutorials.MeleeTutorial_SecondBaseHitShowCount\t1", File.ReadAllText(Path.Combine(Application.persistentDataPath, "savegame.txt")));
+		Assert.Contains("Tutorials.MeleeTutorial_SecondBaseHitShowCount\t1", File.ReadAllText(SavePath));
 
 		GameData.GetInstance().GetTutorials().MeleeTutorial_BaseHitShowCount = 1;
 		tutorial.Show();
