@@ -31,7 +31,7 @@ public class CloudSaveTests : TestScene
 	static void EnterHome()
 	{
 		EngineHost.Frames(5, 0.1f);
-		PTUIScreenManager.ActivateScreen("Home", PTUIScreenActivate.Normal, true);
+		Activate("Home");
 		EngineHost.Frames(3, 0.1f);
 	}
 
@@ -63,14 +63,14 @@ public class CloudSaveTests : TestScene
 		UnityEngine.UI.Button take = dialog.transform.Find(takeCloud ? "TakeCloud" : "TakeLocal").GetComponent<UnityEngine.UI.Button>();
 		take.onClick.Invoke();
 		EngineHost.Frames(2, 0.1f);
-		PTUIDialogManager.GetDefaultDialog().PressButtonB();
+		DefaultDialog.PressButtonB();
 		EngineHost.Frames(2, 0.1f);
 		Assert.True(dialog.IsOpen());
 		take.onClick.Invoke();
 		EngineHost.Frames(2, 0.1f);
 		Assert.False(dialog.IsOpen());
-		Assert.Equal(takeCloud ? "Load the cloud save? Progress on this device will be replaced." : "Keep the progress on this device? The cloud save will not be loaded.", Label(PTUIDialogManager.GetDefaultDialog(), "Message"));
-		PTUIDialogManager.GetDefaultDialog().PressButtonA();
+		Assert.Equal(takeCloud ? "Load the cloud save? Progress on this device will be replaced." : "Keep the progress on this device? The cloud save will not be loaded.", Label(DefaultDialog, "Message"));
+		DefaultDialog.PressButtonA();
 		EngineHost.Frames(3, 0.1f);
 
 		player = GameData.GetInstance().GetPlayerData();

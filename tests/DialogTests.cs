@@ -22,7 +22,7 @@ public class DialogTests : TestScene
 		Assert.True(PTUIDialogManager.IsDialogActiveOrQueued());
 
 		EngineHost.Frame(0.1f);
-		PTUIDefaultDialog dialog = PTUIDialogManager.GetDefaultDialog();
+		PTUIDefaultDialog dialog = DefaultDialog;
 		Assert.True(dialog.IsOpen());
 		Assert.Equal("Update available", Label(dialog, "Title"));
 		Assert.Equal("OK", Label(dialog, "A/ALabel"));

@@ -25,12 +25,12 @@ public class FrontEndTests : TestScene
 			EngineHost.Frames(40, 0.1f);
 			List<GSData> rewards = GSServer.PendingRewards[BackEnd.GetInstance().GetUserID()] = new List<GSData> { new GSObject("Reward").AddString("rewardId", "r1").AddString("currency", "Hard").AddNumber("amount", 30) };
 			global::FrontEnd.GetInstance().GetSupplyDrops().CratesToCollect = 1;
-			PTUIScreenManager.ActivateScreen("Home", PTUIScreenActivate.Normal, true);
+			Activate("Home");
 			EngineHost.Frames(3, 0.1f);
 			Assert.Equal("SupplyDrops", CurrentScreen());
 
 			global::FrontEnd.GetInstance().GetSupplyDrops().CratesToCollect = 0;
-			PTUIScreenManager.ActivateScreen("Home", PTUIScreenActivate.Normal, true);
+			Activate("Home");
 			EngineHost.Frame(0.1f);
 			Assert.Equal(30, GameData.GetInstance().GetPlayerData().GetCurrency(ECurrencyType.Hard));
 			Assert.Empty(rewards);
@@ -41,8 +41,8 @@ public class FrontEndTests : TestScene
 				EngineHost.Frame(0.05f);
 				System.Threading.Thread.Sleep(5);
 			}
-			Assert.Equal("Update available", Label(PTUIDialogManager.GetDefaultDialog(), "Title"));
-			PTUIDialogManager.GetDefaultDialog().PressButtonA();
+			Assert.Equal("Update available", Label(DefaultDialog, "Title"));
+			DefaultDialog.PressButtonA();
 			EngineHost.Frames(60, 0.05f);
 			Assert.False(PTUIDialogManager.IsDialogActiveOrQueued());
 			Assert.False(UIPurchaseHelper.GetInstance().IsRestorePurchasesInProgress());
@@ -59,32 +59,32 @@ public class FrontEndTests : TestScene
 	public void NameEntryAfterAResetShowsItsFirstVisitPopupThenKeepsTheNameAndARenameIsCancelledOrReachesTheServer()
 	{
 		BootFrontEnd();
-		UIScreen_DevMenu devMenu = (UIScreen_DevMenu)PTUIScreenManager.GetInstance().GetCurrentScreen();
-		PTUIScreenManager.ActivateScreen("EnterName", PTUIScreenActivate.Normal, true);
+		UIScreen_DevMenu devMenu = (UIScreen_DevMenu)Shown;
+		Activate("EnterName");
 		EngineHost.Frames(2, 0.1f);
-		PTUIDialogManager.GetDefaultDialog().PressButtonA();
+		DefaultDialog.PressButtonA();
 		EngineHost.Frames(2, 0.1f);
-		PTUIScreenManager.ActivateScreen("DevMenu", PTUIScreenActivate.Normal, true);
+		Activate("DevMenu");
 		EngineHost.Frames(3, 0.1f);
 		devMenu.ResetGameData();
 		EngineHost.Frames(5, 0.1f);
-		UIScreen_EnterName screen = (UIScreen_EnterName)PTUIScreenManager.GetInstance().GetCurrentScreen();
+		UIScreen_EnterName screen = (UIScreen_EnterName)Shown;
 		GameObject hidden = screen.transform.Find("hiddenElements").gameObject;
-		Assert.True(PTUIDialogManager.GetDefaultDialog().IsOpen());
-		Assert.Equal("Welcome, pilot", Label(PTUIDialogManager.GetDefaultDialog(), "Title"));
+		Assert.True(DefaultDialog.IsOpen());
+		Assert.Equal("Welcome, pilot", Label(DefaultDialog, "Title"));
 		Assert.False(hidden.activeSelf);
-		PTUIDialogManager.GetDefaultDialog().PressButtonA();
+		DefaultDialog.PressButtonA();
 		EngineHost.Frames(2, 0.1f);
 		Assert.True(hidden.activeSelf);
 
 		screen.transform.Find("NameInput").GetComponent<KnightNameInput>().OnEndEdit("Sir Test");
-		PTUIScreenManager.ActivateScreen("Home", PTUIScreenActivate.Normal, true);
+		Activate("Home");
 		Assert.True(GameData.GetInstance().GetPlayerData().HasDoneNameEntry());
 		Assert.Contains("Analytics event: nameUpdated knightName=Sir Test", m_log);
 		Assert.Equal(CustomiseScreenMode.NoExit, UIActions.GetInstance().GetCustomiseScreenMode());
 
 		UIScreen_EnterName.SetIsRenaming();
-		PTUIScreenManager.ActivateScreen("EnterName", PTUIScreenActivate.Normal, true);
+		Activate("EnterName");
 		Assert.True(screen.transform.Find("buttonsRename").gameObject.activeSelf);
 		screen.transform.Find("NameInput").GetComponent<KnightNameInput>().OnEndEdit("Sir Oops");
 		screen.CancelRename();
@@ -95,7 +95,7 @@ public class FrontEndTests : TestScene
 		Assert.Contains("Player.KnightName\tSir Test", File.ReadAllText(SavePath));
 
 		UIScreen_EnterName.SetIsRenaming();
-		PTUIScreenManager.ActivateScreen("EnterName", PTUIScreenActivate.Normal, true);
+		Activate("EnterName");
 		screen.transform.Find("NameInput").GetComponent<KnightNameInput>().OnEndEdit("Sir Renamed");
 		screen.AcceptRename();
 		EngineHost.Frames(3, 0.1f);
@@ -107,7 +107,7 @@ public class FrontEndTests : TestScene
 	public void DevMenuFillsItsLabelsAndItsButtonsChangeTheGame()
 	{
 		BootFrontEnd();
-		UIScreen_DevMenu menu = (UIScreen_DevMenu)PTUIScreenManager.GetInstance().GetCurrentScreen();
+		UIScreen_DevMenu menu = (UIScreen_DevMenu)Shown;
 		Assert.Equal("DevMenu", menu.name);
 		Assert.Equal("Auto Loadout: OFF", Label(menu, "m_autoLoadoutButtonText"));
 		Assert.Equal("Perf: High", Label(menu, "m_qualityButton"));
@@ -169,8 +169,8 @@ public class FrontEndTests : TestScene
 	public void DevMissionsListsTheEnabledLevelsAndItsButtonsLeadOn()
 	{
 		BootFrontEnd(Scene.Inactive<UIScreen>("Equipment"));
-		PTUIScreenManager.ActivateScreen("DevMissions", PTUIScreenActivate.Normal, true);
-		UIScreen_DevMissions screen = (UIScreen_DevMissions)PTUIScreenManager.GetInstance().GetCurrentScreen();
+		Activate("DevMissions");
+		UIScreen_DevMissions screen = (UIScreen_DevMissions)Shown;
 		LevelListEntry[] entries = screen.GetComponentsInChildren<LevelListEntry>();
 		Assert.Equal(2, entries.Length);
 		Assert.Equal("M02", entries[1].GetLevel().ID);
@@ -183,7 +183,7 @@ public class FrontEndTests : TestScene
 		screen.EquipmentButtonPressed();
 		EngineHost.Frames(3, 0.1f);
 		Assert.Equal("Equipment", CurrentScreen());
-		((UIScreen)PTUIScreenManager.GetInstance().GetCurrentScreen()).GoToScreen("DevMissions");
+		((UIScreen)Shown).GoToScreen("DevMissions");
 		EngineHost.Frames(3, 0.1f);
 		Assert.Equal(3, screen.GetComponentsInChildren<LevelListEntry>(true).Length);
 		screen.DevMenuButtonPressed();

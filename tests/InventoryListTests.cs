@@ -31,8 +31,8 @@ public class InventoryListTests : TestScene
 		m_weapon = Give("Thermal_Cannon", 20, ItemQuality.Rare);
 		GameData.GetInstance().GetActiveKnightState().EquipItem(m_equipped);
 		UIActions_Missions.GetInstance().SetCurrentMission(1);
-		PTUIScreenManager.ActivateScreen("Equipment", PTUIScreenActivate.Normal, true);
-		m_screen = (UIScreen_Equipment)PTUIScreenManager.GetInstance().GetCurrentScreen();
+		Activate("Equipment");
+		m_screen = (UIScreen_Equipment)Shown;
 		m_list = m_screen.GetComponentInChildren<InventoryItemList>();
 		EngineHost.Frames(2, 0.1f);
 	}
@@ -71,7 +71,7 @@ public class InventoryListTests : TestScene
 		// the viewport holds the first two items; the rest lie below it
 		Assert.True(EntryOf(m_upgradeable).GetWasSeen());
 		Assert.False(EntryOf(m_weapon).GetWasSeen());
-		PTUIScreenManager.ActivateScreen("Home", PTUIScreenActivate.Normal, true);
+		Activate("Home");
 		Assert.False(m_upgradeable.IsNew());
 		Assert.False(m_equipped.IsNew());
 		Assert.True(m_weapon.IsNew());

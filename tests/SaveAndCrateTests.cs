@@ -43,7 +43,7 @@ public class SaveAndCrateTests : TestScene
 	{
 		BootFrontEnd();
 		Data.GetInventory().AddCrate(ItemCrateType.Premium);
-		PTUIScreenManager.ActivateScreen("Home", PTUIScreenActivate.Normal, true);
+		Activate("Home");
 		EngineHost.Frames(5, 0.1f);
 		Assert.Equal("OpenSalvage", CurrentScreen());
 		Assert.Equal(0, Data.GetInventory().GetNumCrates());

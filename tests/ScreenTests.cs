@@ -22,7 +22,7 @@ public class ScreenTests : TestScene
 		UIScreen info = Scene.Inactive<UIScreen_UpdateInfo>("UpdateInfo");
 		Scene.Screens(home, shop, info);
 		EngineHost.Frame(0.1f);
-		Assert.Same(home, PTUIScreenManager.GetInstance().GetCurrentScreen());
+		Assert.Same(home, Shown);
 		Assert.Equal(PTUIScreenState.Active, home.GetState());
 		Assert.False(shop.gameObject.activeSelf);
 		Assert.True(home.IdleOnCurrentScreen);
@@ -40,17 +40,17 @@ public class ScreenTests : TestScene
 
 		PTUIDialogManager.QueueDialog(Scene.Definition("Note", "STR_OK", "STR_OK", "STR_OK", null));
 		Assert.False(shop.IdleOnCurrentScreen);
-		PTUIDialogManager.GetDefaultDialog().Close();
+		DefaultDialog.Close();
 
-		PTUIScreenManager.ActivateScreen("UpdateInfo", PTUIScreenActivate.Normal, true);
+		Activate("UpdateInfo");
 		Assert.Equal(PTUIScreenState.Active, info.GetState());
 		Assert.False(bar.gameObject.activeSelf);
 
 		PTUIScreenManager.GetInstance().SetBackScreen("UpdateInfo", "Home");
 		PTUIScreenManager.GoBackToPreviousScreen(PTUIScreenActivate.Normal, true);
-		Assert.Same(home, PTUIScreenManager.GetInstance().GetCurrentScreen());
+		Assert.Same(home, Shown);
 		PTUIScreenManager.GoBackToPreviousScreen(PTUIScreenActivate.Normal, true);
-		Assert.Same(shop, PTUIScreenManager.GetInstance().GetCurrentScreen());
+		Assert.Same(shop, Shown);
 	}
 
 	[Fact]
@@ -66,24 +66,24 @@ public class ScreenTests : TestScene
 		Scene.Screens(Screen("Home", false), Screen("Shop", true));
 		EngineHost.Frame(0.1f);
 		GameData.GetInstance().InterventionsDisabled = true;
-		PTUIScreenManager.ActivateScreen("Shop", PTUIScreenActivate.Normal, true);
+		Activate("Shop");
 		Assert.False(PTUIDialogManager.IsDialogActiveOrQueued());
 
-		PTUIScreenManager.ActivateScreen("Home", PTUIScreenActivate.Normal, true);
+		Activate("Home");
 		GameData.GetInstance().InterventionsDisabled = false;
-		PTUIScreenManager.ActivateScreen("Shop", PTUIScreenActivate.Normal, true);
+		Activate("Shop");
 		Assert.True(PTUIDialogManager.IsDialogQueued());
 		Assert.Contains("Analytics event: intervention interventionID=FirstShopVisit", log);
 		EngineHost.Frame(0.1f);
-		Assert.Equal("The shop", Label(PTUIDialogManager.GetDefaultDialog(), "Title"));
-		PTUIDialogManager.GetDefaultDialog().PressButtonA();
+		Assert.Equal("The shop", Label(DefaultDialog, "Title"));
+		DefaultDialog.PressButtonA();
 		EngineHost.Frame(0.1f);
 		PTUIIIntervention shopVisit = PTInterventionSystem.GetInterventionData().GetIntervention(0);
 		Assert.False(shopVisit.IsCompleted());
 
-		PTUIScreenManager.ActivateScreen("Home", PTUIScreenActivate.Normal, true);
+		Activate("Home");
 		Assert.True(shopVisit.IsCompleted());
-		PTUIScreenManager.ActivateScreen("Shop", PTUIScreenActivate.Normal, true);
+		Activate("Shop");
 		Assert.False(PTUIDialogManager.IsDialogQueued());
 		Application.logMessageReceived -= listen;
 	}

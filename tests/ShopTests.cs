@@ -6,7 +6,7 @@ public class ShopTests : TestScene
 {
 	static UIShopPanel[] Listed()
 	{
-		return PTUIScreenManager.GetInstance().GetCurrentScreen().GetComponentsInChildren<UIShopPanel>();
+		return Shown.GetComponentsInChildren<UIShopPanel>();
 	}
 
 	static string[] ListedIDs()
@@ -17,7 +17,7 @@ public class ShopTests : TestScene
 	static UIShopPanel[] Enter(FB_IAPItem.IAPType filter)
 	{
 		UIScreen_ShopPackDetails.SetFilter(filter);
-		PTUIScreenManager.ActivateScreen("ShopPackDetails", PTUIScreenActivate.Normal, true);
+		Activate("ShopPackDetails");
 		return Listed();
 	}
 
@@ -38,7 +38,7 @@ public class ShopTests : TestScene
 		EngineHost.Frames(25, 0.1f);
 		Assert.Equal(50, player.GetCurrency(ECurrencyType.Hard));
 		Assert.Equal(40000, player.GetCurrency(ECurrencyType.Soft));
-		Assert.Equal("You bought Crate of Ore!", Label(PTUIDialogManager.GetDefaultDialog(), "Message"));
+		Assert.Equal("You bought Crate of Ore!", Label(DefaultDialog, "Message"));
 
 		PTStoreManager.SetProductForTest("gold_medium_base", "Pouch of Gold", "", 0.99f, "GBP", "£");
 		PTIAPs.GetInstance().RequestStoreData();
@@ -57,11 +57,11 @@ public class ShopTests : TestScene
 	{
 		PTStoreManager.SetProductForTest("starter_deal", "Starter Deal", "", 4.99f, "GBP", "£");
 		BootFrontEnd();
-		PTUIScreenManager.ActivateScreen("Home", PTUIScreenActivate.Normal, true);
+		Activate("Home");
 		UIActions.GetInstance().GoToShopValuePacks();
 		EngineHost.Frames(4, 0.1f);
 		Assert.Equal("Shop", CurrentScreen());
-		PTUIDefaultDialog intro = PTUIDialogManager.GetDefaultDialog();
+		PTUIDefaultDialog intro = DefaultDialog;
 		Assert.True(intro.IsOpen());
 		Assert.Equal("The shop", Label(intro, "Title"));
 		intro.PressButtonA();
@@ -76,7 +76,7 @@ public class ShopTests : TestScene
 		details.Close();
 		EngineHost.Frame(0.1f);
 
-		PTUIScreenManager.ActivateScreen("Home", PTUIScreenActivate.Normal, true);
+		Activate("Home");
 		UIActions.GetInstance().GoToShopValuePacks();
 		EngineHost.Frames(4, 0.1f);
 		Assert.Equal("Shop", CurrentScreen());

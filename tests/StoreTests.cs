@@ -22,7 +22,7 @@ public class StoreTests : TestScene
 
 	static string DialogMessage()
 	{
-		return Label(PTUIDialogManager.GetDefaultDialog(), "Message");
+		return Label(DefaultDialog, "Message");
 	}
 
 	static string UtcIn(double minutes)
@@ -71,7 +71,7 @@ public class StoreTests : TestScene
 		EngineHost.Frames(3, 0.1f);
 		Assert.Equal("Couldn't connect to the store.", DialogMessage());
 		Assert.Equal(0, player.GetCurrency(ECurrencyType.Hard));
-		PTUIDialogManager.GetDefaultDialog().PressButtonB();
+		DefaultDialog.PressButtonB();
 
 		PTStoreManager.SetProductForTest("gold_medium_base", "Pouch of Gold", "A little gold.", 0.99f, "GBP", "£");
 		EngineHost.Frames(40, 0.1f);
@@ -82,7 +82,7 @@ public class StoreTests : TestScene
 		Assert.Equal(250, player.GetCurrency(ECurrencyType.Hard));
 		Assert.Equal(1, player.GetVIPTokens());
 		Assert.True(PTIAPs.GetInstance().APurchaseHasBeenMade());
-		PTUIDialogManager.GetDefaultDialog().PressButtonB();
+		DefaultDialog.PressButtonB();
 
 		UIActions.GetInstance().ShopPurchase(Item("gold_medium"));
 		EngineHost.Frames(40, 0.1f);
@@ -198,7 +198,7 @@ public class StoreTests : TestScene
 		PTStoreManager.SetProductForTest("starter_deal_full", "Starter Deal", "", 9.99f, "GBP", "£");
 		BootFrontEnd();
 		EngineHost.Frame(0.1f);
-		PTUIScreenManager.ActivateScreen("Home", PTUIScreenActivate.Normal, true);
+		Activate("Home");
 		UISpecialOfferPanel offer = GameObject.Find("SpecialOffer").GetComponent<UISpecialOfferPanel>();
 		UIShopPanel deal = offer.transform.Find("DealPanel").GetComponent<UIShopPanel>(), currency = offer.transform.Find("CurrencyPanel").GetComponent<UIShopPanel>();
 		GameObject offerwall = offer.transform.Find("offerwallAdButton").gameObject;

@@ -19,9 +19,9 @@ public class SupplyRunTests : TestScene
 
 	void Enter()
 	{
-		PTUIScreenManager.ActivateScreen("SupplyRun", PTUIScreenActivate.Normal, true);
+		Activate("SupplyRun");
 		EngineHost.Frame(0.1f);
-		m_screen = (UIScreen_SupplyRun)PTUIScreenManager.GetInstance().GetCurrentScreen();
+		m_screen = (UIScreen_SupplyRun)Shown;
 	}
 
 	string Text(string path)

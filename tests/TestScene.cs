@@ -58,11 +58,22 @@ public abstract class TestScene
 		return component.transform.Find(path).GetComponent<PTTextMeshPro>().text;
 	}
 
-	/// <summary>The name of the screen shown.</summary>
+	/// <summary>Goes to the named screen at once.</summary>
+	protected static void Activate(string screen)
+	{
+		PTUIScreenManager.ActivateScreen(screen, PTUIScreenActivate.Normal, true);
+	}
+
+	/// <summary>The screen shown, and its name.</summary>
+	protected static PTUIScreen Shown { get { return PTUIScreenManager.GetInstance().GetCurrentScreen(); } }
+
 	protected static string CurrentScreen()
 	{
-		return PTUIScreenManager.GetInstance().GetCurrentScreen().GetName();
+		return Shown.GetName();
 	}
+
+	/// <summary>The dialog manager's default dialog.</summary>
+	protected static PTUIDefaultDialog DefaultDialog { get { return PTUIDialogManager.GetDefaultDialog(); } }
 
 	/// <summary>The S3 and time-server replacement serving the bucket's settings.json, the game's hosts pointed at it.</summary>
 	protected static S3.LocalS3Server S3Server(string settings, bool isPublic)

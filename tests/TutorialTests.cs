@@ -283,7 +283,7 @@ public class WeaponTutorialScreenTests : TestScene
 		Scene.Screens(Scene.Inactive<UIScreen>("Home"), screen);
 		EngineHost.Frame(0.1f);
 
-		PTUIScreenManager.ActivateScreen("TutorialWeapon", PTUIScreenActivate.Normal, true);
+		Activate("TutorialWeapon");
 		Assert.True(fingers.activeSelf && frame.activeSelf && infoTexts[0].activeSelf && !infoTexts[1].activeSelf);
 		Assert.NotNull(t.Find("Knight").GetComponent<UnityEngine.UI.RawImage>().texture);
 		Assert.True(anim.isPlaying);
@@ -306,7 +306,7 @@ public class WeaponTutorialScreenTests : TestScene
 		screen.HideFingers();
 		Assert.False(fingers.activeSelf);
 
-		PTUIScreenManager.ActivateScreen("Home", PTUIScreenActivate.Normal, true);
+		Activate("Home");
 		EngineHost.Frames(5, 0.1f);
 		Assert.False(background.gameObject.activeSelf);
 	}
