@@ -14,20 +14,10 @@ public class FrontEndTests : TestScene
 		Application.logMessageReceived += (text, stack, type) => m_log.Add(text);
 	}
 
-	static string Label(Component screen, string field)
-	{
-		return screen.transform.Find(field).GetComponent<TMPro.TextMeshProUGUI>().text;
-	}
-
 	[Fact]
 	public void FrontEndPopupsCollectCratesHandOutRewardsRestoreAndTellOfANewVersionOnce()
 	{
-		string folder = Path.Combine(EngineHost.PersistentDataPath, "s3");
-		Directory.CreateDirectory(Path.Combine(folder, PTServerSettings.AWSBucketName));
-		File.WriteAllText(Path.Combine(folder, PTServerSettings.AWSBucketName, "settings.json"), "{\"LatestVersion\":1010000}");
-		S3.LocalS3Server server = new S3.LocalS3Server();
-		server.Start(folder, PTServerSettings.AWSAccessKeyID, PTServerSettings.AWSSecretAccessKey);
-		server.RouteHosts("s3.amazonaws.com", "timeserver.example");
+		S3.LocalS3Server server = S3Server("{\"LatestVersion\":1010000}", false);
 		PTStoreManager.SetProductForTest("gold_medium_base", "Pouch of Gold", "", 0.99f, "GBP", "£");
 		try
 		{
@@ -35,12 +25,12 @@ public class FrontEndTests : TestScene
 			EngineHost.Frames(40, 0.1f);
 			List<GSData> rewards = GSServer.PendingRewards[BackEnd.GetInstance().GetUserID()] = new List<GSData> { new GSObject("Reward").AddString("rewardId", "r1").AddString("currency", "Hard").AddNumber("amount", 30) };
 			global::FrontEnd.GetInstance().GetSupplyDrops().CratesToCollect = 1;
-			PTUIScreenManager.ActivateScreen("Home", PTUIScreenActivate.Normal, true);
+			Activate("Home");
 			EngineHost.Frames(3, 0.1f);
-			Assert.Equal("SupplyDrops", PTUIScreenManager.GetInstance().GetCurrentScreen().GetName());
+			Assert.Equal("SupplyDrops", CurrentScreen());
 
 			global::FrontEnd.GetInstance().GetSupplyDrops().CratesToCollect = 0;
-			PTUIScreenManager.ActivateScreen("Home", PTUIScreenActivate.Normal, true);
+			Activate("Home");
 			EngineHost.Frame(0.1f);
 			Assert.Equal(30, GameData.GetInstance().GetPlayerData().GetCurrency(ECurrencyType.Hard));
 			Assert.Empty(rewards);
@@ -51,8 +41,8 @@ public class FrontEndTests : TestScene
 				EngineHost.Frame(0.05f);
 				System.Threading.Thread.Sleep(5);
 			}
-			Assert.Equal("Update available", PTUIDialogManager.GetDefaultDialog().transform.Find("Title").GetComponent<PTTextMeshPro>().text);
-			PTUIDialogManager.GetDefaultDialog().PressButtonA();
+			Assert.Equal("Update available", Label(DefaultDialog, "Title"));
+			DefaultDialog.PressButtonA();
 			EngineHost.Frames(60, 0.05f);
 			Assert.False(PTUIDialogManager.IsDialogActiveOrQueued());
 			Assert.False(UIPurchaseHelper.GetInstance().IsRestorePurchasesInProgress());
@@ -66,57 +56,50 @@ public class FrontEndTests : TestScene
 	}
 
 	[Fact]
-	public void NameEntryAfterAResetShowsItsFirstVisitPopupThenKeepsTheNameAndRenamingCanBeCancelled()
+	public void NameEntryAfterAResetShowsItsFirstVisitPopupThenKeepsTheNameAndARenameIsCancelledOrReachesTheServer()
 	{
 		BootFrontEnd();
-		UIScreen_DevMenu devMenu = (UIScreen_DevMenu)PTUIScreenManager.GetInstance().GetCurrentScreen();
-		PTUIScreenManager.ActivateScreen("EnterName", PTUIScreenActivate.Normal, true);
+		UIScreen_DevMenu devMenu = (UIScreen_DevMenu)Shown;
+		Activate("EnterName");
 		EngineHost.Frames(2, 0.1f);
-		PTUIDialogManager.GetDefaultDialog().PressButtonA();
+		DefaultDialog.PressButtonA();
 		EngineHost.Frames(2, 0.1f);
-		PTUIScreenManager.ActivateScreen("DevMenu", PTUIScreenActivate.Normal, true);
+		Activate("DevMenu");
 		EngineHost.Frames(3, 0.1f);
 		devMenu.ResetGameData();
 		EngineHost.Frames(5, 0.1f);
-		UIScreen_EnterName screen = (UIScreen_EnterName)PTUIScreenManager.GetInstance().GetCurrentScreen();
+		UIScreen_EnterName screen = (UIScreen_EnterName)Shown;
 		GameObject hidden = screen.transform.Find("hiddenElements").gameObject;
-		Assert.True(PTUIDialogManager.GetDefaultDialog().IsOpen());
-		Assert.Equal("Welcome, pilot", PTUIDialogManager.GetDefaultDialog().transform.Find("Title").GetComponent<PTTextMeshPro>().text);
+		Assert.True(DefaultDialog.IsOpen());
+		Assert.Equal("Welcome, pilot", Label(DefaultDialog, "Title"));
 		Assert.False(hidden.activeSelf);
-		PTUIDialogManager.GetDefaultDialog().PressButtonA();
+		DefaultDialog.PressButtonA();
 		EngineHost.Frames(2, 0.1f);
 		Assert.True(hidden.activeSelf);
 
 		screen.transform.Find("NameInput").GetComponent<KnightNameInput>().OnEndEdit("Sir Test");
-		PTUIScreenManager.ActivateScreen("Home", PTUIScreenActivate.Normal, true);
+		Activate("Home");
 		Assert.True(GameData.GetInstance().GetPlayerData().HasDoneNameEntry());
 		Assert.Contains("Analytics event: nameUpdated knightName=Sir Test", m_log);
 		Assert.Equal(CustomiseScreenMode.NoExit, UIActions.GetInstance().GetCustomiseScreenMode());
 
 		UIScreen_EnterName.SetIsRenaming();
-		PTUIScreenManager.ActivateScreen("EnterName", PTUIScreenActivate.Normal, true);
+		Activate("EnterName");
 		Assert.True(screen.transform.Find("buttonsRename").gameObject.activeSelf);
 		screen.transform.Find("NameInput").GetComponent<KnightNameInput>().OnEndEdit("Sir Oops");
 		screen.CancelRename();
 		EngineHost.Frames(3, 0.1f);
 		Assert.Equal("Sir Test", GameData.GetInstance().GetPlayerData().GetKnightName());
-		Assert.Equal("Home", PTUIScreenManager.GetInstance().GetCurrentScreen().GetName());
+		Assert.Equal("Home", CurrentScreen());
 		EngineHost.Frame(0.1f);
-		Assert.Contains("Player.KnightName\tSir Test", File.ReadAllText(Path.Combine(Application.persistentDataPath, "savegame.txt")));
-	}
+		Assert.Contains("Player.KnightName\tSir Test", File.ReadAllText(SavePath));
 
-	[Fact]
-	public void ARenameReachesTheServersDisplayName()
-	{
-		BootFrontEnd();
-		EngineHost.Frames(2, 0.1f);
 		UIScreen_EnterName.SetIsRenaming();
-		PTUIScreenManager.ActivateScreen("EnterName", PTUIScreenActivate.Normal, true);
-		UIScreen_EnterName screen = (UIScreen_EnterName)PTUIScreenManager.GetInstance().GetCurrentScreen();
+		Activate("EnterName");
 		screen.transform.Find("NameInput").GetComponent<KnightNameInput>().OnEndEdit("Sir Renamed");
 		screen.AcceptRename();
 		EngineHost.Frames(3, 0.1f);
-		Assert.NotEqual("EnterName", PTUIScreenManager.GetInstance().GetCurrentScreen().GetName());
+		Assert.NotEqual("EnterName", CurrentScreen());
 		Assert.Equal("Sir Renamed", GSServer.DisplayNames[BackEnd.GetInstance().GetUserID()]);
 	}
 
@@ -124,7 +107,7 @@ public class FrontEndTests : TestScene
 	public void DevMenuFillsItsLabelsAndItsButtonsChangeTheGame()
 	{
 		BootFrontEnd();
-		UIScreen_DevMenu menu = (UIScreen_DevMenu)PTUIScreenManager.GetInstance().GetCurrentScreen();
+		UIScreen_DevMenu menu = (UIScreen_DevMenu)Shown;
 		Assert.Equal("DevMenu", menu.name);
 		Assert.Equal("Auto Loadout: OFF", Label(menu, "m_autoLoadoutButtonText"));
 		Assert.Equal("Perf: High", Label(menu, "m_qualityButton"));
@@ -148,7 +131,7 @@ public class FrontEndTests : TestScene
 		Assert.Equal("Interventions: OFF", Label(menu, "m_interventionsButtonText"));
 		Assert.Equal("Show FPS: ON", Label(menu, "m_showFPSButtonText"));
 		EngineHost.Frame(0.1f);
-		string save = File.ReadAllText(Path.Combine(Application.persistentDataPath, "savegame.txt"));
+		string save = File.ReadAllText(SavePath);
 		Assert.Contains("Debug.InterventionsDisabled\tTrue", save);
 		Assert.Contains("Debug.WargearCheats\tTrue", save);
 
@@ -179,19 +162,19 @@ public class FrontEndTests : TestScene
 		Assert.False(data.InterventionsDisabled);
 		Assert.False(data.GetLevelByID("M02").GetUnlocked());
 		Assert.True(data.GetLevelByID("M01").GetUnlocked());
-		Assert.Equal("EnterName", PTUIScreenManager.GetInstance().GetCurrentScreen().GetName());
+		Assert.Equal("EnterName", CurrentScreen());
 	}
 
 	[Fact]
 	public void DevMissionsListsTheEnabledLevelsAndItsButtonsLeadOn()
 	{
 		BootFrontEnd(Scene.Inactive<UIScreen>("Equipment"));
-		PTUIScreenManager.ActivateScreen("DevMissions", PTUIScreenActivate.Normal, true);
-		UIScreen_DevMissions screen = (UIScreen_DevMissions)PTUIScreenManager.GetInstance().GetCurrentScreen();
+		Activate("DevMissions");
+		UIScreen_DevMissions screen = (UIScreen_DevMissions)Shown;
 		LevelListEntry[] entries = screen.GetComponentsInChildren<LevelListEntry>();
 		Assert.Equal(2, entries.Length);
 		Assert.Equal("M02", entries[1].GetLevel().ID);
-		Assert.Equal("The Refinery", entries[1].transform.Find("m_nameText").GetComponent<PTTextMeshPro>().text);
+		Assert.Equal("The Refinery", Label(entries[1], "m_nameText"));
 		Assert.Equal("Default", global::FrontEnd.GetInstance().GetCameraShot());
 		entries[1].Pressed();
 		Assert.Equal(1, UIActions_Missions.GetInstance().GetCurrentMission());
@@ -199,12 +182,21 @@ public class FrontEndTests : TestScene
 
 		screen.EquipmentButtonPressed();
 		EngineHost.Frames(3, 0.1f);
-		Assert.Equal("Equipment", PTUIScreenManager.GetInstance().GetCurrentScreen().GetName());
-		((UIScreen)PTUIScreenManager.GetInstance().GetCurrentScreen()).GoToScreen("DevMissions");
+		Assert.Equal("Equipment", CurrentScreen());
+		((UIScreen)Shown).GoToScreen("DevMissions");
 		EngineHost.Frames(3, 0.1f);
 		Assert.Equal(3, screen.GetComponentsInChildren<LevelListEntry>(true).Length);
 		screen.DevMenuButtonPressed();
 		EngineHost.Frames(3, 0.1f);
-		Assert.Equal("DevMenu", PTUIScreenManager.GetInstance().GetCurrentScreen().GetName());
+		Assert.Equal("DevMenu", CurrentScreen());
+	}
+
+	[Fact]
+	public void TheFrontEndStartsItsDefaultMusic()
+	{
+		BootFrontEnd();
+		EngineHost.Frames(19, 0.1f);
+		Assert.True(PTMusic.GetInstance().IsMusicPlaying());
+		Assert.Equal("Front End", PTMusic.GetInstance().GetCurrentClipMusicID());
 	}
 }

@@ -32,7 +32,7 @@ public class PeriodicChallengeTests : TestScene
 	{
 		GSServer.PeriodicChallenges.AddRange(challenges);
 		Directory.CreateDirectory(Application.persistentDataPath);
-		File.WriteAllText(Path.Combine(Application.persistentDataPath, "savegame.txt"), "Player.Level\t6\ndaily.LastIndexAvailable\t3\ndaily.AttemptCount\t2\ndaily.HardAttemptCount\t1\n");
+		File.WriteAllText(SavePath, "Player.Level\t6\ndaily.LastIndexAvailable\t3\ndaily.AttemptCount\t2\ndaily.HardAttemptCount\t1\n");
 		Boot();
 		EngineHost.Frame(0.1f);
 		m_challenges = GameData.GetInstance().GetPeriodicChallenges();
@@ -55,11 +55,10 @@ public class PeriodicChallengeTests : TestScene
 	[Fact]
 	public void EntryNeedsTheDatesAndLevelAndEachAttemptIsPaidByTheNextCostOrAnAdvertUntilCostsReset()
 	{
-		BootWithChallenges(Challenge("daily", 3, TimeSpan.FromHours(1), TimeSpan.FromHours(23), 1), Challenge("ended", 1, TimeSpan.FromDays(1), TimeSpan.FromHours(-1), 1), Challenge("veteran", 1, TimeSpan.FromHours(1), TimeSpan.FromHours(23), 10));
+		BootWithChallenges(Challenge("daily", 3, TimeSpan.FromHours(1), TimeSpan.FromHours(23), 1), Challenge("ended", 1, TimeSpan.FromDays(1), TimeSpan.FromHours(-1), 1));
 		GameDataPeriodicChallengeBase daily = m_challenges.GetPCByID("daily");
 		Assert.True(daily.IsChallengeEnterable() && daily.DoesPlayerMeetRequirements());
 		Assert.False(m_challenges.GetPCByID("ended").IsChallengeEnterable());
-		Assert.False(m_challenges.GetPCByID("veteran").DoesPlayerMeetRequirements());
 
 		GameDataPlayer player = GameData.GetInstance().GetPlayerData();
 		player.AddCurrency(100, ECurrencyType.Hard);
@@ -86,9 +85,11 @@ public class PeriodicChallengeTests : TestScene
 	}
 
 	[Fact]
-	public void AnEndedChallengePostsItsScoreHearsRankTierAndCountAndCountsTheQuestEvent()
+	public void AnEndedChallengePostsItsScoreHearsRankTierAndCountAndCountsTheQuestEventAndOneWithoutRewardsHasNoTier()
 	{
-		BootWithChallenges(Challenge("daily", 3, TimeSpan.FromHours(1), TimeSpan.FromHours(23), 1));
+		Dictionary<string, object> plain = Challenge("plain", 1, TimeSpan.FromHours(1), TimeSpan.FromHours(23), 1);
+		plain.Remove("rewards");
+		BootWithChallenges(Challenge("daily", 3, TimeSpan.FromHours(1), TimeSpan.FromHours(23), 1), plain);
 		GSServer.Leaderboards["daily.3"] = new Dictionary<string, long> { { "rival-1", 900 }, { "rival-2", 100 }, { "rival-3", 300 } };
 		GameDataPeriodicChallengeBase daily = m_challenges.GetPCByID("daily");
 		ScoreData.GetInstance().AddScore(500);
@@ -100,19 +101,11 @@ public class PeriodicChallengeTests : TestScene
 		Assert.Equal(4, daily.m_totalRanked);
 		Assert.Equal(1, GameData.GetInstance().GetQuestSystem().GetEventCount(EQuestEvent.PeriodicChallenge));
 		Assert.True(daily.WasRecentlyEntered());
-	}
 
-	[Fact]
-	public void AChallengeWithoutRewardsRanksWithNoTier()
-	{
-		Dictionary<string, object> challenge = Challenge("daily", 3, TimeSpan.FromHours(1), TimeSpan.FromHours(23), 1);
-		challenge.Remove("rewards");
-		BootWithChallenges(challenge);
-		GameDataPeriodicChallengeBase daily = m_challenges.GetPCByID("daily");
-		ScoreData.GetInstance().AddScore(500);
-		daily.OnChallengeEnded(true);
-		Assert.Equal(1, daily.m_playerRank);
-		Assert.Equal(-1, daily.GetLBRankTier());
+		GameDataPeriodicChallengeBase withoutRewards = m_challenges.GetPCByID("plain");
+		withoutRewards.OnChallengeEnded(true);
+		Assert.Equal(1, withoutRewards.m_playerRank);
+		Assert.Equal(-1, withoutRewards.GetLBRankTier());
 	}
 
 	[Fact]
@@ -142,7 +135,7 @@ public class PeriodicChallengeTests : TestScene
 	{
 		BootWithChallenges(Challenge("daily", 3, TimeSpan.FromHours(1), TimeSpan.FromHours(23), 5));
 		Assert.True(m_challenges.GetPCByID("daily").DoesPlayerMeetRequirements());
-		File.WriteAllText(Path.Combine(Application.persistentDataPath, "savegame.txt"), "Player.Level\t4\n");
+		File.WriteAllText(SavePath, "Player.Level\t4\n");
 		GameData.GetInstance().LoadSaveGame();
 		Assert.False(m_challenges.GetPCByID("daily").DoesPlayerMeetRequirements());
 	}

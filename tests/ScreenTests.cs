@@ -22,7 +22,7 @@ public class ScreenTests : TestScene
 		UIScreen info = Scene.Inactive<UIScreen_UpdateInfo>("UpdateInfo");
 		Scene.Screens(home, shop, info);
 		EngineHost.Frame(0.1f);
-		Assert.Same(home, PTUIScreenManager.GetInstance().GetCurrentScreen());
+		Assert.Same(home, Shown);
 		Assert.Equal(PTUIScreenState.Active, home.GetState());
 		Assert.False(shop.gameObject.activeSelf);
 		Assert.True(home.IdleOnCurrentScreen);
@@ -40,63 +40,51 @@ public class ScreenTests : TestScene
 
 		PTUIDialogManager.QueueDialog(Scene.Definition("Note", "STR_OK", "STR_OK", "STR_OK", null));
 		Assert.False(shop.IdleOnCurrentScreen);
-		PTUIDialogManager.GetDefaultDialog().Close();
+		DefaultDialog.Close();
 
-		PTUIScreenManager.ActivateScreen("UpdateInfo", PTUIScreenActivate.Normal, true);
+		Activate("UpdateInfo");
 		Assert.Equal(PTUIScreenState.Active, info.GetState());
 		Assert.False(bar.gameObject.activeSelf);
 
 		PTUIScreenManager.GetInstance().SetBackScreen("UpdateInfo", "Home");
 		PTUIScreenManager.GoBackToPreviousScreen(PTUIScreenActivate.Normal, true);
-		Assert.Same(home, PTUIScreenManager.GetInstance().GetCurrentScreen());
+		Assert.Same(home, Shown);
 		PTUIScreenManager.GoBackToPreviousScreen(PTUIScreenActivate.Normal, true);
-		Assert.Same(shop, PTUIScreenManager.GetInstance().GetCurrentScreen());
+		Assert.Same(shop, Shown);
 	}
 
 	[Fact]
-	public void ScreenEntryRunsTheMatchingInterventionUntilItsCompletionPoint()
+	public void ScreenEntryRunsTheMatchingInterventionUntilItsCompletionPointUnlessInterventionsAreDisabled()
 	{
 		new GameObject("[PTAudio]").AddComponent<PTAudio>();
 		new GameObject("CurrencyBar").AddComponent<UICurrencyBar>();
 		Boot();
-		PTUIDialogDefinition intro = Scene.Definition("ShopIntro", "STR_TUT_SHOP_TITLE", "STR_TUT_SHOP_MESSAGE", "STR_OK", null);
-		Scene.Dialogs(intro);
+		Scene.Dialogs();
 		List<string> log = new List<string>();
 		Application.LogCallback listen = (text, stack, type) => log.Add(text);
 		Application.logMessageReceived += listen;
-		UIScreen home = Screen("Home", false);
-		Scene.Screens(home, Screen("Shop", true));
+		Scene.Screens(Screen("Home", false), Screen("Shop", true));
 		EngineHost.Frame(0.1f);
+		GameData.GetInstance().InterventionsDisabled = true;
+		Activate("Shop");
 		Assert.False(PTUIDialogManager.IsDialogActiveOrQueued());
 
-		PTUIScreenManager.ActivateScreen("Shop", PTUIScreenActivate.Normal, true);
+		Activate("Home");
+		GameData.GetInstance().InterventionsDisabled = false;
+		Activate("Shop");
 		Assert.True(PTUIDialogManager.IsDialogQueued());
 		Assert.Contains("Analytics event: intervention interventionID=FirstShopVisit", log);
 		EngineHost.Frame(0.1f);
-		Assert.Equal("The shop", PTUIDialogManager.GetDefaultDialog().transform.Find("Title").GetComponent<PTTextMeshPro>().text);
-		PTUIDialogManager.GetDefaultDialog().PressButtonA();
+		Assert.Equal("The shop", Label(DefaultDialog, "Title"));
+		DefaultDialog.PressButtonA();
 		EngineHost.Frame(0.1f);
 		PTUIIIntervention shopVisit = PTInterventionSystem.GetInterventionData().GetIntervention(0);
 		Assert.False(shopVisit.IsCompleted());
 
-		PTUIScreenManager.ActivateScreen("Home", PTUIScreenActivate.Normal, true);
+		Activate("Home");
 		Assert.True(shopVisit.IsCompleted());
-		PTUIScreenManager.ActivateScreen("Shop", PTUIScreenActivate.Normal, true);
+		Activate("Shop");
 		Assert.False(PTUIDialogManager.IsDialogQueued());
 		Application.logMessageReceived -= listen;
-	}
-
-	[Fact]
-	public void NoInterventionTriggersWhileInterventionsAreDisabled()
-	{
-		new GameObject("[PTAudio]").AddComponent<PTAudio>();
-		new GameObject("CurrencyBar").AddComponent<UICurrencyBar>();
-		Boot();
-		Scene.Dialogs(Scene.Definition("ShopIntro", "STR_TUT_SHOP_TITLE", "STR_TUT_SHOP_MESSAGE", "STR_OK", null));
-		Scene.Screens(Screen("Home", false), Screen("Shop", true));
-		EngineHost.Frame(0.1f);
-		GameData.GetInstance().InterventionsDisabled = true;
-		PTUIScreenManager.ActivateScreen("Shop", PTUIScreenActivate.Normal, true);
-		Assert.False(PTUIDialogManager.IsDialogActiveOrQueued());
 	}
 }

@@ -19,14 +19,14 @@ public class SupplyRunTests : TestScene
 
 	void Enter()
 	{
-		PTUIScreenManager.ActivateScreen("SupplyRun", PTUIScreenActivate.Normal, true);
+		Activate("SupplyRun");
 		EngineHost.Frame(0.1f);
-		m_screen = (UIScreen_SupplyRun)PTUIScreenManager.GetInstance().GetCurrentScreen();
+		m_screen = (UIScreen_SupplyRun)Shown;
 	}
 
 	string Text(string path)
 	{
-		return m_screen.transform.Find(path).GetComponent<TMPro.TextMeshProUGUI>().text;
+		return Label(m_screen, path);
 	}
 
 	bool Interactable(string button)
@@ -95,20 +95,23 @@ public class SupplyRunTests : TestScene
 		Transform locator = m_screen.transform.Find("Map/Locator" + id);
 		Assert.True(locator.gameObject.activeSelf);
 		Assert.Equal(GameText.Get("STR_SUPPLY_RUN_DROPSITE" + (id + 1)), locator.Find("m_titleText").GetComponent<TMPro.TextMeshProUGUI>().text);
-		Assert.Equal("SupplyRun", PTUIScreenManager.GetInstance().GetCurrentScreen().GetName());
+		Assert.Equal("SupplyRun", CurrentScreen());
 
 		EngineHost.Frames(30, 0.1f);
-		Assert.Equal("OpenSalvage", PTUIScreenManager.GetInstance().GetCurrentScreen().GetName());
+		Assert.Equal("OpenSalvage", CurrentScreen());
 		Assert.True(UIScreen_SupplyRun.RunningSequence());
 	}
 
 	[Fact]
-	public void APaidRunSpendsTheCostGivesARewardAndStepsTheCostUpToTheLast()
+	public void APaidRunWhileTheFreeOneIsNotDueSchedulesOneNoticeSpendsTheCostGivesARewardAndStepsTheCostUp()
 	{
 		BootSupplyRun(false);
 		Player.AddCurrency(100, ECurrencyType.Hard);
 		Player.GetSupplyRunRewardCollected()[4] = true;
 		Enter();
+		PTNotifications.Scheduled notification = Assert.Single(PTNotifications.GetInstance().ScheduledNotifications);
+		Assert.Equal(Player.GetNextFreeSupplyRun(), notification.FireTime);
+		Assert.Equal("A free salvage run is ready.", notification.Message);
 		m_screen.BuyAdditionalSalvage();
 		Assert.Equal(90, Player.GetCurrency(ECurrencyType.Hard));
 		Assert.Equal(2, Claimed());
@@ -164,15 +167,5 @@ public class SupplyRunTests : TestScene
 		Enter();
 		m_screen.BuyAdditionalSalvage();
 		Assert.Equal(shown, GameText.Get(GameData.GetInstance().GetInventory().GetItems().Last().GetName() + "_FULLNAME"));
-	}
-
-	[Fact]
-	public void EnteringWhileTheFreeRunIsNotDueSchedulesOneDeviceNotificationForTheDueTime()
-	{
-		BootSupplyRun(false);
-		Enter();
-		PTNotifications.Scheduled notification = Assert.Single(PTNotifications.GetInstance().ScheduledNotifications);
-		Assert.Equal(Player.GetNextFreeSupplyRun(), notification.FireTime);
-		Assert.Equal("A free salvage run is ready.", notification.Message);
 	}
 }

@@ -49,6 +49,44 @@ public abstract class TestScene
 		new GameObject("[Global]").AddComponent<Global>();
 	}
 
+	/// <summary>The save file.</summary>
+	protected static string SavePath { get { return Path.Combine(Application.persistentDataPath, "savegame.txt"); } }
+
+	/// <summary>The text of the label at path under component.</summary>
+	protected static string Label(Component component, string path)
+	{
+		return component.transform.Find(path).GetComponent<PTTextMeshPro>().text;
+	}
+
+	/// <summary>Goes to the named screen at once.</summary>
+	protected static void Activate(string screen)
+	{
+		PTUIScreenManager.ActivateScreen(screen, PTUIScreenActivate.Normal, true);
+	}
+
+	/// <summary>The screen shown, and its name.</summary>
+	protected static PTUIScreen Shown { get { return PTUIScreenManager.GetInstance().GetCurrentScreen(); } }
+
+	protected static string CurrentScreen()
+	{
+		return Shown.GetName();
+	}
+
+	/// <summary>The dialog manager's default dialog.</summary>
+	protected static PTUIDefaultDialog DefaultDialog { get { return PTUIDialogManager.GetDefaultDialog(); } }
+
+	/// <summary>The S3 and time-server replacement serving the bucket's settings.json, the game's hosts pointed at it.</summary>
+	protected static S3.LocalS3Server S3Server(string settings, bool isPublic)
+	{
+		string folder = Path.Combine(EngineHost.PersistentDataPath, "s3");
+		Directory.CreateDirectory(Path.Combine(folder, PTServerSettings.AWSBucketName));
+		File.WriteAllText(Path.Combine(folder, PTServerSettings.AWSBucketName, "settings.json"), settings);
+		S3.LocalS3Server server = new S3.LocalS3Server();
+		server.Start(folder, PTServerSettings.AWSAccessKeyID, PTServerSettings.AWSSecretAccessKey, isPublic);
+		server.RouteHosts("s3.amazonaws.com", "timeserver.example");
+		return server;
+	}
+
 	/// <summary>The start's front end (with more screens), run for a frame.</summary>
 	protected static void BootFrontEnd(params PTUIScreen[] more)
 	{
@@ -56,6 +94,7 @@ public abstract class TestScene
 		new GameObject("[CurrencyBar]").AddComponent<UICurrencyBar>();
 		Boot();
 		Scene.Dialogs();
+		Scene.CloudSave();
 		Scene.Notifications();
 		Scene.PurchaseHelper();
 		Scene.FrontEnd(more);

@@ -43,7 +43,7 @@ public class TutorialTests : TestScene
 		EngineHost.Frames(3, 0.1f);
 		Assert.Contains("Analytics event: tutorialCompleted tutorialName=MeleeTutorial_FD01", m_log);
 		Assert.Equal(1, GameData.GetInstance().GetTutorials().MeleeTutorial_SecondBaseHitShowCount);
-		Assert.Contains("Tutorials.MeleeTutorial_SecondBaseHitShowCount\t1", File.ReadAllText(Path.Combine(Application.persistentDataPath, "savegame.txt")));
+		Assert.Contains("Tutorials.MeleeTutorial_SecondBaseHitShowCount\t1", File.ReadAllText(SavePath));
 
 		GameData.GetInstance().GetTutorials().MeleeTutorial_BaseHitShowCount = 1;
 		tutorial.Show();
@@ -113,7 +113,7 @@ public class TutorialTests : TestScene
 		EngineHost.Frames(4, 0.1f);
 		Assert.False(m_mission.Player.IsThreatIndicatorTapEnabled());
 		Assert.Null(GameObject.Find("PauseButton"));
-		Assert.Equal("OK", m_mission.TutorialHud.transform.Find("LargeCentralText").GetComponent<PTTextMeshPro>().text);
+		Assert.Equal("OK", Label(m_mission.TutorialHud, "LargeCentralText"));
 		Assert.Equal(0.5f, Time.timeScale);
 
 		m_mission.Game.SetPaused(true);
@@ -283,7 +283,7 @@ public class WeaponTutorialScreenTests : TestScene
 		Scene.Screens(Scene.Inactive<UIScreen>("Home"), screen);
 		EngineHost.Frame(0.1f);
 
-		PTUIScreenManager.ActivateScreen("TutorialWeapon", PTUIScreenActivate.Normal, true);
+		Activate("TutorialWeapon");
 		Assert.True(fingers.activeSelf && frame.activeSelf && infoTexts[0].activeSelf && !infoTexts[1].activeSelf);
 		Assert.NotNull(t.Find("Knight").GetComponent<UnityEngine.UI.RawImage>().texture);
 		Assert.True(anim.isPlaying);
@@ -306,7 +306,7 @@ public class WeaponTutorialScreenTests : TestScene
 		screen.HideFingers();
 		Assert.False(fingers.activeSelf);
 
-		PTUIScreenManager.ActivateScreen("Home", PTUIScreenActivate.Normal, true);
+		Activate("Home");
 		EngineHost.Frames(5, 0.1f);
 		Assert.False(background.gameObject.activeSelf);
 	}
