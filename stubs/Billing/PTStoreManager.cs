@@ -142,7 +142,7 @@ public class PTStoreManager
 	public string GetProductTitle(string productID) { Product p = Find(productID); return p != null ? p.Title : null; }
 	public string GetProductDescription(string productID) { Product p = Find(productID); return p != null ? p.Description : null; }
 	public string GetProductPrice(string productID) { Product p = Find(productID); return p != null ? p.Price.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) : null; }
-	public string GetProductFormattedPrice(string productID) { Product p = Find(productID); return p != null ? p.CurrencySymbol + p.Price.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) : null; }
+	public string GetProductFormattedPrice(string productID) { Product p = Find(productID); return p != null ? p.CurrencySymbol + GetProductPrice(productID) : null; }
 	public string GetProductCurrencyCode(string productID) { Product p = Find(productID); return p != null ? p.CurrencyCode : null; }
 	public string GetProductCurrencySymbol(string productID) { Product p = Find(productID); return p != null ? p.CurrencySymbol : null; }
 	/// <summary>-1 when the store has no price.</summary>

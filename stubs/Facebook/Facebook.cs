@@ -11,7 +11,7 @@ namespace Facebook
 {
 	public delegate void InitDelegate();
 	public delegate void FacebookDelegate(FBResult result);
-	public enum HttpMethod { GET, POST, DELETE }
+	public enum HttpMethod { GET, POST }
 }
 
 /// <summary>A user of the in-memory sign-in, with what Facebook keeps for them.</summary>
@@ -115,7 +115,7 @@ public static class FB
 
 	/// <summary>
 	/// Graph queries, with or without a version prefix: GET me or an id (fields id, name), GET
-	/// me/permissions, GET id/picture (a texture of the asked width and height), POST me/scores
+	/// me/permissions, GET id/picture (a texture), POST me/scores
 	/// (needs publish_actions). An access_token argument must be the session's.
 	/// </summary>
 	public static void API(string query, Facebook.HttpMethod method, Facebook.FacebookDelegate callback = null, Dictionary<string, string> formData = null)
@@ -182,15 +182,7 @@ public static class FB
 			Answer(callback, Json("data", data), null, null);
 		}
 		else if (edge == "picture" && method == Facebook.HttpMethod.GET)
-		{
-			string size;
-			int width, height;
-			if (!args.TryGetValue("width", out size) || !int.TryParse(size, out width))
-				width = 50;
-			if (!args.TryGetValue("height", out size) || !int.TryParse(size, out height))
-				height = width;
-			Answer(callback, "", null, new Texture2D(width, height));
-		}
+			Answer(callback, "", null, new Texture2D());
 		else if (edge == "scores" && method == Facebook.HttpMethod.POST && node == User)
 		{
 			string scoreText;

@@ -29,7 +29,6 @@ namespace GameSparks.Core
 		public GSObject AddBoolean(string name, bool value) { m_data[name] = value; return this; }
 		public GSObject AddObject(string name, GSData value) { m_data[name] = value; return this; }
 		public GSObject AddNumber(string name, long value) { m_data[name] = value; return this; }
-		public GSObject AddObjectList(string name, List<GSData> value) { m_data[name] = value; return this; }
 	}
 
 	public class GSRequest : GSObject
@@ -64,24 +63,18 @@ namespace GameSparks.Core
 
 	/// <summary>
 	/// The in-memory server: players by device id or by the Play Games player an auth code was
-	/// issued for. A LogEventRequest is answered by the handler registered for its event key
-	/// (Events), as the game's cloud code would be; other requests answer an error.
+	/// issued for. A LogEventRequest is answered by the game's server scripts (GSServerGame.cs);
+	/// other requests answer an error.
 	/// </summary>
 	public static partial class GSServer
 	{
 		static readonly Dictionary<string, string> s_players = new Dictionary<string, string>();
 		static string s_currentPlayer;
 
-		/// <summary>Cloud-code handlers by event key: the request and the signed-in player's id give the answer.</summary>
-		public static readonly Dictionary<string, Func<GSData, string, GSObject>> Events = new Dictionary<string, Func<GSData, string, GSObject>>();
-
 		public static GSObject Handle(GSRequest request)
 		{
 			if (request.Type == "LogEventRequest")
 			{
-				Func<GSData, string, GSObject> handler;
-				if (s_currentPlayer != null && Events.TryGetValue(request.GetString("eventKey") ?? "", out handler))
-					return handler(request, s_currentPlayer);
 				GSObject gameAnswer = s_currentPlayer != null ? HandleGameEvent(request.GetString("eventKey"), request, s_currentPlayer) : null;
 				if (gameAnswer != null)
 					return gameAnswer;
@@ -108,7 +101,7 @@ namespace GameSparks.Core
 				s_players[key] = userId;
 			}
 			s_currentPlayer = userId;
-			return answer.AddString("userId", userId).AddBoolean("newPlayer", newPlayer).AddString("authToken", Guid.NewGuid().ToString("N")).AddString("displayName", request.GetString("displayName"));
+			return answer.AddString("userId", userId).AddBoolean("newPlayer", newPlayer);
 		}
 	}
 }

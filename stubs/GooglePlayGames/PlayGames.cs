@@ -14,8 +14,8 @@ using GooglePlayGames.OurUtils;
 
 namespace GooglePlayGames.BasicApi
 {
-	public enum CommonStatusCodes { SuccessCached = -1, Success = 0, SignInRequired = 4, InternalError = 8, Canceled = 16 }
-	public enum DataSource { ReadCacheOrNetwork, ReadNetworkOnly }
+	public enum CommonStatusCodes { SuccessCached = -1, Success = 0, SignInRequired = 4 }
+	public enum DataSource { ReadCacheOrNetwork }
 
 	public class PlayGamesClientConfiguration
 	{
@@ -45,8 +45,8 @@ namespace GooglePlayGames.BasicApi
 
 namespace GooglePlayGames.BasicApi.SavedGame
 {
-	public enum SavedGameRequestStatus { Success = 1, TimeoutError = -1, InternalError = -2, AuthenticationError = -3, BadInputError = -4 }
-	public enum ConflictResolutionStrategy { UseLongestPlaytime, UseOriginal, UseUnmerged }
+	public enum SavedGameRequestStatus { Success = 1, InternalError = -2, AuthenticationError = -3, BadInputError = -4 }
+	public enum ConflictResolutionStrategy { UseUnmerged }
 
 	public interface ISavedGameMetadata
 	{
@@ -218,7 +218,7 @@ namespace GooglePlayGames
 					authenticated = true;
 					id = PlayerId;
 					userName = PlayerName;
-					image = new Texture2D(96, 96);
+					image = new Texture2D();
 				}
 				bool ok = authenticated;
 				if (callback != null)

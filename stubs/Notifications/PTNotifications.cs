@@ -7,7 +7,7 @@ public class PTNotifications
 {
 	public class Scheduled
 	{
-		public string ID, Title, Message;
+		public string ID, Message;
 		public DateTime FireTime;
 		public Dictionary<string, string> Payload;
 	}
@@ -20,7 +20,7 @@ public class PTNotifications
 
 	public void ScheduleNotification(string id, string title, string message, DateTime fireTime, Dictionary<string, string> payload)
 	{
-		ScheduledNotifications.Add(new Scheduled { ID = id, Title = title, Message = message, FireTime = fireTime, Payload = payload });
+		ScheduledNotifications.Add(new Scheduled { ID = id, Message = message, FireTime = fireTime, Payload = payload });
 	}
 
 	/// <summary>Cancels the notification with that id (and, when given, that payload value).</summary>

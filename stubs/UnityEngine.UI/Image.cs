@@ -67,13 +67,8 @@ namespace UnityEngine
 {
 	public class Material : Object { }
 	public class Texture : Object { }
-	/// <summary>An image of a given size: no pixels are kept.</summary>
-	public class Texture2D : Texture
-	{
-		public Texture2D(int width, int height) { this.width = width; this.height = height; }
-		public int width { get; private set; }
-		public int height { get; private set; }
-	}
+	/// <summary>An image: no pixels are kept.</summary>
+	public class Texture2D : Texture { }
 
 	/// <summary>Keeps the alpha and material it is given.</summary>
 	public class CanvasRenderer : Component

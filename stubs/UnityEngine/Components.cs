@@ -8,7 +8,6 @@ namespace UnityEngine
 	/// <summary>A clip's playback state on an Animation.</summary>
 	public class AnimationState
 	{
-		public AnimationClip clip;
 		public float time;
 		public bool enabled;
 	}
@@ -20,7 +19,7 @@ namespace UnityEngine
 		public bool isPlaying { get; private set; }
 
 		public AnimationState this[string name] { get { AnimationState s; return m_states.TryGetValue(name, out s) ? s : null; } }
-		public void AddClip(AnimationClip clip, string newName) { m_states[newName] = new AnimationState { clip = clip }; }
+		public void AddClip(AnimationClip clip, string newName) { m_states[newName] = new AnimationState(); }
 		public bool Play() { isPlaying = m_states.Count > 0; return isPlaying; }
 		/// <summary>Poses the enabled states at their times (nothing to draw).</summary>
 		public void Sample() { }

@@ -33,28 +33,29 @@ namespace UnityEngine
 		}
 	}
 
-	public enum LogType { Error, Assert, Warning, Log, Exception }
+	public enum LogType { Error, Warning, Log, Exception }
 
 	public static class Debug
 	{
-		static void Write(LogType type, string text)
+		static void Write(LogType type, object message)
 		{
+			string text = message == null ? "Null" : message.ToString();
 			Console.WriteLine("[" + type + "] " + text);
 			Application.Raise(text, type);
 		}
 
-		public static void Log(object message) { Write(LogType.Log, message == null ? "Null" : message.ToString()); }
-		public static void LogWarning(object message) { Write(LogType.Warning, message == null ? "Null" : message.ToString()); }
-		public static void LogError(object message) { Write(LogType.Error, message == null ? "Null" : message.ToString()); }
+		public static void Log(object message) { Write(LogType.Log, message); }
+		public static void LogWarning(object message) { Write(LogType.Warning, message); }
+		public static void LogError(object message) { Write(LogType.Error, message); }
 		public static void LogException(Exception e)
 		{
 			EngineHost.Exceptions.Add(e);
-			Write(LogType.Exception, e.ToString());
+			Write(LogType.Exception, e);
 		}
 	}
 
 	public enum SystemLanguage { English = 10, French = 14, German = 15, Italian = 21, Russian = 30, Spanish = 34 }
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+	public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
 	public static class Application
 	{
@@ -127,7 +128,7 @@ namespace UnityEngine
 			if (Path.GetExtension(file) == ".font")
 				asset = ScriptableObject.CreateInstance<TMPro.TextMeshProFont>();
 			else if (Path.GetExtension(file) == ".png")
-				asset = new Texture2D(0, 0);
+				asset = new Texture2D();
 			else
 				asset = new TextAsset(File.ReadAllBytes(file));
 			asset.name = Path.GetFileNameWithoutExtension(file);

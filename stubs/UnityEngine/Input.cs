@@ -5,8 +5,8 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-	public enum TouchType { Direct, Indirect, Stylus }
-	public enum KeyCode { None = 0, Alpha0 = 48, Alpha1 = 49 }
+	public enum TouchType { Direct, Stylus }
+	public enum KeyCode { Alpha0 = 48, Alpha1 = 49 }
 
 	public struct Touch
 	{

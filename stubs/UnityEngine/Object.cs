@@ -130,10 +130,8 @@ namespace UnityEngine
 
 		public Component GetComponent(Type type)
 		{
-			foreach (Component c in m_components)
-				if (type.IsInstanceOfType(c) && !c.m_destroyed)
-					return c;
-			return null;
+			Component[] all = GetComponents(type);
+			return all.Length > 0 ? all[0] : null;
 		}
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 		public Component[] GetComponents(Type type)

@@ -25,7 +25,6 @@ namespace UnityEngine
 		/// <summary>A POST when postData is given, else a GET; headers are sent as they are.</summary>
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
-			this.url = url;
 			Uri uri;
 			string target;
 			if (!Uri.TryCreate(url, UriKind.Absolute, out uri) || (uri.Scheme != "http" && uri.Scheme != "https"))
@@ -72,7 +71,6 @@ namespace UnityEngine
 			m_isDone = true;
 		}
 
-		public string url { get; private set; }
 		public override bool keepWaiting { get { return !m_isDone; } }
 		/// <summary>Null when the request succeeded; the HTTP status ("403 Forbidden") or the failure otherwise.</summary>
 		public string error { get { return m_isDone ? m_error : null; } }
