@@ -50,7 +50,6 @@ namespace GooglePlayGames.BasicApi.SavedGame
 
 	public interface ISavedGameMetadata
 	{
-		bool IsOpen { get; }
 		string Filename { get; }
 	}
 
@@ -235,7 +234,6 @@ namespace GooglePlayGames
 
 		class Metadata : ISavedGameMetadata
 		{
-			public bool IsOpen { get; set; }
 			public string Filename { get; set; }
 		}
 
@@ -259,7 +257,7 @@ namespace GooglePlayGames
 				}
 				else if (filename == null || !ValidFilename.IsMatch(filename))
 					status = SavedGameRequestStatus.BadInputError;
-				ISavedGameMetadata game = status == SavedGameRequestStatus.Success ? new Metadata { IsOpen = true, Filename = filename } : null;
+				ISavedGameMetadata game = status == SavedGameRequestStatus.Success ? new Metadata { Filename = filename } : null;
 				PlayGamesHelperObject.RunOnGameThread(() => callback(status, game));
 			}
 
@@ -270,7 +268,7 @@ namespace GooglePlayGames
 				byte[] data = null;
 				if (!m_platform.IsAuthenticated())
 					status = SavedGameRequestStatus.AuthenticationError;
-				else if (!(metadata is Metadata) || !metadata.IsOpen)
+				else if (!(metadata is Metadata))
 					status = SavedGameRequestStatus.BadInputError;
 				else
 					data = SavedGames.TryGetValue(metadata.Filename, out data) ? (byte[])data.Clone() : new byte[0];

@@ -43,8 +43,8 @@ namespace S3
 		/// <summary>Each request handled, as "GET /path?query 200".</summary>
 		public string[] Requests { get { lock (m_requests) return m_requests.ToArray(); } }
 
-		/// <summary>Starts listening on the given port, or on a free one when port is 0; returns the port.</summary>
-		public int Start(string folder, string accessKeyId, string secretKey, bool isPublic = false, int port = 0)
+		/// <summary>Starts listening on a free port; returns the port.</summary>
+		public int Start(string folder, string accessKeyId, string secretKey, bool isPublic = false)
 		{
 			m_folder = Path.GetFullPath(folder);
 			m_accessKeyId = accessKeyId;
@@ -52,7 +52,7 @@ namespace S3
 			IsPublic = isPublic;
 			for (int attempt = 0; ; attempt++)
 			{
-				int tryPort = port != 0 ? port : FreePort();
+				int tryPort = FreePort();
 				HttpListener listener = new HttpListener();
 				listener.Prefixes.Add("http://127.0.0.1:" + tryPort + "/");
 				try
@@ -62,7 +62,7 @@ namespace S3
 				catch (HttpListenerException)
 				{
 					listener.Close();
-					if (port != 0 || attempt >= 10)
+					if (attempt >= 10)
 						throw;
 					continue;
 				}
@@ -141,7 +141,7 @@ namespace S3
 			else if (rawPath == "/time.php")
 			{
 				DateTime now = UtcNow;
-				status = Send(response, 200, "application/json", string.Format("{{\"year\":{0},\"month\":{1},\"day\":{2},\"hour\":{3},\"minute\":{4},\"second\":{5}}}", now.Year, now.Month, now.Day, now.Hour, now.Minute, now.Second));
+				status = Send(response, "application/json", Encoding.UTF8.GetBytes(string.Format("{{\"year\":{0},\"month\":{1},\"day\":{2},\"hour\":{3},\"minute\":{4},\"second\":{5}}}", now.Year, now.Month, now.Day, now.Hour, now.Minute, now.Second)));
 			}
 			else
 				status = GetObject(request, response, rawPath);
@@ -183,11 +183,7 @@ namespace S3
 				return Error(response, 404);
 			if (!file.StartsWith(bucket + Path.DirectorySeparatorChar) || !File.Exists(file))
 				return Error(response, 404);
-			byte[] body = File.ReadAllBytes(file);
-			response.StatusCode = 200;
-			response.ContentType = "application/octet-stream";
-			response.OutputStream.Write(body, 0, body.Length);
-			return 200;
+			return Send(response, "application/octet-stream", File.ReadAllBytes(file));
 		}
 
 		/// <summary>
@@ -228,13 +224,12 @@ namespace S3
 			return DateTime.TryParseExact(text, new[] { "r", "yyyyMMdd'T'HHmmss'Z'" }, System.Globalization.CultureInfo.InvariantCulture, styles, out utc);
 		}
 
-		static int Send(HttpListenerResponse response, int status, string contentType, string text)
+		static int Send(HttpListenerResponse response, string contentType, byte[] body)
 		{
-			byte[] body = Encoding.UTF8.GetBytes(text);
-			response.StatusCode = status;
+			response.StatusCode = 200;
 			response.ContentType = contentType;
 			response.OutputStream.Write(body, 0, body.Length);
-			return status;
+			return 200;
 		}
 
 		/// <summary>A refusal: the status alone, which is what the game reads.</summary>

@@ -19,7 +19,7 @@ namespace TMPro
 		protected bool havePropertiesChanged;
 		Bounds m_bounds;
 
-		public string text { get { return m_text; } set { m_text = value; havePropertiesChanged = true; } }
+		public string text { get { return m_text; } set { m_text = value; } }
 		public TextMeshProFont font;
 		public Material fontBaseMaterial;
 		public float fontSize = 36f;
@@ -50,7 +50,6 @@ namespace TMPro
 			RectTransform rt = transform as RectTransform;
 			Vector3 center = rt != null ? (Vector3)rt.rect.center : Vector3.zero;
 			m_bounds = new Bounds(center, size);
-			havePropertiesChanged = false;
 		}
 	}
 }
