@@ -24,9 +24,7 @@ namespace UnityEngine
 		public T CallStatic<T>(string methodName, params object[] args)
 		{
 			Record(methodName, args);
-			if (typeof(T) == typeof(AndroidJavaObject))
-				return (T)(object)new AndroidJavaObject(m_className);
-			return default(T);
+			return (T)(object)new AndroidJavaObject(m_className);
 		}
 		public void Dispose() { }
 	}

@@ -12,7 +12,7 @@ namespace DeltaDNA
 
 		public static DDNA Instance { get { return s_instance ?? (s_instance = new DDNA()); } }
 
-		public bool IsInitialised { get; set; } = true;
+		public bool IsInitialised { get { return true; } }
 
 		/// <summary>What the campaign server answers at a decision point from now on (null: nothing set).</summary>
 		public void SetEngagementResponse(string decisionPoint, Dictionary<string, object> response)

@@ -76,9 +76,7 @@ namespace GameSparks.Core
 			if (request.Type == "LogEventRequest")
 			{
 				GSObject gameAnswer = s_currentPlayer != null ? HandleGameEvent(request.GetString("eventKey"), request, s_currentPlayer) : null;
-				if (gameAnswer != null)
-					return gameAnswer;
-				return (GSObject)new GSObject("LogEventResponse").AddObject("error", new GSObject("Error").AddString("eventKey", s_currentPlayer == null ? "NOTAUTHENTICATED" : "INVALID"));
+				return gameAnswer ?? Error("eventKey", s_currentPlayer == null ? "NOTAUTHENTICATED" : "INVALID");
 			}
 			GSObject answer = new GSObject(request.Type.Replace("Request", "Response"));
 			string key = null;

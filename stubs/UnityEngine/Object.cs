@@ -40,28 +40,20 @@ namespace UnityEngine
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)EngineHost.Clone(original, position, rotation, null); }
 		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)EngineHost.Clone(original, null, null, parent); }
 
-		public static Object FindObjectOfType(Type type)
+		public static T FindObjectOfType<T>() where T : Object
 		{
-			Object[] all = FindObjectsOfType(type);
+			T[] all = FindObjectsOfType<T>();
 			return all.Length > 0 ? all[0] : null;
 		}
-		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
-		public static Object[] FindObjectsOfType(Type type)
+		/// <summary>The components of type T on active objects.</summary>
+		public static T[] FindObjectsOfType<T>() where T : Object
 		{
-			List<Object> found = new List<Object>();
+			List<T> found = new List<T>();
 			foreach (GameObject go in EngineHost.LiveObjects())
-			{
-				if (!go.activeInHierarchy)
-					continue;
-				if (type.IsAssignableFrom(typeof(GameObject)))
-					found.Add(go);
-				foreach (Component c in go.m_components)
-					if (type.IsInstanceOfType(c) && !c.m_destroyed)
-						found.Add(c);
-			}
+				if (go.activeInHierarchy)
+					found.AddRange(go.GetComponents<T>());
 			return found.ToArray();
 		}
-		public static T[] FindObjectsOfType<T>() where T : Object { return Array.ConvertAll(FindObjectsOfType(typeof(T)), o => (T)o); }
 	}
 
 	public sealed class GameObject : Object
@@ -187,22 +179,12 @@ namespace UnityEngine
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 
-		/// <summary>Finds an active object by name, or by a path of names from a root.</summary>
+		/// <summary>Finds an active object by name.</summary>
 		public static GameObject Find(string name)
 		{
-			string[] path = name.TrimStart('/').Split('/');
 			foreach (GameObject go in EngineHost.LiveObjects())
-			{
-				if (go.name != path[0] || go.transform.m_parent != null || !go.activeInHierarchy)
-					continue;
-				Transform t = path.Length == 1 ? go.transform : go.transform.Find(string.Join("/", path, 1, path.Length - 1));
-				if (t != null && t.gameObject.activeInHierarchy)
-					return t.gameObject;
-			}
-			if (path.Length == 1)
-				foreach (GameObject go in EngineHost.LiveObjects())
-					if (go.name == name && go.activeInHierarchy)
-						return go;
+				if (go.name == name && go.activeInHierarchy)
+					return go;
 			return null;
 		}
 	}
