@@ -240,8 +240,6 @@ namespace UnityEngine
 					ready = false;
 				else if (w is WaitForSeconds)
 					ready = Time.time >= co.m_waitStart + ((WaitForSeconds)w).m_seconds;
-				else if (w is Coroutine)
-					ready = ((Coroutine)w).m_done;
 				else if (w is CustomYieldInstruction)
 					ready = !((CustomYieldInstruction)w).keepWaiting;
 				else
@@ -351,8 +349,6 @@ namespace UnityEngine
 		/// </summary>
 		internal static Object Clone(Object original, Vector3? position, Quaternion? rotation, Transform parent)
 		{
-			if (original is ScriptableObject)
-				return (Object)typeof(object).GetMethod("MemberwiseClone", Any).Invoke(original, null);
 			GameObject src = original is GameObject ? (GameObject)original : ((Component)original).gameObject;
 			Dictionary<object, object> map = new Dictionary<object, object>(new ReferenceComparer());
 			GameObject root = CloneStructure(src, map);

@@ -35,8 +35,7 @@ namespace UnityEngine
 		public static void DestroyImmediate(Object obj) { EngineHost.DestroyNow(obj); }
 		public static void DontDestroyOnLoad(Object obj) { }
 
-		public static Object Instantiate(Object original) { return EngineHost.Clone(original, null, null, null); }
-		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
+		public static T Instantiate<T>(T original) where T : Object { return (T)EngineHost.Clone(original, null, null, null); }
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)EngineHost.Clone(original, position, rotation, null); }
 		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)EngineHost.Clone(original, null, null, parent); }
 
