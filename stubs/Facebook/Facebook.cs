@@ -199,10 +199,7 @@ public static class FB
 			Fail(callback, "not answered here: " + method + " " + query);
 	}
 
-	/// <summary>
-	/// The request dialog: the user sends it to the given friends, or else to all friends, leaving
-	/// out excludeIds, up to maxRecipients; with no one to send to the dialog is cancelled.
-	/// </summary>
+	/// <summary>The request dialog: the user sends it to all friends; with no friends it is cancelled.</summary>
 	public static void AppRequest(string message, string[] to = null, List<object> filters = null, string[] excludeIds = null, int? maxRecipients = null, string data = "", string title = "", Facebook.FacebookDelegate callback = null)
 	{
 		CheckInit();
@@ -212,15 +209,8 @@ public static class FB
 			return;
 		}
 		List<string> ids = new List<string>();
-		if (to != null)
-			ids.AddRange(to);
-		else
-			foreach (FBUser friend in User.Friends)
-				ids.Add(friend.Id);
-		if (excludeIds != null)
-			ids.RemoveAll(id => Array.IndexOf(excludeIds, id) >= 0);
-		if (maxRecipients.HasValue && ids.Count > maxRecipients.Value)
-			ids.RemoveRange(maxRecipients.Value, ids.Count - maxRecipients.Value);
+		foreach (FBUser friend in User.Friends)
+			ids.Add(friend.Id);
 		if (ids.Count == 0)
 		{
 			Answer(callback, Json("cancelled", true), null, null);
