@@ -22,7 +22,7 @@ namespace UnityEngine
 
 		public WWW(string url) : this(url, null, null) { }
 
-		/// <summary>A POST when postData is given, else a GET; headers are sent as they are.</summary>
+		/// <summary>A GET (the game posts nothing); headers are sent as they are.</summary>
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
 			Uri uri;
@@ -37,13 +37,10 @@ namespace UnityEngine
 				Finish("Cannot resolve destination host");
 				return;
 			}
-			HttpRequestMessage request = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, "http://" + target + uri.PathAndQuery);
-			if (postData != null)
-				request.Content = new ByteArrayContent(postData);
+			HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Get, "http://" + target + uri.PathAndQuery);
 			if (headers != null)
 				foreach (KeyValuePair<string, string> header in headers)
-					if (!request.Headers.TryAddWithoutValidation(header.Key, header.Value) && request.Content != null)
-						request.Content.Headers.TryAddWithoutValidation(header.Key, header.Value);
+					request.Headers.TryAddWithoutValidation(header.Key, header.Value);
 			Task.Run(() => Fetch(request));
 		}
 
