@@ -70,7 +70,6 @@ namespace GooglePlayGames
 		public static bool CancelNextSignIn;
 		/// <summary>The player who signs in.</summary>
 		public static string PlayerId = "g01234567890123456789";
-		public static string PlayerName = "Test Player";
 		/// <summary>Highest progress reported per achievement (100 is unlocked).</summary>
 		public static readonly Dictionary<string, double> AchievementProgress = new Dictionary<string, double>();
 		/// <summary>Steps added per incremental achievement.</summary>
@@ -79,8 +78,6 @@ namespace GooglePlayGames
 		public static readonly Dictionary<string, long> Scores = new Dictionary<string, long>();
 		/// <summary>Saved games in the cloud, by file name.</summary>
 		public static readonly Dictionary<string, byte[]> SavedGames = new Dictionary<string, byte[]>();
-		/// <summary>The screens shown: "achievements", "leaderboards" or "leaderboard:ID".</summary>
-		public static readonly List<string> ShownUIs = new List<string>();
 		/// <summary>Every server auth code handed out, with the player it was issued for (the game's server resolves it).</summary>
 		public static readonly Dictionary<string, string> ServerAuthCodes = new Dictionary<string, string>();
 
@@ -121,12 +118,10 @@ namespace GooglePlayGames
 			s_instance = null;
 			CancelNextSignIn = false;
 			PlayerId = "g01234567890123456789";
-			PlayerName = "Test Player";
 			AchievementProgress.Clear();
 			AchievementSteps.Clear();
 			Scores.Clear();
 			SavedGames.Clear();
-			ShownUIs.Clear();
 			ServerAuthCodes.Clear();
 			PlayGamesHelperObject.Clear();
 		}
@@ -174,11 +169,10 @@ namespace GooglePlayGames
 		public void ShowLeaderboardUI() { Show("leaderboards"); }
 		public void ShowLeaderboardUI(string leaderboardId) { Show("leaderboard:" + leaderboardId); }
 
+		/// <summary>Nothing is drawn; before sign-in there is no screen.</summary>
 		void Show(string screen)
 		{
-			if (IsAuthenticated())
-				ShownUIs.Add(screen);
-			else
+			if (!IsAuthenticated())
 				Debug.LogError("Play Games: no " + screen + " screen before sign-in");
 		}
 
@@ -216,7 +210,7 @@ namespace GooglePlayGames
 				{
 					authenticated = true;
 					id = PlayerId;
-					userName = PlayerName;
+					userName = "Test Player";
 					image = new Texture2D();
 				}
 				bool ok = authenticated;

@@ -25,12 +25,10 @@ namespace S3
 		long m_offsetTicks;
 		readonly List<string> m_requests = new List<string>();
 
-		/// <summary>The port it listens on (0 before Start).</summary>
-		public int Port { get; private set; }
 		/// <summary>"127.0.0.1:PORT", the value for WWW.HostOverrides.</summary>
-		public string Address { get { return "127.0.0.1:" + Port; } }
+		string m_address;
 		/// <summary>Whether unsigned requests are served (a public bucket); signed ones are always checked.</summary>
-		public bool IsPublic { get; set; }
+		bool m_isPublic;
 		/// <summary>How far the server's clock is from this machine's.</summary>
 		public TimeSpan ClockOffset
 		{
@@ -43,13 +41,13 @@ namespace S3
 		/// <summary>Each request handled, as "GET /path?query 200".</summary>
 		public string[] Requests { get { lock (m_requests) return m_requests.ToArray(); } }
 
-		/// <summary>Starts listening on a free port; returns the port.</summary>
-		public int Start(string folder, string accessKeyId, string secretKey, bool isPublic = false)
+		/// <summary>Starts listening on a free port.</summary>
+		public void Start(string folder, string accessKeyId, string secretKey, bool isPublic = false)
 		{
 			m_folder = Path.GetFullPath(folder);
 			m_accessKeyId = accessKeyId;
 			m_secretKey = secretKey;
-			IsPublic = isPublic;
+			m_isPublic = isPublic;
 			for (int attempt = 0; ; attempt++)
 			{
 				int tryPort = FreePort();
@@ -67,13 +65,12 @@ namespace S3
 					continue;
 				}
 				m_listener = listener;
-				Port = tryPort;
+				m_address = "127.0.0.1:" + tryPort;
 				break;
 			}
 			Thread thread = new Thread(Serve);
 			thread.IsBackground = true;
 			thread.Start(m_listener);
-			return Port;
 		}
 
 		public void Stop()
@@ -87,7 +84,7 @@ namespace S3
 		public void RouteHosts(params string[] hosts)
 		{
 			foreach (string host in hosts)
-				WWW.HostOverrides[host] = Address;
+				WWW.HostOverrides[host] = m_address;
 		}
 
 		static int FreePort()
@@ -154,7 +151,7 @@ namespace S3
 			string authorization = request.Headers["Authorization"];
 			if (authorization == null)
 			{
-				if (!IsPublic)
+				if (!m_isPublic)
 					return Error(response, 403);
 			}
 			else
