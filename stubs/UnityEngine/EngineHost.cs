@@ -14,7 +14,7 @@ namespace UnityEngine
 
 		static List<GameObject> s_objects = new List<GameObject>();
 		static List<Coroutine> s_coroutines = new List<Coroutine>();
-		static List<KeyValuePair<Object, float>> s_destroyQueue = new List<KeyValuePair<Object, float>>();
+		static List<Object> s_destroyQueue = new List<Object>();
 		static Dictionary<string, MethodInfo> s_methods = new Dictionary<string, MethodInfo>();
 
 		/// <summary>What Application.internetReachability reports.</summary>
@@ -55,12 +55,10 @@ namespace UnityEngine
 				if (b.m_started && b.m_onEnabled && b.GetComponent<Camera>() != null)
 					Call(b, "OnPreCull", null);
 			StepCoroutines(true);
-			foreach (KeyValuePair<Object, float> entry in s_destroyQueue.ToArray())
-				if (entry.Value <= Time.time)
-				{
-					s_destroyQueue.Remove(entry);
-					DestroyNow(entry.Key);
-				}
+			Object[] doomed = s_destroyQueue.ToArray();
+			s_destroyQueue.Clear();
+			foreach (Object obj in doomed)
+				DestroyNow(obj);
 			s_coroutines.RemoveAll(c => c.m_done);
 		}
 
@@ -284,10 +282,10 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void QueueDestroy(Object obj, float delay)
+		internal static void QueueDestroy(Object obj)
 		{
 			if (obj != null)
-				s_destroyQueue.Add(new KeyValuePair<Object, float>(obj, Time.time + delay));
+				s_destroyQueue.Add(obj);
 		}
 
 		internal static void DestroyNow(Object obj)
