@@ -37,11 +37,10 @@ namespace UnityEngine
 	{
 		public bool isPlaying { get; private set; }
 		public bool enableEmission = true;
-		public float time { get; private set; }
 		public void Play() { isPlaying = true; }
 		public void Stop() { isPlaying = false; }
-		/// <summary>Advances the simulated time (restart: from zero).</summary>
-		public void Simulate(float t, bool withChildren, bool restart) { time = (restart ? 0f : time) + t; }
+		/// <summary>Nothing is simulated.</summary>
+		public void Simulate(float t, bool withChildren, bool restart) { }
 	}
 
 	/// <summary>Editor drawing: nothing is drawn.</summary>

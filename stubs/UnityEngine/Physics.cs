@@ -8,7 +8,6 @@ namespace UnityEngine
 {
 	public abstract class Collider : Component
 	{
-		public bool enabled = true;
 		public bool isTrigger;
 
 		public Rigidbody attachedRigidbody { get { return gameObject.GetComponentInParent<Rigidbody>(); } }
@@ -19,10 +18,9 @@ namespace UnityEngine
 
 	public class SphereCollider : Collider
 	{
-		public Vector3 center = Vector3.zero;
 		public float radius = 0.5f;
 
-		internal Vector3 WorldCenter { get { return transform.TransformPoint(center); } }
+		internal Vector3 WorldCenter { get { return transform.position; } }
 		internal float WorldRadius
 		{
 			get
@@ -49,19 +47,16 @@ namespace UnityEngine
 
 	public class BoxCollider : Collider
 	{
-		public Vector3 center = Vector3.zero;
-		public Vector3 size = Vector3.one;
-
-		/// <summary>The slab test in the box's own space.</summary>
+		/// <summary>The slab test in the box's own space (a unit cube).</summary>
 		internal override float Intersect(Ray ray)
 		{
 			Matrix4x4 toLocal = transform.worldToLocalMatrix;
-			Vector3 o = toLocal.MultiplyPoint3x4(ray.origin) - center;
+			Vector3 o = toLocal.MultiplyPoint3x4(ray.origin);
 			Vector3 d = toLocal.MultiplyVector(ray.direction);
 			float tMin = float.NegativeInfinity, tMax = float.PositiveInfinity;
 			for (int i = 0; i < 3; i++)
 			{
-				float half = size[i] * 0.5f;
+				float half = 0.5f;
 				if (Mathf.Abs(d[i]) < 1e-8f)
 				{
 					if (o[i] < -half || o[i] > half)
@@ -76,7 +71,7 @@ namespace UnityEngine
 				return -1f;
 			float tLocal = Mathf.Max(tMin, 0f);
 			// the local parameter measures along the scaled direction: back to a world distance
-			Vector3 hit = transform.localToWorldMatrix.MultiplyPoint3x4(o + center + d * tLocal);
+			Vector3 hit = transform.localToWorldMatrix.MultiplyPoint3x4(o + d * tLocal);
 			return (hit - ray.origin).magnitude;
 		}
 	}
@@ -107,7 +102,7 @@ namespace UnityEngine
 			return hitInfo.collider != null;
 		}
 
-		/// <summary>Every enabled, non-trigger collider on a masked layer that the ray meets, in no order.</summary>
+		/// <summary>Every non-trigger collider on a masked layer that the ray meets, in no order.</summary>
 		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask)
 		{
 			List<RaycastHit> hits = new List<RaycastHit>();
@@ -117,7 +112,7 @@ namespace UnityEngine
 					continue;
 				foreach (Collider c in go.GetComponents<Collider>())
 				{
-					if (!c.enabled || c.isTrigger)
+					if (c.isTrigger)
 						continue;
 					float d = c.Intersect(ray);
 					if (d >= 0f && d <= maxDistance)
@@ -140,9 +135,7 @@ namespace UnityEngine
 			List<SphereCollider> spheres = new List<SphereCollider>();
 			foreach (GameObject go in live)
 				if (go.activeInHierarchy)
-					foreach (SphereCollider c in go.GetComponents<SphereCollider>())
-						if (c.enabled)
-							spheres.Add(c);
+					spheres.AddRange(go.GetComponents<SphereCollider>());
 			HashSet<KeyValuePair<Collider, Collider>> now = new HashSet<KeyValuePair<Collider, Collider>>();
 			for (int i = 0; i < spheres.Count; i++)
 				for (int j = i + 1; j < spheres.Count; j++)
