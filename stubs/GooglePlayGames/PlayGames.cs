@@ -14,8 +14,8 @@ using GooglePlayGames.OurUtils;
 
 namespace GooglePlayGames.BasicApi
 {
-	public enum CommonStatusCodes { SuccessCached = -1, Success = 0, SignInRequired = 4, InternalError = 8, Canceled = 16 }
-	public enum DataSource { ReadCacheOrNetwork, ReadNetworkOnly }
+	public enum CommonStatusCodes { SuccessCached = -1, Success = 0, SignInRequired = 4 }
+	public enum DataSource { ReadCacheOrNetwork }
 
 	public class PlayGamesClientConfiguration
 	{
@@ -45,12 +45,11 @@ namespace GooglePlayGames.BasicApi
 
 namespace GooglePlayGames.BasicApi.SavedGame
 {
-	public enum SavedGameRequestStatus { Success = 1, TimeoutError = -1, InternalError = -2, AuthenticationError = -3, BadInputError = -4 }
-	public enum ConflictResolutionStrategy { UseLongestPlaytime, UseOriginal, UseUnmerged }
+	public enum SavedGameRequestStatus { Success = 1, InternalError = -2, AuthenticationError = -3, BadInputError = -4 }
+	public enum ConflictResolutionStrategy { UseUnmerged }
 
 	public interface ISavedGameMetadata
 	{
-		bool IsOpen { get; }
 		string Filename { get; }
 	}
 
@@ -71,7 +70,6 @@ namespace GooglePlayGames
 		public static bool CancelNextSignIn;
 		/// <summary>The player who signs in.</summary>
 		public static string PlayerId = "g01234567890123456789";
-		public static string PlayerName = "Test Player";
 		/// <summary>Highest progress reported per achievement (100 is unlocked).</summary>
 		public static readonly Dictionary<string, double> AchievementProgress = new Dictionary<string, double>();
 		/// <summary>Steps added per incremental achievement.</summary>
@@ -80,8 +78,6 @@ namespace GooglePlayGames
 		public static readonly Dictionary<string, long> Scores = new Dictionary<string, long>();
 		/// <summary>Saved games in the cloud, by file name.</summary>
 		public static readonly Dictionary<string, byte[]> SavedGames = new Dictionary<string, byte[]>();
-		/// <summary>The screens shown: "achievements", "leaderboards" or "leaderboard:ID".</summary>
-		public static readonly List<string> ShownUIs = new List<string>();
 		/// <summary>Every server auth code handed out, with the player it was issued for (the game's server resolves it).</summary>
 		public static readonly Dictionary<string, string> ServerAuthCodes = new Dictionary<string, string>();
 
@@ -122,12 +118,10 @@ namespace GooglePlayGames
 			s_instance = null;
 			CancelNextSignIn = false;
 			PlayerId = "g01234567890123456789";
-			PlayerName = "Test Player";
 			AchievementProgress.Clear();
 			AchievementSteps.Clear();
 			Scores.Clear();
 			SavedGames.Clear();
-			ShownUIs.Clear();
 			ServerAuthCodes.Clear();
 			PlayGamesHelperObject.Clear();
 		}
@@ -175,11 +169,10 @@ namespace GooglePlayGames
 		public void ShowLeaderboardUI() { Show("leaderboards"); }
 		public void ShowLeaderboardUI(string leaderboardId) { Show("leaderboard:" + leaderboardId); }
 
+		/// <summary>Nothing is drawn; before sign-in there is no screen.</summary>
 		void Show(string screen)
 		{
-			if (IsAuthenticated())
-				ShownUIs.Add(screen);
-			else
+			if (!IsAuthenticated())
 				Debug.LogError("Play Games: no " + screen + " screen before sign-in");
 		}
 
@@ -217,8 +210,8 @@ namespace GooglePlayGames
 				{
 					authenticated = true;
 					id = PlayerId;
-					userName = PlayerName;
-					image = new Texture2D(96, 96);
+					userName = "Test Player";
+					image = new Texture2D();
 				}
 				bool ok = authenticated;
 				if (callback != null)
@@ -235,7 +228,6 @@ namespace GooglePlayGames
 
 		class Metadata : ISavedGameMetadata
 		{
-			public bool IsOpen { get; set; }
 			public string Filename { get; set; }
 		}
 
@@ -259,7 +251,7 @@ namespace GooglePlayGames
 				}
 				else if (filename == null || !ValidFilename.IsMatch(filename))
 					status = SavedGameRequestStatus.BadInputError;
-				ISavedGameMetadata game = status == SavedGameRequestStatus.Success ? new Metadata { IsOpen = true, Filename = filename } : null;
+				ISavedGameMetadata game = status == SavedGameRequestStatus.Success ? new Metadata { Filename = filename } : null;
 				PlayGamesHelperObject.RunOnGameThread(() => callback(status, game));
 			}
 
@@ -270,7 +262,7 @@ namespace GooglePlayGames
 				byte[] data = null;
 				if (!m_platform.IsAuthenticated())
 					status = SavedGameRequestStatus.AuthenticationError;
-				else if (!(metadata is Metadata) || !metadata.IsOpen)
+				else if (!(metadata is Metadata))
 					status = SavedGameRequestStatus.BadInputError;
 				else
 					data = SavedGames.TryGetValue(metadata.Filename, out data) ? (byte[])data.Clone() : new byte[0];

@@ -14,7 +14,7 @@ namespace UnityEngine
 
 		static List<GameObject> s_objects = new List<GameObject>();
 		static List<Coroutine> s_coroutines = new List<Coroutine>();
-		static List<KeyValuePair<Object, float>> s_destroyQueue = new List<KeyValuePair<Object, float>>();
+		static List<Object> s_destroyQueue = new List<Object>();
 		static Dictionary<string, MethodInfo> s_methods = new Dictionary<string, MethodInfo>();
 
 		/// <summary>What Application.internetReachability reports.</summary>
@@ -55,12 +55,10 @@ namespace UnityEngine
 				if (b.m_started && b.m_onEnabled && b.GetComponent<Camera>() != null)
 					Call(b, "OnPreCull", null);
 			StepCoroutines(true);
-			foreach (KeyValuePair<Object, float> entry in s_destroyQueue.ToArray())
-				if (entry.Value <= Time.time)
-				{
-					s_destroyQueue.Remove(entry);
-					DestroyNow(entry.Key);
-				}
+			Object[] doomed = s_destroyQueue.ToArray();
+			s_destroyQueue.Clear();
+			foreach (Object obj in doomed)
+				DestroyNow(obj);
 			s_coroutines.RemoveAll(c => c.m_done);
 		}
 
@@ -240,8 +238,6 @@ namespace UnityEngine
 					ready = false;
 				else if (w is WaitForSeconds)
 					ready = Time.time >= co.m_waitStart + ((WaitForSeconds)w).m_seconds;
-				else if (w is Coroutine)
-					ready = ((Coroutine)w).m_done;
 				else if (w is CustomYieldInstruction)
 					ready = !((CustomYieldInstruction)w).keepWaiting;
 				else
@@ -286,10 +282,10 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void QueueDestroy(Object obj, float delay)
+		internal static void QueueDestroy(Object obj)
 		{
 			if (obj != null)
-				s_destroyQueue.Add(new KeyValuePair<Object, float>(obj, Time.time + delay));
+				s_destroyQueue.Add(obj);
 		}
 
 		internal static void DestroyNow(Object obj)
@@ -351,8 +347,6 @@ namespace UnityEngine
 		/// </summary>
 		internal static Object Clone(Object original, Vector3? position, Quaternion? rotation, Transform parent)
 		{
-			if (original is ScriptableObject)
-				return (Object)typeof(object).GetMethod("MemberwiseClone", Any).Invoke(original, null);
 			GameObject src = original is GameObject ? (GameObject)original : ((Component)original).gameObject;
 			Dictionary<object, object> map = new Dictionary<object, object>(new ReferenceComparer());
 			GameObject root = CloneStructure(src, map);

@@ -30,38 +30,28 @@ namespace UnityEngine
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
 		public static implicit operator bool(Object o) { return !IsNull(o); }
 
-		public static void Destroy(Object obj) { Destroy(obj, 0f); }
-		public static void Destroy(Object obj, float t) { EngineHost.QueueDestroy(obj, t); }
+		public static void Destroy(Object obj) { EngineHost.QueueDestroy(obj); }
 		public static void DestroyImmediate(Object obj) { EngineHost.DestroyNow(obj); }
 		public static void DontDestroyOnLoad(Object obj) { }
 
-		public static Object Instantiate(Object original) { return EngineHost.Clone(original, null, null, null); }
-		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
+		public static T Instantiate<T>(T original) where T : Object { return (T)EngineHost.Clone(original, null, null, null); }
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)EngineHost.Clone(original, position, rotation, null); }
 		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)EngineHost.Clone(original, null, null, parent); }
 
-		public static Object FindObjectOfType(Type type)
+		public static T FindObjectOfType<T>() where T : Object
 		{
-			Object[] all = FindObjectsOfType(type);
+			T[] all = FindObjectsOfType<T>();
 			return all.Length > 0 ? all[0] : null;
 		}
-		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
-		public static Object[] FindObjectsOfType(Type type)
+		/// <summary>The components of type T on active objects.</summary>
+		public static T[] FindObjectsOfType<T>() where T : Object
 		{
-			List<Object> found = new List<Object>();
+			List<T> found = new List<T>();
 			foreach (GameObject go in EngineHost.LiveObjects())
-			{
-				if (!go.activeInHierarchy)
-					continue;
-				if (type.IsAssignableFrom(typeof(GameObject)))
-					found.Add(go);
-				foreach (Component c in go.m_components)
-					if (type.IsInstanceOfType(c) && !c.m_destroyed)
-						found.Add(c);
-			}
+				if (go.activeInHierarchy)
+					found.AddRange(go.GetComponents<T>());
 			return found.ToArray();
 		}
-		public static T[] FindObjectsOfType<T>() where T : Object { return Array.ConvertAll(FindObjectsOfType(typeof(T)), o => (T)o); }
 	}
 
 	public sealed class GameObject : Object
@@ -130,10 +120,8 @@ namespace UnityEngine
 
 		public Component GetComponent(Type type)
 		{
-			foreach (Component c in m_components)
-				if (type.IsInstanceOfType(c) && !c.m_destroyed)
-					return c;
-			return null;
+			Component[] all = GetComponents(type);
+			return all.Length > 0 ? all[0] : null;
 		}
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 		public Component[] GetComponents(Type type)
@@ -146,7 +134,6 @@ namespace UnityEngine
 		}
 		public T[] GetComponents<T>() { return Array.ConvertAll(GetComponents(typeof(T)), c => (T)(object)c); }
 
-		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive)
 		{
 			List<T> list = new List<T>();
@@ -161,7 +148,6 @@ namespace UnityEngine
 			foreach (Transform child in t.m_children)
 				CollectInChildren(child, includeInactive, list);
 		}
-		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
 		public T GetComponentInChildren<T>(bool includeInactive)
 		{
 			T[] all = GetComponentsInChildren<T>(includeInactive);
@@ -189,22 +175,12 @@ namespace UnityEngine
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 
-		/// <summary>Finds an active object by name, or by a path of names from a root.</summary>
+		/// <summary>Finds an active object by name.</summary>
 		public static GameObject Find(string name)
 		{
-			string[] path = name.TrimStart('/').Split('/');
 			foreach (GameObject go in EngineHost.LiveObjects())
-			{
-				if (go.name != path[0] || go.transform.m_parent != null || !go.activeInHierarchy)
-					continue;
-				Transform t = path.Length == 1 ? go.transform : go.transform.Find(string.Join("/", path, 1, path.Length - 1));
-				if (t != null && t.gameObject.activeInHierarchy)
-					return t.gameObject;
-			}
-			if (path.Length == 1)
-				foreach (GameObject go in EngineHost.LiveObjects())
-					if (go.name == name && go.activeInHierarchy)
-						return go;
+				if (go.name == name && go.activeInHierarchy)
+					return go;
 			return null;
 		}
 	}
@@ -218,9 +194,9 @@ namespace UnityEngine
 		public override string name { get { return m_gameObject.name; } set { m_gameObject.name = value; } }
 
 		public T GetComponent<T>() { return m_gameObject.GetComponent<T>(); }
-		public T GetComponentInChildren<T>() { return m_gameObject.GetComponentInChildren<T>(); }
+		public T GetComponentInChildren<T>() { return m_gameObject.GetComponentInChildren<T>(false); }
 		public T GetComponentInChildren<T>(bool includeInactive) { return m_gameObject.GetComponentInChildren<T>(includeInactive); }
-		public T[] GetComponentsInChildren<T>() { return m_gameObject.GetComponentsInChildren<T>(); }
+		public T[] GetComponentsInChildren<T>() { return m_gameObject.GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_gameObject.GetComponentsInChildren<T>(includeInactive); }
 		public T GetComponentInParent<T>() { return m_gameObject.GetComponentInParent<T>(); }
 		public void SendMessage(string methodName, object value) { m_gameObject.SendMessage(methodName, value); }
