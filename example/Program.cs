@@ -18,14 +18,6 @@ static class Program
 		s3.Start(s3Folder, PTServerSettings.AWSAccessKeyID, PTServerSettings.AWSSecretAccessKey);
 		s3.RouteHosts("s3.amazonaws.com", "timeserver.example");
 
-		// a daily challenge the in-memory server runs, open for a day
-		long now = (long)(System.DateTime.UtcNow - new System.DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc)).TotalMilliseconds;
-		GameSparks.Core.GSServer.PeriodicChallenges.Add(new System.Collections.Generic.Dictionary<string, object>
-		{
-			{ "challengeId", "daily" },
-			{ "state", new System.Collections.Generic.Dictionary<string, object> { { "challengeIndex", 1L }, { "leaderboardId", "daily.number.day_1" }, { "startDate", now }, { "endDate", now + 86400000L }, { "active", true } } },
-			{ "definition", new System.Collections.Generic.Dictionary<string, object> { { "retryCosts", new System.Collections.Generic.List<object> { 10L } } } },
-		});
 		new GameObject("[Global]").AddComponent<Global>();
 		PTMusic music = Scene.Audio();
 		new GameObject("[CurrencyBar]").AddComponent<UICurrencyBar>();
@@ -51,12 +43,12 @@ static class Program
 		Debug.Log("Example: camera at " + mission.Cameras.GetMainCamera().transform.position + ", enemy '" + enemy.UnitID + "' " + (enemy.IsOnScreen() ? "on screen" : "off screen"));
 		Debug.Log("Example: tutorial '" + tutorial.name + "' " + (tutorial.IsRunning() ? "running" : "done"));
 		FreebladeIAPs catalogue = GameData.GetInstance().IAPCollection;
-		Debug.Log("Example: store catalogue of " + catalogue.GetNumItems() + " packs, " + catalogue.GetCurrentAvailableIAPList(FB_IAPItem.IAPType.SoftCurrency | FB_IAPItem.IAPType.HardCurrency | FB_IAPItem.IAPType.Deal).Count + " on offer (the store stand-in is unpaid)");
+		Debug.Log("Example: store catalogue of " + catalogue.GetNumItems() + " packs, " + catalogue.GetCurrentAvailableIAPList(FB_IAPItem.IAPType.SoftCurrency | FB_IAPItem.IAPType.HardCurrency | FB_IAPItem.IAPType.Deal).Count + " on offer");
 		Debug.Log("Example: back end " + (BackEnd.GetInstance().IsGameSparksLoggedIn ? "signed in as " + BackEnd.GetInstance().GetUserID() : "signed out") + ", Play Games " + (PTGPGServicesManager.GetInstance().IsAuthenticated() ? "signed in" : "signed out"));
 		Debug.Log("Example: music '" + music.GetCurrentClipMusicID() + "' playing " + music.IsMusicPlaying() + "; screen '" + PTUIScreenManager.GetInstance().GetCurrentScreen().GetName() + "'");
 		Debug.Log("Example: supply run " + (SupplyRun.IsFreeSalvageAvailable() ? "free run due" : "free run in " + SupplyRun.GetLeftTime()) + ", paid run costs " + CoreValues.Get().SupplyRunCosts[GameData.GetInstance().GetPlayerData().GetSalvageSpinCostIndex()] + " gold");
 		PeriodicChallengeCollection challenges = GameData.GetInstance().GetPeriodicChallenges();
-		Debug.Log("Example: periodic challenges " + (GameData.GetInstance().IsFeatureUnlocked(GameData.FeatureAccess.DailyChallenge) ? challenges.ChallengeCount() + " running" : "locked until level 5 (" + GameSparks.Core.GSServer.PeriodicChallenges.Count + " on the server)"));
+		Debug.Log("Example: periodic challenges " + (GameData.GetInstance().IsFeatureUnlocked(GameData.FeatureAccess.DailyChallenge) ? challenges.ChallengeCount() + " running" : "locked"));
 		s3.Stop();
 	}
 

@@ -47,12 +47,13 @@ public static class Scene
 	/// </summary>
 	public static PTUIDialogManager Dialogs()
 	{
-		PTUIDialogBoxBackground blur = Inactive<PTUIDialogBoxBackground>("Blur");
-		PTUIDialogBoxBackground solid = Inactive<PTUIDialogBoxBackground>("Solid");
-		blur.GetComponent<CanvasGroup>().alpha = solid.GetComponent<CanvasGroup>().alpha = 0f;
 		PTUIDialogManager manager = Inactive<PTUIDialogManager>("[DialogManager]");
-		EngineHost.Set(manager, "m_backgroundBlur", blur);
-		EngineHost.Set(manager, "m_backgroundSolid", solid);
+		foreach (string mode in new[] { "Blur", "Solid" })
+		{
+			PTUIDialogBoxBackground background = Inactive<PTUIDialogBoxBackground>(mode);
+			background.GetComponent<CanvasGroup>().alpha = 0f;
+			EngineHost.Set(manager, "m_background" + mode, background);
+		}
 		EngineHost.Set(manager, "m_defaultDialog", DefaultDialog());
 		EngineHost.Set(manager, "m_externallyReferencedDialogDefs", new List<PTUIDialogDefinition>
 		{
@@ -126,16 +127,12 @@ public static class Scene
 		bank.m_AudioBankName = "Main";
 		foreach (string id in new[] { "UI_Default", "UI_HardCurrencySpent", "Player_CarapaceAim", "Player_CarapaceLockOn", "FrontEnd_SalvageScan", "FrontEnd_SalvageDrop", "FrontEnd_SalvageWhoosh" })
 			bank.m_Sounds.Add(new PTSoundEffect { m_ID = id, m_Clips = new List<AudioClip> { AudioClip.Create(id, 22050, 1, 44100, false) } });
-		GameObject banks = new GameObject("[AudioBanks]");
-		banks.SetActive(false);
-		EngineHost.Set(banks.AddComponent<AudioBankSetup>(), "m_audioBanks", new[] { bank });
-		banks.AddComponent<AudioBankInit>();
-		banks.SetActive(true);
+		AudioBankSetup banks = Inactive<AudioBankSetup>("[AudioBanks]");
+		EngineHost.Set(banks, "m_audioBanks", new[] { bank });
+		banks.gameObject.AddComponent<AudioBankInit>();
+		banks.gameObject.SetActive(true);
 
-		GameObject musicObj = new GameObject("[PTMusic]");
-		musicObj.AddComponent<AudioSource>();
-		musicObj.AddComponent<AudioLowPassFilter>();
-		PTMusic music = musicObj.AddComponent<PTMusic>();
+		PTMusic music = new GameObject("[PTMusic]", typeof(AudioSource), typeof(AudioLowPassFilter)).AddComponent<PTMusic>();
 		music.m_sDefaultMusicID = "Front End";
 		music.m_lMusics.Add(new PTMusicData { ID = "Front End", MusicClip = AudioClip.Create("Front End", 44100 * 120, 2, 44100, false) });
 		return music;
@@ -278,11 +275,7 @@ public static class Scene
 			{ "m_Restoring", "STRIAP_CONTACTINGSTORE" },
 		};
 		for (int i = 0; i < dialogs.GetLength(0); i++)
-		{
-			PTUIDialogDefinition def = Definition(dialogs[i, 0], "", dialogs[i, 1], "", null, "STR_OK", helper.DoEndOfPurchaseFlow);
-			def.transform.SetParent(helper.transform, false);
-			EngineHost.Set(helper, dialogs[i, 0], def);
-		}
+			EngineHost.Set(helper, dialogs[i, 0], Definition(dialogs[i, 0], "", dialogs[i, 1], "", null, "STR_OK", helper.DoEndOfPurchaseFlow));
 		helper.gameObject.SetActive(true);
 		return helper;
 	}
@@ -319,17 +312,16 @@ public static class Scene
 		UIIcons icons = Under<UIIcons>("[UIIcons]", null);
 		foreach (string field in new[] { "m_wargearIconsSmall", "m_wargearIconBackgroundsSmall" })
 			EngineHost.Set(icons, field, System.Array.ConvertAll(System.Enum.GetNames(typeof(ItemSubType)), name => new Sprite { name = field + "_" + name }));
-		GameObject global = GameObject.Find("[Global]");
 		foreach (string debugView in new[] { "Debug_PerformanceCanvas", "Debug_MultiTouchDisplay" })
-			new GameObject(debugView).transform.SetParent(global.transform, false);
+			Under<Transform>(debugView, GameObject.Find("[Global]").transform);
 
 		UIScreen_DevMenu devMenu = Inactive<UIScreen_DevMenu>("DevMenu");
 		Texts(devMenu, "m_lockToggleText", "m_autoLoadoutButtonText", "m_wargearCheatsButtonText", "m_interventionsButtonText", "m_qualityButton",
 			"m_resolutionButton", "m_bloomButton", "m_lutButton", "m_fakeMissionsButtonText", "m_languageText", "m_hideHUDButtonText", "m_showFPSButtonText",
 			"m_unlockXMissionsText", "m_showTouchesButtonText", "m_showGameplaySafezoneText", "m_meleeDebugButtonText",
 			"m_togglePatrolUnitDespawnDebugButtonText", "m_toggleAdDebugText", "m_abTestOutput", "m_iapSaleOutput");
-		EngineHost.Set(devMenu, "m_incrFakeCampaignMedalBtn", Under<PTUIScreenButton>("IncrCampaignMedals", devMenu.transform));
-		EngineHost.Set(devMenu, "m_incrFakePatrolMedalBtn", Under<PTUIScreenButton>("IncrPatrolMedals", devMenu.transform));
+		foreach (string button in new[] { "m_incrFakeCampaignMedalBtn", "m_incrFakePatrolMedalBtn" })
+			EngineHost.Set(devMenu, button, Under<PTUIScreenButton>(button, devMenu.transform));
 		EngineHost.Set(devMenu, "m_debugAdvertsDialogDef", Definition("DebugAdverts", "", "", "STR_CONTINUE", Application.Quit));
 		EngineHost.Set(devMenu, "m_localNotificationDialogDef", Definition("LocalNotification", "", "", "STR_OK", null));
 
@@ -505,12 +497,8 @@ public static class Scene
 	public static PTCloudSaveManager CloudSave()
 	{
 		PTCloudSaveManager manager = Inactive<PTCloudSaveManager>("[CloudSave]");
-		PTUIDialogDefinition cloud = Definition("ConfirmCloud", "STR_CLOUD_SAVE_TITLE", "STR_CLOUD_SAVE_CONFIRM_CLOUD", "STR_OK", manager.OnConfirmCloud, "STR_CANCEL", manager.OnCancelChoice);
-		PTUIDialogDefinition local = Definition("ConfirmLocal", "STR_CLOUD_SAVE_TITLE", "STR_CLOUD_SAVE_CONFIRM_LOCAL", "STR_OK", manager.OnConfirmLocal, "STR_CANCEL", manager.OnCancelChoice);
-		cloud.transform.SetParent(manager.transform, false);
-		local.transform.SetParent(manager.transform, false);
-		EngineHost.Set(manager, "m_confirmCloudDialog", cloud);
-		EngineHost.Set(manager, "m_confirmLocalDialog", local);
+		EngineHost.Set(manager, "m_confirmCloudDialog", Definition("ConfirmCloud", "STR_CLOUD_SAVE_TITLE", "STR_CLOUD_SAVE_CONFIRM_CLOUD", "STR_OK", manager.OnConfirmCloud, "STR_CANCEL", manager.OnCancelChoice));
+		EngineHost.Set(manager, "m_confirmLocalDialog", Definition("ConfirmLocal", "STR_CLOUD_SAVE_TITLE", "STR_CLOUD_SAVE_CONFIRM_LOCAL", "STR_OK", manager.OnConfirmLocal, "STR_CANCEL", manager.OnCancelChoice));
 		manager.gameObject.SetActive(true);
 		return manager;
 	}
