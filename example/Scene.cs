@@ -214,27 +214,22 @@ public static class Scene
 		m.Cameras.m_Cameras = new CameraBase[] { follow, gun };
 
 		m.Hud = Under<HUD>("HUD", root.transform);
-		EngineHost.Set(m.Hud, "m_lockedTargetTemplate", Inactive<HUDLockedTarget>("LockedTarget", m.Hud.transform));
-		EngineHost.Set(m.Hud, "m_cutsceneWeaponsDisabledText", Inactive<RectTransform>("WeaponsDisabled", m.Hud.transform).gameObject);
-		EngineHost.Set(m.Hud, "m_outOfAmmoText", Inactive<RectTransform>("OutOfAmmo", m.Hud.transform).gameObject);
-		EngineHost.Set(m.Hud, "m_pauseButton", Under<HUDPauseButton>("PauseButton", m.Hud.transform));
-		EngineHost.Set(m.Hud, "m_shieldButton", new GameObject("ShieldButton"));
+		Fields(m.Hud, "m_lockedTargetTemplate", Inactive<HUDLockedTarget>("LockedTarget", m.Hud.transform),
+			"m_cutsceneWeaponsDisabledText", Inactive<RectTransform>("WeaponsDisabled", m.Hud.transform).gameObject,
+			"m_outOfAmmoText", Inactive<RectTransform>("OutOfAmmo", m.Hud.transform).gameObject,
+			"m_pauseButton", Under<HUDPauseButton>("PauseButton", m.Hud.transform), "m_shieldButton", new GameObject("ShieldButton"));
 		m.Hud.m_MeleeTimingIndicator = Under<HUDMeleeTimingIndicator>("MeleeBar", m.Hud.transform);
 		m.Hud.m_MeleeTimingIndicator.m_AllChevrons = new[] { new GameObject("ChevronTop"), new GameObject("ChevronBottom") };
 
 		m.TutorialHud = Under<TutorialHUD>("TutorialHUD", root.transform);
 		foreach (string part in new[] { "m_tapOnMeleeIndicator", "m_demoText", "m_meleeBarInteraction", "m_zoomTutorialElements", "m_largeCentralDialog" })
 			EngineHost.Set(m.TutorialHud, part, new GameObject(part.Substring(2)));
-		EngineHost.Set(m.TutorialHud, "m_largeCentralText", Text("LargeCentralText", m.TutorialHud.transform));
-		EngineHost.Set(m.TutorialHud, "m_zoomKnightImage", Under<UnityEngine.UI.RawImage>("ZoomKnight", m.TutorialHud.transform));
-		EngineHost.Set(m.TutorialHud, "m_zoomKnightImagePath", "ore_40000");
+		Fields(m.TutorialHud, "m_largeCentralText", Text("LargeCentralText", m.TutorialHud.transform),
+			"m_zoomKnightImage", Under<RawImage>("ZoomKnight", m.TutorialHud.transform), "m_zoomKnightImagePath", "ore_40000");
 		Under<TutorialBackgroundWithHole>("TutorialBackground", root.transform);
 
 		m.Game = root.AddComponent<Game>();
-		EngineHost.Set(m.Game, "m_player", m.Player);
-		EngineHost.Set(m.Game, "m_HUD", m.Hud);
-		EngineHost.Set(m.Game, "m_cameraManager", m.Cameras);
-		EngineHost.Set(m.Game, "m_tutorialHUD", m.TutorialHud);
+		Fields(m.Game, "m_player", m.Player, "m_HUD", m.Hud, "m_cameraManager", m.Cameras, "m_tutorialHUD", m.TutorialHud);
 		root.SetActive(true);
 		return m;
 	}
@@ -286,9 +281,8 @@ public static class Scene
 		T panel = Inactive<T>(name, parent);
 		foreach (string field in new[] { "m_nameText", "m_priceText", "m_saleTitleText", "m_saleSavingText", "m_preSalePriceText", "m_saleTimer", "m_percentageText" })
 			EngineHost.Set(panel, field, Text(field.Substring(2), panel.transform));
-		EngineHost.Set(panel, "m_percentageStringID", "STR_SHOP_PERCENTAGE_MORE");
-		EngineHost.Set(panel, "m_saleObjects", new[] { new GameObject("SaleBadge") });
-		EngineHost.Set(panel, "m_image", Under<UnityEngine.UI.RawImage>("Image", panel.transform));
+		Fields(panel, "m_percentageStringID", "STR_SHOP_PERCENTAGE_MORE", "m_saleObjects", new[] { new GameObject("SaleBadge") },
+			"m_image", Under<RawImage>("Image", panel.transform));
 		panel.gameObject.SetActive(true);
 		return panel;
 	}
@@ -298,6 +292,13 @@ public static class Scene
 	{
 		foreach (string field in fields)
 			EngineHost.Set(component, field, Text(field, component.transform));
+	}
+
+	/// <summary>Sets each named field of the target to the value after its name.</summary>
+	static void Fields(object target, params object[] fields)
+	{
+		for (int i = 0; i < fields.Length; i += 2)
+			EngineHost.Set(target, (string)fields[i], fields[i + 1]);
 	}
 
 	/// <summary>
@@ -322,8 +323,8 @@ public static class Scene
 			"m_togglePatrolUnitDespawnDebugButtonText", "m_toggleAdDebugText", "m_abTestOutput", "m_iapSaleOutput");
 		foreach (string button in new[] { "m_incrFakeCampaignMedalBtn", "m_incrFakePatrolMedalBtn" })
 			EngineHost.Set(devMenu, button, Under<PTUIScreenButton>(button, devMenu.transform));
-		EngineHost.Set(devMenu, "m_debugAdvertsDialogDef", Definition("DebugAdverts", "", "", "STR_CONTINUE", Application.Quit));
-		EngineHost.Set(devMenu, "m_localNotificationDialogDef", Definition("LocalNotification", "", "", "STR_OK", null));
+		Fields(devMenu, "m_debugAdvertsDialogDef", Definition("DebugAdverts", "", "", "STR_CONTINUE", Application.Quit),
+			"m_localNotificationDialogDef", Definition("LocalNotification", "", "", "STR_OK", null));
 
 		UIScreen_DevMissions devMissions = Inactive<UIScreen_DevMissions>("DevMissions");
 		LevelListEntry entry = Under<LevelListEntry>("LevelEntry", Under<RectTransform>("LevelList", devMissions.transform));
@@ -448,24 +449,18 @@ public static class Scene
 		SubHeaderListEntry header = Rect<SubHeaderListEntry>("SubHeader", content, 400, 40);
 		Texts(header, "m_titleText");
 		InventoryItemListEntry entry = Rect<InventoryItemListEntry>("Entry", content, 400, 100);
-		EngineHost.Set(entry, "m_itemList", list);
-		EngineHost.Set(entry, "m_draggableItem", dragged);
-		EngineHost.Set(entry, "m_mainButton", Rect<Button>("MainButton", entry.transform, 400, 100));
-		EngineHost.Set(entry, "m_scrapButton", Under<Button>("ScrapButton", entry.transform));
-		EngineHost.Set(entry, "m_icon", Under<Image>("Icon", entry.transform));
+		Fields(entry, "m_itemList", list, "m_draggableItem", dragged, "m_mainButton", Rect<Button>("MainButton", entry.transform, 400, 100),
+			"m_scrapButton", Under<Button>("ScrapButton", entry.transform), "m_icon", Under<Image>("Icon", entry.transform));
 		Texts(entry, "m_nameText", "m_gearScoreText");
 		foreach (string marker in new[] { "m_selectedHighlight", "m_newMarker", "m_equippedMarker", "m_betterMarker" })
 			EngineHost.Set(entry, marker, Under<RectTransform>(marker, entry.transform).gameObject);
 		ItemScrapper scrapper = Under<ItemScrapper>("Scrapper", t);
 		EngineHost.Set(scrapper, "m_itemList", list);
 		scrapper.gameObject.SetActive(false);
-		EngineHost.Set(list, "m_itemListParent", content.gameObject);
 		header.gameObject.AddComponent<PTPoolable>();
 		entry.gameObject.AddComponent<PTPoolable>();
-		EngineHost.Set(list, "m_itemListEntryTemplate", entry);
-		EngineHost.Set(list, "m_subHeaderEntryTemplate", header);
-		EngineHost.Set(list, "m_itemScrollRect", scroll);
-		EngineHost.Set(list, "m_scrapper", scrapper);
+		Fields(list, "m_itemListParent", content.gameObject, "m_itemListEntryTemplate", entry, "m_subHeaderEntryTemplate", header,
+			"m_itemScrollRect", scroll, "m_scrapper", scrapper);
 		EngineHost.Set(screen, "m_itemList", list);
 		return screen;
 	}
@@ -497,8 +492,8 @@ public static class Scene
 	public static PTCloudSaveManager CloudSave()
 	{
 		PTCloudSaveManager manager = Inactive<PTCloudSaveManager>("[CloudSave]");
-		EngineHost.Set(manager, "m_confirmCloudDialog", Definition("ConfirmCloud", "STR_CLOUD_SAVE_TITLE", "STR_CLOUD_SAVE_CONFIRM_CLOUD", "STR_OK", manager.OnConfirmCloud, "STR_CANCEL", manager.OnCancelChoice));
-		EngineHost.Set(manager, "m_confirmLocalDialog", Definition("ConfirmLocal", "STR_CLOUD_SAVE_TITLE", "STR_CLOUD_SAVE_CONFIRM_LOCAL", "STR_OK", manager.OnConfirmLocal, "STR_CANCEL", manager.OnCancelChoice));
+		Fields(manager, "m_confirmCloudDialog", Definition("ConfirmCloud", "STR_CLOUD_SAVE_TITLE", "STR_CLOUD_SAVE_CONFIRM_CLOUD", "STR_OK", manager.OnConfirmCloud, "STR_CANCEL", manager.OnCancelChoice),
+			"m_confirmLocalDialog", Definition("ConfirmLocal", "STR_CLOUD_SAVE_TITLE", "STR_CLOUD_SAVE_CONFIRM_LOCAL", "STR_OK", manager.OnConfirmLocal, "STR_CANCEL", manager.OnCancelChoice));
 		manager.gameObject.SetActive(true);
 		return manager;
 	}
@@ -526,8 +521,7 @@ public static class Scene
 			UIShopPanel pack = ShopPanel<UIShopPackPanel>("PackPanel", list), currency = ShopPanel<UIShopCurrencyPanel>("CurrencyPanel", list);
 			pack.gameObject.SetActive(false);
 			currency.gameObject.SetActive(false);
-			EngineHost.Set(shop, "m_packPanelTemplate", pack);
-			EngineHost.Set(shop, "m_currencyPanelTemplate", currency);
+			Fields(shop, "m_packPanelTemplate", pack, "m_currencyPanelTemplate", currency);
 			screens.Add(shop);
 		}
 		UIScreen_ThemedSale sale = Inactive<UIScreen_ThemedSale>("ThemedSale");
@@ -547,12 +541,10 @@ public static class Scene
 	{
 		UISpecialOfferPanel offer = Inactive<UISpecialOfferPanel>("SpecialOffer", home);
 		Transform t = offer.transform;
-		EngineHost.Set(offer, "m_valuePackPanel", ShopPanel<UIShopPackPanel>("DealPanel", t));
-		EngineHost.Set(offer, "m_currencyPackPanel", ShopPanel<UIShopCurrencyPanel>("CurrencyPanel", t));
+		Fields(offer, "m_valuePackPanel", ShopPanel<UIShopPackPanel>("DealPanel", t), "m_currencyPackPanel", ShopPanel<UIShopCurrencyPanel>("CurrencyPanel", t));
 		UIThemedSalePanel themed = Under<UIThemedSalePanel>("ThemedSalePanel", t);
 		Texts(themed, "m_savingText", "m_timerText");
-		EngineHost.Set(offer, "m_themedSalePanel", themed);
-		EngineHost.Set(offer, "m_supplyDropsPanel", Under<RectTransform>("SupplyDropsPanel", t).gameObject);
+		Fields(offer, "m_themedSalePanel", themed, "m_supplyDropsPanel", Under<RectTransform>("SupplyDropsPanel", t).gameObject);
 		Texts(offer, "m_title");
 		foreach (string sparkles in new[] { "m_softCurrencySparkles", "m_hardCurrencySparkles" })
 			EngineHost.Set(offer, sparkles, System.Array.ConvertAll(new int[6], i => Under<RectTransform>(sparkles.Substring(2), t).gameObject));
