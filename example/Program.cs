@@ -11,11 +11,11 @@ static class Program
 		int frames = args.Length > 0 ? int.Parse(args[0]) : 90;
 
 		// the S3 and time-server replacement on this machine, serving the bucket's files
-		string s3Folder = Path.Combine(Application.persistentDataPath, "s3");
-		Directory.CreateDirectory(Path.Combine(s3Folder, PTServerSettings.AWSBucketName));
-		File.WriteAllText(Path.Combine(s3Folder, PTServerSettings.AWSBucketName, "settings.json"), "{\"version\":1}");
+		string bucket = Path.Combine(Application.persistentDataPath, "s3", PTServerSettings.AWSBucketName);
+		Directory.CreateDirectory(bucket);
+		File.WriteAllText(Path.Combine(bucket, "settings.json"), "{\"version\":1}");
 		S3.LocalS3Server s3 = new S3.LocalS3Server();
-		s3.Start(s3Folder, PTServerSettings.AWSAccessKeyID, PTServerSettings.AWSSecretAccessKey);
+		s3.Start(Path.GetDirectoryName(bucket), PTServerSettings.AWSAccessKeyID, PTServerSettings.AWSSecretAccessKey);
 		s3.RouteHosts("s3.amazonaws.com", "timeserver.example");
 
 		new GameObject("[Global]").AddComponent<Global>();
@@ -42,13 +42,13 @@ static class Program
 		Debug.Log("Example: " + Time.frameCount + " frames; internet " + (PTInternet.IsConnected() ? "reachable" : "not reachable"));
 		Debug.Log("Example: camera at " + mission.Cameras.GetMainCamera().transform.position + ", enemy '" + enemy.UnitID + "' " + (enemy.IsOnScreen() ? "on screen" : "off screen"));
 		Debug.Log("Example: tutorial '" + tutorial.name + "' " + (tutorial.IsRunning() ? "running" : "done"));
-		FreebladeIAPs catalogue = GameData.GetInstance().IAPCollection;
+		GameData data = GameData.GetInstance();
+		FreebladeIAPs catalogue = data.IAPCollection;
 		Debug.Log("Example: store catalogue of " + catalogue.GetNumItems() + " packs, " + catalogue.GetCurrentAvailableIAPList(FB_IAPItem.IAPType.SoftCurrency | FB_IAPItem.IAPType.HardCurrency | FB_IAPItem.IAPType.Deal).Count + " on offer");
 		Debug.Log("Example: back end " + (BackEnd.GetInstance().IsGameSparksLoggedIn ? "signed in as " + BackEnd.GetInstance().GetUserID() : "signed out") + ", Play Games " + (PTGPGServicesManager.GetInstance().IsAuthenticated() ? "signed in" : "signed out"));
 		Debug.Log("Example: music '" + music.GetCurrentClipMusicID() + "' playing " + music.IsMusicPlaying() + "; screen '" + PTUIScreenManager.GetInstance().GetCurrentScreen().GetName() + "'");
-		Debug.Log("Example: supply run " + (SupplyRun.IsFreeSalvageAvailable() ? "free run due" : "free run in " + SupplyRun.GetLeftTime()) + ", paid run costs " + CoreValues.Get().SupplyRunCosts[GameData.GetInstance().GetPlayerData().GetSalvageSpinCostIndex()] + " gold");
-		PeriodicChallengeCollection challenges = GameData.GetInstance().GetPeriodicChallenges();
-		Debug.Log("Example: periodic challenges " + (GameData.GetInstance().IsFeatureUnlocked(GameData.FeatureAccess.DailyChallenge) ? challenges.ChallengeCount() + " running" : "locked"));
+		Debug.Log("Example: supply run " + (SupplyRun.IsFreeSalvageAvailable() ? "free run due" : "free run in " + SupplyRun.GetLeftTime()) + ", paid run costs " + CoreValues.Get().SupplyRunCosts[data.GetPlayerData().GetSalvageSpinCostIndex()] + " gold");
+		Debug.Log("Example: periodic challenges " + (data.IsFeatureUnlocked(GameData.FeatureAccess.DailyChallenge) ? data.GetPeriodicChallenges().ChallengeCount() + " running" : "locked"));
 		s3.Stop();
 	}
 
@@ -58,8 +58,7 @@ static class Program
 	static FB_BaseTutorial IntroTutorial()
 	{
 		FB_BaseTutorial tutorial = Scene.Inactive<FB_BaseTutorial>("IntroTutorial");
-		BaseTutorial_ToggleLargeCentralInfoBox show = Scene.Under<BaseTutorial_ToggleLargeCentralInfoBox>("ShowInfo", tutorial.transform);
-		EngineHost.Set(show, "StringID", "STR_TUT_SHOP_MESSAGE");
+		EngineHost.Set(Scene.Under<BaseTutorial_ToggleLargeCentralInfoBox>("ShowInfo", tutorial.transform), "StringID", "STR_TUT_SHOP_MESSAGE");
 		EngineHost.Set(Scene.Under<BaseTutorial_Wait>("Wait", tutorial.transform), "fTimeToWait", 1.0f);
 		EngineHost.Set(Scene.Under<BaseTutorial_ToggleLargeCentralInfoBox>("HideInfo", tutorial.transform), "visible", false);
 		return tutorial;

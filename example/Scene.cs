@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 
 /// <summary>
@@ -81,7 +82,7 @@ public static class Scene
 	}
 
 	/// <summary>A dialog definition: title and message ids, button A's id and event, and button B's if given.</summary>
-	public static PTUIDialogDefinition Definition(string name, string title, string message, string buttonA, UnityEngine.Events.UnityAction onA, string buttonB = null, UnityEngine.Events.UnityAction onB = null)
+	public static PTUIDialogDefinition Definition(string name, string title, string message, string buttonA, UnityAction onA, string buttonB = null, UnityAction onB = null)
 	{
 		PTUIDialogDefinition def = new GameObject(name).AddComponent<PTUIDialogDefinition>();
 		def.SetTitleStringID(title);
@@ -96,9 +97,9 @@ public static class Scene
 		return def;
 	}
 
-	static UnityEngine.Events.UnityEvent Event(UnityEngine.Events.UnityAction action)
+	static UnityEvent Event(UnityAction action)
 	{
-		UnityEngine.Events.UnityEvent evt = new UnityEngine.Events.UnityEvent();
+		UnityEvent evt = new UnityEvent();
 		if (action != null)
 			evt.AddListener(action);
 		return evt;
@@ -124,7 +125,6 @@ public static class Scene
 	{
 		new GameObject("[PTAudio]").AddComponent<PTAudio>();
 		PTAudioBank bank = ScriptableObject.CreateInstance<PTAudioBank>();
-		bank.m_AudioBankName = "Main";
 		foreach (string id in new[] { "UI_Default", "UI_HardCurrencySpent", "Player_CarapaceAim", "Player_CarapaceLockOn", "FrontEnd_SalvageScan", "FrontEnd_SalvageDrop", "FrontEnd_SalvageWhoosh" })
 			bank.m_Sounds.Add(new PTSoundEffect { m_ID = id, m_Clips = new List<AudioClip> { AudioClip.Create(id, 22050, 1, 44100, false) } });
 		AudioBankSetup banks = Inactive<AudioBankSetup>("[AudioBanks]");
@@ -143,8 +143,7 @@ public static class Scene
 	{
 		UINotificationSimple simple = Inactive<UINotificationSimple>("UISimpleNotification");
 		simple.gameObject.AddComponent<RectTransform>();
-		EngineHost.Set(simple, "m_titleText", Text("Title", simple.transform));
-		EngineHost.Set(simple, "m_messageText", Text("Message", simple.transform));
+		Fields(simple, "m_titleText", Text("Title", simple.transform), "m_messageText", Text("Message", simple.transform));
 		PTUINotificationManager manager = Inactive<PTUINotificationManager>("[NotificationManager]");
 		UIAchievementNotification achievement = Inactive<UIAchievementNotification>("AchievementNotification");
 		achievement.gameObject.AddComponent<RectTransform>();
@@ -185,18 +184,15 @@ public static class Scene
 
 		m.Player = Under<Player>("Player", root.transform);
 		m.Player.Armor = Armour(1000f);
-		m.Player.Armor.IsPlayer = true;
 		EngineHost.Set(m.Player, "m_footStepAudio", m.Player.gameObject.AddComponent<PlayerFootStepAudio>());
 		MeleePlayer melee = m.Player.gameObject.AddComponent<MeleePlayer>();
 		AttackDef meleeAttack = ScriptableObject.CreateInstance<AttackDef>();
-		meleeAttack.Source = AttackSource.Player;
 		meleeAttack.Type = AttackType.Melee;
 		meleeAttack.PlayerSlot = ItemSlot.Weapon_Melee;
 		meleeAttack.PlayerDamageScale = 1.5f;
 		EngineHost.Set(melee, "m_meleeAttack", meleeAttack);
 		EngineHost.Set(m.Player, "m_meleePlayer", melee);
 		AttackDef ammo = ScriptableObject.CreateInstance<AttackDef>();
-		ammo.Source = AttackSource.Player;
 		ammo.Type = AttackType.Missile;
 		ammo.PlayerSlot = ItemSlot.Weapon_Carapace;
 		EngineHost.Set(Under<PlayerCarapaceMissiles>("Carapace", m.Player.transform), "m_ammoDef", ammo);
