@@ -35,8 +35,7 @@ public static class Scene
 
 	public static Button Button(string name, Transform parent, out PTTextMeshPro label)
 	{
-		Button button = new GameObject(name).AddComponent<Button>();
-		button.transform.SetParent(parent, false);
+		Button button = Under<Button>(name, parent);
 		label = Text(name + "Label", button.transform);
 		return button;
 	}
@@ -74,8 +73,7 @@ public static class Scene
 		EngineHost.Set(dialog, "m_message", Text("Message", dialog.transform));
 		foreach (string b in new[] { "A", "B", "C" })
 		{
-			PTTextMeshPro label;
-			EngineHost.Set(dialog, "m_button" + b, Button(b, dialog.transform, out label));
+			EngineHost.Set(dialog, "m_button" + b, Button(b, dialog.transform, out PTTextMeshPro label));
 			EngineHost.Set(dialog, "m_button" + b + "Label", label);
 		}
 		return dialog;
@@ -337,8 +335,7 @@ public static class Scene
 		EngineHost.Set(home.gameObject.AddComponent<FrontEndPopupManager>(), "m_newVersionAvailableDialogDef", Definition("NewVersion", "STR_NEW_VERSION_TITLE", "STR_NEW_VERSION_MESSAGE", "STR_OK", null));
 
 		UIScreen_OpenSalvage openSalvage = Inactive<UIScreen_OpenSalvage>("OpenSalvage");
-		PTTextMeshPro backLabel;
-		Button("Back", openSalvage.transform, out backLabel).onClick.AddListener(openSalvage.Leave);
+		Button("Back", openSalvage.transform, out _).onClick.AddListener(openSalvage.Leave);
 
 		List<PTUIScreen> screens = new List<PTUIScreen> { devMenu, devMissions, enterName, home, Inactive<UIFrontEndScreen>("SupplyDrops"), openSalvage, SupplyRunScreen(), Equipment() };
 		screens.AddRange(ShopScreens());
@@ -353,7 +350,7 @@ public static class Scene
 	static SupplyRun SupplyRun(Transform frontEnd)
 	{
 		SupplyRun run = Inactive<SupplyRun>("SupplyRun");
-		SupplyRunRewardDef[] defs =
+		EngineHost.Set(run, "m_rewardDefs", new[]
 		{
 			new SupplyRunRewardDef { m_currency = ECurrencyType.Soft, m_amount = 1000 },
 			new SupplyRunRewardDef { m_currency = ECurrencyType.Soft, m_amount = 5000 },
@@ -361,17 +358,12 @@ public static class Scene
 			new SupplyRunRewardDef { m_type = SupplyRunRewardDef.ERewardType.Item, m_itemNames = new List<string> { "Thermal_Cannon", "Gatling_Cannon" }, m_itemLevel = 8 },
 			new SupplyRunRewardDef { m_currency = ECurrencyType.Hard, m_amount = 25 },
 			new SupplyRunRewardDef { m_type = SupplyRunRewardDef.ERewardType.Crate, m_amount = 1 },
-		};
-		EngineHost.Set(run, "m_rewardDefs", defs);
+		});
 		SupplyRunScaner scaner = Under<SupplyRunScaner>("Scanner", frontEnd);
 		scaner.gameObject.SetActive(false);
 		EngineHost.Set(run, "m_scaner", scaner);
 		for (int i = 0; i < 3; i++)
-		{
-			SupplyRunDropsite site = Under<SupplyRunDropsite>("Dropsite" + i, run.transform);
-			EngineHost.Set(site, "m_id", i);
-			Under<Transform>("DA_Droppod_Decorative", Under<Transform>("Launch_POD", site.transform));
-		}
+			Under<Transform>("DA_Droppod_Decorative", Under<Transform>("Launch_POD", EngineHost.Set(Under<SupplyRunDropsite>("Dropsite" + i, run.transform), "m_id", i).transform));
 		return run;
 	}
 
@@ -401,11 +393,7 @@ public static class Scene
 		EngineHost.Set(screen, "m_rewards", rewards);
 		UISupplyRunLocatorManager map = Under<UISupplyRunLocatorManager>("Map", t);
 		for (int i = 0; i < 3; i++)
-		{
-			UISupplyRunLocator locator = Under<UISupplyRunLocator>("Locator" + i, map.transform);
-			EngineHost.Set(locator, "m_id", i);
-			Texts(locator, "m_titleText");
-		}
+			Texts(EngineHost.Set(Under<UISupplyRunLocator>("Locator" + i, map.transform), "m_id", i), "m_titleText");
 		EngineHost.Set(screen, "m_map", map.gameObject);
 		return screen;
 	}
@@ -475,9 +463,8 @@ public static class Scene
 				EngineHost.Set(labels, field, Text(field.Substring(2), t));
 			EngineHost.Set(dialog, side, labels);
 		}
-		PTTextMeshPro label;
-		Button("TakeCloud", dialog.transform, out label).onClick.AddListener(dialog.TakeCloudSave);
-		Button("TakeLocal", dialog.transform, out label).onClick.AddListener(dialog.TakeLocalSave);
+		Button("TakeCloud", dialog.transform, out _).onClick.AddListener(dialog.TakeCloudSave);
+		Button("TakeLocal", dialog.transform, out _).onClick.AddListener(dialog.TakeLocalSave);
 		return dialog;
 	}
 
