@@ -282,10 +282,11 @@ public static class Scene
 	}
 
 	/// <summary>Sets each named field to a styled text under the component.</summary>
-	public static void Texts(Component component, params string[] fields)
+	public static T Texts<T>(T component, params string[] fields) where T : Component
 	{
 		foreach (string field in fields)
 			EngineHost.Set(component, field, Text(field, component.transform));
+		return component;
 	}
 
 	/// <summary>Sets each named field of the target to the value after its name.</summary>
@@ -321,9 +322,7 @@ public static class Scene
 			"m_localNotificationDialogDef", Definition("LocalNotification", "", "", "STR_OK", null));
 
 		UIScreen_DevMissions devMissions = Inactive<UIScreen_DevMissions>("DevMissions");
-		LevelListEntry entry = Under<LevelListEntry>("LevelEntry", Under<RectTransform>("LevelList", devMissions.transform));
-		Texts(entry, "m_nameText");
-		devMissions.m_LevelListEntryTemplate = entry;
+		devMissions.m_LevelListEntryTemplate = Texts(Under<LevelListEntry>("LevelEntry", Under<RectTransform>("LevelList", devMissions.transform)), "m_nameText");
 
 		UIScreen_EnterName enterName = Inactive<UIScreen_EnterName>("EnterName");
 		foreach (string part in new[] { "m_hiddenElements", "m_buttonsFirstTime", "m_buttonsRename" })
@@ -375,9 +374,7 @@ public static class Scene
 		Transform t = screen.transform;
 		foreach (string button in new[] { "m_backButton", "m_freeButton", "m_videoAdButton", "m_buyButton" })
 			EngineHost.Set(screen, button, Under<UINavButton>(button.Substring(2), t));
-		UINavButtonTimer timer = Under<UINavButtonTimer>("timer", t);
-		Texts(timer, "m_timeText");
-		EngineHost.Set(screen, "m_timer", timer);
+		EngineHost.Set(screen, "m_timer", Texts(Under<UINavButtonTimer>("timer", t), "m_timeText"));
 		foreach (string panel in new[] { "m_rewardsPanel", "m_subtitlePanel", "m_devButton" })
 			EngineHost.Set(screen, panel, Under<RectTransform>(panel.Substring(2), t).gameObject);
 		Texts(screen, "m_noRewardsText", "m_costText");
@@ -385,9 +382,7 @@ public static class Scene
 		for (int i = 0; i < rewards.Length; i++)
 		{
 			rewards[i] = Under<UISupplyRunReward>("Reward" + i, t);
-			UIRewardView view = Under<UIRewardView>("View", rewards[i].transform);
-			Texts(view, "m_descriptionText");
-			EngineHost.Set(rewards[i], "m_rewardView", view);
+			EngineHost.Set(rewards[i], "m_rewardView", Texts(Under<UIRewardView>("View", rewards[i].transform), "m_descriptionText"));
 			Texts(rewards[i], "m_chanceText");
 		}
 		EngineHost.Set(screen, "m_rewards", rewards);
@@ -430,16 +425,14 @@ public static class Scene
 		content.anchoredPosition = Vector2.zero;
 		content.gameObject.AddComponent<VerticalLayoutGroup>();
 		scroll.content = content;
-		SubHeaderListEntry header = Rect<SubHeaderListEntry>("SubHeader", content, 400, 40);
-		Texts(header, "m_titleText");
+		SubHeaderListEntry header = Texts(Rect<SubHeaderListEntry>("SubHeader", content, 400, 40), "m_titleText");
 		InventoryItemListEntry entry = Rect<InventoryItemListEntry>("Entry", content, 400, 100);
 		Fields(entry, "m_itemList", list, "m_draggableItem", dragged, "m_mainButton", Rect<Button>("MainButton", entry.transform, 400, 100),
 			"m_scrapButton", Under<Button>("ScrapButton", entry.transform), "m_icon", Under<Image>("Icon", entry.transform));
 		Texts(entry, "m_nameText", "m_gearScoreText");
 		foreach (string marker in new[] { "m_selectedHighlight", "m_newMarker", "m_equippedMarker", "m_betterMarker" })
 			EngineHost.Set(entry, marker, Under<RectTransform>(marker, entry.transform).gameObject);
-		ItemScrapper scrapper = Under<ItemScrapper>("Scrapper", t);
-		EngineHost.Set(scrapper, "m_itemList", list);
+		ItemScrapper scrapper = EngineHost.Set(Under<ItemScrapper>("Scrapper", t), "m_itemList", list);
 		scrapper.gameObject.SetActive(false);
 		header.gameObject.AddComponent<PTPoolable>();
 		entry.gameObject.AddComponent<PTPoolable>();
@@ -525,18 +518,12 @@ public static class Scene
 		UISpecialOfferPanel offer = Inactive<UISpecialOfferPanel>("SpecialOffer", home);
 		Transform t = offer.transform;
 		Fields(offer, "m_valuePackPanel", ShopPanel<UIShopPackPanel>("DealPanel", t), "m_currencyPackPanel", ShopPanel<UIShopCurrencyPanel>("CurrencyPanel", t));
-		UIThemedSalePanel themed = Under<UIThemedSalePanel>("ThemedSalePanel", t);
-		Texts(themed, "m_savingText", "m_timerText");
-		Fields(offer, "m_themedSalePanel", themed, "m_supplyDropsPanel", Under<RectTransform>("SupplyDropsPanel", t).gameObject);
+		Fields(offer, "m_themedSalePanel", Texts(Under<UIThemedSalePanel>("ThemedSalePanel", t), "m_savingText", "m_timerText"), "m_supplyDropsPanel", Under<RectTransform>("SupplyDropsPanel", t).gameObject);
 		Texts(offer, "m_title");
 		foreach (string sparkles in new[] { "m_softCurrencySparkles", "m_hardCurrencySparkles" })
 			EngineHost.Set(offer, sparkles, System.Array.ConvertAll(new int[6], i => Under<RectTransform>(sparkles.Substring(2), t).gameObject));
 		foreach (string button in new[] { "m_videoAdButton", "m_offerwallAdButton" })
-		{
-			UIAdButton ad = Under<UIAdButton>(button.Substring(2), t);
-			Texts(ad, "m_label");
-			EngineHost.Set(offer, button, ad);
-		}
+			EngineHost.Set(offer, button, Texts(Under<UIAdButton>(button.Substring(2), t), "m_label"));
 		offer.gameObject.SetActive(true);
 		return offer;
 	}
