@@ -54,13 +54,11 @@ public static class Scene
 			background.GetComponent<CanvasGroup>().alpha = 0f;
 			EngineHost.Set(manager, "m_background" + mode, background);
 		}
-		EngineHost.Set(manager, "m_defaultDialog", DefaultDialog());
-		EngineHost.Set(manager, "m_externallyReferencedDialogDefs", new List<PTUIDialogDefinition>
+		Fields(manager, "m_defaultDialog", DefaultDialog(), "m_externallyReferencedDialogDefs", new List<PTUIDialogDefinition>
 		{
 			Definition("NameEntryIntro", "STR_TUT_NAME_ENTRY_TITLE", "STR_TUT_NAME_ENTRY_MESSAGE", "STR_OK", null),
 			Definition("ShopIntro", "STR_TUT_SHOP_TITLE", "STR_TUT_SHOP_MESSAGE", "STR_OK", null),
-		});
-		EngineHost.Set(manager, "m_externallyReferencedDialogs", new List<PTUIDialogBase> { SaveConflict(), ShopPackDetails(), Inactive<UIDialog_DEVSeededPatrolTest>("UIDialog_DEVSeededPatrolTest") });
+		}, "m_externallyReferencedDialogs", new List<PTUIDialogBase> { SaveConflict(), ShopPackDetails(), Inactive<UIDialog_DEVSeededPatrolTest>("UIDialog_DEVSeededPatrolTest") });
 		manager.gameObject.SetActive(true);
 		return manager;
 	}
@@ -69,8 +67,7 @@ public static class Scene
 	static PTUIDefaultDialog DefaultDialog()
 	{
 		PTUIDefaultDialog dialog = Inactive<PTUIDefaultDialog>("DefaultDialog");
-		EngineHost.Set(dialog, "m_title", Text("Title", dialog.transform));
-		EngineHost.Set(dialog, "m_message", Text("Message", dialog.transform));
+		Fields(dialog, "m_title", Text("Title", dialog.transform), "m_message", Text("Message", dialog.transform));
 		foreach (string b in new[] { "A", "B", "C" })
 		{
 			EngineHost.Set(dialog, "m_button" + b, Button(b, dialog.transform, out PTTextMeshPro label));
@@ -125,10 +122,9 @@ public static class Scene
 		PTAudioBank bank = ScriptableObject.CreateInstance<PTAudioBank>();
 		foreach (string id in new[] { "UI_Default", "UI_HardCurrencySpent", "Player_CarapaceAim", "Player_CarapaceLockOn", "FrontEnd_SalvageScan", "FrontEnd_SalvageDrop", "FrontEnd_SalvageWhoosh" })
 			bank.m_Sounds.Add(new PTSoundEffect { m_ID = id, m_Clips = new List<AudioClip> { AudioClip.Create(id, 22050, 1, 44100, false) } });
-		AudioBankSetup banks = Inactive<AudioBankSetup>("[AudioBanks]");
-		EngineHost.Set(banks, "m_audioBanks", new[] { bank });
-		banks.gameObject.AddComponent<AudioBankInit>();
-		banks.gameObject.SetActive(true);
+		GameObject banks = EngineHost.Set(Inactive<AudioBankSetup>("[AudioBanks]"), "m_audioBanks", new[] { bank }).gameObject;
+		banks.AddComponent<AudioBankInit>();
+		banks.SetActive(true);
 
 		PTMusic music = new GameObject("[PTMusic]", typeof(AudioSource), typeof(AudioLowPassFilter)).AddComponent<PTMusic>();
 		music.m_sDefaultMusicID = "Front End";
