@@ -18,6 +18,14 @@ static class Program
 		s3.Start(Path.GetDirectoryName(bucket), PTServerSettings.AWSAccessKeyID, PTServerSettings.AWSSecretAccessKey);
 		s3.RouteHosts("s3.amazonaws.com", "timeserver.example");
 
+		// a daily challenge the in-memory server runs, open for a day
+		long now = (long)(System.DateTime.UtcNow - new System.DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc)).TotalMilliseconds;
+		GameSparks.Core.GSServer.PeriodicChallenges.Add(new System.Collections.Generic.Dictionary<string, object>
+		{
+			{ "challengeId", "daily" },
+			{ "state", new System.Collections.Generic.Dictionary<string, object> { { "challengeIndex", 1L }, { "leaderboardId", "daily.number.day_1" }, { "startDate", now }, { "endDate", now + 86400000L }, { "active", true } } },
+			{ "definition", new System.Collections.Generic.Dictionary<string, object> { { "retryCosts", new System.Collections.Generic.List<object> { 10L } } } },
+		});
 		new GameObject("[Global]").AddComponent<Global>();
 		PTMusic music = Scene.Audio();
 		new GameObject("[CurrencyBar]").AddComponent<UICurrencyBar>();
@@ -48,7 +56,7 @@ static class Program
 		Debug.Log("Example: back end " + (BackEnd.GetInstance().IsGameSparksLoggedIn ? "signed in as " + BackEnd.GetInstance().GetUserID() : "signed out") + ", Play Games " + (PTGPGServicesManager.GetInstance().IsAuthenticated() ? "signed in" : "signed out"));
 		Debug.Log("Example: music '" + music.GetCurrentClipMusicID() + "' playing " + music.IsMusicPlaying() + "; screen '" + PTUIScreenManager.GetInstance().GetCurrentScreen().GetName() + "'");
 		Debug.Log("Example: supply run " + (SupplyRun.IsFreeSalvageAvailable() ? "free run due" : "free run in " + SupplyRun.GetLeftTime()) + ", paid run costs " + CoreValues.Get().SupplyRunCosts[data.GetPlayerData().GetSalvageSpinCostIndex()] + " gold");
-		Debug.Log("Example: periodic challenges " + (data.IsFeatureUnlocked(GameData.FeatureAccess.DailyChallenge) ? data.GetPeriodicChallenges().ChallengeCount() + " running" : "locked"));
+		Debug.Log("Example: periodic challenges " + (data.IsFeatureUnlocked(GameData.FeatureAccess.DailyChallenge) ? data.GetPeriodicChallenges().ChallengeCount() + " running" : "locked until level 5 (" + GameSparks.Core.GSServer.PeriodicChallenges.Count + " on the server)"));
 		s3.Stop();
 	}
 
