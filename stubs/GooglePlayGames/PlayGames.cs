@@ -5,7 +5,6 @@
 // The player accepts sign-in unless a test sets CancelNextSignIn.
 using System;
 using System.Collections.Generic;
-using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
 using GooglePlayGames.BasicApi;
@@ -17,35 +16,20 @@ namespace GooglePlayGames.BasicApi
 	public enum CommonStatusCodes { SuccessCached = -1, Success = 0, SignInRequired = 4 }
 	public enum DataSource { ReadCacheOrNetwork }
 
+	/// <summary>The game always enables saved games, so nothing else is kept.</summary>
 	public class PlayGamesClientConfiguration
 	{
-		public static readonly PlayGamesClientConfiguration DefaultConfiguration = new Builder().Build();
-
-		public bool IsEnablingSavedGames { get; private set; }
-
 		public class Builder
 		{
-			bool m_savedGames;
-
-			public Builder EnableSavedGames()
-			{
-				m_savedGames = true;
-				return this;
-			}
-
-			public PlayGamesClientConfiguration Build()
-			{
-				PlayGamesClientConfiguration config = new PlayGamesClientConfiguration();
-				config.IsEnablingSavedGames = m_savedGames;
-				return config;
-			}
+			public Builder EnableSavedGames() { return this; }
+			public PlayGamesClientConfiguration Build() { return new PlayGamesClientConfiguration(); }
 		}
 	}
 }
 
 namespace GooglePlayGames.BasicApi.SavedGame
 {
-	public enum SavedGameRequestStatus { Success = 1, InternalError = -2, AuthenticationError = -3, BadInputError = -4 }
+	public enum SavedGameRequestStatus { Success = 1, AuthenticationError = -3 }
 	public enum ConflictResolutionStrategy { UseUnmerged }
 
 	public interface ISavedGameMetadata
@@ -81,36 +65,12 @@ namespace GooglePlayGames
 		/// <summary>Every server auth code handed out, with the player it was issued for (the game's server resolves it).</summary>
 		public static readonly Dictionary<string, string> ServerAuthCodes = new Dictionary<string, string>();
 
-		readonly PlayGamesClientConfiguration m_config;
 		readonly LocalUser m_localUser = new LocalUser();
-		readonly SavedGameClient m_savedGame;
+		readonly SavedGameClient m_savedGame = new SavedGameClient();
 
-		PlayGamesPlatform(PlayGamesClientConfiguration config)
-		{
-			m_config = config;
-			m_savedGame = new SavedGameClient(this);
-		}
+		public static PlayGamesPlatform Instance { get { return s_instance ?? (s_instance = new PlayGamesPlatform()); } }
 
-		/// <summary>The platform; made with the default configuration if InitializeInstance was not called.</summary>
-		public static PlayGamesPlatform Instance
-		{
-			get
-			{
-				if (s_instance == null)
-					s_instance = new PlayGamesPlatform(PlayGamesClientConfiguration.DefaultConfiguration);
-				return s_instance;
-			}
-		}
-
-		public static void InitializeInstance(PlayGamesClientConfiguration configuration)
-		{
-			if (s_instance != null)
-			{
-				Debug.LogWarning("Play Games: set up already; the first configuration stays");
-				return;
-			}
-			s_instance = new PlayGamesPlatform(configuration);
-		}
+		public static void InitializeInstance(PlayGamesClientConfiguration configuration) { }
 
 		/// <summary>Not part of the plugin: forgets the platform, the settings and everything kept.</summary>
 		public static void Reset()
@@ -133,66 +93,46 @@ namespace GooglePlayGames
 
 		public void ReportProgress(string achievementID, double progress, Action<bool> callback)
 		{
-			bool ok = IsAuthenticated();
-			if (ok)
-			{
-				double old;
-				AchievementProgress[achievementID] = AchievementProgress.TryGetValue(achievementID, out old) ? Math.Max(old, progress) : progress;
-			}
-			Reply(callback, ok);
+			double old;
+			AchievementProgress.TryGetValue(achievementID, out old);
+			Report(AchievementProgress, achievementID, Math.Max(old, progress), callback);
 		}
 
 		public void IncrementAchievement(string achievementID, int steps, Action<bool> callback)
 		{
-			bool ok = IsAuthenticated() && steps >= 0;
-			if (ok)
-			{
-				int old;
-				AchievementSteps.TryGetValue(achievementID, out old);
-				AchievementSteps[achievementID] = old + steps;
-			}
-			Reply(callback, ok);
+			int old;
+			AchievementSteps.TryGetValue(achievementID, out old);
+			Report(AchievementSteps, achievementID, old + steps, callback);
 		}
 
 		public void ReportScore(long score, string board, Action<bool> callback)
 		{
+			long old;
+			Scores.TryGetValue(board, out old);
+			Report(Scores, board, Math.Max(old, score), callback);
+		}
+
+		/// <summary>Keeps the new value if signed in; the callback hears whether it was.</summary>
+		void Report<T>(Dictionary<string, T> kept, string key, T value, Action<bool> callback)
+		{
 			bool ok = IsAuthenticated();
 			if (ok)
-			{
-				long old;
-				Scores[board] = Scores.TryGetValue(board, out old) ? Math.Max(old, score) : score;
-			}
-			Reply(callback, ok);
+				kept[key] = value;
+			PlayGamesHelperObject.RunOnGameThread(() => callback(ok));
 		}
 
-		public void ShowAchievementsUI() { Show("achievements"); }
-		public void ShowLeaderboardUI() { Show("leaderboards"); }
-		public void ShowLeaderboardUI(string leaderboardId) { Show("leaderboard:" + leaderboardId); }
-
-		/// <summary>Nothing is drawn; before sign-in there is no screen.</summary>
-		void Show(string screen)
-		{
-			if (!IsAuthenticated())
-				Debug.LogError("Play Games: no " + screen + " screen before sign-in");
-		}
+		/// <summary>Nothing is drawn.</summary>
+		public void ShowAchievementsUI() { }
+		public void ShowLeaderboardUI() { }
+		public void ShowLeaderboardUI(string leaderboardId) { }
 
 		/// <summary>A new one-time code for the signed-in player, for the game's server to exchange.</summary>
 		public void GetServerAuthCode(Action<CommonStatusCodes, string> callback)
 		{
-			if (!IsAuthenticated())
-			{
-				PlayGamesHelperObject.RunOnGameThread(() => callback(CommonStatusCodes.SignInRequired, null));
-				return;
-			}
-			string code = "4/" + Guid.NewGuid().ToString("N");
-			ServerAuthCodes[code] = m_localUser.id;
-			PlayGamesHelperObject.RunOnGameThread(() => callback(CommonStatusCodes.Success, code));
-		}
-
-		static void Reply(Action<bool> callback, bool ok)
-		{
-			if (callback != null)
-				PlayGamesHelperObject.RunOnGameThread(() => callback(ok));
+			string code = IsAuthenticated() ? "4/" + Guid.NewGuid().ToString("N") : null;
+			if (code != null)
+				ServerAuthCodes[code] = m_localUser.id;
+			PlayGamesHelperObject.RunOnGameThread(() => callback(code != null ? CommonStatusCodes.Success : CommonStatusCodes.SignInRequired, code));
 		}
 
 		class LocalUser : ILocalUser
@@ -214,8 +154,7 @@ namespace GooglePlayGames
 					image = new Texture2D();
 				}
 				bool ok = authenticated;
-				if (callback != null)
-					PlayGamesHelperObject.RunOnGameThread(() => callback(ok));
+				PlayGamesHelperObject.RunOnGameThread(() => callback(ok));
 			}
 
 			public void SignOut()
@@ -233,41 +172,23 @@ namespace GooglePlayGames
 
 		class SavedGameClient : ISavedGameClient
 		{
-			static readonly Regex ValidFilename = new Regex(@"^[a-zA-Z0-9\-._~]{1,100}$");
-			readonly PlayGamesPlatform m_platform;
-
-			public SavedGameClient(PlayGamesPlatform platform) { m_platform = platform; }
-
 			/// <summary>One copy per file is kept, so there is never a conflict to resolve.</summary>
 			public void OpenWithAutomaticConflictResolution(string filename, DataSource source, ConflictResolutionStrategy resolutionStrategy, Action<SavedGameRequestStatus, ISavedGameMetadata> callback)
 			{
-				SavedGameRequestStatus status = SavedGameRequestStatus.Success;
-				if (!m_platform.IsAuthenticated())
-					status = SavedGameRequestStatus.AuthenticationError;
-				else if (!m_platform.m_config.IsEnablingSavedGames)
-				{
-					Debug.LogError("Saved games are not enabled in the client configuration.");
-					status = SavedGameRequestStatus.InternalError;
-				}
-				else if (filename == null || !ValidFilename.IsMatch(filename))
-					status = SavedGameRequestStatus.BadInputError;
-				ISavedGameMetadata game = status == SavedGameRequestStatus.Success ? new Metadata { Filename = filename } : null;
-				PlayGamesHelperObject.RunOnGameThread(() => callback(status, game));
+				ISavedGameMetadata game = Instance.IsAuthenticated() ? new Metadata { Filename = filename } : null;
+				PlayGamesHelperObject.RunOnGameThread(() => callback(Status(game != null), game));
 			}
 
 			/// <summary>The file's bytes (a copy); empty for a file never written.</summary>
 			public void ReadBinaryData(ISavedGameMetadata metadata, Action<SavedGameRequestStatus, byte[]> completedCallback)
 			{
-				SavedGameRequestStatus status = SavedGameRequestStatus.Success;
 				byte[] data = null;
-				if (!m_platform.IsAuthenticated())
-					status = SavedGameRequestStatus.AuthenticationError;
-				else if (!(metadata is Metadata))
-					status = SavedGameRequestStatus.BadInputError;
-				else
+				if (Instance.IsAuthenticated())
 					data = SavedGames.TryGetValue(metadata.Filename, out data) ? (byte[])data.Clone() : new byte[0];
-				PlayGamesHelperObject.RunOnGameThread(() => completedCallback(status, data));
+				PlayGamesHelperObject.RunOnGameThread(() => completedCallback(Status(data != null), data));
 			}
+
+			static SavedGameRequestStatus Status(bool ok) { return ok ? SavedGameRequestStatus.Success : SavedGameRequestStatus.AuthenticationError; }
 		}
 	}
 }
