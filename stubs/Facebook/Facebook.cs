@@ -19,8 +19,8 @@ public class FBUser
 {
 	public readonly string Id;
 	public readonly string Name;
-	/// <summary>Permission name to "granted" or "declined", as me/permissions reports it.</summary>
-	public readonly Dictionary<string, string> Permissions = new Dictionary<string, string>();
+	/// <summary>The permissions granted (the user grants every one asked).</summary>
+	public readonly List<string> Permissions = new List<string>();
 	public readonly List<FBUser> Friends = new List<FBUser>();
 
 	public FBUser(string id, string name)
@@ -91,20 +91,15 @@ public static class FB
 		if (CancelNextLogin)
 		{
 			CancelNextLogin = false;
-			Answer(callback, Json("cancelled", true), null, null);
+			Answer(callback, Json("cancelled", true));
 			return;
 		}
-		User.Permissions["public_profile"] = "granted";
-		foreach (string permission in scope.Split(','))
-			if (permission.Trim() != "")
-				User.Permissions[permission.Trim()] = "granted";
+		foreach (string permission in ("public_profile," + scope).Split(','))
+			if (permission.Trim() != "" && !User.Permissions.Contains(permission.Trim()))
+				User.Permissions.Add(permission.Trim());
 		if (!IsLoggedIn)
 			s_accessToken = Guid.NewGuid().ToString("N");
-		List<string> granted = new List<string>();
-		foreach (KeyValuePair<string, string> p in User.Permissions)
-			if (p.Value == "granted")
-				granted.Add(p.Key);
-		Answer(callback, Json("user_id", User.Id, "access_token", s_accessToken, "granted_permissions", granted), null, null);
+		Answer(callback, Json("user_id", User.Id, "access_token", s_accessToken, "granted_permissions", User.Permissions));
 	}
 
 	public static void Logout()
@@ -114,109 +109,52 @@ public static class FB
 	}
 
 	/// <summary>
-	/// Graph queries, with or without a version prefix: GET me or an id (fields id, name), GET
-	/// me/permissions, GET id/picture (a texture), POST me/scores
-	/// (needs publish_actions). An access_token argument must be the session's.
+	/// Graph queries, with or without a version prefix: GET me or an id (id and name), GET
+	/// me/permissions, GET id/picture (a texture), POST me/scores (needs publish_actions).
+	/// An access_token argument must be the session's.
 	/// </summary>
 	public static void API(string query, Facebook.HttpMethod method, Facebook.FacebookDelegate callback = null, Dictionary<string, string> formData = null)
 	{
 		CheckInit();
 		int q = query.IndexOf('?');
-		Dictionary<string, string> args = new Dictionary<string, string>();
+		string token = s_accessToken;
 		if (q >= 0)
-			foreach (string pair in query.Substring(q + 1).Split(new[] { '&' }, StringSplitOptions.RemoveEmptyEntries))
-			{
-				int eq = pair.IndexOf('=');
-				args[Uri.UnescapeDataString(eq < 0 ? pair : pair.Substring(0, eq))] = eq < 0 ? "" : Uri.UnescapeDataString(pair.Substring(eq + 1));
-			}
-		if (formData != null)
-			foreach (KeyValuePair<string, string> pair in formData)
-				args[pair.Key] = pair.Value;
+			foreach (string pair in query.Substring(q + 1).Split('&'))
+				if (pair.StartsWith("access_token="))
+					token = Uri.UnescapeDataString(pair.Substring(13));
 		List<string> path = new List<string>((q < 0 ? query : query.Substring(0, q)).Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries));
 		if (path.Count > 0 && path[0].StartsWith("v") && path[0].Contains("."))
 			path.RemoveAt(0);
 
-		string token;
-		if (!args.TryGetValue("access_token", out token))
-			token = s_accessToken;
-		if (token == "")
-		{
-			Fail(callback, "not signed in");
-			return;
-		}
-		if (token != s_accessToken)
-		{
-			Fail(callback, "not this session's access token");
-			return;
-		}
-		FBUser node = path.Count == 0 ? null : path[0] == "me" ? User : FindUser(path[0]);
-		if (node == null)
-		{
-			Fail(callback, "no such user");
-			return;
-		}
+		FBUser node = path.Count == 0 ? null : FindUser(path[0]);
 		string edge = path.Count > 1 ? path[1] : "";
-		if (edge == "" && method == Facebook.HttpMethod.GET)
-		{
-			Dictionary<string, object> fields = new Dictionary<string, object>();
-			string wanted;
-			foreach (string field in (args.TryGetValue("fields", out wanted) ? wanted : "id,name").Split(','))
-			{
-				if (field == "id")
-					fields["id"] = node.Id;
-				else if (field == "name")
-					fields["name"] = node.Name;
-				else
-				{
-					Fail(callback, "no field " + field);
-					return;
-				}
-			}
-			Answer(callback, JsonSerializer.Serialize(fields), null, null);
-		}
+		if (token == "" || token != s_accessToken || node == null)
+			Fail(callback, token == "" ? "not signed in" : token != s_accessToken ? "not this session's access token" : "no such user");
+		else if (edge == "" && method == Facebook.HttpMethod.GET)
+			Answer(callback, Json("id", node.Id, "name", node.Name));
 		else if (edge == "permissions" && method == Facebook.HttpMethod.GET && node == User)
-		{
-			List<object> data = new List<object>();
-			foreach (KeyValuePair<string, string> p in User.Permissions)
-				data.Add(new Dictionary<string, object> { { "permission", p.Key }, { "status", p.Value } });
-			Answer(callback, Json("data", data), null, null);
-		}
+			Answer(callback, Json("data", User.Permissions.ConvertAll(p => new Dictionary<string, string> { { "permission", p }, { "status", "granted" } })));
 		else if (edge == "picture" && method == Facebook.HttpMethod.GET)
 			Answer(callback, "", null, new Texture2D());
 		else if (edge == "scores" && method == Facebook.HttpMethod.POST && node == User)
 		{
-			string scoreText;
-			long score;
-			string status;
-			if (!User.Permissions.TryGetValue("publish_actions", out status) || status != "granted")
-				Fail(callback, "publish_actions not granted");
-			else if (!args.TryGetValue("score", out scoreText) || !long.TryParse(scoreText, out score))
-				Fail(callback, "the score is not a number");
+			if (User.Permissions.Contains("publish_actions"))
+				Answer(callback, Json("success", true));
 			else
-				Answer(callback, Json("success", true), null, null);
+				Fail(callback, "publish_actions not granted");
 		}
 		else
 			Fail(callback, "not answered here: " + method + " " + query);
 	}
 
-	/// <summary>The request dialog: the user sends it to all friends; with no friends it is cancelled.</summary>
+	/// <summary>The request dialog: the user sends it to all friends.</summary>
 	public static void AppRequest(string message, string[] to = null, List<object> filters = null, string[] excludeIds = null, int? maxRecipients = null, string data = "", string title = "", Facebook.FacebookDelegate callback = null)
 	{
 		CheckInit();
-		if (!IsLoggedIn || string.IsNullOrEmpty(message))
-		{
-			Fail(callback, IsLoggedIn ? "no message" : "not signed in");
-			return;
-		}
-		List<string> ids = new List<string>();
-		foreach (FBUser friend in User.Friends)
-			ids.Add(friend.Id);
-		if (ids.Count == 0)
-		{
-			Answer(callback, Json("cancelled", true), null, null);
-			return;
-		}
-		Answer(callback, Json("request", NextId(), "to", ids), null, null);
+		if (!IsLoggedIn)
+			Fail(callback, "not signed in");
+		else
+			Answer(callback, Json("request", NextId(), "to", User.Friends.ConvertAll(f => f.Id)));
 	}
 
 	/// <summary>The feed dialog: the user posts it.</summary>
@@ -224,11 +162,9 @@ public static class FB
 	{
 		CheckInit();
 		if (!IsLoggedIn)
-		{
 			Fail(callback, "not signed in");
-			return;
-		}
-		Answer(callback, Json("id", User.Id + "_" + NextId()), null, null);
+		else
+			Answer(callback, Json("id", User.Id + "_" + NextId()));
 	}
 
 	static void CheckInit()
@@ -239,9 +175,7 @@ public static class FB
 
 	static FBUser FindUser(string id)
 	{
-		if (id == User.Id)
-			return User;
-		return User.Friends.Find(f => f.Id == id);
+		return id == "me" || id == User.Id ? User : User.Friends.Find(f => f.Id == id);
 	}
 
 	static string NextId()
@@ -260,10 +194,10 @@ public static class FB
 	/// <summary>A failure: Error is set and the text holds it under "error".</summary>
 	static void Fail(Facebook.FacebookDelegate callback, string message)
 	{
-		Answer(callback, Json("error", message), message, null);
+		Answer(callback, Json("error", message), message);
 	}
 
-	static void Answer(Facebook.FacebookDelegate callback, string text, string error, Texture2D texture)
+	static void Answer(Facebook.FacebookDelegate callback, string text, string error = null, Texture2D texture = null)
 	{
 		if (callback != null)
 			callback(new FBResult(text, error, texture));
