@@ -30,36 +30,40 @@ namespace GameSparks.Core
 			switch (eventKey)
 			{
 				case "GET_SERVER_TIME":
-					return Answer(new Dictionary<string, object> { { "serverTime", (long)(DateTime.UtcNow - Epoch).TotalMilliseconds } });
+					return Answer("serverTime", (long)(DateTime.UtcNow - Epoch).TotalMilliseconds);
 				case "GET_PERIODIC_CHALLENGES":
-					return Answer(new Dictionary<string, object> { { "challenges", PeriodicChallenges.ConvertAll(challenge => (object)challenge) } });
+					return Answer("challenges", PeriodicChallenges.ConvertAll(challenge => (object)challenge));
 				case "PC_RANK":
 					return Rank(request, player);
 				case "GET_PENDING_REWARDS":
 					List<GSData> rewards;
 					PendingRewards.TryGetValue(player, out rewards);
-					return Answer(new Dictionary<string, object> { { "rewards", new List<GSData>(rewards ?? new List<GSData>()) } });
+					return Answer("rewards", new List<GSData>(rewards ?? new List<GSData>()));
 				case "CLAIM_REWARD":
 					if (PendingRewards.ContainsKey(player))
 						PendingRewards[player].RemoveAll(reward => reward.GetString("rewardId") == request.GetString("rewardId"));
-					return Answer(new Dictionary<string, object>());
+					return Answer();
 				case "SET_DISPLAY_NAME":
 					DisplayNames[player] = request.GetString("displayName");
-					return Answer(new Dictionary<string, object>());
+					return Answer();
 				case "GET_FRIENDS":
 					List<string> friends = new List<string>();
 					foreach (string other in new HashSet<string>(s_players.Values))
 						if (other != player)
 							friends.Add(DisplayNames.ContainsKey(other) ? DisplayNames[other] : other);
-					return Answer(new Dictionary<string, object> { { "friends", string.Join(", ", friends) } });
+					return Answer("friends", string.Join(", ", friends));
 				case "TEST_EVENT_COMPLETED":
-					return Answer(new Dictionary<string, object>());
+					return Answer();
 			}
 			return null;
 		}
 
-		static GSObject Answer(Dictionary<string, object> scriptData)
+		/// <summary>The script's answer: its data as name, value pairs.</summary>
+		static GSObject Answer(params object[] pairs)
 		{
+			Dictionary<string, object> scriptData = new Dictionary<string, object>();
+			for (int i = 0; i < pairs.Length; i += 2)
+				scriptData[(string)pairs[i]] = pairs[i + 1];
 			return (GSObject)new GSObject("LogEventResponse").AddObject("scriptData", new GSData(scriptData));
 		}
 
@@ -99,7 +103,7 @@ namespace GameSparks.Core
 				if (challenge.TryGetValue("rewards", out rewards))
 					tier = ((List<object>)((Dictionary<string, object>)rewards)["tiers"]).FindIndex(percent => rank * 100.0 / scores.Count <= Convert.ToDouble(percent));
 			}
-			return Answer(new Dictionary<string, object> { { "score", playerBest }, { "rank", (long)rank }, { "tier", (long)tier }, { "count", (long)scores.Count } });
+			return Answer("score", playerBest, "rank", (long)rank, "tier", (long)tier, "count", (long)scores.Count);
 		}
 
 		static GSObject Error(string field, string reason)
