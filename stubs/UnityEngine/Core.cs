@@ -7,21 +7,19 @@ namespace UnityEngine
 {
 	public static class Time
 	{
-		static float s_timeScale = 1f;
-
 		public static float deltaTime { get; private set; }
 		public static float time { get; private set; }
 		public static float unscaledDeltaTime { get; private set; }
 		public static float unscaledTime { get; private set; }
 		public static int frameCount { get; private set; }
-		public static float timeScale { get { return s_timeScale; } set { s_timeScale = Mathf.Max(0f, value); } }
+		public static float timeScale { get; set; } = 1f;
 
 		internal static void Advance(float dt)
 		{
 			frameCount++;
 			unscaledDeltaTime = dt;
 			unscaledTime += dt;
-			deltaTime = dt * s_timeScale;
+			deltaTime = dt * timeScale;
 			time += deltaTime;
 		}
 
@@ -29,7 +27,7 @@ namespace UnityEngine
 		{
 			deltaTime = time = unscaledDeltaTime = unscaledTime = 0f;
 			frameCount = 0;
-			s_timeScale = 1f;
+			timeScale = 1f;
 		}
 	}
 

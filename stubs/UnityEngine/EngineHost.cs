@@ -42,24 +42,26 @@ namespace UnityEngine
 					b.m_started = true;
 					Call(b, "Start", null);
 				}
-			foreach (MonoBehaviour b in Behaviours())
-				if (b.m_started && b.m_onEnabled)
-					Call(b, "Update", null);
+			CallAll("Update", false);
 			if (FrameCallbacks != null)
 				FrameCallbacks();
 			StepCoroutines(false);
-			foreach (MonoBehaviour b in Behaviours())
-				if (b.m_started && b.m_onEnabled)
-					Call(b, "LateUpdate", null);
-			foreach (MonoBehaviour b in Behaviours())
-				if (b.m_started && b.m_onEnabled && b.GetComponent<Camera>() != null)
-					Call(b, "OnPreCull", null);
+			CallAll("LateUpdate", false);
+			CallAll("OnPreCull", true);
 			StepCoroutines(true);
 			Object[] doomed = s_destroyQueue.ToArray();
 			s_destroyQueue.Clear();
 			foreach (Object obj in doomed)
 				DestroyNow(obj);
 			s_coroutines.RemoveAll(c => c.m_done);
+		}
+
+		/// <summary>The message on every started, enabled behaviour (or only those on a camera's object).</summary>
+		static void CallAll(string message, bool cameras)
+		{
+			foreach (MonoBehaviour b in Behaviours())
+				if (b.m_started && b.m_onEnabled && (!cameras || b.GetComponent<Camera>() != null))
+					Call(b, message, null);
 		}
 
 		public static void Frames(int count, float dt)
@@ -298,11 +300,6 @@ namespace UnityEngine
 				DestroyTree(go);
 				if (go.transform.m_parent != null)
 					go.transform.m_parent.m_children.Remove(go.transform);
-				return;
-			}
-			if (obj is Transform)
-			{
-				Debug.LogError("Can't destroy Transform component of '" + obj.name + "'.");
 				return;
 			}
 			Component c = obj as Component;

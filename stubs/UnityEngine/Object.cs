@@ -11,9 +11,8 @@ namespace UnityEngine
 	public class Object
 	{
 		internal bool m_destroyed;
-		string m_name;
 
-		public virtual string name { get { return m_name; } set { m_name = value; } }
+		public virtual string name { get; set; }
 
 		public int GetInstanceID() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
