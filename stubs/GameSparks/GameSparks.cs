@@ -63,8 +63,7 @@ namespace GameSparks.Core
 
 	/// <summary>
 	/// The in-memory server: players by device id or by the Play Games player an auth code was
-	/// issued for. A LogEventRequest is answered by the game's server scripts (GSServerGame.cs);
-	/// other requests answer an error.
+	/// issued for. A LogEventRequest is answered by the game's server scripts (GSServerGame.cs).
 	/// </summary>
 	public static partial class GSServer
 	{
@@ -78,19 +77,14 @@ namespace GameSparks.Core
 				GSObject gameAnswer = s_currentPlayer != null ? HandleGameEvent(request.GetString("eventKey"), request, s_currentPlayer) : null;
 				return gameAnswer ?? Error("eventKey", s_currentPlayer == null ? "NOTAUTHENTICATED" : "INVALID");
 			}
+			// a device or Google sign-in
 			GSObject answer = new GSObject(request.Type.Replace("Request", "Response"));
-			string key = null;
-			if (request.Type == "DeviceAuthenticationRequest")
-				key = "device:" + request.GetString("deviceId");
-			else if (request.Type == "GooglePlusConnectRequest")
-			{
-				string googlePlayer = null;
-				if (request.GetString("code") != null)
-					GooglePlayGames.PlayGamesPlatform.ServerAuthCodes.TryGetValue(request.GetString("code"), out googlePlayer);
-				key = "google:" + googlePlayer;
-			}
-			if (key == null || key.EndsWith(":"))
-				return answer.AddObject("error", new GSObject("Error").AddString(key == null ? "@class" : "authentication", key == null ? "UNKNOWN_REQUEST" : "NOTAUTHORIZED"));
+			string key = request.GetString("deviceId");
+			if (request.Type == "GooglePlusConnectRequest")
+				GooglePlayGames.PlayGamesPlatform.ServerAuthCodes.TryGetValue(request.GetString("code") ?? "", out key);
+			if (key == null)
+				return answer.AddObject("error", new GSObject("Error").AddString("authentication", "NOTAUTHORIZED"));
+			key = request.Type + ":" + key;
 			string userId;
 			bool newPlayer = !s_players.TryGetValue(key, out userId);
 			if (newPlayer)
