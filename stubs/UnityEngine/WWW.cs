@@ -3,7 +3,6 @@
 // as plain http on this machine; any other host fails at once (there is no outside network).
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Net.Http;
 using System.Threading.Tasks;
 
@@ -27,12 +26,7 @@ namespace UnityEngine
 		{
 			Uri uri;
 			string target;
-			if (!Uri.TryCreate(url, UriKind.Absolute, out uri) || (uri.Scheme != "http" && uri.Scheme != "https"))
-			{
-				Finish("Invalid URL: " + url);
-				return;
-			}
-			if (!HostOverrides.TryGetValue(uri.Host, out target))
+			if (!Uri.TryCreate(url, UriKind.Absolute, out uri) || !HostOverrides.TryGetValue(uri.Host, out target))
 			{
 				Finish("Cannot resolve destination host");
 				return;
@@ -50,9 +44,7 @@ namespace UnityEngine
 			{
 				using (HttpResponseMessage response = s_client.Send(request))
 				{
-					MemoryStream body = new MemoryStream();
-					response.Content.ReadAsStream().CopyTo(body);
-					m_bytes = body.ToArray();
+					m_bytes = response.Content.ReadAsByteArrayAsync().Result;
 					Finish(response.IsSuccessStatusCode ? null : (int)response.StatusCode + " " + response.ReasonPhrase);
 				}
 			}
