@@ -138,8 +138,8 @@ namespace GooglePlayGames
 		class LocalUser : ILocalUser
 		{
 			public bool authenticated { get; private set; }
-			public string userName { get; private set; }
-			public string id { get; private set; }
+			public string userName { get { return authenticated ? "Test Player" : null; } }
+			public string id { get { return authenticated ? PlayerId : null; } }
 			public Texture2D image { get; private set; }
 
 			public void Authenticate(Action<bool> callback)
@@ -149,8 +149,6 @@ namespace GooglePlayGames
 				else if (!authenticated)
 				{
 					authenticated = true;
-					id = PlayerId;
-					userName = "Test Player";
 					image = new Texture2D();
 				}
 				bool ok = authenticated;
@@ -160,7 +158,6 @@ namespace GooglePlayGames
 			public void SignOut()
 			{
 				authenticated = false;
-				id = userName = null;
 				image = null;
 			}
 		}
