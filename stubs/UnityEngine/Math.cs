@@ -191,11 +191,30 @@ namespace UnityEngine
 	{
 		public float m00, m01, m02, m03, m10, m11, m12, m13, m20, m21, m22, m23, m30, m31, m32, m33;
 
-		/// <summary>The fields are laid out in order, row by row, so element r*4+c follows m00.</summary>
 		public float this[int r, int c]
 		{
-			get { return System.Runtime.CompilerServices.Unsafe.Add(ref m00, r * 4 + c); }
-			set { System.Runtime.CompilerServices.Unsafe.Add(ref m00, r * 4 + c) = value; }
+			get { return Get(r * 4 + c); }
+			set { Set(r * 4 + c, value); }
+		}
+		float Get(int i)
+		{
+			switch (i)
+			{
+				case 0: return m00; case 1: return m01; case 2: return m02; case 3: return m03;
+				case 4: return m10; case 5: return m11; case 6: return m12; case 7: return m13;
+				case 8: return m20; case 9: return m21; case 10: return m22; case 11: return m23;
+				case 12: return m30; case 13: return m31; case 14: return m32; default: return m33;
+			}
+		}
+		void Set(int i, float v)
+		{
+			switch (i)
+			{
+				case 0: m00 = v; break; case 1: m01 = v; break; case 2: m02 = v; break; case 3: m03 = v; break;
+				case 4: m10 = v; break; case 5: m11 = v; break; case 6: m12 = v; break; case 7: m13 = v; break;
+				case 8: m20 = v; break; case 9: m21 = v; break; case 10: m22 = v; break; case 11: m23 = v; break;
+				case 12: m30 = v; break; case 13: m31 = v; break; case 14: m32 = v; break; default: m33 = v; break;
+			}
 		}
 
 		public static Matrix4x4 identity { get { Matrix4x4 m = new Matrix4x4(); m.m00 = m.m11 = m.m22 = m.m33 = 1; return m; } }
