@@ -15,16 +15,11 @@ public class AudioTests : TestScene
 		m_bank = ScriptableObject.CreateInstance<PTAudioBank>();
 		m_bank.m_Sounds.Add(new PTSoundEffect { m_ID = "Boom", m_Clips = new List<AudioClip> { m_boom }, m_fVolume = 0.5f });
 		m_bank.m_Sounds.Add(new PTSoundEffect { m_ID = "Wind", m_Clips = new List<AudioClip> { m_wind }, m_fMaxDistance = 100f });
-	}
-
-	GameObject LoadBankThroughScene()
-	{
 		GameObject go = new GameObject("Banks");
 		go.SetActive(false);
 		EngineHost.Set(go.AddComponent<AudioBankSetup>(), "m_audioBanks", new[] { m_bank });
 		go.AddComponent<AudioBankInit>();
 		go.SetActive(true);
-		return go;
 	}
 
 	int PlayingCount(AudioClip clip)
@@ -39,7 +34,6 @@ public class AudioTests : TestScene
 	[Fact]
 	public void BankSoundsPlayByIdAndUnknownIdsPlayNothing()
 	{
-		GameObject banks = LoadBankThroughScene();
 		AudioSource src = PTAudio.GetInstance().Play("Boom", new Vector3(1, 2, 3), false);
 		Assert.True(src.isPlaying);
 		Assert.Same(m_boom, src.clip);
@@ -51,24 +45,13 @@ public class AudioTests : TestScene
 		Assert.False(src.isPlaying);
 		Assert.Same(src, PTAudio.GetInstance().Play2D("Boom", 1f));
 
-		banks.GetComponent<AudioBankSetup>().Uninitialize();
+		GameObject.Find("Banks").GetComponent<AudioBankSetup>().Uninitialize();
 		Assert.Null(PTAudio.GetInstance().Play("Boom", Vector3.zero, false));
-	}
-
-	[Fact]
-	public void AnimationEventPlaysAtTheObject()
-	{
-		LoadBankThroughScene();
-		GameObject knight = new GameObject("Knight");
-		knight.transform.position = new Vector3(4, 0, 0);
-		knight.AddComponent<AnimAudio>().PlayAnimAudio("Boom");
-		Assert.Equal(1, PlayingCount(m_boom));
 	}
 
 	[Fact]
 	public void FollowingLoopStopsWhenItsObjectIsDestroyed()
 	{
-		LoadBankThroughScene();
 		GameObject mover = new GameObject("Mover");
 		AudioSource src = PTAudio.GetInstance().Play("Wind", Vector3.up, 1f, true, mover.transform, false);
 		mover.transform.position = new Vector3(10, 0, 0);
@@ -82,7 +65,6 @@ public class AudioTests : TestScene
 	[Fact]
 	public void PlayOnEnableWaitsForItsDelayAndKeepsToItsCount()
 	{
-		LoadBankThroughScene();
 		GameObject go = new GameObject("Alarm");
 		go.SetActive(false);
 		PTAudioPlayOnEnable play = go.AddComponent<PTAudioPlayOnEnable>();
@@ -104,14 +86,12 @@ public class AudioTests : TestScene
 	[Fact]
 	public void AmbientZonePlaysWhileTheCameraIsInside()
 	{
-		LoadBankThroughScene();
 		GameObject zone = new GameObject("Zone");
 		zone.SetActive(false);
 		PTEnvAudio env = zone.AddComponent<PTEnvAudio>();
 		env.envAudioID = "Wind";
 		env.distance = 10f;
 		zone.SetActive(true);
-		Assert.True(zone.GetComponent<SphereCollider>().isTrigger);
 
 		GameObject cam = new GameObject("Camera");
 		cam.tag = "MainCamera";

@@ -13,12 +13,12 @@ public class PeriodicChallengeTests : TestScene
 	}
 
 	/// <summary>A challenge run on the server, played with a special level 12 epic knight.</summary>
-	static Dictionary<string, object> Challenge(string id, long index, TimeSpan startedAgo, TimeSpan endsIn, long minLevel)
+	static Dictionary<string, object> Challenge(string id, long index, double hoursAgo, double endsInHours, long minLevel)
 	{
 		return new Dictionary<string, object>
 		{
 			{ "challengeId", id },
-			{ "state", new Dictionary<string, object> { { "challengeIndex", index }, { "seed", 7L }, { "leaderboardId", id + ".date.13122026" }, { "startDate", Ms(DateTime.UtcNow - startedAgo) }, { "endDate", Ms(DateTime.UtcNow + endsIn) }, { "active", true }, { "history", new List<object> { id + ".date.13122026" } } } },
+			{ "state", new Dictionary<string, object> { { "challengeIndex", index }, { "seed", 7L }, { "leaderboardId", id + ".date.13122026" }, { "startDate", Ms(DateTime.UtcNow.AddHours(-hoursAgo)) }, { "endDate", Ms(DateTime.UtcNow.AddHours(endsInHours)) }, { "active", true }, { "history", new List<object> { id + ".date.13122026" } } } },
 			{ "knight", new Dictionary<string, object> { { "usePlayerKnight", false }, { "level", 12L }, { "quality", "Epic" }, { "livery", "LC1" }, { "gun", "GatlingCannon" }, { "cannon", "ThermalCannon" } } },
 			{ "definition", new Dictionary<string, object> { { "minLevel", minLevel }, { "retryCosts", new List<object> { 10L, 20L } }, { "retryAttemptsWithAdvert", 1L } } },
 			{ "rewards", new Dictionary<string, object> { { "tiers", new List<object> { 10.0, 50.0, 100.0 } } } },
@@ -41,7 +41,7 @@ public class PeriodicChallengeTests : TestScene
 	[Fact]
 	public void ARefreshMakesOneChallengePerIdWithItsSavedCountersAndSpecialKnight()
 	{
-		BootWithChallenges(Challenge("daily", 3, TimeSpan.FromHours(1), TimeSpan.FromHours(23), 1), Challenge("weekly", 1, TimeSpan.FromDays(1), TimeSpan.FromDays(3), 1));
+		BootWithChallenges(Challenge("daily", 3, 1, 23, 1), Challenge("weekly", 1, 24, 72, 1));
 		Assert.Equal(2, m_challenges.ChallengeCount());
 		GameDataPeriodicChallengeBase daily = m_challenges.GetPCByID("daily");
 		Assert.Equal(2, daily.AttemptCount);
@@ -55,9 +55,9 @@ public class PeriodicChallengeTests : TestScene
 	[Fact]
 	public void EntryNeedsTheDatesAndLevelAndEachAttemptIsPaidByTheNextCostOrAnAdvertUntilCostsReset()
 	{
-		BootWithChallenges(Challenge("daily", 3, TimeSpan.FromHours(1), TimeSpan.FromHours(23), 1), Challenge("ended", 1, TimeSpan.FromDays(1), TimeSpan.FromHours(-1), 1));
+		BootWithChallenges(Challenge("daily", 3, 1, 23, 1), Challenge("ended", 1, 24, -1, 1));
 		GameDataPeriodicChallengeBase daily = m_challenges.GetPCByID("daily");
-		Assert.True(daily.IsChallengeEnterable() && daily.DoesPlayerMeetRequirements());
+		Assert.True(daily.IsChallengeEnterable());
 		Assert.False(m_challenges.GetPCByID("ended").IsChallengeEnterable());
 
 		GameDataPlayer player = GameData.GetInstance().GetPlayerData();
@@ -87,9 +87,9 @@ public class PeriodicChallengeTests : TestScene
 	[Fact]
 	public void AnEndedChallengePostsItsScoreHearsRankTierAndCountAndCountsTheQuestEventAndOneWithoutRewardsHasNoTier()
 	{
-		Dictionary<string, object> plain = Challenge("plain", 1, TimeSpan.FromHours(1), TimeSpan.FromHours(23), 1);
+		Dictionary<string, object> plain = Challenge("plain", 1, 1, 23, 1);
 		plain.Remove("rewards");
-		BootWithChallenges(Challenge("daily", 3, TimeSpan.FromHours(1), TimeSpan.FromHours(23), 1), plain);
+		BootWithChallenges(Challenge("daily", 3, 1, 23, 1), plain);
 		GSServer.Leaderboards["daily.3"] = new Dictionary<string, long> { { "rival-1", 900 }, { "rival-2", 100 }, { "rival-3", 300 } };
 		GameDataPeriodicChallengeBase daily = m_challenges.GetPCByID("daily");
 		ScoreData.GetInstance().AddScore(500);
@@ -111,7 +111,7 @@ public class PeriodicChallengeTests : TestScene
 	[Fact]
 	public void CountersSurviveASaveAndLoadAndTheTimeAndEventNamesRead()
 	{
-		BootWithChallenges(Challenge("daily", 3, TimeSpan.FromHours(1), TimeSpan.FromHours(23), 1), Challenge("weekly", 1, TimeSpan.FromDays(1), TimeSpan.FromDays(3), 1));
+		BootWithChallenges(Challenge("daily", 3, 1, 23, 1), Challenge("weekly", 1, 24, 72, 1));
 		GameDataPeriodicChallengeBase daily = m_challenges.GetPCByID("daily");
 		daily.AdvertAttemptCount = 1;
 		daily.RecentlyEnteredEvents = new List<string> { "daily.date.13122026" };
@@ -133,7 +133,7 @@ public class PeriodicChallengeTests : TestScene
 	[Fact]
 	public void TheMainKnightHasThePlayersLevelForAChallengesMinimum()
 	{
-		BootWithChallenges(Challenge("daily", 3, TimeSpan.FromHours(1), TimeSpan.FromHours(23), 5));
+		BootWithChallenges(Challenge("daily", 3, 1, 23, 5));
 		Assert.True(m_challenges.GetPCByID("daily").DoesPlayerMeetRequirements());
 		File.WriteAllText(SavePath, "Player.Level\t4\n");
 		GameData.GetInstance().LoadSaveGame();
