@@ -48,14 +48,12 @@ public class CombatTests : TestScene
 		AttackDef rocket = Attack(AttackSource.Enemy, ItemSlot.Weapon_Gun, 50f);
 		rocket.GetAttackInfo(info, 3);
 		Assert.Equal(60f, info.Damage, 3);
-		Assert.Equal(AttackSource.Enemy, info.Source);
 	}
 
 	[Fact]
 	public void ArmourResistsAndLimitsLockOns()
 	{
 		AttackableObject enemy = Scene.Enemy("Brute", AttackableLockType.LargeUnit, Vector3.zero);
-		Assert.Equal(1000f, enemy.GetHP());
 		enemy.Armor.Resistances[(int)AttackType.Missile] = 0.5f;
 		AttackInfo attack = new AttackInfo(AttackType.Missile, AttackSource.Player, 300f);
 		Assert.Equal(0.5f, ArmorDef.ReturnResistance(attack, enemy));

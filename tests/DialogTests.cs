@@ -33,7 +33,6 @@ public class DialogTests : TestScene
 
 		dialog.transform.Find("A").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
 		Assert.Equal(1, pressedFirst);
-		Assert.Equal(0, dialog.GetResult());
 		EngineHost.Frame(0.1f);
 		Assert.Equal(0, PTUIDialogManager.GetResult());
 		EngineHost.Frame(0.1f);

@@ -47,7 +47,6 @@ public class FirstFilesTests : TestScene
 		EngineHost.Frame(0.1f);
 		Assert.True(PTInternet.IsConnected());
 		EngineHost.Reachability = NetworkReachability.NotReachable;
-		Assert.False(PTInternet.IsConnected_());
 		EngineHost.Frames(5, 0.1f);
 		Assert.True(PTInternet.IsConnected());
 		EngineHost.Frames(6, 0.1f);

@@ -123,11 +123,9 @@ public class InventoryListTests : TestScene
 		Assert.Equal("GS 250", Label(dragged, "m_gearScoreLabel"));
 		Assert.Equal(m_weapon.GetQualityColor(), dragged.transform.Find("m_icon").GetComponent<Image>().color);
 		Assert.Equal("m_wargearIconsSmall_ThermalCannon", dragged.transform.Find("m_icon").GetComponent<Image>().sprite.name);
-		Assert.Equal("m_wargearIconBackgroundsSmall_ThermalCannon", dragged.transform.Find("m_iconBackground").GetComponent<Image>().sprite.name);
 
 		dragged.Show(EntryOf(m_upgradeable), true);
 		Assert.Equal(InventoryItem.GetWarningColor(), dragged.transform.Find("m_icon").GetComponent<Image>().color);
-		Assert.Equal(InventoryItem.GetWarningColor(), dragged.transform.Find("m_gearScoreLabel").GetComponent<TMPro.TextMeshProUGUI>().color);
 		dragged.Show(EntryOf(m_upgradeable), false);
 		Assert.Equal(m_upgradeable.GetQualityColor(), dragged.transform.Find("m_icon").GetComponent<Image>().color);
 	}

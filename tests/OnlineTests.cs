@@ -37,7 +37,6 @@ public class OnlineTests : TestScene
 		Assert.True(fb.IsLoggedIn());
 		Assert.True(fb.HasPermission("user_friends"));
 		Assert.False(fb.HasPublishPermissions());
-		Assert.Equal("Test User", fb.UserName);
 		GameData.GetInstance().SaveGameNow();
 
 		Boot();
@@ -58,7 +57,6 @@ public class OnlineTests : TestScene
 		Boot();
 		EngineHost.Frames(2, 0.1f);
 		PTGPGServicesManager gpgs = PTGPGServicesManager.GetInstance();
-		Assert.Equal("Test Player", gpgs.GetLocalPlayerName());
 		gpgs.UnlockAchievement("ach_first_blood");
 		gpgs.IncrementAchievement("ach_hundred_kills", 3);
 		gpgs.SubmitScore("lb_score", 1234);

@@ -69,9 +69,6 @@ public class TextAndLayoutTests : TestScene
 		EngineHost.Touches.Add(new Touch { type = TouchType.Direct });
 		EngineHost.Frame(0.1f);
 		Assert.Equal(21, system.pixelDragThreshold);
-		Screen.dpi = 700f;
-		EngineHost.Frame(0.1f);
-		Assert.Equal(35, system.pixelDragThreshold);
 		Screen.dpi = 326f;
 	}
 

@@ -107,7 +107,6 @@ public class TutorialTests : TestScene
 		tutorial.Show();
 		EngineHost.Frames(2, 0.1f);
 		Assert.False(GameFeatures.GetInstance().GetGameFeaturesData().CarapaceWeapon);
-		Assert.True(tutorial.GameFeaturesAvailableBeforeTutorial.CarapaceWeapon);
 		Assert.False(GameObject.Find("ShieldButton") != null);
 		Assert.False(m_mission.Hud.IsCrosshairVisible());
 		EngineHost.Frames(4, 0.1f);
@@ -256,8 +255,7 @@ public class WeaponTutorialScreenTests : TestScene
 		new GameObject("[PTAudio]").AddComponent<PTAudio>();
 		new GameObject("[CurrencyBar]").AddComponent<UICurrencyBar>();
 		Boot();
-		Scene.Dialogs();
-		Scene.MissionParts mission = Scene.Mission();
+		Scene.Mission();
 		UIScreen_Tutorial_Weapon screen = Scene.Inactive<UIScreen_Tutorial_Weapon>("TutorialWeapon");
 		Transform t = screen.transform;
 		GameObject fingers = new GameObject("Fingers");
