@@ -7,7 +7,7 @@ public class CarapaceTests : TestScene
 	public void LocksEnemiesOnScreenByPriorityThenFiresBurstsWithItsCharges()
 	{
 		Boot();
-		new GameObject("[PTAudio]").AddComponent<PTAudio>();
+		Scene.Audio();
 		Scene.MissionParts mission = Scene.Mission();
 		AttackableObject large = Scene.Enemy("Giant", AttackableLockType.LargeUnit, new Vector3(-5, 0, 30));
 		AttackableObject troop = Scene.Enemy("Boy", AttackableLockType.GroundTroop, new Vector3(5, 0, 30));

@@ -5,7 +5,7 @@ public class DialogTests : TestScene
 {
 	public DialogTests()
 	{
-		new GameObject("[PTAudio]").AddComponent<PTAudio>();
+		Scene.Audio();
 	}
 
 	[Fact]
@@ -67,7 +67,7 @@ public class DialogTests : TestScene
 	public void AdDialogsCloseAndCallBackOnce()
 	{
 		UIDialog_AdConfirmation confirm = Scene.Inactive<UIDialog_AdConfirmation>("AdConfirm");
-		EngineHost.Set(confirm, "m_messageLabel", Scene.Text("Msg", confirm.transform));
+		Scene.Texts(confirm, "m_messageLabel");
 		int yes = 0, no = 0;
 		confirm.Open();
 		confirm.SetMessage("Watch an advert?");
@@ -82,7 +82,7 @@ public class DialogTests : TestScene
 		Assert.Equal(0, no);
 
 		UIDialog_AdReward reward = Scene.Inactive<UIDialog_AdReward>("AdReward");
-		EngineHost.Set(reward, "m_messageLabel", Scene.Text("Msg", reward.transform));
+		Scene.Texts(reward, "m_messageLabel");
 		int granted = 0;
 		reward.Open();
 		reward.SetOnContinuePressed(() => granted++);

@@ -14,7 +14,7 @@ public class ScreenTests : TestScene
 	[Fact]
 	public void ActivateScreenMovesBetweenScreensOverFramesWithTheCurrencyBar()
 	{
-		new GameObject("[PTAudio]").AddComponent<PTAudio>();
+		Scene.Audio();
 		UICurrencyBar bar = new GameObject("CurrencyBar").AddComponent<UICurrencyBar>();
 		Scene.Dialogs();
 		UIScreen home = Screen("Home", false);
@@ -56,7 +56,7 @@ public class ScreenTests : TestScene
 	[Fact]
 	public void ScreenEntryRunsTheMatchingInterventionUntilItsCompletionPointUnlessInterventionsAreDisabled()
 	{
-		new GameObject("[PTAudio]").AddComponent<PTAudio>();
+		Scene.Audio();
 		new GameObject("CurrencyBar").AddComponent<UICurrencyBar>();
 		Boot();
 		Scene.Dialogs();

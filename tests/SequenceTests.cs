@@ -38,7 +38,7 @@ public class SequenceTests : TestScene
 	public void CutsceneHoldsThePlayerAndFiresItsTimeline()
 	{
 		Boot();
-		new GameObject("[PTAudio]").AddComponent<PTAudio>();
+		Scene.Audio();
 		Scene.MissionParts mission = Scene.Mission();
 		EngineHost.Frame(0.1f);
 		Animator animator = new GameObject("Gate").AddComponent<Animator>();

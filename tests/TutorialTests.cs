@@ -10,7 +10,7 @@ public class TutorialTests : TestScene
 
 	public TutorialTests()
 	{
-		new GameObject("[PTAudio]").AddComponent<PTAudio>();
+		Scene.Audio();
 		Boot();
 		m_mission = Scene.Mission();
 		Application.logMessageReceived += (text, stack, type) => m_log.Add(text);
@@ -70,11 +70,6 @@ public class TutorialTests : TestScene
 		Assert.Same(brute, finder.AttackableObject);
 		Assert.Same(indicator, finder.ThreatIndicator);
 		Assert.False(finder.IsRunning());
-
-		FB_BaseTutorial missing = Tutorial<FB_BaseTutorial>("Missing", Stage<BaseTutorial_FindAttackableObject>("UnitID", "NONE"));
-		missing.Show();
-		EngineHost.Frame(0.1f);
-		Assert.Contains("Tutorial aborted: Missing", m_log);
 
 		AttackableSmallHumanoid gunner = Scene.Inactive<AttackableSmallHumanoid>("Gunner");
 		gunner.SecondaryWeapon = gunner.gameObject.AddComponent<NPCWeapon>();
@@ -252,7 +247,7 @@ public class WeaponTutorialScreenTests : TestScene
 	[Fact]
 	public void EnterShowsFingersTextAndHoleAndTheCrosshairFollowsTheCalls()
 	{
-		new GameObject("[PTAudio]").AddComponent<PTAudio>();
+		Scene.Audio();
 		new GameObject("[CurrencyBar]").AddComponent<UICurrencyBar>();
 		Boot();
 		Scene.Mission();

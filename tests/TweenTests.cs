@@ -64,16 +64,12 @@ public class TweenTests : TestScene
 	[Fact]
 	public void ExtendedTweenerFiresItsTriggersAtTheirProgress()
 	{
-		new GameObject("[PTAudio]").AddComponent<PTAudio>();
-		PTAudioBank bank = ScriptableObject.CreateInstance<PTAudioBank>();
-		AudioClip whoosh = AudioClip.Create("Whoosh", 44100, 1, 44100, false);
-		bank.m_Sounds.Add(new PTSoundEffect { m_ID = "Whoosh", m_Clips = new List<AudioClip> { whoosh } });
-		PTAudio.GetInstance().LoadAudioBank(bank);
+		Scene.Audio();
 		ParticleSystem sparks = new GameObject("Sparks").AddComponent<ParticleSystem>();
 
 		PTAlphaTweener tween = Scene.Inactive<PTAlphaTweener>("Fader");
 		tween.duration = 1f;
-		tween.m_triggerSFX.Add(new PTTweenerTriggerSFX { AtProgress = 0.5f, m_clipID = "Whoosh" });
+		tween.m_triggerSFX.Add(new PTTweenerTriggerSFX { AtProgress = 0.5f, m_clipID = "UI_Default" });
 		tween.m_triggerPFX.Add(new PTTweenerTriggerPFX { AtProgress = 0.8f, m_particleSystem = sparks });
 		bool finished = false;
 		tween.OnTweenFinish = () => finished = true;
@@ -81,7 +77,7 @@ public class TweenTests : TestScene
 		EngineHost.Frames(4, 0.1f);
 		Assert.Null(PTAudio.GetInstance().GetComponentInChildren<AudioSource>());
 		EngineHost.Frame(0.1f);
-		Assert.Same(whoosh, PTAudio.GetInstance().GetComponentInChildren<AudioSource>().clip);
+		Assert.Equal("UI_Default", PTAudio.GetInstance().GetComponentInChildren<AudioSource>().clip.name);
 		Assert.False(sparks.isPlaying);
 		EngineHost.Frames(3, 0.1f);
 		Assert.True(sparks.isPlaying);
