@@ -11,7 +11,8 @@ public class AudioTests : TestScene
 
 	public AudioTests()
 	{
-		m_audio = new GameObject("[PTAudio]").AddComponent<PTAudio>();
+		Scene.Audio();
+		m_audio = PTAudio.GetInstance();
 		m_bank = ScriptableObject.CreateInstance<PTAudioBank>();
 		m_bank.m_Sounds.Add(new PTSoundEffect { m_ID = "Boom", m_Clips = new List<AudioClip> { m_boom }, m_fVolume = 0.5f });
 		m_bank.m_Sounds.Add(new PTSoundEffect { m_ID = "Wind", m_Clips = new List<AudioClip> { m_wind }, m_fMaxDistance = 100f });
@@ -115,14 +116,11 @@ public class AudioTests : TestScene
 	[Fact]
 	public void MusicFadesBetweenClipsAndToSilence()
 	{
-		AudioClip first = AudioClip.Create("First", 441000, 2, 44100, false);
 		AudioClip second = AudioClip.Create("Second", 441000, 2, 44100, false);
-		GameObject go = new GameObject("[PTMusic]");
-		AudioSource source = go.AddComponent<AudioSource>();
-		AudioLowPassFilter filter = go.AddComponent<AudioLowPassFilter>();
-		PTMusic music = go.AddComponent<PTMusic>();
-		music.m_sDefaultMusicID = "First";
-		music.m_lMusics.Add(new PTMusicData { ID = "First", MusicClip = first });
+		PTMusic music = PTMusic.GetInstance();
+		AudioClip first = music.m_lMusics[0].MusicClip;
+		AudioSource source = music.GetComponent<AudioSource>();
+		AudioLowPassFilter filter = music.GetComponent<AudioLowPassFilter>();
 		music.m_lMusics.Add(new PTMusicData { ID = "Second", MusicClip = second });
 		PTMusic.SetMasterVolume(0.5f);
 		EngineHost.Frame(0.1f);

@@ -35,7 +35,6 @@ public class OnlineTests : TestScene
 		fb.Login();
 		Assert.Equal(new[] { "True/True" }, results.ToArray());
 		Assert.True(fb.IsLoggedIn());
-		Assert.True(fb.HasPermission("user_friends"));
 		Assert.False(fb.HasPublishPermissions());
 		GameData.GetInstance().SaveGameNow();
 

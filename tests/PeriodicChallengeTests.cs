@@ -7,18 +7,13 @@ using Xunit;
 
 public class PeriodicChallengeTests : TestScene
 {
-	static long Ms(DateTime time)
-	{
-		return (long)(time - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalMilliseconds;
-	}
-
 	/// <summary>A challenge run on the server, played with a special level 12 epic knight.</summary>
 	static Dictionary<string, object> Challenge(string id, long index, double hoursAgo, double endsInHours, long minLevel)
 	{
 		return new Dictionary<string, object>
 		{
 			{ "challengeId", id },
-			{ "state", new Dictionary<string, object> { { "challengeIndex", index }, { "seed", 7L }, { "leaderboardId", id + ".date.13122026" }, { "startDate", Ms(DateTime.UtcNow.AddHours(-hoursAgo)) }, { "endDate", Ms(DateTime.UtcNow.AddHours(endsInHours)) }, { "active", true }, { "history", new List<object> { id + ".date.13122026" } } } },
+			{ "state", new Dictionary<string, object> { { "challengeIndex", index }, { "seed", 7L }, { "leaderboardId", id + ".date.13122026" }, { "startDate", DateTimeOffset.UtcNow.AddHours(-hoursAgo).ToUnixTimeMilliseconds() }, { "endDate", DateTimeOffset.UtcNow.AddHours(endsInHours).ToUnixTimeMilliseconds() }, { "active", true }, { "history", new List<object> { id + ".date.13122026" } } } },
 			{ "knight", new Dictionary<string, object> { { "usePlayerKnight", false }, { "level", 12L }, { "quality", "Epic" }, { "livery", "LC1" }, { "gun", "GatlingCannon" }, { "cannon", "ThermalCannon" } } },
 			{ "definition", new Dictionary<string, object> { { "minLevel", minLevel }, { "retryCosts", new List<object> { 10L, 20L } }, { "retryAttemptsWithAdvert", 1L } } },
 			{ "rewards", new Dictionary<string, object> { { "tiers", new List<object> { 10.0, 50.0, 100.0 } } } },

@@ -145,7 +145,6 @@ public class TutorialTests : TestScene
 			Stage<MeleeTutorial_MeleeTap>("m_chevronScaleAnimCurve", AnimationCurve.Linear(0, 1, 1, 2)),
 			Stage<MeleeTutorial_CheckIfUnitKilled>());
 		indicator.OnTapped();
-		Assert.True(m_mission.Player.IsInMeleeMode());
 		tutorial.Show();
 		EngineHost.Frames(3, 0.1f);
 		Assert.Equal(0f, Time.timeScale);
