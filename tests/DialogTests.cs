@@ -70,7 +70,6 @@ public class DialogTests : TestScene
 		Scene.Texts(confirm, "m_messageLabel");
 		int yes = 0, no = 0;
 		confirm.Open();
-		confirm.SetMessage("Watch an advert?");
 		confirm.SetOnPositiveButton(() => yes++);
 		confirm.SetOnNegativeButton(() => no++);
 		confirm.Continue();

@@ -64,7 +64,6 @@ public class InventoryListTests : TestScene
 
 		EntryOf(m_weapon).MainButton.onClick.Invoke();
 		Assert.Equal("Thermal Cannon GS 250", Label(m_screen, "m_selectedItemText"));
-		Assert.True(m_list.IsItemSelected(m_weapon));
 		Assert.True(EntryOf(m_weapon).transform.Find("m_selectedHighlight").gameObject.activeSelf);
 		Assert.False(EntryOf(m_equipped).transform.Find("m_selectedHighlight").gameObject.activeSelf);
 

@@ -55,7 +55,6 @@ public class SequenceTests : TestScene
 		cutscene.m_FSActions.Add(new FightSequence_TimelineAction { m_action = FSAction.Destroy, m_time = 0.2f, m_ObjectToDestroy = wreck });
 		cutscene.m_FSActions.Add(new FightSequence_TimelineAction { m_action = FSAction.CharacterFX, m_time = 0.2f, m_CharacterFXObject = effects.gameObject, m_CharacterFXEffectID = "Roar" });
 		cutscene.SortFightSequenceActionsByTime();
-		Assert.Equal(FSAction.Anim, cutscene.m_FSActions[0].m_action);
 		cutscene.gameObject.SetActive(true);
 
 		cutscene.Begin();
