@@ -12,8 +12,7 @@ public class AnimationEventTests : TestScene
 
 		GameObject vfx = new GameObject("Muzzle");
 		vfx.SetActive(false);
-		AttackableSceneryItem wall = Scene.Inactive<AttackableSceneryItem>("Wall");
-		wall.gameObject.SetActive(true);
+		AttackableSceneryItem wall = Scene.Under<AttackableSceneryItem>("Wall", null);
 		PTAnimationEventTrigger trigger = Scene.Inactive<PTAnimationEventTrigger>("Walker");
 		NPCMissileLauncher launcher = Scene.Under<NPCMissileLauncher>("Carapace", trigger.transform);
 		Transform jaw = new GameObject("Jaw").transform;

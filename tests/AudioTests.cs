@@ -16,11 +16,10 @@ public class AudioTests : TestScene
 		m_bank = ScriptableObject.CreateInstance<PTAudioBank>();
 		m_bank.m_Sounds.Add(new PTSoundEffect { m_ID = "Boom", m_Clips = new List<AudioClip> { m_boom }, m_fVolume = 0.5f });
 		m_bank.m_Sounds.Add(new PTSoundEffect { m_ID = "Wind", m_Clips = new List<AudioClip> { m_wind }, m_fMaxDistance = 100f });
-		GameObject go = new GameObject("Banks");
-		go.SetActive(false);
-		EngineHost.Set(go.AddComponent<AudioBankSetup>(), "m_audioBanks", new[] { m_bank });
-		go.AddComponent<AudioBankInit>();
-		go.SetActive(true);
+		AudioBankSetup setup = Scene.Inactive<AudioBankSetup>("Banks");
+		EngineHost.Set(setup, "m_audioBanks", new[] { m_bank });
+		setup.gameObject.AddComponent<AudioBankInit>();
+		setup.gameObject.SetActive(true);
 	}
 
 	int PlayingCount(AudioClip clip)
@@ -66,9 +65,8 @@ public class AudioTests : TestScene
 	[Fact]
 	public void PlayOnEnableWaitsForItsDelayAndKeepsToItsCount()
 	{
-		GameObject go = new GameObject("Alarm");
-		go.SetActive(false);
-		PTAudioPlayOnEnable play = go.AddComponent<PTAudioPlayOnEnable>();
+		PTAudioPlayOnEnable play = Scene.Inactive<PTAudioPlayOnEnable>("Alarm");
+		GameObject go = play.gameObject;
 		play.audioID = "Wind";
 		play.delay = 0.5f;
 		play.playCount = 1;
@@ -87,12 +85,10 @@ public class AudioTests : TestScene
 	[Fact]
 	public void AmbientZonePlaysWhileTheCameraIsInside()
 	{
-		GameObject zone = new GameObject("Zone");
-		zone.SetActive(false);
-		PTEnvAudio env = zone.AddComponent<PTEnvAudio>();
+		PTEnvAudio env = Scene.Inactive<PTEnvAudio>("Zone");
 		env.envAudioID = "Wind";
 		env.distance = 10f;
-		zone.SetActive(true);
+		env.gameObject.SetActive(true);
 
 		GameObject cam = new GameObject("Camera");
 		cam.tag = "MainCamera";

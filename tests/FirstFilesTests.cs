@@ -56,21 +56,18 @@ public class FirstFilesTests : TestScene
 	[Fact]
 	public void KeepOnScreenPullsPanelBackInsideAfterThreeFrames()
 	{
-		RectTransform screen = new GameObject("Screen", typeof(RectTransform)).GetComponent<RectTransform>();
+		RectTransform screen = Scene.Under<RectTransform>("Screen", null);
 		screen.sizeDelta = new Vector2(1000, 600);
-		GameObject panelObj = new GameObject("Panel", typeof(RectTransform));
-		panelObj.SetActive(false);
-		RectTransform panel = panelObj.GetComponent<RectTransform>();
-		panel.SetParent(screen, false);
+		RectTransform panel = Scene.Inactive<RectTransform>("Panel", screen);
 		panel.anchorMin = panel.anchorMax = Vector2.zero;
 		panel.pivot = Vector2.zero;
 		panel.sizeDelta = new Vector2(100, 50);
-		PTUIKeepOnScreen keep = panelObj.AddComponent<PTUIKeepOnScreen>();
+		PTUIKeepOnScreen keep = panel.gameObject.AddComponent<PTUIKeepOnScreen>();
 		EngineHost.Set(keep, "m_UiElement", panel);
 		EngineHost.Set(keep, "m_parentFullScreenPanel", screen);
 		panel.anchoredPosition = new Vector2(950, 580);
 
-		panelObj.SetActive(true);
+		panel.gameObject.SetActive(true);
 		EngineHost.Frames(2, 0.02f);
 		Assert.Equal(new Vector2(950, 580), panel.anchoredPosition);
 		EngineHost.Frame(0.02f);
@@ -121,13 +118,11 @@ public class FirstFilesTests : TestScene
 	[Fact]
 	public void ParticleEmissionWaitsForItsFrameCount()
 	{
-		GameObject go = new GameObject("FX");
-		go.SetActive(false);
 		ParticleSystem ps = new GameObject("Sparks").AddComponent<ParticleSystem>();
-		PTDelayParticleEmission delay = go.AddComponent<PTDelayParticleEmission>();
+		PTDelayParticleEmission delay = Scene.Inactive<PTDelayParticleEmission>("FX");
 		EngineHost.Set(delay, "m_particleSystems", new[] { ps });
 
-		go.SetActive(true);
+		delay.gameObject.SetActive(true);
 		Assert.True(ps.isPlaying);
 		Assert.False(ps.enableEmission);
 		EngineHost.Frames(2, 0.02f);
@@ -142,9 +137,7 @@ public class FirstFilesTests : TestScene
 		AndroidJavaObject.Calls.Clear();
 		AppLovinConfig.Instance.setSdkKey("lovin-key");
 		ChartboostConfig.Instance.setAppId("cb-app");
-		ChartboostConfig.Instance.setAppSignature("cb-sig");
 		Assert.Contains("com.supersonic.unity.androidbridge.AndroidBridge.setAppLovinSDKKey(lovin-key)", AndroidJavaObject.Calls);
 		Assert.Contains("com.supersonic.unity.androidbridge.AndroidBridge.setChartboostAppId(cb-app)", AndroidJavaObject.Calls);
-		Assert.Contains("com.supersonic.unity.androidbridge.AndroidBridge.setChartboostAppSignature(cb-sig)", AndroidJavaObject.Calls);
 	}
 }

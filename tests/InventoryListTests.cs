@@ -120,13 +120,14 @@ public class InventoryListTests : TestScene
 		EngineHost.Touches.Add(new Touch { position = new Vector2(-250, 0), phase = TouchPhase.Moved });
 		dragged.Show(EntryOf(m_weapon), true);
 		Assert.Equal("GS 250", Label(dragged, "m_gearScoreLabel"));
-		Assert.Equal(m_weapon.GetQualityColor(), dragged.transform.Find("m_icon").GetComponent<Image>().color);
-		Assert.Equal("m_wargearIconsSmall_ThermalCannon", dragged.transform.Find("m_icon").GetComponent<Image>().sprite.name);
+		Image icon = dragged.transform.Find("m_icon").GetComponent<Image>();
+		Assert.Equal(m_weapon.GetQualityColor(), icon.color);
+		Assert.Equal("m_wargearIconsSmall_ThermalCannon", icon.sprite.name);
 
 		dragged.Show(EntryOf(m_upgradeable), true);
-		Assert.Equal(InventoryItem.GetWarningColor(), dragged.transform.Find("m_icon").GetComponent<Image>().color);
+		Assert.Equal(InventoryItem.GetWarningColor(), icon.color);
 		dragged.Show(EntryOf(m_upgradeable), false);
-		Assert.Equal(m_upgradeable.GetQualityColor(), dragged.transform.Find("m_icon").GetComponent<Image>().color);
+		Assert.Equal(m_upgradeable.GetQualityColor(), icon.color);
 	}
 
 	[Fact]

@@ -19,13 +19,10 @@ public class TextAndLayoutTests : TestScene
 		manager.SelectFontSet(EPTFontSet.Latin);
 
 		GameObject group = new GameObject("Screens", typeof(PTUIScreenGroup));
-		GameObject go = new GameObject("Label");
-		go.SetActive(false);
-		PTTextMeshPro text = go.AddComponent<PTTextMeshPro>();
+		PTTextMeshPro text = Scene.Inactive<PTTextMeshPro>("Label", group.transform);
 		EngineHost.Set(text, "m_textStyle", style);
 		EngineHost.Set(text, "m_styleColorIdx", 0);
-		go.transform.SetParent(group.transform, false);
-		go.SetActive(true);
+		text.gameObject.SetActive(true);
 		Assert.Equal("Default", text.font.name);
 		Assert.Equal(30f, text.fontSize);
 		Assert.Equal(Color.yellow, text.color);
@@ -76,14 +73,17 @@ public class TextAndLayoutTests : TestScene
 	public void ContentRectCentererCentresItsContentOnce()
 	{
 		PTContentRectCenterer centerer = Scene.Inactive<PTContentRectCenterer>("Content");
-		UnityEngine.UI.Image left = new GameObject("Left").AddComponent<UnityEngine.UI.Image>();
-		left.gameObject.AddComponent<RectTransform>().sizeDelta = new Vector2(100, 50);
-		left.transform.localPosition = new Vector3(50, 0, 0);
-		UnityEngine.UI.Image right = new GameObject("Right").AddComponent<UnityEngine.UI.Image>();
-		right.gameObject.AddComponent<RectTransform>().sizeDelta = new Vector2(100, 100);
-		right.transform.localPosition = new Vector3(250, 0, 0);
+		Transform[] content = new Transform[2];
+		for (int i = 0; i < 2; i++)
+		{
+			RectTransform rect = new GameObject("Item" + i).AddComponent<RectTransform>();
+			rect.gameObject.AddComponent<UnityEngine.UI.Image>();
+			rect.sizeDelta = new Vector2(100, 50 + 50 * i);
+			rect.localPosition = new Vector3(50 + 200 * i, 0, 0);
+			content[i] = rect;
+		}
 		GameObject bounds = new GameObject("Bounds", typeof(RectTransform));
-		EngineHost.Set(centerer, "ContentTransforms", new[] { left.transform, right.transform });
+		EngineHost.Set(centerer, "ContentTransforms", content);
 		EngineHost.Set(centerer, "m_boundsImage", bounds);
 		centerer.gameObject.SetActive(true);
 		EngineHost.Frame(0.1f);
