@@ -101,18 +101,15 @@ public class FirstFilesTests : TestScene
 	[Fact]
 	public void RotateAndPulseFollowTime()
 	{
-		GameObject go = new GameObject("Spinner");
-		go.AddComponent<PTRotateObject>();
-		Quaternion start = go.transform.localRotation;
+		Transform spinner = new GameObject("Spinner").AddComponent<PTRotateObject>().transform;
+		Quaternion start = spinner.localRotation;
 		EngineHost.Frame(0.5f);
-		Assert.Equal(12.5f, Quaternion.Angle(start, go.transform.localRotation), 2);
-		Assert.Equal(0f, Vector3.Dot(go.transform.forward, Vector3.forward) - 1f, 4);
+		Assert.Equal(12.5f, Quaternion.Angle(start, spinner.localRotation), 2);
+		Assert.Equal(0f, Vector3.Dot(spinner.forward, Vector3.forward) - 1f, 4);
 
-		GameObject pulse = new GameObject("Pulse");
-		pulse.AddComponent<PTPulseObject>();
+		Transform pulse = new GameObject("Pulse").AddComponent<PTPulseObject>().transform;
 		EngineHost.Frame(0.25f);
-		float expected = 1f - 0.05f + Mathf.Sin(0.75f * 6f) * 0.05f;
-		Assert.Equal(expected, pulse.transform.localScale.x, 4);
+		Assert.Equal(1f - 0.05f + Mathf.Sin(0.75f * 6f) * 0.05f, pulse.localScale.x, 4);
 	}
 
 	[Fact]

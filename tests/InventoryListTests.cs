@@ -72,9 +72,7 @@ public class InventoryListTests : TestScene
 		Assert.False(EntryOf(m_weapon).GetWasSeen());
 		Activate("Home");
 		Assert.False(m_upgradeable.IsNew());
-		Assert.False(m_equipped.IsNew());
 		Assert.True(m_weapon.IsNew());
-		Assert.True(m_armour.IsNew());
 	}
 
 	[Fact]

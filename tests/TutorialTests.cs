@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class TutorialTests : TestScene
@@ -257,7 +258,7 @@ public class WeaponTutorialScreenTests : TestScene
 		GameObject[] infoTexts = { new GameObject("Info0"), new GameObject("Info1") };
 		RectTransform hand = Scene.Under<RectTransform>("Hand", t);
 		RectTransform crosshair = Scene.Under<RectTransform>("Crosshair", hand);
-		UnityEngine.UI.Image[] bits = { Scene.Under<UnityEngine.UI.Image>("Bit0", crosshair), Scene.Under<UnityEngine.UI.Image>("Bit1", crosshair) };
+		Image[] bits = { Scene.Under<Image>("Bit0", crosshair), Scene.Under<Image>("Bit1", crosshair) };
 		RectTransform text = Scene.Under<RectTransform>("Text", t);
 		PTUIKeepOnScreen keep = text.gameObject.AddComponent<PTUIKeepOnScreen>();
 		EngineHost.Set(keep, "m_UiElement", text);
@@ -266,7 +267,7 @@ public class WeaponTutorialScreenTests : TestScene
 		object[] fields =
 		{
 			"m_fingers", fingers, "m_infoTextsFrame", frame, "m_infoTexts", infoTexts, "m_CrosshairRectTransform", crosshair,
-			"m_aCrossHairImageBits", bits, "m_WeaponKnightImage", Scene.Under<UnityEngine.UI.RawImage>("Knight", t), "m_weaponKnightImagePath", "gold_250",
+			"m_aCrossHairImageBits", bits, "m_WeaponKnightImage", Scene.Under<RawImage>("Knight", t), "m_weaponKnightImagePath", "gold_250",
 			"TutorialNodeHandTransform", hand, "TutorialNodeTextTransform", text, "m_AnimationActive", true, "m_Anim", anim,
 			"m_AnimClip", new AnimationClip(), "m_AnimName", "Swipe", "m_RippleAnims", new[] { Scene.Under<ParticleSystem>("Ripple", t) },
 		};
@@ -277,7 +278,7 @@ public class WeaponTutorialScreenTests : TestScene
 
 		Activate("TutorialWeapon");
 		Assert.True(fingers.activeSelf && frame.activeSelf && infoTexts[0].activeSelf && !infoTexts[1].activeSelf);
-		Assert.NotNull(t.Find("Knight").GetComponent<UnityEngine.UI.RawImage>().texture);
+		Assert.NotNull(t.Find("Knight").GetComponent<RawImage>().texture);
 		Assert.True(anim.isPlaying);
 		EngineHost.Frames(3, 0.1f);
 		Assert.Equal(0.3f, anim["Swipe"].time, 3);
