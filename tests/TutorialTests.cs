@@ -57,21 +57,6 @@ public class TutorialTests : TestScene
 	[Fact]
 	public void StagesFindTheirTargetsAndTheShotShell()
 	{
-		AttackableLargeEnemy brute = Scene.Inactive<AttackableLargeEnemy>("Brute");
-		HUDThreatIndicator indicator = Scene.Inactive<HUDThreatIndicator>("Threat");
-		EngineHost.Set(brute, "m_meleeIndicator", indicator);
-		brute.UnitID = "BRUTE";
-		brute.gameObject.SetActive(true);
-		FB_BaseTutorial finder = Tutorial<FB_BaseTutorial>("Finder",
-			Stage<BaseTutorial_FindAttackableObject>("UnitID", "BRUTE"),
-			Stage<MeleeTutorial_FindMeleeIndicator>(),
-			Stage<BaseTutorial_CheckAttackableObjectIsAlive>());
-		finder.Show();
-		EngineHost.Frames(3, 0.1f);
-		Assert.Same(brute, finder.AttackableObject);
-		Assert.Same(indicator, finder.ThreatIndicator);
-		Assert.False(finder.IsRunning());
-
 		AttackableSmallHumanoid gunner = Scene.Inactive<AttackableSmallHumanoid>("Gunner");
 		gunner.SecondaryWeapon = gunner.gameObject.AddComponent<NPCWeapon>();
 		EngineHost.Set(gunner.SecondaryWeapon, "m_projectilePrefab", EngineHost.NewPrefab("Shell").AddComponent<Projectile>());
@@ -142,12 +127,14 @@ public class TutorialTests : TestScene
 		MeleeTutorial tutorial = Tutorial<MeleeTutorial>(name,
 			Stage<BaseTutorial_FindAttackableObject>("UnitID", name + "BRUTE"),
 			Stage<MeleeTutorial_FindMeleeIndicator>(),
+			Stage<BaseTutorial_CheckAttackableObjectIsAlive>(),
 			Stage<MeleeTutorial_ShowMeleeBarInteraction>(),
 			Stage<MeleeTutorial_MeleeTap>("m_chevronScaleAnimCurve", AnimationCurve.Linear(0, 1, 1, 2)),
 			Stage<MeleeTutorial_CheckIfUnitKilled>());
 		indicator.OnTapped();
 		tutorial.Show();
-		EngineHost.Frames(3, 0.1f);
+		EngineHost.Frames(4, 0.1f);
+		Assert.Same(indicator, tutorial.ThreatIndicator);
 		Assert.Equal(0f, Time.timeScale);
 		Assert.True(m_mission.Player.GetMeleePlayer().MeleeTutorialPause);
 		m_mission.Player.OnTap();
