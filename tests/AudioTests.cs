@@ -101,8 +101,7 @@ public class AudioTests : TestScene
 		cam.transform.position = new Vector3(5, 0, 0);
 		EngineHost.Frame(0.1f);
 		Assert.Equal(1, PlayingCount(m_wind));
-		AudioSource src = m_audio.GetComponentInChildren<AudioSource>();
-		Assert.Equal(10f, src.maxDistance);
+		Assert.Equal(10f, m_audio.GetComponentInChildren<AudioSource>().maxDistance);
 
 		cam.transform.position = new Vector3(50, 0, 0);
 		EngineHost.Frame(0.1f);

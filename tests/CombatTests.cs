@@ -39,7 +39,6 @@ public class CombatTests : TestScene
 		missile.GetAttackInfo(info);
 		Assert.True(info.Crit);
 		Assert.Equal(stats.m_fCarapaceDamage * variance * 1.5f * 2f, info.Damage, 3);
-		stats.m_fCritChance = 0.1f;
 
 		AttackDef melee = Attack(AttackSource.Player, ItemSlot.Weapon_Melee, 0f);
 		melee.GetAttackInfo(info);

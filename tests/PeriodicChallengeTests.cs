@@ -13,8 +13,8 @@ public class PeriodicChallengeTests : TestScene
 		return new Dictionary<string, object>
 		{
 			{ "challengeId", id },
-			{ "state", new Dictionary<string, object> { { "challengeIndex", index }, { "seed", 7L }, { "leaderboardId", id + ".date.13122026" }, { "startDate", DateTimeOffset.UtcNow.AddHours(-hoursAgo).ToUnixTimeMilliseconds() }, { "endDate", DateTimeOffset.UtcNow.AddHours(endsInHours).ToUnixTimeMilliseconds() }, { "active", true }, { "history", new List<object> { id + ".date.13122026" } } } },
-			{ "knight", new Dictionary<string, object> { { "usePlayerKnight", false }, { "level", 12L }, { "quality", "Epic" }, { "livery", "LC1" }, { "gun", "GatlingCannon" }, { "cannon", "ThermalCannon" } } },
+			{ "state", new Dictionary<string, object> { { "challengeIndex", index }, { "leaderboardId", id + ".date.13122026" }, { "startDate", DateTimeOffset.UtcNow.AddHours(-hoursAgo).ToUnixTimeMilliseconds() }, { "endDate", DateTimeOffset.UtcNow.AddHours(endsInHours).ToUnixTimeMilliseconds() }, { "active", true }, { "history", new List<object> { id + ".date.13122026" } } } },
+			{ "knight", new Dictionary<string, object> { { "usePlayerKnight", false }, { "level", 12L }, { "quality", "Epic" }, { "gun", "GatlingCannon" }, { "cannon", "ThermalCannon" } } },
 			{ "definition", new Dictionary<string, object> { { "minLevel", minLevel }, { "retryCosts", new List<object> { 10L, 20L } }, { "retryAttemptsWithAdvert", 1L } } },
 			{ "rewards", new Dictionary<string, object> { { "tiers", new List<object> { 10.0, 50.0, 100.0 } } } },
 		};

@@ -52,8 +52,7 @@ public class SupplyRunTests : TestScene
 		Assert.Equal("Send salvage team ", Text("m_costText"));
 		Assert.True(Interactable("freeButton"));
 		Assert.False(Interactable("buyButton"));
-		string[] chances = Enumerable.Range(0, 6).Select(i => Text("Reward" + i + "/m_chanceText")).ToArray();
-		Assert.Equal(new[] { "40%", "25%", "15%", "10%", "7%", "3%" }, chances);
+		Assert.Equal(new[] { "40%", "25%", "15%", "10%", "7%", "3%" }, Enumerable.Range(0, 6).Select(i => Text("Reward" + i + "/m_chanceText")));
 
 		Player.SetNextFreeSupplyRun(PTAntiCheatTime.GetDeviceDateTimeUTC().AddHours(1));
 		Player.SetSalvageSpinCostIndex(1);
