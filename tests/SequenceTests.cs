@@ -17,8 +17,8 @@ public class SequenceTests : TestScene
 		LevelActionSequencer seq = Scene.Inactive<LevelActionSequencer>("Sequencer");
 		seq.m_Trigger = SequencerTrigger.KeyEvent;
 		seq.m_KeyEventID = "GateOpened";
-		LevelAction first = Action("First", 0.2f), second = Action("Second", 0.3f);
-		seq.GetLevelActions().AddRange(new[] { first, second });
+		LevelAction second = Action("Second", 0.3f);
+		seq.GetLevelActions().AddRange(new[] { Action("First", 0.2f), second });
 		seq.gameObject.SetActive(true);
 		EngineHost.Frames(3, 0.1f);
 		Assert.False(seq.IsProcessing);

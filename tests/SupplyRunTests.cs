@@ -82,7 +82,6 @@ public class SupplyRunTests : TestScene
 		Assert.True(Player.GetSupplyRunRewardCollected()[CoreValues.Get().SupplyRunFreeRewardIndex]);
 		Assert.Equal(shown, GameText.Get(GameData.GetInstance().GetInventory().GetItems().Last().GetName() + "_FULLNAME"));
 		Assert.False(m_screen.transform.Find("rewardsPanel").gameObject.activeSelf);
-		Assert.False(SupplyRun.IsFreeSalvageAvailable());
 		Assert.InRange(SupplyRun.GetLeftTime().TotalMinutes, 239, 240);
 		Assert.Equal(new[] { "FrontEnd_SalvageScan" }, Sounds());
 

@@ -240,8 +240,7 @@ public class WeaponTutorialScreenTests : TestScene
 		Scene.Mission();
 		UIScreen_Tutorial_Weapon screen = Scene.Inactive<UIScreen_Tutorial_Weapon>("TutorialWeapon");
 		Transform t = screen.transform;
-		GameObject fingers = new GameObject("Fingers");
-		GameObject frame = new GameObject("InfoFrame");
+		GameObject fingers = new GameObject("Fingers"), frame = new GameObject("InfoFrame");
 		GameObject[] infoTexts = { new GameObject("Info0"), new GameObject("Info1") };
 		RectTransform hand = Scene.Under<RectTransform>("Hand", t);
 		RectTransform crosshair = Scene.Under<RectTransform>("Crosshair", hand);
