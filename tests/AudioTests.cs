@@ -7,17 +7,16 @@ public class AudioTests : TestScene
 	readonly AudioClip m_boom = AudioClip.Create("Boom", 44100, 1, 44100, false);
 	readonly AudioClip m_wind = AudioClip.Create("Wind", 441000, 1, 44100, false);
 	PTAudio m_audio;
-	PTAudioBank m_bank;
 
 	public AudioTests()
 	{
 		Scene.Audio();
 		m_audio = PTAudio.GetInstance();
-		m_bank = ScriptableObject.CreateInstance<PTAudioBank>();
-		m_bank.m_Sounds.Add(new PTSoundEffect { m_ID = "Boom", m_Clips = new List<AudioClip> { m_boom }, m_fVolume = 0.5f });
-		m_bank.m_Sounds.Add(new PTSoundEffect { m_ID = "Wind", m_Clips = new List<AudioClip> { m_wind }, m_fMaxDistance = 100f });
+		PTAudioBank bank = ScriptableObject.CreateInstance<PTAudioBank>();
+		bank.m_Sounds.Add(new PTSoundEffect { m_ID = "Boom", m_Clips = new List<AudioClip> { m_boom }, m_fVolume = 0.5f });
+		bank.m_Sounds.Add(new PTSoundEffect { m_ID = "Wind", m_Clips = new List<AudioClip> { m_wind }, m_fMaxDistance = 100f });
 		AudioBankSetup setup = Scene.Inactive<AudioBankSetup>("Banks");
-		EngineHost.Set(setup, "m_audioBanks", new[] { m_bank });
+		EngineHost.Set(setup, "m_audioBanks", new[] { bank });
 		setup.gameObject.AddComponent<AudioBankInit>();
 		setup.gameObject.SetActive(true);
 	}

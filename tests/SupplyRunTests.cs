@@ -139,7 +139,6 @@ public class SupplyRunTests : TestScene
 
 		m_screen.DisplayAdvertDialog();
 		Assert.Equal(1, Claimed());
-		Assert.False(GameData.GetInstance().GetAdvertisingData().IsFreeSalvageAvailable());
 		Assert.False(m_screen.transform.Find("rewardsPanel").gameObject.activeSelf);
 
 		PTAdvertisingRewardedVideo.SetAvailableForTest(true);

@@ -27,7 +27,7 @@ public class TextAndLayoutTests : TestScene
 		Assert.Equal(30f, text.fontSize);
 		Assert.Equal(Color.yellow, text.color);
 
-		PTTextStyleManager.GetInstance().SelectFontSet(EPTFontSet.Cyrillic, true);
+		manager.SelectFontSet(EPTFontSet.Cyrillic, true);
 		Assert.Equal("Cyrillic", text.font.name);
 		Assert.Equal(24f, text.fontSize);
 		Assert.Equal(2f, text.characterSpacing);
