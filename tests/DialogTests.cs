@@ -12,7 +12,7 @@ public class DialogTests : TestScene
 	public void QueuedDialogsShowOneAtATimeBehindTheBackdrop()
 	{
 		int pressedFirst = 0;
-		PTUIDialogManager manager = Scene.Dialogs();
+		Scene.Dialogs();
 		PTUIDialogDefinition first = Scene.Definition("First", "STR_NEW_VERSION_TITLE", "STR_NEW_VERSION_MESSAGE", "STR_OK", () => pressedFirst++);
 		PTUIDialogDefinition second = Scene.Definition("Second", "STR_TUT_SHOP_TITLE", "STR_TUT_SHOP_MESSAGE", "STR_CONTINUE", null);
 		second.SetExtendedMessage("More.");

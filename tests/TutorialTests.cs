@@ -106,8 +106,7 @@ public class TutorialTests : TestScene
 		Assert.True(GameFeatures.GetInstance().GetGameFeaturesData().CarapaceWeapon);
 		Assert.NotNull(GameObject.Find("ShieldButton"));
 
-		BaseTutorial_ToggleWeaponAndShielAvailability off = Stage<BaseTutorial_ToggleWeaponAndShielAvailability>("m_available", false);
-		FB_BaseTutorial hiding = Tutorial<FB_BaseTutorial>("Hiding", Stage<BaseTutorial_ToggleLargeCentralInfoBox>("StringID", "STR_OK"), Stage<BaseTutorial_SetTimeScale>("m_timeScale", 0.2f), off, Stage<BaseTutorial_FindAttackableObject>("UnitID", "NONE"));
+		FB_BaseTutorial hiding = Tutorial<FB_BaseTutorial>("Hiding", Stage<BaseTutorial_ToggleLargeCentralInfoBox>("StringID", "STR_OK"), Stage<BaseTutorial_SetTimeScale>("m_timeScale", 0.2f), Stage<BaseTutorial_ToggleWeaponAndShielAvailability>("m_available", false), Stage<BaseTutorial_FindAttackableObject>("UnitID", "NONE"));
 		hiding.Show();
 		EngineHost.Frames(4, 0.1f);
 		Assert.False(GameFeatures.GetInstance().GetGameFeaturesData().BasicWeapon);
