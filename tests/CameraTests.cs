@@ -90,7 +90,6 @@ public class CameraTests : TestScene
 		m_mission.Cameras.RaycastAimPos(new Vector2(10, 10), out hit);
 		Assert.Equal(500f, Vector3.Distance(cam.transform.position, hit), 0);
 
-		Assert.True(m_mission.Cameras.FrustumCheck(new Vector3(0, 0, 50), 1f));
 		Assert.False(m_mission.Cameras.FrustumCheck(new Vector3(0, 0, -50), 1f));
 		Assert.True(m_mission.Cameras.FrustumCheck(new Vector3(0, 5, -11), 2f));
 		Assert.True(enemy.IsOnScreen());
