@@ -28,8 +28,7 @@ public class AnimationEventTests : TestScene
 		trigger.TriggerDestructable(1);
 		Assert.True(wall.IsDead());
 		trigger.AnimEventAudio(0);
-		AudioSource crunch = PTAudio.GetInstance().GetComponentInChildren<AudioSource>();
-		Assert.Equal(jaw.position, crunch.transform.position);
+		Assert.Equal(jaw.position, PTAudio.GetInstance().GetComponentInChildren<AudioSource>().transform.position);
 		trigger.WeaponFire("Melee");
 		Assert.Null(launcher.GetTarget());
 		trigger.WeaponFire("Carapace");

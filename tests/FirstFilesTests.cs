@@ -11,8 +11,7 @@ public class FirstFilesTests : TestScene
 		CameraShake shake = new CameraShake();
 		shake.TriggerBigShake();
 		shake.Process(0.1f);
-		float first = shake.GetPositionOffset().magnitude;
-		Assert.InRange(first, 0.0001f, 1f);
+		Assert.InRange(shake.GetPositionOffset().magnitude, 0.0001f, 1f);
 		for (int i = 0; i < 10; i++)
 			shake.Process(0.1f);
 		Assert.Equal(Vector3.zero, shake.GetPositionOffset());
