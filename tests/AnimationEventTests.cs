@@ -12,8 +12,7 @@ public class AnimationEventTests : TestScene
 
 		GameObject vfx = new GameObject("Muzzle");
 		vfx.SetActive(false);
-		AttackableSceneryItem wall = Scene.Inactive<AttackableSceneryItem>("Wall");
-		wall.gameObject.SetActive(true);
+		AttackableSceneryItem wall = Scene.Under<AttackableSceneryItem>("Wall", null);
 		PTAnimationEventTrigger trigger = Scene.Inactive<PTAnimationEventTrigger>("Walker");
 		NPCMissileLauncher launcher = Scene.Under<NPCMissileLauncher>("Carapace", trigger.transform);
 		Transform jaw = new GameObject("Jaw").transform;
@@ -29,8 +28,7 @@ public class AnimationEventTests : TestScene
 		trigger.TriggerDestructable(1);
 		Assert.True(wall.IsDead());
 		trigger.AnimEventAudio(0);
-		AudioSource crunch = PTAudio.GetInstance().GetComponentInChildren<AudioSource>();
-		Assert.Equal(jaw.position, crunch.transform.position);
+		Assert.Equal(jaw.position, PTAudio.GetInstance().GetComponentInChildren<AudioSource>().transform.position);
 		trigger.WeaponFire("Melee");
 		Assert.Null(launcher.GetTarget());
 		trigger.WeaponFire("Carapace");

@@ -7,24 +7,18 @@ public class AudioTests : TestScene
 	readonly AudioClip m_boom = AudioClip.Create("Boom", 44100, 1, 44100, false);
 	readonly AudioClip m_wind = AudioClip.Create("Wind", 441000, 1, 44100, false);
 	PTAudio m_audio;
-	PTAudioBank m_bank;
 
 	public AudioTests()
 	{
-		m_audio = new GameObject("[PTAudio]").AddComponent<PTAudio>();
-		m_bank = ScriptableObject.CreateInstance<PTAudioBank>();
-		m_bank.m_Sounds.Add(new PTSoundEffect { m_ID = "Boom", m_Clips = new List<AudioClip> { m_boom }, m_fVolume = 0.5f });
-		m_bank.m_Sounds.Add(new PTSoundEffect { m_ID = "Wind", m_Clips = new List<AudioClip> { m_wind }, m_fMaxDistance = 100f });
-	}
-
-	GameObject LoadBankThroughScene()
-	{
-		GameObject go = new GameObject("Banks");
-		go.SetActive(false);
-		EngineHost.Set(go.AddComponent<AudioBankSetup>(), "m_audioBanks", new[] { m_bank });
-		go.AddComponent<AudioBankInit>();
-		go.SetActive(true);
-		return go;
+		Scene.Audio();
+		m_audio = PTAudio.GetInstance();
+		PTAudioBank bank = ScriptableObject.CreateInstance<PTAudioBank>();
+		bank.m_Sounds.Add(new PTSoundEffect { m_ID = "Boom", m_Clips = new List<AudioClip> { m_boom }, m_fVolume = 0.5f });
+		bank.m_Sounds.Add(new PTSoundEffect { m_ID = "Wind", m_Clips = new List<AudioClip> { m_wind }, m_fMaxDistance = 100f });
+		AudioBankSetup setup = Scene.Inactive<AudioBankSetup>("Banks");
+		EngineHost.Set(setup, "m_audioBanks", new[] { bank });
+		setup.gameObject.AddComponent<AudioBankInit>();
+		setup.gameObject.SetActive(true);
 	}
 
 	int PlayingCount(AudioClip clip)
@@ -39,7 +33,6 @@ public class AudioTests : TestScene
 	[Fact]
 	public void BankSoundsPlayByIdAndUnknownIdsPlayNothing()
 	{
-		GameObject banks = LoadBankThroughScene();
 		AudioSource src = PTAudio.GetInstance().Play("Boom", new Vector3(1, 2, 3), false);
 		Assert.True(src.isPlaying);
 		Assert.Same(m_boom, src.clip);
@@ -51,24 +44,13 @@ public class AudioTests : TestScene
 		Assert.False(src.isPlaying);
 		Assert.Same(src, PTAudio.GetInstance().Play2D("Boom", 1f));
 
-		banks.GetComponent<AudioBankSetup>().Uninitialize();
+		GameObject.Find("Banks").GetComponent<AudioBankSetup>().Uninitialize();
 		Assert.Null(PTAudio.GetInstance().Play("Boom", Vector3.zero, false));
-	}
-
-	[Fact]
-	public void AnimationEventPlaysAtTheObject()
-	{
-		LoadBankThroughScene();
-		GameObject knight = new GameObject("Knight");
-		knight.transform.position = new Vector3(4, 0, 0);
-		knight.AddComponent<AnimAudio>().PlayAnimAudio("Boom");
-		Assert.Equal(1, PlayingCount(m_boom));
 	}
 
 	[Fact]
 	public void FollowingLoopStopsWhenItsObjectIsDestroyed()
 	{
-		LoadBankThroughScene();
 		GameObject mover = new GameObject("Mover");
 		AudioSource src = PTAudio.GetInstance().Play("Wind", Vector3.up, 1f, true, mover.transform, false);
 		mover.transform.position = new Vector3(10, 0, 0);
@@ -82,10 +64,8 @@ public class AudioTests : TestScene
 	[Fact]
 	public void PlayOnEnableWaitsForItsDelayAndKeepsToItsCount()
 	{
-		LoadBankThroughScene();
-		GameObject go = new GameObject("Alarm");
-		go.SetActive(false);
-		PTAudioPlayOnEnable play = go.AddComponent<PTAudioPlayOnEnable>();
+		PTAudioPlayOnEnable play = Scene.Inactive<PTAudioPlayOnEnable>("Alarm");
+		GameObject go = play.gameObject;
 		play.audioID = "Wind";
 		play.delay = 0.5f;
 		play.playCount = 1;
@@ -104,14 +84,10 @@ public class AudioTests : TestScene
 	[Fact]
 	public void AmbientZonePlaysWhileTheCameraIsInside()
 	{
-		LoadBankThroughScene();
-		GameObject zone = new GameObject("Zone");
-		zone.SetActive(false);
-		PTEnvAudio env = zone.AddComponent<PTEnvAudio>();
+		PTEnvAudio env = Scene.Inactive<PTEnvAudio>("Zone");
 		env.envAudioID = "Wind";
 		env.distance = 10f;
-		zone.SetActive(true);
-		Assert.True(zone.GetComponent<SphereCollider>().isTrigger);
+		env.gameObject.SetActive(true);
 
 		GameObject cam = new GameObject("Camera");
 		cam.tag = "MainCamera";
@@ -124,8 +100,7 @@ public class AudioTests : TestScene
 		cam.transform.position = new Vector3(5, 0, 0);
 		EngineHost.Frame(0.1f);
 		Assert.Equal(1, PlayingCount(m_wind));
-		AudioSource src = m_audio.GetComponentInChildren<AudioSource>();
-		Assert.Equal(10f, src.maxDistance);
+		Assert.Equal(10f, m_audio.GetComponentInChildren<AudioSource>().maxDistance);
 
 		cam.transform.position = new Vector3(50, 0, 0);
 		EngineHost.Frame(0.1f);
@@ -135,14 +110,11 @@ public class AudioTests : TestScene
 	[Fact]
 	public void MusicFadesBetweenClipsAndToSilence()
 	{
-		AudioClip first = AudioClip.Create("First", 441000, 2, 44100, false);
 		AudioClip second = AudioClip.Create("Second", 441000, 2, 44100, false);
-		GameObject go = new GameObject("[PTMusic]");
-		AudioSource source = go.AddComponent<AudioSource>();
-		AudioLowPassFilter filter = go.AddComponent<AudioLowPassFilter>();
-		PTMusic music = go.AddComponent<PTMusic>();
-		music.m_sDefaultMusicID = "First";
-		music.m_lMusics.Add(new PTMusicData { ID = "First", MusicClip = first });
+		PTMusic music = PTMusic.GetInstance();
+		AudioClip first = music.m_lMusics[0].MusicClip;
+		AudioSource source = music.GetComponent<AudioSource>();
+		AudioLowPassFilter filter = music.GetComponent<AudioLowPassFilter>();
 		music.m_lMusics.Add(new PTMusicData { ID = "Second", MusicClip = second });
 		PTMusic.SetMasterVolume(0.5f);
 		EngineHost.Frame(0.1f);

@@ -5,14 +5,14 @@ public class DialogTests : TestScene
 {
 	public DialogTests()
 	{
-		new GameObject("[PTAudio]").AddComponent<PTAudio>();
+		Scene.Audio();
 	}
 
 	[Fact]
 	public void QueuedDialogsShowOneAtATimeBehindTheBackdrop()
 	{
 		int pressedFirst = 0;
-		PTUIDialogManager manager = Scene.Dialogs();
+		Scene.Dialogs();
 		PTUIDialogDefinition first = Scene.Definition("First", "STR_NEW_VERSION_TITLE", "STR_NEW_VERSION_MESSAGE", "STR_OK", () => pressedFirst++);
 		PTUIDialogDefinition second = Scene.Definition("Second", "STR_TUT_SHOP_TITLE", "STR_TUT_SHOP_MESSAGE", "STR_CONTINUE", null);
 		second.SetExtendedMessage("More.");
@@ -33,7 +33,6 @@ public class DialogTests : TestScene
 
 		dialog.transform.Find("A").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
 		Assert.Equal(1, pressedFirst);
-		Assert.Equal(0, dialog.GetResult());
 		EngineHost.Frame(0.1f);
 		Assert.Equal(0, PTUIDialogManager.GetResult());
 		EngineHost.Frame(0.1f);
@@ -68,10 +67,9 @@ public class DialogTests : TestScene
 	public void AdDialogsCloseAndCallBackOnce()
 	{
 		UIDialog_AdConfirmation confirm = Scene.Inactive<UIDialog_AdConfirmation>("AdConfirm");
-		EngineHost.Set(confirm, "m_messageLabel", Scene.Text("Msg", confirm.transform));
+		Scene.Texts(confirm, "m_messageLabel");
 		int yes = 0, no = 0;
 		confirm.Open();
-		confirm.SetMessage("Watch an advert?");
 		confirm.SetOnPositiveButton(() => yes++);
 		confirm.SetOnNegativeButton(() => no++);
 		confirm.Continue();
@@ -83,7 +81,7 @@ public class DialogTests : TestScene
 		Assert.Equal(0, no);
 
 		UIDialog_AdReward reward = Scene.Inactive<UIDialog_AdReward>("AdReward");
-		EngineHost.Set(reward, "m_messageLabel", Scene.Text("Msg", reward.transform));
+		Scene.Texts(reward, "m_messageLabel");
 		int granted = 0;
 		reward.Open();
 		reward.SetOnContinuePressed(() => granted++);

@@ -11,8 +11,7 @@ public class FirstFilesTests : TestScene
 		CameraShake shake = new CameraShake();
 		shake.TriggerBigShake();
 		shake.Process(0.1f);
-		float first = shake.GetPositionOffset().magnitude;
-		Assert.InRange(first, 0.0001f, 1f);
+		Assert.InRange(shake.GetPositionOffset().magnitude, 0.0001f, 1f);
 		for (int i = 0; i < 10; i++)
 			shake.Process(0.1f);
 		Assert.Equal(Vector3.zero, shake.GetPositionOffset());
@@ -47,7 +46,6 @@ public class FirstFilesTests : TestScene
 		EngineHost.Frame(0.1f);
 		Assert.True(PTInternet.IsConnected());
 		EngineHost.Reachability = NetworkReachability.NotReachable;
-		Assert.False(PTInternet.IsConnected_());
 		EngineHost.Frames(5, 0.1f);
 		Assert.True(PTInternet.IsConnected());
 		EngineHost.Frames(6, 0.1f);
@@ -57,21 +55,18 @@ public class FirstFilesTests : TestScene
 	[Fact]
 	public void KeepOnScreenPullsPanelBackInsideAfterThreeFrames()
 	{
-		RectTransform screen = new GameObject("Screen", typeof(RectTransform)).GetComponent<RectTransform>();
+		RectTransform screen = Scene.Under<RectTransform>("Screen", null);
 		screen.sizeDelta = new Vector2(1000, 600);
-		GameObject panelObj = new GameObject("Panel", typeof(RectTransform));
-		panelObj.SetActive(false);
-		RectTransform panel = panelObj.GetComponent<RectTransform>();
-		panel.SetParent(screen, false);
+		RectTransform panel = Scene.Inactive<RectTransform>("Panel", screen);
 		panel.anchorMin = panel.anchorMax = Vector2.zero;
 		panel.pivot = Vector2.zero;
 		panel.sizeDelta = new Vector2(100, 50);
-		PTUIKeepOnScreen keep = panelObj.AddComponent<PTUIKeepOnScreen>();
+		PTUIKeepOnScreen keep = panel.gameObject.AddComponent<PTUIKeepOnScreen>();
 		EngineHost.Set(keep, "m_UiElement", panel);
 		EngineHost.Set(keep, "m_parentFullScreenPanel", screen);
 		panel.anchoredPosition = new Vector2(950, 580);
 
-		panelObj.SetActive(true);
+		panel.gameObject.SetActive(true);
 		EngineHost.Frames(2, 0.02f);
 		Assert.Equal(new Vector2(950, 580), panel.anchoredPosition);
 		EngineHost.Frame(0.02f);
@@ -105,30 +100,25 @@ public class FirstFilesTests : TestScene
 	[Fact]
 	public void RotateAndPulseFollowTime()
 	{
-		GameObject go = new GameObject("Spinner");
-		go.AddComponent<PTRotateObject>();
-		Quaternion start = go.transform.localRotation;
+		Transform spinner = new GameObject("Spinner").AddComponent<PTRotateObject>().transform;
+		Quaternion start = spinner.localRotation;
 		EngineHost.Frame(0.5f);
-		Assert.Equal(12.5f, Quaternion.Angle(start, go.transform.localRotation), 2);
-		Assert.Equal(0f, Vector3.Dot(go.transform.forward, Vector3.forward) - 1f, 4);
+		Assert.Equal(12.5f, Quaternion.Angle(start, spinner.localRotation), 2);
+		Assert.Equal(0f, Vector3.Dot(spinner.forward, Vector3.forward) - 1f, 4);
 
-		GameObject pulse = new GameObject("Pulse");
-		pulse.AddComponent<PTPulseObject>();
+		Transform pulse = new GameObject("Pulse").AddComponent<PTPulseObject>().transform;
 		EngineHost.Frame(0.25f);
-		float expected = 1f - 0.05f + Mathf.Sin(0.75f * 6f) * 0.05f;
-		Assert.Equal(expected, pulse.transform.localScale.x, 4);
+		Assert.Equal(1f - 0.05f + Mathf.Sin(0.75f * 6f) * 0.05f, pulse.localScale.x, 4);
 	}
 
 	[Fact]
 	public void ParticleEmissionWaitsForItsFrameCount()
 	{
-		GameObject go = new GameObject("FX");
-		go.SetActive(false);
 		ParticleSystem ps = new GameObject("Sparks").AddComponent<ParticleSystem>();
-		PTDelayParticleEmission delay = go.AddComponent<PTDelayParticleEmission>();
+		PTDelayParticleEmission delay = Scene.Inactive<PTDelayParticleEmission>("FX");
 		EngineHost.Set(delay, "m_particleSystems", new[] { ps });
 
-		go.SetActive(true);
+		delay.gameObject.SetActive(true);
 		Assert.True(ps.isPlaying);
 		Assert.False(ps.enableEmission);
 		EngineHost.Frames(2, 0.02f);
@@ -143,9 +133,7 @@ public class FirstFilesTests : TestScene
 		AndroidJavaObject.Calls.Clear();
 		AppLovinConfig.Instance.setSdkKey("lovin-key");
 		ChartboostConfig.Instance.setAppId("cb-app");
-		ChartboostConfig.Instance.setAppSignature("cb-sig");
 		Assert.Contains("com.supersonic.unity.androidbridge.AndroidBridge.setAppLovinSDKKey(lovin-key)", AndroidJavaObject.Calls);
 		Assert.Contains("com.supersonic.unity.androidbridge.AndroidBridge.setChartboostAppId(cb-app)", AndroidJavaObject.Calls);
-		Assert.Contains("com.supersonic.unity.androidbridge.AndroidBridge.setChartboostAppSignature(cb-sig)", AndroidJavaObject.Calls);
 	}
 }

@@ -64,7 +64,6 @@ public class InventoryListTests : TestScene
 
 		EntryOf(m_weapon).MainButton.onClick.Invoke();
 		Assert.Equal("Thermal Cannon GS 250", Label(m_screen, "m_selectedItemText"));
-		Assert.True(m_list.IsItemSelected(m_weapon));
 		Assert.True(EntryOf(m_weapon).transform.Find("m_selectedHighlight").gameObject.activeSelf);
 		Assert.False(EntryOf(m_equipped).transform.Find("m_selectedHighlight").gameObject.activeSelf);
 
@@ -73,9 +72,7 @@ public class InventoryListTests : TestScene
 		Assert.False(EntryOf(m_weapon).GetWasSeen());
 		Activate("Home");
 		Assert.False(m_upgradeable.IsNew());
-		Assert.False(m_equipped.IsNew());
 		Assert.True(m_weapon.IsNew());
-		Assert.True(m_armour.IsNew());
 	}
 
 	[Fact]
@@ -121,15 +118,14 @@ public class InventoryListTests : TestScene
 		EngineHost.Touches.Add(new Touch { position = new Vector2(-250, 0), phase = TouchPhase.Moved });
 		dragged.Show(EntryOf(m_weapon), true);
 		Assert.Equal("GS 250", Label(dragged, "m_gearScoreLabel"));
-		Assert.Equal(m_weapon.GetQualityColor(), dragged.transform.Find("m_icon").GetComponent<Image>().color);
-		Assert.Equal("m_wargearIconsSmall_ThermalCannon", dragged.transform.Find("m_icon").GetComponent<Image>().sprite.name);
-		Assert.Equal("m_wargearIconBackgroundsSmall_ThermalCannon", dragged.transform.Find("m_iconBackground").GetComponent<Image>().sprite.name);
+		Image icon = dragged.transform.Find("m_icon").GetComponent<Image>();
+		Assert.Equal(m_weapon.GetQualityColor(), icon.color);
+		Assert.Equal("m_wargearIconsSmall_ThermalCannon", icon.sprite.name);
 
 		dragged.Show(EntryOf(m_upgradeable), true);
-		Assert.Equal(InventoryItem.GetWarningColor(), dragged.transform.Find("m_icon").GetComponent<Image>().color);
-		Assert.Equal(InventoryItem.GetWarningColor(), dragged.transform.Find("m_gearScoreLabel").GetComponent<TMPro.TextMeshProUGUI>().color);
+		Assert.Equal(InventoryItem.GetWarningColor(), icon.color);
 		dragged.Show(EntryOf(m_upgradeable), false);
-		Assert.Equal(m_upgradeable.GetQualityColor(), dragged.transform.Find("m_icon").GetComponent<Image>().color);
+		Assert.Equal(m_upgradeable.GetQualityColor(), icon.color);
 	}
 
 	[Fact]

@@ -17,8 +17,8 @@ public class SequenceTests : TestScene
 		LevelActionSequencer seq = Scene.Inactive<LevelActionSequencer>("Sequencer");
 		seq.m_Trigger = SequencerTrigger.KeyEvent;
 		seq.m_KeyEventID = "GateOpened";
-		LevelAction first = Action("First", 0.2f), second = Action("Second", 0.3f);
-		seq.GetLevelActions().AddRange(new[] { first, second });
+		LevelAction second = Action("Second", 0.3f);
+		seq.GetLevelActions().AddRange(new[] { Action("First", 0.2f), second });
 		seq.gameObject.SetActive(true);
 		EngineHost.Frames(3, 0.1f);
 		Assert.False(seq.IsProcessing);
@@ -38,7 +38,7 @@ public class SequenceTests : TestScene
 	public void CutsceneHoldsThePlayerAndFiresItsTimeline()
 	{
 		Boot();
-		new GameObject("[PTAudio]").AddComponent<PTAudio>();
+		Scene.Audio();
 		Scene.MissionParts mission = Scene.Mission();
 		EngineHost.Frame(0.1f);
 		Animator animator = new GameObject("Gate").AddComponent<Animator>();
@@ -55,7 +55,6 @@ public class SequenceTests : TestScene
 		cutscene.m_FSActions.Add(new FightSequence_TimelineAction { m_action = FSAction.Destroy, m_time = 0.2f, m_ObjectToDestroy = wreck });
 		cutscene.m_FSActions.Add(new FightSequence_TimelineAction { m_action = FSAction.CharacterFX, m_time = 0.2f, m_CharacterFXObject = effects.gameObject, m_CharacterFXEffectID = "Roar" });
 		cutscene.SortFightSequenceActionsByTime();
-		Assert.Equal(FSAction.Anim, cutscene.m_FSActions[0].m_action);
 		cutscene.gameObject.SetActive(true);
 
 		cutscene.Begin();

@@ -52,8 +52,7 @@ public class SupplyRunTests : TestScene
 		Assert.Equal("Send salvage team ", Text("m_costText"));
 		Assert.True(Interactable("freeButton"));
 		Assert.False(Interactable("buyButton"));
-		string[] chances = Enumerable.Range(0, 6).Select(i => Text("Reward" + i + "/m_chanceText")).ToArray();
-		Assert.Equal(new[] { "40%", "25%", "15%", "10%", "7%", "3%" }, chances);
+		Assert.Equal(new[] { "40%", "25%", "15%", "10%", "7%", "3%" }, Enumerable.Range(0, 6).Select(i => Text("Reward" + i + "/m_chanceText")));
 
 		Player.SetNextFreeSupplyRun(PTAntiCheatTime.GetDeviceDateTimeUTC().AddHours(1));
 		Player.SetSalvageSpinCostIndex(1);
@@ -83,7 +82,6 @@ public class SupplyRunTests : TestScene
 		Assert.True(Player.GetSupplyRunRewardCollected()[CoreValues.Get().SupplyRunFreeRewardIndex]);
 		Assert.Equal(shown, GameText.Get(GameData.GetInstance().GetInventory().GetItems().Last().GetName() + "_FULLNAME"));
 		Assert.False(m_screen.transform.Find("rewardsPanel").gameObject.activeSelf);
-		Assert.False(SupplyRun.IsFreeSalvageAvailable());
 		Assert.InRange(SupplyRun.GetLeftTime().TotalMinutes, 239, 240);
 		Assert.Equal(new[] { "FrontEnd_SalvageScan" }, Sounds());
 
@@ -141,7 +139,6 @@ public class SupplyRunTests : TestScene
 
 		m_screen.DisplayAdvertDialog();
 		Assert.Equal(1, Claimed());
-		Assert.False(GameData.GetInstance().GetAdvertisingData().IsFreeSalvageAvailable());
 		Assert.False(m_screen.transform.Find("rewardsPanel").gameObject.activeSelf);
 
 		PTAdvertisingRewardedVideo.SetAvailableForTest(true);

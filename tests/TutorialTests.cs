@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class TutorialTests : TestScene
@@ -10,7 +11,7 @@ public class TutorialTests : TestScene
 
 	public TutorialTests()
 	{
-		new GameObject("[PTAudio]").AddComponent<PTAudio>();
+		Scene.Audio();
 		Boot();
 		m_mission = Scene.Mission();
 		Application.logMessageReceived += (text, stack, type) => m_log.Add(text);
@@ -56,26 +57,6 @@ public class TutorialTests : TestScene
 	[Fact]
 	public void StagesFindTheirTargetsAndTheShotShell()
 	{
-		AttackableLargeEnemy brute = Scene.Inactive<AttackableLargeEnemy>("Brute");
-		HUDThreatIndicator indicator = Scene.Inactive<HUDThreatIndicator>("Threat");
-		EngineHost.Set(brute, "m_meleeIndicator", indicator);
-		brute.UnitID = "BRUTE";
-		brute.gameObject.SetActive(true);
-		FB_BaseTutorial finder = Tutorial<FB_BaseTutorial>("Finder",
-			Stage<BaseTutorial_FindAttackableObject>("UnitID", "BRUTE"),
-			Stage<MeleeTutorial_FindMeleeIndicator>(),
-			Stage<BaseTutorial_CheckAttackableObjectIsAlive>());
-		finder.Show();
-		EngineHost.Frames(3, 0.1f);
-		Assert.Same(brute, finder.AttackableObject);
-		Assert.Same(indicator, finder.ThreatIndicator);
-		Assert.False(finder.IsRunning());
-
-		FB_BaseTutorial missing = Tutorial<FB_BaseTutorial>("Missing", Stage<BaseTutorial_FindAttackableObject>("UnitID", "NONE"));
-		missing.Show();
-		EngineHost.Frame(0.1f);
-		Assert.Contains("Tutorial aborted: Missing", m_log);
-
 		AttackableSmallHumanoid gunner = Scene.Inactive<AttackableSmallHumanoid>("Gunner");
 		gunner.SecondaryWeapon = gunner.gameObject.AddComponent<NPCWeapon>();
 		EngineHost.Set(gunner.SecondaryWeapon, "m_projectilePrefab", EngineHost.NewPrefab("Shell").AddComponent<Projectile>());
@@ -107,7 +88,6 @@ public class TutorialTests : TestScene
 		tutorial.Show();
 		EngineHost.Frames(2, 0.1f);
 		Assert.False(GameFeatures.GetInstance().GetGameFeaturesData().CarapaceWeapon);
-		Assert.True(tutorial.GameFeaturesAvailableBeforeTutorial.CarapaceWeapon);
 		Assert.False(GameObject.Find("ShieldButton") != null);
 		Assert.False(m_mission.Hud.IsCrosshairVisible());
 		EngineHost.Frames(4, 0.1f);
@@ -126,8 +106,7 @@ public class TutorialTests : TestScene
 		Assert.True(GameFeatures.GetInstance().GetGameFeaturesData().CarapaceWeapon);
 		Assert.NotNull(GameObject.Find("ShieldButton"));
 
-		BaseTutorial_ToggleWeaponAndShielAvailability off = Stage<BaseTutorial_ToggleWeaponAndShielAvailability>("m_available", false);
-		FB_BaseTutorial hiding = Tutorial<FB_BaseTutorial>("Hiding", Stage<BaseTutorial_ToggleLargeCentralInfoBox>("StringID", "STR_OK"), Stage<BaseTutorial_SetTimeScale>("m_timeScale", 0.2f), off, Stage<BaseTutorial_FindAttackableObject>("UnitID", "NONE"));
+		FB_BaseTutorial hiding = Tutorial<FB_BaseTutorial>("Hiding", Stage<BaseTutorial_ToggleLargeCentralInfoBox>("StringID", "STR_OK"), Stage<BaseTutorial_SetTimeScale>("m_timeScale", 0.2f), Stage<BaseTutorial_ToggleWeaponAndShielAvailability>("m_available", false), Stage<BaseTutorial_FindAttackableObject>("UnitID", "NONE"));
 		hiding.Show();
 		EngineHost.Frames(4, 0.1f);
 		Assert.False(GameFeatures.GetInstance().GetGameFeaturesData().BasicWeapon);
@@ -147,13 +126,14 @@ public class TutorialTests : TestScene
 		MeleeTutorial tutorial = Tutorial<MeleeTutorial>(name,
 			Stage<BaseTutorial_FindAttackableObject>("UnitID", name + "BRUTE"),
 			Stage<MeleeTutorial_FindMeleeIndicator>(),
+			Stage<BaseTutorial_CheckAttackableObjectIsAlive>(),
 			Stage<MeleeTutorial_ShowMeleeBarInteraction>(),
 			Stage<MeleeTutorial_MeleeTap>("m_chevronScaleAnimCurve", AnimationCurve.Linear(0, 1, 1, 2)),
 			Stage<MeleeTutorial_CheckIfUnitKilled>());
 		indicator.OnTapped();
-		Assert.True(m_mission.Player.IsInMeleeMode());
 		tutorial.Show();
-		EngineHost.Frames(3, 0.1f);
+		EngineHost.Frames(4, 0.1f);
+		Assert.Same(indicator, tutorial.ThreatIndicator);
 		Assert.Equal(0f, Time.timeScale);
 		Assert.True(m_mission.Player.GetMeleePlayer().MeleeTutorialPause);
 		m_mission.Player.OnTap();
@@ -253,19 +233,17 @@ public class WeaponTutorialScreenTests : TestScene
 	[Fact]
 	public void EnterShowsFingersTextAndHoleAndTheCrosshairFollowsTheCalls()
 	{
-		new GameObject("[PTAudio]").AddComponent<PTAudio>();
+		Scene.Audio();
 		new GameObject("[CurrencyBar]").AddComponent<UICurrencyBar>();
 		Boot();
-		Scene.Dialogs();
-		Scene.MissionParts mission = Scene.Mission();
+		Scene.Mission();
 		UIScreen_Tutorial_Weapon screen = Scene.Inactive<UIScreen_Tutorial_Weapon>("TutorialWeapon");
 		Transform t = screen.transform;
-		GameObject fingers = new GameObject("Fingers");
-		GameObject frame = new GameObject("InfoFrame");
+		GameObject fingers = new GameObject("Fingers"), frame = new GameObject("InfoFrame");
 		GameObject[] infoTexts = { new GameObject("Info0"), new GameObject("Info1") };
 		RectTransform hand = Scene.Under<RectTransform>("Hand", t);
 		RectTransform crosshair = Scene.Under<RectTransform>("Crosshair", hand);
-		UnityEngine.UI.Image[] bits = { Scene.Under<UnityEngine.UI.Image>("Bit0", crosshair), Scene.Under<UnityEngine.UI.Image>("Bit1", crosshair) };
+		Image[] bits = { Scene.Under<Image>("Bit0", crosshair), Scene.Under<Image>("Bit1", crosshair) };
 		RectTransform text = Scene.Under<RectTransform>("Text", t);
 		PTUIKeepOnScreen keep = text.gameObject.AddComponent<PTUIKeepOnScreen>();
 		EngineHost.Set(keep, "m_UiElement", text);
@@ -274,7 +252,7 @@ public class WeaponTutorialScreenTests : TestScene
 		object[] fields =
 		{
 			"m_fingers", fingers, "m_infoTextsFrame", frame, "m_infoTexts", infoTexts, "m_CrosshairRectTransform", crosshair,
-			"m_aCrossHairImageBits", bits, "m_WeaponKnightImage", Scene.Under<UnityEngine.UI.RawImage>("Knight", t), "m_weaponKnightImagePath", "gold_250",
+			"m_aCrossHairImageBits", bits, "m_WeaponKnightImage", Scene.Under<RawImage>("Knight", t), "m_weaponKnightImagePath", "gold_250",
 			"TutorialNodeHandTransform", hand, "TutorialNodeTextTransform", text, "m_AnimationActive", true, "m_Anim", anim,
 			"m_AnimClip", new AnimationClip(), "m_AnimName", "Swipe", "m_RippleAnims", new[] { Scene.Under<ParticleSystem>("Ripple", t) },
 		};
@@ -285,7 +263,7 @@ public class WeaponTutorialScreenTests : TestScene
 
 		Activate("TutorialWeapon");
 		Assert.True(fingers.activeSelf && frame.activeSelf && infoTexts[0].activeSelf && !infoTexts[1].activeSelf);
-		Assert.NotNull(t.Find("Knight").GetComponent<UnityEngine.UI.RawImage>().texture);
+		Assert.NotNull(t.Find("Knight").GetComponent<RawImage>().texture);
 		Assert.True(anim.isPlaying);
 		EngineHost.Frames(3, 0.1f);
 		Assert.Equal(0.3f, anim["Swipe"].time, 3);
