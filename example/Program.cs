@@ -28,6 +28,7 @@ static class Program
 		});
 		new GameObject("[Global]").AddComponent<Global>();
 		PTMusic music = Scene.Audio();
+		Scene.UICommon();
 		new GameObject("[CurrencyBar]").AddComponent<UICurrencyBar>();
 		Scene.Dialogs();
 		Scene.CloudSave();

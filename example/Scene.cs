@@ -58,7 +58,7 @@ public static class Scene
 		{
 			Definition("NameEntryIntro", "STR_TUT_NAME_ENTRY_TITLE", "STR_TUT_NAME_ENTRY_MESSAGE", "STR_OK", null),
 			Definition("ShopIntro", "STR_TUT_SHOP_TITLE", "STR_TUT_SHOP_MESSAGE", "STR_OK", null),
-		}, "m_externallyReferencedDialogs", new List<PTUIDialogBase> { SaveConflict(), ShopPackDetails(), Inactive<UIDialog_DEVSeededPatrolTest>("UIDialog_DEVSeededPatrolTest") });
+		}, "m_externallyReferencedDialogs", new List<PTUIDialogBase> { SaveConflict(), ShopPackDetails(), PatrolSeedTest() });
 		manager.gameObject.SetActive(true);
 		return manager;
 	}
@@ -130,6 +130,21 @@ public static class Scene
 		music.m_sDefaultMusicID = "Front End";
 		music.m_lMusics.Add(new PTMusicData { ID = "Front End", MusicClip = AudioClip.Create("Front End", 44100 * 120, 2, 44100, false) });
 		return music;
+	}
+
+	/// <summary>
+	/// The event system's object with its standalone and touch input modules, and PTUICommon,
+	/// which switches the standalone one off and sets the drag threshold.
+	/// </summary>
+	public static PTUICommon UICommon()
+	{
+		GameObject events = new GameObject("EventSystem", typeof(UnityEngine.EventSystems.EventSystem));
+		PTUICommon common = Inactive<PTUICommon>("[UICommon]");
+		common.m_EventSystem = events;
+		common.m_PCInput = events.AddComponent<UnityEngine.EventSystems.StandaloneInputModule>();
+		common.m_MobileInput = events.AddComponent<UnityEngine.EventSystems.TouchInputModule>();
+		common.gameObject.SetActive(true);
+		return common;
 	}
 
 	/// <summary>The notification manager listing "UISimpleNotification" and "AchievementNotification".</summary>
@@ -271,7 +286,7 @@ public static class Scene
 		T panel = Inactive<T>(name, parent);
 		foreach (string field in new[] { "m_nameText", "m_priceText", "m_saleTitleText", "m_saleSavingText", "m_preSalePriceText", "m_saleTimer", "m_percentageText" })
 			EngineHost.Set(panel, field, Text(field.Substring(2), panel.transform));
-		Fields(panel, "m_percentageStringID", "STR_SHOP_PERCENTAGE_MORE", "m_saleObjects", new[] { new GameObject("SaleBadge") },
+		Fields(panel, "m_percentageStringID", "STR_SHOP_PERCENTAGE_MORE", "m_saleObjects", new[] { Under<Transform>("SaleBadge", panel.transform).gameObject },
 			"m_image", Under<RawImage>("Image", panel.transform));
 		panel.gameObject.SetActive(true);
 		return panel;
@@ -470,12 +485,21 @@ public static class Scene
 		return manager;
 	}
 
-	/// <summary>The pack details dialog with its pack panel.</summary>
+	/// <summary>The pack details dialog with its pack panel and purchase button.</summary>
 	static UIDialog_ShopPackDetails ShopPackDetails()
 	{
 		UIDialog_ShopPackDetails details = Inactive<UIDialog_ShopPackDetails>("UIDialog_ShopPackDetails");
 		EngineHost.Set(details, "m_packPanel", ShopPanel<UIShopPackPanel>("PackPanel", details.transform));
+		Button("Purchase", details.transform, out _).onClick.AddListener(details.Purchase);
 		return details;
+	}
+
+	/// <summary>The dev menu's patrol seed test dialog with its close button.</summary>
+	static UIDialog_DEVSeededPatrolTest PatrolSeedTest()
+	{
+		UIDialog_DEVSeededPatrolTest dialog = Inactive<UIDialog_DEVSeededPatrolTest>("UIDialog_DEVSeededPatrolTest");
+		Button("Close", dialog.transform, out _).onClick.AddListener(dialog.Close);
+		return dialog;
 	}
 
 	/// <summary>
@@ -514,7 +538,9 @@ public static class Scene
 		UISpecialOfferPanel offer = Inactive<UISpecialOfferPanel>("SpecialOffer", home);
 		Transform t = offer.transform;
 		Fields(offer, "m_valuePackPanel", ShopPanel<UIShopPackPanel>("DealPanel", t), "m_currencyPackPanel", ShopPanel<UIShopCurrencyPanel>("CurrencyPanel", t));
-		Fields(offer, "m_themedSalePanel", Texts(Under<UIThemedSalePanel>("ThemedSalePanel", t), "m_savingText", "m_timerText"), "m_supplyDropsPanel", Under<RectTransform>("SupplyDropsPanel", t).gameObject);
+		UIThemedSalePanel themedSale = Texts(Under<UIThemedSalePanel>("ThemedSalePanel", t), "m_savingText", "m_timerText");
+		Button("ViewSale", themedSale.transform, out _).onClick.AddListener(themedSale.ViewSale);
+		Fields(offer, "m_themedSalePanel", themedSale, "m_supplyDropsPanel", Under<RectTransform>("SupplyDropsPanel", t).gameObject);
 		Texts(offer, "m_title");
 		foreach (string sparkles in new[] { "m_softCurrencySparkles", "m_hardCurrencySparkles" })
 			EngineHost.Set(offer, sparkles, System.Array.ConvertAll(new int[6], i => Under<RectTransform>(sparkles.Substring(2), t).gameObject));

@@ -16,4 +16,10 @@ public class UIDialog_ShopPackDetails : PTUIDialogBase
 	{
 		m_packPanel.SetPurchaseFunction(purchaseFunction);
 	}
+
+	public void Purchase()
+	{
+		Close();
+		m_packPanel.Purchase();
+	}
 }

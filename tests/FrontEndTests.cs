@@ -118,6 +118,14 @@ public class FrontEndTests : TestScene
 		Assert.EndsWith("(no sales currently active)", Label(menu, "m_iapSaleOutput"));
 		Assert.Equal("English [en]", Label(menu, "m_languageText"));
 
+		menu.OpenPatrolSeedTestDialogBtnPressed();
+		EngineHost.Frames(2, 0.1f);
+		PTUIDialogBase seedTest = PTUIDialogManager.GetActiveDialog();
+		Assert.Equal("UIDialog_DEVSeededPatrolTest", seedTest.name);
+		seedTest.transform.Find("Close").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+		EngineHost.Frames(2, 0.1f);
+		Assert.False(seedTest.IsOpen() || PTUIDialogManager.IsDialogActiveOrQueued());
+
 		menu.AddSoftCurrency(100);
 		menu.AddHardCurrency(7);
 		menu.AddConsumables();

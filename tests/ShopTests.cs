@@ -53,7 +53,7 @@ public class ShopTests : TestScene
 	}
 
 	[Fact]
-	public void ShopShowsItsInterventionOnceAndADealsDetails()
+	public void ShopShowsItsInterventionOnceAndBuysADealFromItsDetails()
 	{
 		PTStoreManager.SetProductForTest("starter_deal", "Starter Deal", "", 4.99f, "GBP", "£");
 		BootFrontEnd();
@@ -73,7 +73,12 @@ public class ShopTests : TestScene
 		PTUIDialogBase details = PTUIDialogManager.GetActiveDialog();
 		Assert.Equal("UIDialog_ShopPackDetails", details.name);
 		Assert.Equal("Starter Deal", Label(details, "PackPanel/nameText"));
-		details.Close();
+		details.transform.Find("Purchase").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+		EngineHost.Frames(30, 0.1f);
+		Assert.False(details.IsOpen());
+		Assert.True(DefaultDialog.IsOpen());
+		Assert.StartsWith("The purchase failed.", Label(DefaultDialog, "Message"));
+		DefaultDialog.PressButtonB();
 		EngineHost.Frame(0.1f);
 
 		Activate("Home");

@@ -173,20 +173,24 @@ public class StoreTests : TestScene
 	}
 
 	[Fact]
-	public void ShopPanelShowsNamePriceSaleAndCountdown()
+	public void ListedShopPanelsShowNamePriceTheirOwnSaleBadgeAndCountdown()
 	{
 		Engage("RefreshBroadSale", "Sale", "SaleType:BigSale\nItemFilter:gold\nEndDate:" + UtcIn(125));
 		PTStoreManager.SetProductForTest("gold_medium_base", "Pouch of Gold", "", 0.99f, "GBP", "£");
 		PTStoreManager.SetProductForTest("gold_medium_bigsale", "Pouch of Gold", "", 0.49f, "GBP", "£");
-		BootStore();
-		EngineHost.Frames(2, 0.1f);
-		UIShopCurrencyPanel panel = Scene.ShopPanel<UIShopCurrencyPanel>("GoldPanel");
-		panel.SetUp(Item("gold_medium"));
+		BootFrontEnd();
+		EngineHost.Frame(0.1f);
+		UIScreen_ShopPackDetails.SetFilter(FB_IAPItem.IAPType.HardCurrency | FB_IAPItem.IAPType.SoftCurrency);
+		Activate("ShopPackDetails");
+		UIShopPanel[] listed = Shown.GetComponentsInChildren<UIShopPanel>();
+		Assert.Equal(2, listed.Length);
+		UIShopPanel panel = Array.Find(listed, p => p.GetIAPItem() == Item("gold_medium")), ore = Array.Find(listed, p => p.GetIAPItem() == Item("ore_large"));
+		Assert.True(panel.transform.Find("SaleBadge").gameObject.activeSelf);
+		Assert.False(ore.transform.Find("SaleBadge").gameObject.activeSelf);
 		Assert.Equal("Pouch of Gold", Label(panel, "nameText"));
 		Assert.Equal("£0.49", Label(panel, "priceText"));
 		Assert.Equal("£0.99", Label(panel, "preSalePriceText"));
 		Assert.Equal("Save 50%", Label(panel, "saleSavingText"));
-		Assert.True(GameObject.Find("SaleBadge").activeSelf);
 		Assert.StartsWith("02:0", Label(panel, "saleTimer"));
 		Assert.NotNull(panel.transform.Find("Image").GetComponent<UnityEngine.UI.RawImage>().texture);
 	}
@@ -226,28 +230,22 @@ public class StoreTests : TestScene
 	}
 
 	[Fact]
-	public void ThemedSaleScreenShowsTheSaleHandedToIt()
+	public void HomesThemedSalePanelOpensTheSaleScreen()
 	{
 		Engage("RefreshTargetedSale", "Targeted sale", "SaleType:Sale\nItemFilter:gold_medium\nDurationMins:45\nThemeRef:gw_customisation");
 		PTStoreManager.SetProductForTest("gold_medium_base", "Pouch of Gold", "", 1.00f, "GBP", "£");
 		PTStoreManager.SetProductForTest("gold_medium_sale", "Pouch of Gold", "", 0.75f, "GBP", "£");
-		BootStore();
-		new GameObject("[CurrencyBar]").AddComponent<UICurrencyBar>();
-		UIScreen_ThemedSale screen = Scene.Inactive<UIScreen_ThemedSale>("ThemedSale");
-		UIShopPanel panel = Scene.ShopPanel<UIShopPanel>("SalePanel");
-		EngineHost.Set(screen, "m_itemPanels", new List<UIShopPanel> { panel });
-		EngineHost.Set(screen, "m_saleSavingText", Scene.Text("Saving", screen.transform));
-		Scene.Screens(Scene.Inactive<UIScreen>("Home"), screen, Scene.Inactive<UIScreen>("Shop"));
-		EngineHost.Frames(2, 0.1f);
-
-		IAPSale sale;
-		Assert.True(IAPSaleManager.GetInstance().GetCurrentTargetedSale(out sale));
-		Assert.True(IAPSaleManager.GetInstance().ShowInterstitialForThemedSale(sale));
+		BootFrontEnd();
+		EngineHost.Frame(0.1f);
+		Activate("Home");
+		Transform panel = GameObject.Find("ThemedSalePanel").transform;
+		Assert.Equal("Save 25%", Label(panel, "m_savingText"));
+		panel.Find("ViewSale").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
 		EngineHost.Frames(3, 0.1f);
-		Assert.Equal(PTUIScreenState.Active, screen.GetState());
-		Assert.Equal("Save 25%", Label(screen, "Saving"));
-		Assert.Equal("£0.75", Label(panel, "priceText"));
-		screen.ViewDetails();
+		Assert.Equal("ThemedSale", CurrentScreen());
+		Assert.Equal("Save 25%", Label(Shown, "m_saleSavingText"));
+		Assert.Equal("£0.75", Label(Shown, "SalePanel/priceText"));
+		((UIScreen_ThemedSale)Shown).ViewDetails();
 		EngineHost.Frames(3, 0.1f);
 		Assert.Equal("Shop", CurrentScreen());
 		PTUIScreenManager.GoBackToPreviousScreen(PTUIScreenActivate.Normal, true);

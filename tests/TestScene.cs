@@ -14,6 +14,9 @@ public abstract class TestScene
 		EngineHost.Reset();
 		EngineHost.PersistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests", Path.GetRandomFileName());
 		ForgetSingletons();
+		// online, as the connection check of a running game has found (it is static, so it would
+		// otherwise carry over from the test before)
+		typeof(PTInternet).GetField("isConnected_flag", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, true);
 		PTInterventionSystem.ClearIntervention();
 		PTInterventionSystem.Init(new PTUIIInterventionData());
 		PTStoreManager.ResetForTest();
@@ -93,6 +96,7 @@ public abstract class TestScene
 		Scene.Audio();
 		new GameObject("[CurrencyBar]").AddComponent<UICurrencyBar>();
 		Boot();
+		Scene.UICommon();
 		Scene.Dialogs();
 		Scene.CloudSave();
 		Scene.Notifications();

@@ -42,19 +42,12 @@ public class TextAndLayoutTests : TestScene
 	}
 
 	[Fact]
-	public void DragThresholdFollowsDpiAndPencil()
+	public void TheStartsDragThresholdFollowsDpiAndPencil()
 	{
-		GameObject events = new GameObject("EventSystem");
-		EventSystem system = events.AddComponent<EventSystem>();
-		PTUICommon common = Scene.Inactive<PTUICommon>("UICommon");
-		common.m_EventSystem = events;
-		common.m_PCInput = events.AddComponent<StandaloneInputModule>();
-		common.m_MobileInput = events.AddComponent<TouchInputModule>();
-		common.gameObject.SetActive(true);
-		Assert.False(common.m_PCInput.enabled);
-
 		Screen.dpi = 450f;
-		EngineHost.Frame(0.1f);
+		BootFrontEnd();
+		EventSystem system = GameObject.Find("EventSystem").GetComponent<EventSystem>();
+		Assert.False(system.GetComponent<StandaloneInputModule>().enabled);
 		Assert.Equal(21, system.pixelDragThreshold);
 
 		EngineHost.Touches.Add(new Touch { type = TouchType.Stylus });
