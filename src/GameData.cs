@@ -311,7 +311,8 @@ public class GameData
 
 	/// <summary>
 	/// Settles a conflict with the cloud copy: the cloud copy is loaded in place of the local save,
-	/// or the local save is kept; either way the result is saved and the cloud copy dropped.
+	/// or the local save is kept; either way the result is saved, and the cloud copy is dropped and
+	/// not offered again.
 	/// </summary>
 	public void OnSetUseCloudData(bool bUseCloud)
 	{
@@ -321,7 +322,7 @@ public class GameData
 			m_saveData.ReadText(cloud.ToText());
 			CallHandlers(m_loadHandlers);
 		}
-		m_saveData.RemoveCloudData();
+		m_saveData.SetCloudDataDecided();
 		SaveGameNow();
 	}
 

@@ -3,11 +3,13 @@ using System.Text;
 
 /// <summary>
 /// The local save, with the copy last fetched from the cloud beside it. The two conflict when the
-/// cloud copy was saved at another time than the local save was last saved or uploaded.
+/// cloud copy was saved at another time than the local save was last saved or uploaded, unless the
+/// player has already decided on that cloud copy.
 /// </summary>
 public class PTCloudSaveKeyValueStore : PTKeyValueStore
 {
 	private const string c_timeStampKey = "DateTimeStamp";
+	private const string c_decidedCloudTimeStampKey = "DecidedCloudDateTimeStamp";
 
 	private PTKeyValueStore m_cloudData = null;
 	private bool m_bCloudStatusKnown = false;
@@ -38,7 +40,8 @@ public class PTCloudSaveKeyValueStore : PTKeyValueStore
 
 	/// <summary>
 	/// Once the cloud copy is known and a check is due, takes the fetched copy; one saved at the
-	/// same time as the local save is the same save, so it is dropped.
+	/// same time as the local save is the same save, and one already decided on was taken or
+	/// turned down, so either is dropped.
 	/// </summary>
 	public void CheckCloudSaveIfNeedsChecking()
 	{
@@ -55,7 +58,9 @@ public class PTCloudSaveKeyValueStore : PTKeyValueStore
 		}
 		m_cloudData = new PTKeyValueStore();
 		m_cloudData.ReadText(Encoding.UTF8.GetString(data));
-		if (m_cloudData.GetDateTime(c_timeStampKey, DateTime.MinValue) == GetDateTime(c_timeStampKey, DateTime.MinValue))
+		DateTime cloudTimeStamp = m_cloudData.GetDateTime(c_timeStampKey, DateTime.MinValue);
+		if (cloudTimeStamp == GetDateTime(c_timeStampKey, DateTime.MinValue) ||
+			(ContainsKey(c_decidedCloudTimeStampKey) && cloudTimeStamp == GetDateTime(c_decidedCloudTimeStampKey, DateTime.MinValue)))
 		{
 			m_cloudData = null;
 		}
@@ -74,5 +79,18 @@ public class PTCloudSaveKeyValueStore : PTKeyValueStore
 	public void RemoveCloudData()
 	{
 		m_cloudData = null;
+	}
+
+	/// <summary>
+	/// The player took the cloud copy or kept the local save: the copy's time stamp is kept in the
+	/// save so that copy is not offered again, and the copy is dropped.
+	/// </summary>
+	public void SetCloudDataDecided()
+	{
+		if (m_cloudData != null)
+		{
+			SetDateTime(c_decidedCloudTimeStampKey, m_cloudData.GetDateTime(c_timeStampKey, DateTime.MinValue));
+		}
+		RemoveCloudData();
 	}
 }

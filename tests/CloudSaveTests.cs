@@ -80,6 +80,24 @@ public class CloudSaveTests : TestScene
 		Assert.Equal(takeCloud ? 9000 : localSoft, player.GetCurrency(ECurrencyType.Soft));
 		Assert.False(dialog.IsOpen());
 		Assert.False(PTCloudSaveManager.NeedsResolveOrResolveInProgress());
+
+		// the copy decided on is not offered again, after a resume or a new load; a later one is
+		Resume();
+		Assert.False(dialog.IsOpen() || PTCloudSaveManager.NeedsResolveOrResolveInProgress());
+		GameData.GetInstance().LoadSaveGame();
+		Resume();
+		Assert.False(dialog.IsOpen() || PTCloudSaveManager.NeedsResolveOrResolveInProgress());
+		cloud.SetDateTime("DateTimeStamp", saved.AddHours(1));
+		PlayGamesPlatform.SavedGames["savedata.dat"] = Encoding.UTF8.GetBytes(cloud.ToText());
+		Resume();
+		Assert.True(dialog.IsOpen());
+	}
+
+	static void Resume()
+	{
+		EngineHost.ApplicationPause(true);
+		EngineHost.ApplicationPause(false);
+		EngineHost.Frames(3, 0.1f);
 	}
 
 	[Fact]

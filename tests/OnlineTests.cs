@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
+using GameSparks.Core;
 using GooglePlayGames;
 using UnityEngine;
 using Xunit;
@@ -8,21 +9,41 @@ using Xunit;
 public class OnlineTests : TestScene
 {
 	[Fact]
-	public void BootSignsInToTheBackEndWithTheDeviceThenGoogleToOneAccountPerPlayGamesPlayer()
+	public void ANewDeviceAccountIsNamedAndAGoogleSignInKeepsItWithItsRewardsAndAKnownPlayerSignsInToItsOwn()
 	{
-		Boot();
-		Assert.True(BackEnd.GetInstance().IsGameSparksLoggedIn);
-		string deviceUser = BackEnd.GetInstance().GetUserID();
-		EngineHost.Frames(3, 0.1f);
-		Assert.True(PTGPGServicesManager.GetInstance().IsAuthenticated());
-		string googleUser = BackEnd.GetInstance().GetUserID();
-		Assert.NotEqual(deviceUser, googleUser);
+		string device = SystemInfo.deviceUniqueIdentifier;
+		SystemInfo.deviceUniqueIdentifier = "device-" + Guid.NewGuid().ToString("N");
+		PlayGamesPlatform.PlayerId = "g" + Guid.NewGuid().ToString("N");
+		System.IO.Directory.CreateDirectory(Application.persistentDataPath);
+		System.IO.File.WriteAllText(SavePath, "Player.KnightName\tSir Device\n");
+		try
+		{
+			Boot();
+			string deviceUser = BackEnd.GetInstance().GetUserID();
+			Assert.Equal("Sir Device", GSServer.DisplayNames[deviceUser]);
+			List<GSData> rewards = GSServer.PendingRewards[deviceUser] = new List<GSData> { new GSObject("Reward").AddString("rewardId", "r1").AddString("currency", "Hard").AddNumber("amount", 30) };
+			FrontEndScene();
+			EngineHost.Frames(3, 0.1f);
+			Assert.True(PTGPGServicesManager.GetInstance().IsAuthenticated());
+			Assert.Equal(deviceUser, BackEnd.GetInstance().GetUserID());
+			Activate("Home");
+			EngineHost.Frames(3, 0.1f);
+			Assert.Empty(rewards);
+			Assert.Equal(30, GameData.GetInstance().GetPlayerData().GetCurrency(ECurrencyType.Hard));
 
-		PTGPGServicesManager.GetInstance().SignOut();
-		PTGPGServicesManager.GetInstance().Authenticate(true);
-		EngineHost.Frames(3, 0.1f);
-		Assert.Equal(2, PlayGamesPlatform.ServerAuthCodes.Count);
-		Assert.Equal(googleUser, BackEnd.GetInstance().GetUserID());
+			SystemInfo.deviceUniqueIdentifier = "device-" + Guid.NewGuid().ToString("N");
+			BackEnd.GetInstance().Login();
+			Assert.NotEqual(deviceUser, BackEnd.GetInstance().GetUserID());
+			PTGPGServicesManager.GetInstance().SignOut();
+			PTGPGServicesManager.GetInstance().Authenticate(true);
+			EngineHost.Frames(3, 0.1f);
+			Assert.Equal(2, PlayGamesPlatform.ServerAuthCodes.Count);
+			Assert.Equal(deviceUser, BackEnd.GetInstance().GetUserID());
+		}
+		finally
+		{
+			SystemInfo.deviceUniqueIdentifier = device;
+		}
 	}
 
 	[Fact]

@@ -93,10 +93,16 @@ public abstract class TestScene
 	/// <summary>The start's front end (with more screens), run for a frame.</summary>
 	protected static void BootFrontEnd(params PTUIScreen[] more)
 	{
-		Scene.Audio();
-		new GameObject("[CurrencyBar]").AddComponent<UICurrencyBar>();
 		Boot();
+		FrontEndScene(more);
+	}
+
+	/// <summary>The rest of the start's scene, after "[Global]", run for a frame.</summary>
+	protected static void FrontEndScene(params PTUIScreen[] more)
+	{
+		Scene.Audio();
 		Scene.UICommon();
+		new GameObject("[CurrencyBar]").AddComponent<UICurrencyBar>();
 		Scene.Dialogs();
 		Scene.CloudSave();
 		Scene.Notifications();

@@ -63,7 +63,10 @@ namespace GameSparks.Core
 
 	/// <summary>
 	/// The in-memory server: players by device id or by the Play Games player an auth code was
-	/// issued for. A LogEventRequest is answered by the game's server scripts (GSServerGame.cs).
+	/// issued for. A Play Games player it does not know yet is linked to the player signed in, a
+	/// known one signs in to its own account, and with nobody signed in a new account is made,
+	/// named by the sign-in's display name. A LogEventRequest is answered by the game's server
+	/// scripts (GSServerGame.cs).
 	/// </summary>
 	public static partial class GSServer
 	{
@@ -87,10 +90,17 @@ namespace GameSparks.Core
 			key = request.Type + ":" + key;
 			string userId;
 			bool newPlayer = !s_players.TryGetValue(key, out userId);
-			if (newPlayer)
+			if (newPlayer && request.Type == "GooglePlusConnectRequest" && s_currentPlayer != null)
+			{
+				s_players[key] = userId = s_currentPlayer;
+				newPlayer = false;
+			}
+			else if (newPlayer)
 			{
 				userId = "player-" + (s_players.Count + 1);
 				s_players[key] = userId;
+				if (!string.IsNullOrEmpty(request.GetString("displayName")))
+					DisplayNames[userId] = request.GetString("displayName");
 			}
 			s_currentPlayer = userId;
 			return answer.AddString("userId", userId).AddBoolean("newPlayer", newPlayer);
