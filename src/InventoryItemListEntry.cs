@@ -3,8 +3,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// One item in an inventory item list: its name, gear score, icon and markers. Pressing it selects
-/// it; a drag out of the list drags a copy to equip it; its scrap button scraps it. Each of these is
-/// passed to its list.
+/// it; a drag out of the list drags a copy to equip it; its scrap button, shown only while it is not
+/// equipped, scraps it. Each of these is passed to its list.
 /// </summary>
 public class InventoryItemListEntry : MonoBehaviour
 {
@@ -57,6 +57,7 @@ public class InventoryItemListEntry : MonoBehaviour
 		m_icon.sprite = UIIcons.GetInstance().GetWargearIconSmall(item.GetSubType(), false);
 		m_newMarker.SetActive(item.IsNew());
 		m_equippedMarker.SetActive(item.IsEquipped());
+		m_scrapButton.gameObject.SetActive(!item.IsEquipped());
 		m_betterMarker.SetActive(equippedItem != null && !item.IsEquipped() && item.CalcGearScore() > equippedItem.CalcGearScore());
 		m_mainButton.interactable = !bLocked;
 	}

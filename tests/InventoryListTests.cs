@@ -19,8 +19,8 @@ public class InventoryListTests : TestScene
 	}
 
 	/// <summary>
-	/// Four items for the mission needing gear score 150: one equipped (150), one short of it that
-	/// upgrades would lift (125), another weapon (250) and armour (180).
+	/// Four items for the mission needing gear score 150: an equipped gun (150), an equipped cannon
+	/// short of it that upgrades would lift (125), another cannon (250) and armour (180).
 	/// </summary>
 	void BootEquipment()
 	{
@@ -30,6 +30,7 @@ public class InventoryListTests : TestScene
 		m_armour = Give("Ion_Shield", 8, ItemQuality.Legendary);
 		m_weapon = Give("Thermal_Cannon", 20, ItemQuality.Rare);
 		GameData.GetInstance().GetActiveKnightState().EquipItem(m_equipped);
+		GameData.GetInstance().GetActiveKnightState().EquipItem(m_upgradeable);
 		UIActions_Missions.GetInstance().SetCurrentMission(1);
 		Activate("Equipment");
 		m_screen = (UIScreen_Equipment)Shown;
@@ -52,6 +53,11 @@ public class InventoryListTests : TestScene
 	InventoryItemListEntry EntryOf(InventoryItem item)
 	{
 		return Rows().Select(row => row.GetComponent<InventoryItemListEntry>()).Single(entry => entry != null && entry.GetItem() == item);
+	}
+
+	bool ScrapShown(InventoryItem item)
+	{
+		return EntryOf(item).transform.Find("ScrapButton").gameObject.activeSelf;
 	}
 
 	[Fact]
@@ -108,6 +114,8 @@ public class InventoryListTests : TestScene
 		((IEndDragHandler)m_list).OnEndDrag(pointer);
 		Assert.Equal(0f, button.localPosition.x);
 		Assert.Equal(new[] { "Upgradeable", "Thermal Cannon", "Equipped weapons", "Thermal Cannon", "Gatling Cannon", "Armour", "Ion Shield" }, RowTexts());
+		Assert.False(ScrapShown(m_weapon));
+		Assert.True(ScrapShown(m_upgradeable));
 	}
 
 	[Fact]
@@ -129,10 +137,13 @@ public class InventoryListTests : TestScene
 	}
 
 	[Fact]
-	public void ScrappingAnItemRemovesItOnceTheScrapperHasRun()
+	public void OnlyAnUnequippedItemCanBeScrappedAndItIsRemovedOnceTheScrapperHasRun()
 	{
 		BootEquipment();
 		ItemScrapper scrapper = m_screen.GetComponentInChildren<ItemScrapper>(true);
+		Assert.False(ScrapShown(m_equipped));
+		Assert.False(ScrapShown(m_upgradeable));
+		Assert.True(ScrapShown(m_armour));
 		EntryOf(m_armour).transform.Find("ScrapButton").GetComponent<Button>().onClick.Invoke();
 		Assert.True(scrapper.gameObject.activeSelf);
 		Assert.Contains(m_armour, GameData.GetInstance().GetInventory().GetItems());
