@@ -133,6 +133,8 @@ public class FB_IAPItem : PTIAPItem
 		CanBeDefaultDeal = false;
 		Seen = false;
 		HideItem = false;
+		Items = new List<IAPInventoryItem>();
+		Unlocks = new List<IAPUnlock>();
 	}
 
 	public override void Dump(PTModuleLog Log)
@@ -218,8 +220,7 @@ public class FB_IAPItem : PTIAPItem
 			instance.GetPlayerData().AddVIPTokens(VIPTokens);
 		}
 		List<InventoryItem> list = new List<InventoryItem>();
-		// Items and Unlocks may be null here. Load, Save, ExpireIAP, ApplyItemLevelScaling and the
-		// description builders assume they are not.
+		// Items and Unlocks start empty, so a pack whose data lists neither still has both.
 		if (Items != null)
 		{
 			ItemGenerator itemGenerator = instance.GetItemGenerator();

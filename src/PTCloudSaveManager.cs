@@ -220,6 +220,7 @@ public class PTCloudSaveManager : MonoBehaviour
 	private static void CheckCloudSave()
 	{
 		PTCloudSaveKeyValueStore localSaveKVS = GameData.GetInstance().GetSaveData();
+		if( localSaveKVS == null )	return;
 
 		localSaveKVS.CheckCloudSaveIfNeedsChecking();
 

@@ -208,6 +208,13 @@ public class PTGPGServicesManager
 
     public void OnGetServerAuthCode(CommonStatusCodes status, string code)
     {
+        // A reply with no request waiting (a repeat, or one after the callback was cleared) is
+        // dropped.
+        if (m_authCodeCallback == null)
+        {
+            return;
+        }
+
         // A cached code counts as success as well as a fresh one.
         if (status == CommonStatusCodes.Success || status == CommonStatusCodes.SuccessCached)
         {

@@ -317,8 +317,11 @@ public class PTIAPs
 			returnitem.TransactionID = strTransactionId;
 			
 			m_RestoreEventItems.Enqueue( returnitem );
+			++m_CountOfRestoredTransactions;
 
-			if( m_RestoreEventStates.Count >= m_CountOfSavedTransactions && m_CountOfSavedTransactions != c_UnresolvedTransactionCount ) 
+			// Counts the items received, not the events still queued, which the caller may already
+			// have taken.
+			if( m_CountOfRestoredTransactions >= m_CountOfSavedTransactions && m_CountOfSavedTransactions != c_UnresolvedTransactionCount ) 
 			{
 				m_RestoreEventStates.Enqueue( ERestoreEvent.ProcessSuccess );
 				m_RestoreEventItems.Enqueue( null );
@@ -359,7 +362,8 @@ public class PTIAPs
 	
 	void OnReceiveNONSuccessResponse( EPurchaseResult result, string message, string transactionId, string receipt, string receiptSignature, string productID )
 	{
-		if ( m_State == EPurchasingState.Purchasing )
+		// The store may have reported the purchase in progress before it fails or is cancelled.
+		if ( m_State == EPurchasingState.Purchasing || m_State == EPurchasingState.AwaitingConfirmation )
 		{
 			m_State = EPurchasingState.PurchaseEnding;
 			m_gameTimeOfFirstPurchaseResponse = Time.time;
@@ -441,6 +445,7 @@ public class PTIAPs
 		PTStoreManager.s_PurchaseEndedDelegate = null;
 
 		m_CountOfSavedTransactions = c_UnresolvedTransactionCount;
+		m_CountOfRestoredTransactions = 0;
 		m_CountOfPreviousTransactions = PTStoreManager.GetInstance().GetSavedTransactionsCount();
 
 		PTStoreManager.GetInstance().RestoreCompletedTransactions( RestoreProcessSuccess, RestoreProcessFailure );
@@ -484,6 +489,7 @@ public class PTIAPs
     }
 	
 	int m_CountOfSavedTransactions = c_UnresolvedTransactionCount;
+	int m_CountOfRestoredTransactions = 0;
 
 	public bool GetNextRestoreEvent( out ERestoreEvent restoreEvent, out PTIAPItem item )
 	{

@@ -46,9 +46,10 @@ public class PTInternet : MonoBehaviour {
 	// Update is called once per frame
 	public void Update () 
 	{
-		timer += Time.deltaTime;
+		// unscaled, so the check still runs while the game is paused
+		timer += Time.unscaledDeltaTime;
 
-		if(timer > conTestPeriod)
+		if(timer >= conTestPeriod)
 		{
 			timer = 0;
 			isConnected_flag = IsConnected_();

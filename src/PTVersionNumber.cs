@@ -297,13 +297,17 @@ public class PTVersionNumber
 
 
 	/// <summary>
-	/// Both sides are dereferenced, so comparing with null throws; Equals uses ReferenceEquals
-	/// first for that reason.
+	/// A null side is equal only to another null.
 	/// </summary>
 	public static bool operator == (PTVersionNumber vn1, PTVersionNumber vn2)
 	{
 		bool retFlag = false;
 		
+		if( System.Object.ReferenceEquals( vn1, null ) || System.Object.ReferenceEquals( vn2, null ) )
+		{
+			return System.Object.ReferenceEquals( vn1, vn2 );
+		}
+
 		if(		vn1.major == vn2.major
 			&&  vn1.minor == vn2.minor
 			&&  vn1.bugfix == vn2.bugfix
@@ -319,6 +323,11 @@ public class PTVersionNumber
 	{
 		bool retFlag = false;
 		
+		if( System.Object.ReferenceEquals( vn1, null ) || System.Object.ReferenceEquals( vn2, null ) )
+		{
+			return !System.Object.ReferenceEquals( vn1, vn2 );
+		}
+
 		if(		vn1.major != vn2.major
 			||  vn1.minor != vn2.minor
 			||  vn1.bugfix != vn2.bugfix

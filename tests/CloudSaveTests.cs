@@ -35,6 +35,13 @@ public class CloudSaveTests : TestScene
 		EngineHost.Frames(3, 0.1f);
 	}
 
+	[Fact]
+	public void NoConflictIsReportedBeforeTheSaveIsLoaded()
+	{
+		GameData.Init();
+		Assert.False(PTCloudSaveManager.NeedsResolve());
+	}
+
 	[Theory]
 	[InlineData(true)]
 	[InlineData(false)]

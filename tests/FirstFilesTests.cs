@@ -43,13 +43,18 @@ public class FirstFilesTests : TestScene
 	[Fact]
 	public void ConnectivityFlagFollowsReachabilityOncePerSecond()
 	{
-		EngineHost.Frame(0.1f);
+		typeof(PTInternet).GetField("isConnected_flag", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, false);
 		Assert.True(PTInternet.IsConnected());
 		EngineHost.Reachability = NetworkReachability.NotReachable;
 		EngineHost.Frames(5, 0.1f);
 		Assert.True(PTInternet.IsConnected());
 		EngineHost.Frames(6, 0.1f);
 		Assert.False(PTInternet.IsConnected());
+
+		EngineHost.Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+		Time.timeScale = 0f;
+		EngineHost.Frames(11, 0.1f);
+		Assert.True(PTInternet.IsConnected());
 	}
 
 	[Fact]

@@ -87,6 +87,8 @@ public class OnlineTests : TestScene
 		Assert.Equal(3, PlayGamesPlatform.AchievementSteps["ach_hundred_kills"]);
 		Assert.Equal(1234, PlayGamesPlatform.Scores["lb_score"]);
 		Assert.Equal(PlayGamesPlatform.PlayerId, PlayGamesPlatform.ServerAuthCodes[code]);
+		gpgs.OnGetServerAuthCode(GooglePlayGames.BasicApi.CommonStatusCodes.Success, "late");
+		Assert.NotEqual("late", code);
 
 		gpgs.SignOut();
 		PlayGamesPlatform.CancelNextSignIn = true;

@@ -107,6 +107,32 @@ public class StoreTests : TestScene
 	}
 
 	[Fact]
+	public void ARestoreTakesEachEarlierPurchaseAsItArrivesAndEnds()
+	{
+		BootStore();
+		PTStoreManager.SetProductForTest("gold_medium_base", "Pouch of Gold", "A little gold.", 0.99f, "GBP", "£");
+		PTStoreManager.SetRestorableForTest("starter_deal_full", "pack_cos_liveries_base");
+		EngineHost.Frames(3, 0.1f);
+		UIPurchaseHelper.GetInstance().StartRestorePurchases();
+		EngineHost.Frames(60, 0.1f);
+		Assert.False(UIPurchaseHelper.GetInstance().IsRestorePurchasesInProgress());
+		Assert.Equal("Restore complete.", DialogMessage());
+		Assert.True(Item("starter_deal_full").HasBeenPurchased());
+		Assert.True(Item("pack_cos_liveries").HasBeenPurchased());
+		Assert.Equal(500, GameData.GetInstance().GetPlayerData().GetCurrency(ECurrencyType.Hard));
+	}
+
+	[Fact]
+	public void APackWhoseDataListsNoItemsOrUnlocksDescribesItselfAndExpires()
+	{
+		BootStore();
+		FB_IAPItem bare = new FB_IAPItem { StoreConnectIDExpired = "starter_deal_full", Description = "STRIAP_STARTER_DEAL_DESC", HardCurrency = 500 };
+		Assert.Contains("500", bare.GeneratePackDescription_Deal());
+		bare.ExpireIAP();
+		Assert.False(Item("starter_deal_full").IsLocked());
+	}
+
+	[Fact]
 	public void SaleMessagesPutItemsOnSaleUntilKilledAndSurviveALoad()
 	{
 		Engage("RefreshBroadSale", "Big sale", "SaleType:Sale\nItemFilter:gold\nEndDate:" + UtcIn(30));
@@ -146,6 +172,10 @@ public class StoreTests : TestScene
 		TimeSpan left;
 		Assert.True(DDNACampaignManager.GetInstance().IsServerTimedEventActive(DDNACampaignManager.TimedEventTypes.GWPhotoComp, out left));
 		Assert.InRange(left.TotalMinutes, 89, 90);
+		DateTime end;
+		Assert.True(DDNACampaignManager.TryParseDateTime("2026-12-14 18:30:00", out end));
+		Assert.Equal(DateTimeKind.Utc, end.Kind);
+		Assert.Equal(18, end.Hour);
 
 		Engage("RefreshTimedEventKillSwitch", "Kill events", "");
 		Engage("RefreshTimedEvents", "Nothing", "");

@@ -34,5 +34,8 @@ public class VersionNumberTests : TestScene
 		Assert.True(v123.Equals(dev));
 		Assert.Equal(v123.GetHashCode(), dev.GetHashCode());
 		Assert.False(v123.Equals(null));
+		Assert.False(v123 == null);
+		Assert.True(null != v123);
+		Assert.True((PTVersionNumber)null == null);
 	}
 }

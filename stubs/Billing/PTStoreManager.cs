@@ -1,6 +1,8 @@
 // Stand-in for the platform store (billing) wrapper the IAP code calls. It answers unpaid: no product
 // data, purchases refused, a restore finds nothing. Only a test's own call (the *ForTest members) may
-// give it product data and make one purchase answer Succeeded. Answers arrive on the next frame.
+// give it product data, make one purchase answer Succeeded, or give a restore earlier purchases to
+// find. Answers arrive on the next frame; a purchase is reported in progress before its answer, and
+// restored purchases come one a frame after the restore's success.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -37,6 +39,8 @@ public class PTStoreManager
 	static PTStoreManager s_instance;
 	static readonly Dictionary<string, Product> s_testProducts = new Dictionary<string, Product>();
 	static bool s_nextPurchaseSucceedsForTest;
+	static readonly List<string> s_restorableForTest = new List<string>();
+	int m_savedTransactions;
 
 	PurchaseEndedDelegate m_onResult;
 	SimplePurchaseDelegate m_onInProgress;
@@ -63,11 +67,15 @@ public class PTStoreManager
 	/// <summary>A test's own paid answer: the next purchase of a product with data succeeds.</summary>
 	public static void AnswerNextPurchaseSucceededForTest() { s_nextPurchaseSucceedsForTest = true; }
 
+	/// <summary>A test's own earlier purchases: the next restore finds them.</summary>
+	public static void SetRestorableForTest(params string[] productIDs) { s_restorableForTest.AddRange(productIDs); }
+
 	/// <summary>Back to the unpaid store with no data (between tests).</summary>
 	public static void ResetForTest()
 	{
 		s_testProducts.Clear();
 		s_nextPurchaseSucceedsForTest = false;
+		s_restorableForTest.Clear();
 		if (s_instance != null)
 		{
 			EngineHost.FrameCallbacks -= s_instance.DeliverPending;
@@ -115,22 +123,36 @@ public class PTStoreManager
 			s_nextPurchaseSucceedsForTest = false;
 		m_pending.Enqueue(() =>
 		{
+			m_onInProgress();
 			if (succeeds)
-			{
-				m_onInProgress();
 				m_onResult(EPurchaseResult.Succeeded, "", Guid.NewGuid().ToString("N"), "receipt", "signature", productID);
-			}
 			else
 				m_onResult(EPurchaseResult.Failed, "The store is not available.", "", "", "", productID);
 		});
 	}
 
-	/// <summary>Nothing was ever bought here.</summary>
-	public int GetSavedTransactionsCount() { return 0; }
+	/// <summary>The purchases restores have found.</summary>
+	public int GetSavedTransactionsCount() { return m_savedTransactions; }
 
 	public void RestoreCompletedTransactions(Action onSuccess, Action onFailure)
 	{
-		m_pending.Enqueue(onSuccess);
+		string[] found = s_restorableForTest.ToArray();
+		m_pending.Enqueue(() =>
+		{
+			m_savedTransactions += found.Length;
+			onSuccess();
+			Restore(found, 0);
+		});
+	}
+
+	void Restore(string[] productIDs, int next)
+	{
+		if (next < productIDs.Length)
+			m_pending.Enqueue(() =>
+			{
+				m_onResult(EPurchaseResult.Succeeded, "", Guid.NewGuid().ToString("N"), "receipt", "signature", productIDs[next]);
+				Restore(productIDs, next + 1);
+			});
 	}
 
 	Product Find(string productID)
