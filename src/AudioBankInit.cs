@@ -12,4 +12,12 @@ public class AudioBankInit : MonoBehaviour
 		if(abs!=null)
 			abs.Initialize();
 	}
+
+	/// <summary>
+	/// The banks loaded in Awake are unloaded with the component.
+	/// </summary>
+	void OnDestroy() {
+		if(abs!=null)
+			abs.Uninitialize();
+	}
 }

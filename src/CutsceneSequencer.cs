@@ -110,7 +110,11 @@ public class CutsceneSequencer : LevelActionSequencer
 			if(IsFinished)
 			{
 				EnablePlayerFlags(true);
-				s_ActiveCutscene = null;
+				// A newer cutscene that began meanwhile stays the active one.
+				if(s_ActiveCutscene == this)
+				{
+					s_ActiveCutscene = null;
+				}
 			}
 
 			// The score multiplier is frozen on each processing frame, including the frame the

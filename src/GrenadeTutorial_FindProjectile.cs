@@ -39,6 +39,11 @@ public class GrenadeTutorial_FindProjectile : PTTutorialStage
 	public override void OnExit()
 	{
 		base.OnExit ();
+
+		if( null != ((FB_BaseTutorial)m_parentTutorial).AttackableObject )
+		{
+			((AttackableSmallHumanoid)((FB_BaseTutorial)m_parentTutorial).AttackableObject).SecondaryWeapon.OnProjectileShot -= OnShootShell;
+		}
 	}
 
 	void OnShootShell( Projectile artilleryShell )

@@ -39,6 +39,14 @@ public class LevelActionSequencer : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// A key event subscription still waiting is dropped with the sequencer.
+	/// </summary>
+	void OnDestroy()
+	{
+		UnsubscribeFromKeyEvent();
+	}
+
 	public bool IsProcessing { get { return m_eState == EState.Processing; } }
 	public bool IsFinished { get { return m_eState == EState.Finished; } }
 
@@ -65,14 +73,16 @@ public class LevelActionSequencer : MonoBehaviour
 		if( m_eState == EState.Processing )
 		{
 			m_IsDone = false;
-			// Only the head action runs; an empty list here would throw, so the list must have at
-			// least one action.
-			LevelAction CurAction = m_ProcessingActions[ 0 ];
-
-			//process...
-			if( CurAction.InternalProcess( Time.deltaTime ) )
+			// Only the head action runs; an empty list finishes at once.
+			if( m_ProcessingActions.Count > 0 )
 			{
-				m_ProcessingActions.Remove( CurAction );
+				LevelAction CurAction = m_ProcessingActions[ 0 ];
+
+				//process...
+				if( CurAction.InternalProcess( Time.deltaTime ) )
+				{
+					m_ProcessingActions.Remove( CurAction );
+				}
 			}
 				
 			//if no actions left, we are done...

@@ -51,6 +51,22 @@ public class MeleeTutorial_MeleeTap : PTTutorialStage
         MeleeBarIndicatorTops[1].localScale = Vector3.one;
     }
 
+    /// <summary>
+    /// Undoes the tap subscription and the chevron pulse here too, because a hidden stage may never
+    /// reach OnExit.
+    /// </summary>
+    public override void Hide()
+    {
+        base.Hide();
+
+        Game.GetInstance().GetPlayer().GetMeleePlayer().OnTapDuringMelee -= OnMeleeTap;
+        if (MeleeBarIndicatorTops != null)
+        {
+            MeleeBarIndicatorTops[0].localScale = Vector3.one;
+            MeleeBarIndicatorTops[1].localScale = Vector3.one;
+        }
+    }
+
     protected override void OnSucceeded() 
     {
         base.OnSucceeded();

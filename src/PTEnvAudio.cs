@@ -86,7 +86,8 @@ public class PTEnvAudio : MonoBehaviour
 
 	void OnTriggerEnter(Collider col) 
 	{
-		if(col.gameObject.tag == "MainCamera") {
+		// A loop already playing (started by playImmediately) is not started twice.
+		if(col.gameObject.tag == "MainCamera" && !(looping && audioSrc != null)) {
 			audioSrc = PTAudio.GetInstance().Play(envAudioID, Vector3.zero, volume, looping, transform, false);
 			if(audioSrc != null) {
 				if(looping) {
@@ -106,6 +107,7 @@ public class PTEnvAudio : MonoBehaviour
 		if(col.gameObject.tag == "MainCamera" && audioSrc != null) { 
 			if(looping) {
 				PTAudio.GetInstance().StopLoopingSound(audioSrc);
+				audioSrc = null;
 			}
 			else if(repeat) {
 				repeatActive = false;

@@ -203,6 +203,11 @@ public class PTMusic : MonoBehaviour
 			if(targetMelee != m_bMelee) {
 				m_fInvMeleeTimeScale = Game.GetInstance().GetPlayer().InvMeleeTimeScale();
 				m_bMelee = targetMelee;
+				// Leaving melee gives the music back its normal pitch and cutoff.
+				if(!m_bMelee) {
+					m_aAudioSource.pitch = 1.0f;
+					m_aAudioLowPassFilter.cutoffFrequency = k_fLowPassCutOffDisabledFrequency;
+				}
 			}
 			// The pitch is scaled by the inverse melee time scale so it does not drop as far as
 			// the time scale alone would. The cutoff also falls with the time scale, which muffles
@@ -385,17 +390,19 @@ public class PTMusic : MonoBehaviour
 
 	public void EnableLowPassFilter()
 	{
+		// stops the opposite fade, if one is running
+		StopAllCoroutines();
 		StartCoroutine(EnableLowPassFilterFreq());
 	}
 
 	public void DisableLowPassFilter()
 	{
+		StopAllCoroutines();
 		StartCoroutine(DisableLowPassFilterFreq());
 	}
 
 	/// <summary>
-	/// Nothing stops an opposite coroutine that is already running, so enable and disable calls can
-	/// overlap.
+	/// Each call stops the fade the other one started, so only one runs at a time.
 	/// </summary>
 	IEnumerator EnableLowPassFilterFreq()
 	{	

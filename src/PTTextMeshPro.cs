@@ -66,8 +66,8 @@ public class PTTextMeshPro : TextMeshProUGUI
 
     public void ApplyStyle(bool force = false)
     {
-        // m_textStyle must be assigned, since this dereferences it with no null check.
-        PTTextStyleDef styleDef = m_textStyle.GetActiveStyleDef();
+        // Without a text style there is no definition to apply.
+        PTTextStyleDef styleDef = (m_textStyle != null) ? m_textStyle.GetActiveStyleDef() : null;
 
         // Without force, work happens only when the style's active definition has changed since
         // the last apply.

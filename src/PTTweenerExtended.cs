@@ -197,9 +197,10 @@ public abstract class PTTweenerExtended : MonoBehaviour
 				}
 			}
 			
-			// Re-enables the component in case OnEndReached disabled it, so Update drives the
-			// tween again.
+			// Re-enables the component in case OnEndReached disabled it, or stopped it waiting for
+			// a re-enable, so Update drives the tween again.
 			enabled = true;
+			m_waitingForReenable = false;
 			InternalUpdate(0);
 		}
 	}
@@ -256,6 +257,7 @@ public abstract class PTTweenerExtended : MonoBehaviour
 				m_startTime = CurrentTime + delay;
 				m_delaying = true;
 				enabled = true;
+				m_waitingForReenable = false;
 			}
 			else
 			{
@@ -340,8 +342,8 @@ public abstract class PTTweenerExtended : MonoBehaviour
 			if (m_fValue >= 1)
 				OnEndReached(true, m_fValue-1);
 		}
-		
-		if (m_fRate < 0)
+		// else, so a PingPong that turned at the forward end in this step does not also step back
+		else if (m_fRate < 0)
 		{
 			float delta = m_fRate*fTimeStep;
 

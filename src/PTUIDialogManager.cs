@@ -304,9 +304,9 @@ public class PTUIDialogManager : MonoBehaviour
     {
         s_instance.m_modalOperation = false;
 
-        // Leaves the backdrop up if dialogs are queued, since the closing dialog will fade it
-        // then.
-        if (s_instance.m_dialogQueue.Count == 0)
+        // Leaves the backdrop up if a dialog is open or queued, since the closing dialog will fade
+        // it then.
+        if (s_instance.m_dialogQueue.Count == 0 && s_instance.m_activeDialog == null)
         {
             if (s_instance.m_mode == BackgroundMode.Blur)
             {

@@ -160,6 +160,7 @@ public class UIScreen_SupplyRun : UIFrontEndScreen
 			if(currentTime.TotalSeconds == 0 && SupplyRun.CanReset() == true)
 			{
 				Reset();
+				SetUpRewards();
 				SetUpFreeSalvage(true);
 			}
 

@@ -56,7 +56,10 @@ public class UIShopPackPanel : UIShopPanel
 		}
 
 		// Hard currency wins when both amounts are set; with neither, the whole currency panel is
-		// hidden.
+		// hidden. A reused panel shows it again first.
+		if( m_currencyPanel != null )
+			m_currencyPanel.SetActive( true );
+
 		if( m_IAPItem.HardCurrency > 0 )
 		{
 			if( m_currency != null )
@@ -90,6 +93,9 @@ public class UIShopPackPanel : UIShopPanel
 			if( m_currencyPanel != null )
 				m_currencyPanel.SetActive( false );
 		}
+
+		if( m_revivesPanel != null )
+			m_revivesPanel.SetActive( true );
 
 		// The Revives string needs a special hack in for the blessings pack to make it "1", not "1 REVIVE"
 		if( m_IAPItem.Revives > 0 &&

@@ -80,6 +80,8 @@ public class UIShopPanel : MonoBehaviour
 	public virtual void	SetUp( FB_IAPItem item )
 	{
 		m_IAPItem = item;
+		// no countdown unless this item has a deal or a sale
+		m_timerType = TimerTypes.None;
 		
 		SetTMProStringOrDynamicFallback( m_nameText, m_nameText_Fallback, item.GetProductTitle() );
 		SetTMProStringOrDynamicFallback( m_priceText, m_priceText_Fallback, item.GetProductFormattedPrice() );

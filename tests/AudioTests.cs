@@ -44,7 +44,8 @@ public class AudioTests : TestScene
 		Assert.False(src.isPlaying);
 		Assert.Same(src, PTAudio.GetInstance().Play2D("Boom", 1f));
 
-		GameObject.Find("Banks").GetComponent<AudioBankSetup>().Uninitialize();
+		Object.Destroy(GameObject.Find("Banks"));
+		EngineHost.Frame(0.1f);
 		Assert.Null(PTAudio.GetInstance().Play("Boom", Vector3.zero, false));
 	}
 
@@ -105,6 +106,21 @@ public class AudioTests : TestScene
 		cam.transform.position = new Vector3(50, 0, 0);
 		EngineHost.Frame(0.1f);
 		Assert.Equal(0, PlayingCount(m_wind));
+
+		PTEnvAudio near = Scene.Inactive<PTEnvAudio>("Near");
+		near.transform.position = new Vector3(200, 0, 0);
+		near.envAudioID = "Wind";
+		near.distance = 10f;
+		near.playImmediately = true;
+		near.gameObject.SetActive(true);
+		EngineHost.Frame(0.1f);
+		Assert.Equal(1, PlayingCount(m_wind));
+		foreach (float x in new[] { 205f, 250f, 205f })
+		{
+			cam.transform.position = new Vector3(x, 0, 0);
+			EngineHost.Frame(0.1f);
+			Assert.Equal(x < 210f ? 1 : 0, PlayingCount(m_wind));
+		}
 	}
 
 	[Fact]
@@ -145,6 +161,12 @@ public class AudioTests : TestScene
 		EngineHost.Frames(5, 0.1f);
 		Assert.InRange(filter.cutoffFrequency, 12000f, 15000f);
 		EngineHost.Frames(6, 0.1f);
+		Assert.Equal(6000f, filter.cutoffFrequency);
+
+		music.DisableLowPassFilter();
+		EngineHost.Frames(2, 0.1f);
+		music.EnableLowPassFilter();
+		EngineHost.Frames(5, 0.1f);
 		Assert.Equal(6000f, filter.cutoffFrequency);
 	}
 }

@@ -84,6 +84,8 @@ public class CombatTests : TestScene
 		EngineHost.Frame(0.05f);
 		Assert.Equal(0.5f, Time.timeScale);
 		Assert.Equal(1f, music.GetCurrentPitch());
+		AudioLowPassFilter filter = music.GetComponent<AudioLowPassFilter>();
+		Assert.Equal(11000f, filter.cutoffFrequency);
 		for (int taps = 0; melee.IsInMelee() && taps < 20; taps++)
 		{
 			while (melee.GetBarPosition() < 0.7f)
@@ -94,6 +96,7 @@ public class CombatTests : TestScene
 		Assert.True(brute.IsDead());
 		Assert.Equal(1f, Time.timeScale);
 		Assert.Equal(1f, music.GetCurrentPitch());
+		Assert.Equal(22000f, filter.cutoffFrequency);
 	}
 
 	[Fact]

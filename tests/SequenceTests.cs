@@ -32,6 +32,13 @@ public class SequenceTests : TestScene
 
 		KeyEventManager.GetInstance().RaiseKeyEvent("GateOpened", null, "");
 		Assert.True(seq.IsFinished);
+
+		LevelActionSequencer empty = Scene.Inactive<LevelActionSequencer>("Empty");
+		empty.GetLevelActions();
+		empty.gameObject.SetActive(true);
+		empty.Begin();
+		EngineHost.Frame(0.1f);
+		Assert.True(empty.IsFinished);
 	}
 
 	[Fact]

@@ -88,4 +88,21 @@ public class ShopTests : TestScene
 		Assert.False(PTUIDialogManager.IsDialogActiveOrQueued());
 		Assert.Empty(EngineHost.Exceptions);
 	}
+
+	[Fact]
+	public void AReusedPackPanelShowsTheCurrencyAndRevivesOfItsNewPack()
+	{
+		Boot();
+		UIShopPackPanel panel = Scene.ShopPanel<UIShopPackPanel>("Pack");
+		GameObject currency = Scene.Under<Transform>("Currency", panel.transform).gameObject, revives = Scene.Under<Transform>("Revives", panel.transform).gameObject;
+		EngineHost.Set(panel, "m_currencyPanel", currency);
+		EngineHost.Set(panel, "m_revivesPanel", revives);
+		FreebladeIAPs catalogue = GameData.GetInstance().IAPCollection;
+		panel.SetUp(catalogue.IAPList.Find(item => item.GetUnSuffixedStoreID == "pack_cos_liveries"));
+		Assert.False(currency.activeSelf);
+		Assert.False(revives.activeSelf);
+		panel.SetUp(catalogue.IAPList.Find(item => item.GetUnSuffixedStoreID == "starter_deal_full"));
+		Assert.True(currency.activeSelf);
+		Assert.True(revives.activeSelf);
+	}
 }

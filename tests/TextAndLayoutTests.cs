@@ -39,6 +39,10 @@ public class TextAndLayoutTests : TestScene
 		Assert.Equal(24f, text.fontSizeMax);
 		Assert.Equal(new[] { "<Ignore>", "Gold" }, style.GetStyleColorNames());
 		Assert.Equal(Color.white, style.GetStyleColor(5));
+
+		text.textStyle = null;
+		Scene.Inactive<PTTextMeshPro>("Unstyled", group.transform).gameObject.SetActive(true);
+		Assert.Empty(EngineHost.Exceptions);
 	}
 
 	[Fact]

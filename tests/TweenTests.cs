@@ -85,6 +85,10 @@ public class TweenTests : TestScene
 		EngineHost.Frames(3, 0.1f);
 		Assert.True(finished);
 		Assert.Equal(1f, tween.GetComponent<CanvasGroup>().alpha);
+
+		tween.Play(false);
+		EngineHost.Frames(5, 0.1f);
+		Assert.Equal(0.5f, tween.GetComponent<CanvasGroup>().alpha, 3);
 	}
 
 	[Fact]
