@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class BaseTutorial_FindAttackableObject : PTTutorialStage
 {
-	private float m_fTimoutTimer;
+	private float m_fTimeoutTimer;
 	[SerializeField]
 	private string		UnitID = string.Empty;
 	private AttackableObject m_atkObj = null;
@@ -17,7 +17,7 @@ public class BaseTutorial_FindAttackableObject : PTTutorialStage
 	{
 		base.OnEnter ();
 
-		m_fTimoutTimer = 0f;
+		m_fTimeoutTimer = 0f;
 
 		// An object injected through SetAttackableObject takes precedence over the ID lookup.
 		if( null == m_atkObj )
@@ -43,7 +43,7 @@ public class BaseTutorial_FindAttackableObject : PTTutorialStage
 
 	public override bool Process( float fTimeStep )
 	{
-		m_fTimoutTimer += fTimeStep;
+		m_fTimeoutTimer += fTimeStep;
 
 		FB_BaseTutorial Tut = (FB_BaseTutorial)m_parentTutorial;
 
@@ -54,7 +54,7 @@ public class BaseTutorial_FindAttackableObject : PTTutorialStage
 			OnSucceeded();
 		}
 
-		else if( m_fTimoutTimer >= fTimeOut )
+		else if( m_fTimeoutTimer >= fTimeOut )
 		{
 			OnFailed();
 		}

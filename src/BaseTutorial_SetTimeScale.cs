@@ -12,7 +12,8 @@ public class BaseTutorial_SetTimeScale : PTTutorialStage
 	{
 		base.OnEnter ();
 
-		Time.timeScale = m_timeScale;;
+		Time.timeScale = m_timeScale;
+
 
 		OnSucceeded();
 	} 

@@ -94,7 +94,7 @@ public class PTContentRectCenterer : MonoBehaviour
     float GetContainerWidth()
     {
         RectTransform tempRect = this.transform.GetComponent<RectTransform>();
-        float containerWidth = tempRect.sizeDelta.x;
-        return containerWidth;
+        return tempRect.sizeDelta.x;
+
     }
 };

@@ -150,19 +150,19 @@ public class PTInterventionSystem
                     PTUIIIntervention intervention = s_data.GetIntervention(i);
                     if (intervention.IsCompleted() == false)
                     {
-                        bool cond1 = false;
-                        bool cond2 = false;
-                        bool cond3 = false;
+                        bool completesImmediately = false;
+                        bool completesHere = false;
+                        bool completedOnPreviousScreenExit = false;
                         if (intervention.GetCompletionPoint() == PTUIInterventionTriggerPoint.Immediate)
                         {
-                            cond1 = true;
+                            completesImmediately = true;
                         }
                         else
                         {
                             if (intervention.GetCompletionPoint() == triggerPoint &&
                                 (intervention.GetCompletionScreen() == nextOrCurrentScreen || intervention.GetCompletionScreen() == "Any"))
                             {
-                                cond2 = true;
+                                completesHere = true;
                             }
                             else
                             {
@@ -175,13 +175,13 @@ public class PTInterventionSystem
                                 {
                                     if (intervention.GetCompletionScreen() == previousScreen || intervention.GetCompletionScreen() == "Any")
                                     {
-                                        cond3 = true;
+                                        completedOnPreviousScreenExit = true;
                                     }
                                 }
                             }
                         }
 
-                        if (cond1 || cond2 || cond3)
+                        if (completesImmediately || completesHere || completedOnPreviousScreenExit)
                         {
                             if (intervention.CheckCompletionConditions())
                             {

@@ -9,7 +9,7 @@ using System.Collections.Generic;
 public class PTMusic : MonoBehaviour 
 {
 	const string k_sDefaultMusicID = "Music 1";
-	const float k_sMinimumFadeOutTime = 0.001f;
+	const float k_fMinimumFadeOutTime = 0.001f;
 	const float k_fLowPassCutOffEnabledFrequency = 6000.0f;
 	const float k_fLowPassCutOffDisabledFrequency = 22000.0f;
 
@@ -254,7 +254,7 @@ public class PTMusic : MonoBehaviour
 				}
 
 				// A floor stops a division by zero. A zero fade takes about one frame.
-				m_fTimeToFadeOut = Mathf.Max( fTimeToFadeOut, k_sMinimumFadeOutTime );
+				m_fTimeToFadeOut = Mathf.Max( fTimeToFadeOut, k_fMinimumFadeOutTime );
 				// The rate is set so the current volume reaches zero in fTimeToFadeOut seconds.
 				// Volume 0.8 over 2 s gives 0.4 per second.
 				m_fFadeOutRate = m_fCurrentClipVolume / m_fTimeToFadeOut;	
@@ -299,7 +299,7 @@ public class PTMusic : MonoBehaviour
 				m_fStoredVolume = m_fNextClipVolume;
 			}
 
-			m_fTimeToFadeOut = Mathf.Max( fTimeToFadeOut, k_sMinimumFadeOutTime );
+			m_fTimeToFadeOut = Mathf.Max( fTimeToFadeOut, k_fMinimumFadeOutTime );
 			m_fFadeOutRate = m_fCurrentClipVolume / m_fTimeToFadeOut;	
 			m_bNextClipLooping = bLoop;
 			m_aNextClip = aMusicClip;
@@ -368,7 +368,7 @@ public class PTMusic : MonoBehaviour
 	{
 		m_eCurrentMusicPlayState = EMusicPlay.EMusicPlay_FadingOut;
 		m_bVolumeChanging = true;
-		fFadeoutTime = Mathf.Max( fFadeoutTime, k_sMinimumFadeOutTime );
+		fFadeoutTime = Mathf.Max( fFadeoutTime, k_fMinimumFadeOutTime );
 		m_fFadeOutRate = m_fCurrentClipVolume / fFadeoutTime;	
 	}
 

@@ -325,14 +325,13 @@ public class PTUIDialogManager : MonoBehaviour
     /// </summary>
     public static PTUIDialogBase GetListedDialog(string dialogName)
     {
-        PTUIDialogBase response = s_instance.m_externallyReferencedDialogs.Find(x => x.name == dialogName);
-        return response;
+        return s_instance.m_externallyReferencedDialogs.Find(x => x.name == dialogName);
     }
 
     public static PTUIDialogDefinition GetListedDialogDef(string dialogDefName)
     {
-        PTUIDialogDefinition response = s_instance.m_externallyReferencedDialogDefs.Find(x => x.name == dialogDefName);
-        return response;
+        return s_instance.m_externallyReferencedDialogDefs.Find(x => x.name == dialogDefName);
+
     }
 
     /// <summary>

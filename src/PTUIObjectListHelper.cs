@@ -25,7 +25,8 @@ public class PTUIObjectListHelper
             // Creating a new object
             else
             {
-                objectItem = GameObject.Instantiate(templateObject.gameObject) as GameObject;
+                objectItem = GameObject.Instantiate(templateObject);
+
                 objectItem.transform.SetParent(listObject.transform, false);
             }
 

@@ -326,8 +326,8 @@ public class UIScreen_DevMenu : UIScreen
 
     void UpdateHideHUDButton()
     {
-        bool hideHUDDisabled = GameData.GetInstance().HideHUD;
-        m_hideHUDButtonText.text = "HUD: " + (hideHUDDisabled == false ? "ON" : "HIDDEN");
+        bool hideHUD = GameData.GetInstance().HideHUD;
+        m_hideHUDButtonText.text = "HUD: " + (hideHUD == false ? "ON" : "HIDDEN");
     }
 
     public void ToggleMeleeDebug()
@@ -405,8 +405,8 @@ public class UIScreen_DevMenu : UIScreen
 
     void UpdateGameplaySafeZoneButton()
     {
-        bool wargearCheatsEnabled = GameData.GetInstance().ShowGameplaySafezone;
-        m_showGameplaySafezoneText.text = "Show Gameplay Safezone In HUD: " + (wargearCheatsEnabled == false ? "OFF" : "ON");
+        bool showGameplaySafezone = GameData.GetInstance().ShowGameplaySafezone;
+        m_showGameplaySafezoneText.text = "Show Gameplay Safezone In HUD: " + (showGameplaySafezone == false ? "OFF" : "ON");
     }
 
     public void RefreshSocialFriendList()

@@ -46,7 +46,8 @@ public class UIScreen_DevMissions : UIScreen
 		{
 			if (gameData.GetLevel(i).GetEnabled() == true)
 			{
-				GameObject newLevelEntryGO = GameObject.Instantiate(m_LevelListEntryTemplate.gameObject) as GameObject;
+				GameObject newLevelEntryGO = GameObject.Instantiate(m_LevelListEntryTemplate.gameObject);
+
 				newLevelEntryGO.transform.SetParent(m_LevelListEntryTemplate.transform.parent);
 				newLevelEntryGO.transform.localScale = m_LevelListEntryTemplate.transform.localScale;
 				newLevelEntryGO.transform.localPosition = Vector3.zero;

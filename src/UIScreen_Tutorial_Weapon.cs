@@ -202,7 +202,7 @@ public class UIScreen_Tutorial_Weapon : UIScreen
 
 	// The crosshair is a image of 4 circles in formation, which represents the "cross-hair" despite the fact
 	// it looks like the futuristic?'taking a picture' icon you see in sci-fi films
-	public void SetCrossHairPosition(Vector2 m_CrossHairPosition)
+	public void SetCrossHairPosition(Vector2 crossHairPosition)
 	{
 		if( false == m_CrosshairRectTransform.gameObject.activeSelf)
 		{
@@ -211,7 +211,7 @@ public class UIScreen_Tutorial_Weapon : UIScreen
 
 		// The crosshair is a child of the hand node, so the target is made relative to the hand's
 		// anchored position.
-		m_CrosshairRectTransform.localPosition = m_CrossHairPosition - TutorialNodeHandTransform.GetComponent<RectTransform>().anchoredPosition;
+		m_CrosshairRectTransform.localPosition = crossHairPosition - TutorialNodeHandTransform.GetComponent<RectTransform>().anchoredPosition;
 	}
 
 	public void ResetCrosshairPosition()
