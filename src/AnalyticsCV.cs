@@ -1,5 +1,5 @@
 /// <summary>
-/// The analytics settings in the core values; no script reads its members yet.
+/// The analytics settings in the core values; no script reads its members.
 /// </summary>
 public class AnalyticsCV
 {

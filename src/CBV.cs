@@ -1,5 +1,5 @@
 /// <summary>
-/// The crafting base values in the core values; no script reads its members yet.
+/// The crafting base values in the core values; no script reads its members.
 /// </summary>
 public class CBV
 {

@@ -1,5 +1,5 @@
 /// <summary>
-/// The consumables block in the core values; no script reads its members yet.
+/// The consumables block in the core values; no script reads its members.
 /// </summary>
 public class CNS
 {

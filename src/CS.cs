@@ -1,5 +1,5 @@
 /// <summary>
-/// A crafting slot in the core values; no script reads its members yet.
+/// A crafting slot in the core values; no script reads its members.
 /// </summary>
 public class CS
 {

@@ -1,5 +1,5 @@
 /// <summary>
-/// A crafting recipe in the core values; no script reads its members yet.
+/// A crafting recipe in the core values; no script reads its members.
 /// </summary>
 public class CraftingRecipe
 {

@@ -1,5 +1,5 @@
 /// <summary>
-/// A currency amount in the core values; no script reads its members yet.
+/// A currency amount in the core values; no script reads its members.
 /// </summary>
 public class Curr
 {

@@ -1,5 +1,5 @@
 /// <summary>
-/// The inventory limits in the core values; no script reads its members yet.
+/// The inventory limits in the core values; no script reads its members.
 /// </summary>
 public class InventoryLimits
 {

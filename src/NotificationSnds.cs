@@ -1,5 +1,5 @@
 /// <summary>
-/// The notification sounds in the core values; no script reads its members yet.
+/// The notification sounds in the core values; no script reads its members.
 /// </summary>
 public class NotificationSnds
 {

@@ -1,5 +1,5 @@
 /// <summary>
-/// The patrol settings in the core values; no script reads its members yet.
+/// The patrol settings in the core values; no script reads its members.
 /// </summary>
 public class Patrols
 {

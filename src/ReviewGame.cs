@@ -1,5 +1,5 @@
 /// <summary>
-/// The review prompt settings in the core values; no script reads its members yet.
+/// The review prompt settings in the core values; no script reads its members.
 /// </summary>
 public class ReviewGame
 {

@@ -1,5 +1,5 @@
 /// <summary>
-/// The StrInt block in the core values; no script reads its members yet.
+/// The StrInt block in the core values; no script reads its members.
 /// </summary>
 public class SI
 {

@@ -1,5 +1,5 @@
 /// <summary>
-/// The social settings in the core values; no script reads its members yet.
+/// The social settings in the core values; no script reads its members.
 /// </summary>
 public class SocialValues
 {

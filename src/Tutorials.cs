@@ -1,5 +1,5 @@
 /// <summary>
-/// The tutorial settings in the core values; no script reads its members yet.
+/// The tutorial settings in the core values; no script reads its members.
 /// </summary>
 public class Tutorials
 {

@@ -1,5 +1,5 @@
 /// <summary>
-/// A VIP benefit in the core values; no script reads its members yet.
+/// A VIP benefit in the core values; no script reads its members.
 /// </summary>
 public class VIPBen
 {
