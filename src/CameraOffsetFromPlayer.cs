@@ -24,7 +24,7 @@ public class CameraOffsetFromPlayer : CameraBase
 	//-------------------------------------
 	//CAMERA STUFF
 	//-------------------------------------
-	Vector3				m_vCamOfs = Vector3.zero;
+	Vector3				m_vLookAtPos = Vector3.zero;
 	Vector3				m_vCamPos = Vector3.zero;
 
 	//*****************
@@ -92,10 +92,10 @@ public class CameraOffsetFromPlayer : CameraBase
 		// LookAtOffset is where it looks.
 		Matrix4x4 mat = Matrix4x4.TRS( p.GetTransform().position, qCamOrient, Vector3.one );
 		m_vCamPos = mat.MultiplyPoint3x4( m_cfg.CamOffset );
-		m_vCamOfs = mat.MultiplyPoint3x4( m_cfg.LookAtOffset );
+		m_vLookAtPos = mat.MultiplyPoint3x4( m_cfg.LookAtOffset );
 		m_CurrentState.vPos = m_vCamPos;
 		m_CurrentState.fRoll = m_cfg.RollAmount;
-		m_CurrentState.qOrient = Quaternion.LookRotation( m_vCamOfs - m_vCamPos );
+		m_CurrentState.qOrient = Quaternion.LookRotation( m_vLookAtPos - m_vCamPos );
 		// Roll in degrees is added around the camera's own forward axis after the look rotation.
 		m_CurrentState.qOrient *= Quaternion.AngleAxis( m_CurrentState.fRoll, Vector3.forward );
 		m_CurrentState.fFoV = m_cfg.FOV;

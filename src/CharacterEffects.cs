@@ -22,7 +22,8 @@ public class CharacterEffects : MonoBehaviour
 		{
 			if (effect.ID == effectID)
 			{
-				return (GameObject)Instantiate(effect.Prefab, transform.position, transform.rotation);
+				return Instantiate(
+effect.Prefab, transform.position, transform.rotation);
 			}
 		}
 		return null;

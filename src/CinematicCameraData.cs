@@ -18,11 +18,11 @@ public class CinematicCameraData : MonoBehaviour
 	public Vector3 SampleAtPoint( float fT )
 	{
 		// The path is an arc of length PathLength on a circle of PathRadius, centred on the object
-		// and curving toward +Z. The angle is in radians despite the name: length 10 on radius 20
+		// and curving toward +Z. The angle is in radians: length 10 on radius 20
 		// is 0.5 rad, and fT = 0..1 sweeps from -0.25 to +0.25.
 		float fCircumfrence = PathRadius * Mathf.PI * 2;
-		float fDegsFullCircle = PathLength / fCircumfrence * 2 * Mathf.PI;
-		float fSamplePointRads = fDegsFullCircle * fT - fDegsFullCircle * 0.5f;
+		float fArcRads = PathLength / fCircumfrence * 2 * Mathf.PI;
+		float fSamplePointRads = fArcRads * fT - fArcRads * 0.5f;
 		Vector3 vPos = new Vector3( -Mathf.Sin( fSamplePointRads ) * PathRadius, 0, PathRadius - Mathf.Cos( fSamplePointRads ) * PathRadius );
 		return transform.TransformPoint( vPos );
 	}

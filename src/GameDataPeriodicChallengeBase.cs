@@ -20,7 +20,7 @@ public class GameDataPeriodicChallengeBase
 	protected int m_replayCost = 20000;
 	protected KnightState m_knightState = new KnightState();
 
-	private DateTime m_nextRankRefreshTime = new DateTime(1970,1,1);
+	private DateTime m_nextRankRefreshTime = s_defaultDate;
 	private bool m_scorePosted = false;
 	public int m_playerRank = -1;
 	public int m_playerScore = 0; // This is for the UI display only and should not be used for rank/tier checking
@@ -57,7 +57,7 @@ public class GameDataPeriodicChallengeBase
 		m_playerRank = -1;
 		m_totalRanked = 0;
 		m_rankTier = -1;
-		m_nextRankRefreshTime = new DateTime(1970, 1, 1);
+		m_nextRankRefreshTime = s_defaultDate;
 	}
 
 	public string GetChallengeID()
@@ -391,7 +391,7 @@ public class GameDataPeriodicChallengeBase
 
 	public ItemSubType[] GetWeaponLoadout()
 	{
-		ItemSubType[] weaponLoadout = new ItemSubType[]
+		return new ItemSubType[]
 		{
 			m_challengeData.m_ChallengeKnight.GunSlot,
 			m_challengeData.m_ChallengeKnight.CannonSlot,
@@ -399,7 +399,6 @@ public class GameDataPeriodicChallengeBase
 			m_challengeData.m_ChallengeKnight.MeleeSlot
 		};
 
-		return weaponLoadout;
 	}
 
 	public string GetEnvironment()
@@ -632,12 +631,12 @@ public class PeriodicChallengeCollection
 			if(gameIsLoaded && BackEnd.GetInstance().IsSyncedTimeValid())
 			{
 				DateTime now = BackEnd.GetInstance().GetCurrentSyncedUTCTime();
-				if(now > m_nextChallengeCollectionLastRefreshTime)
+				if(now > m_nextChallengeCollectionRefreshTime)
 				{
 					// Server refreshes are throttled to one every ten minutes. The time is set
 					// before the request is sent, so a failed request also waits the full
 					// interval.
-					m_nextChallengeCollectionLastRefreshTime = now + new TimeSpan(0, 10, 0);
+					m_nextChallengeCollectionRefreshTime = now + new TimeSpan(0, 10, 0);
 					RefreshWithAllAvailablePeriodicChallenges();
 				}
 			}
@@ -834,5 +833,5 @@ public class PeriodicChallengeCollection
 	public Dictionary<string, GameDataPeriodicChallengeBase> m_periodicChallengesDict;
 	private OnPeriodicChallengesRefreshed m_periodicChallengesHaveBeenRefreshed;
 
-	private DateTime m_nextChallengeCollectionLastRefreshTime = new DateTime(1970,1,1);
+	private DateTime m_nextChallengeCollectionRefreshTime = s_defaultDate;
 }
