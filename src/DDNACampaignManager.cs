@@ -323,7 +323,7 @@ public class DDNACampaignManager
     /// The handler is always called once, with changed false and a null variable when the wanted
     /// key is not in the reply.
     /// </summary>
-    private void ProcessParamsResponse(string decisionPoinName, Dictionary<string, object> receivedParams, bool responseIsFromCache, Action<bool, ServerVariable> varChangeHandler, ServerVarTypes? variableToHandleChange)
+    private void ProcessParamsResponse(string decisionPointName, Dictionary<string, object> receivedParams, bool responseIsFromCache, Action<bool, ServerVariable> varChangeHandler, ServerVarTypes? variableToHandleChange)
     {
         bool variableHasChanged = false;
         ServerVariable desiredChangedVariableRef = null;
@@ -338,7 +338,7 @@ public class DDNACampaignManager
             return;
         }
 
-        DEV_ABTestingLog = System.DateTime.Now.ToString() + " Name: " + decisionPoinName.ToString();
+        DEV_ABTestingLog = System.DateTime.Now.ToString() + " Name: " + decisionPointName;
         DEV_ABTestingLog += responseIsFromCache ? " (response from cache)" : " (response from server)";
         DEV_ABTestingLog += "\nParams: { ";
 
@@ -391,18 +391,18 @@ public class DDNACampaignManager
         if (TryParseTSON(timedEventMessage, out parsedMessageDict))
         {
             bool failedToParse = false;
-            string saleName;
+            string eventName;
 
             ServerTimedEvent eventBeingParsed = null;
 
 
             if (parsedMessageDict.ContainsKey("eventname"))
             {
-                saleName = parsedMessageDict["eventname"];
+                eventName = parsedMessageDict["eventname"];
 
                 try
                 {
-                    TimedEventTypes timedEvent = (TimedEventTypes)System.Enum.Parse(typeof(TimedEventTypes), saleName, true);
+                    TimedEventTypes timedEvent = (TimedEventTypes)System.Enum.Parse(typeof(TimedEventTypes), eventName, true);
                     eventBeingParsed = m_timedEventsDict[timedEvent];
                 }
                 catch
@@ -456,7 +456,8 @@ public class DDNACampaignManager
     //TSON parsing, not thorough, but gets the job done
     public static bool TryParseTSON(string tsonString, out Dictionary<string, string> outParsedDict)
     {
-        var retParsedPairs = new Dictionary<string, string>(); ;
+        var retParsedPairs = new Dictionary<string, string>();
+
         var failedToParse = false;
 
         try

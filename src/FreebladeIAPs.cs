@@ -415,19 +415,19 @@ public class FB_IAPItem : PTIAPItem
 			return Percentage;
 		}
 		// The direct cast throws if the expired-ID item exists but is not an FB_IAPItem.
-		FB_IAPItem fB_IAPItem = (FB_IAPItem)PTIAPs.GetInstance().GetItem(StoreConnectIDExpired);
-		if (fB_IAPItem != null)
+		FB_IAPItem replacementPack = (FB_IAPItem)PTIAPs.GetInstance().GetItem(StoreConnectIDExpired);
+		if (replacementPack != null)
 		{
 			float productPrice = GetProductPrice();
-			float productPrice2 = fB_IAPItem.GetProductPrice();
+			float replacementPrice = replacementPack.GetProductPrice();
 			// Example: 4.99 against 9.99 gives 50.05, truncated to 50. 3.00 against 10.00 gives
 			// 70. 2.50 against 10.00 gives 75. 6.00 against 10.00 gives 40.
-			float num = (int)((productPrice2 - productPrice) / productPrice2 * 100f);
-			if (num != 0f)
+			float savePercentage = (int)((replacementPrice - productPrice) / replacementPrice * 100f);
+			if (savePercentage != 0f)
 			{
-				num = (int)(5f * Mathf.Floor(num / 5f));
+				savePercentage = (int)(5f * Mathf.Floor(savePercentage / 5f));
 			}
-			return (int)num;
+			return (int)savePercentage;
 		}
 		return 0;
 	}
@@ -439,7 +439,7 @@ public class FB_IAPItem : PTIAPItem
 	/// </summary>
 	public string GeneratePackDescription_Deal()
 	{
-		string text = GameText.Get(Description + "_NEW");
+		string headline = GameText.Get(Description + "_NEW");
 		string itemDescription = string.Empty;
 		Items.ForEach(delegate(IAPInventoryItem item)
 		{
@@ -447,8 +447,8 @@ public class FB_IAPItem : PTIAPItem
 			{
 				itemDescription += "\n";
 			}
-			string iD = item.ID;
-			ItemDatabaseItem namedItemTemplate = GameData.GetInstance().GetItemGenerator().GetNamedItemTemplate(iD);
+			ItemDatabaseItem namedItemTemplate = GameData.GetInstance().GetItemGenerator().GetNamedItemTemplate(item.ID);
+
 			// Items with no named template are skipped, but a newline may already have been
 			// appended for them.
 			if (namedItemTemplate != null)
@@ -458,41 +458,41 @@ public class FB_IAPItem : PTIAPItem
 				itemDescription = itemDescription + gearScoreString + " " + GameText.GetTMProColorTag(InventoryItem.GetQualityColor(defaultQuality)) + GameText.Get(namedItemTemplate.m_name + "_FULLNAME");
 			}
 		});
-		string text2 = GameText.Get("STR_DEAL_DESC_EXTRA_ITEMS_HEADER");
-		string text3 = string.Empty;
+		string extraItemsHeader = GameText.Get("STR_DEAL_DESC_EXTRA_ITEMS_HEADER");
+		string bonusItemsText = string.Empty;
 		if (Unlocks.Count > 0)
 		{
-			text3 = GameText.Get(Description + "_BONUS_ITEMS");
+			bonusItemsText = GameText.Get(Description + "_BONUS_ITEMS");
 		}
-		string text4 = ((SoftCurrency > 0) ? GameText.GetCurrencyString(ECurrencyType.Soft, SoftCurrency) : string.Empty);
-		string text5 = ((HardCurrency > 0) ? string.Format(GameText.Get("STR_DEAL_DESC_GOLD"), HardCurrency) : string.Empty);
-		string text6 = GameText.Get("STR_DEAL_DESC_CURRENCY_TAIL");
-		string text7 = string.Empty;
-		if (text4 != string.Empty)
+		string softCurrencyText = ((SoftCurrency > 0) ? GameText.GetCurrencyString(ECurrencyType.Soft, SoftCurrency) : string.Empty);
+		string hardCurrencyText = ((HardCurrency > 0) ? string.Format(GameText.Get("STR_DEAL_DESC_GOLD"), HardCurrency) : string.Empty);
+		string currencyTail = GameText.Get("STR_DEAL_DESC_CURRENCY_TAIL");
+		string currencyText = string.Empty;
+		if (softCurrencyText != string.Empty)
 		{
-			text7 += text4;
-			if (text5 != string.Empty)
+			currencyText += softCurrencyText;
+			if (hardCurrencyText != string.Empty)
 			{
-				text7 += "\n";
+				currencyText += "\n";
 			}
 		}
-		if (text5 != string.Empty)
+		if (hardCurrencyText != string.Empty)
 		{
-			text7 += text5;
+			currencyText += hardCurrencyText;
 		}
-		if (text7 != string.Empty)
+		if (currencyText != string.Empty)
 		{
-			text7 += text6;
+			currencyText += currencyTail;
 		}
-		string text8 = ((Revives > 0) ? string.Format(GameText.Get("STR_DEAL_DESC_REVIVES"), Revives) : string.Empty);
-		string text9 = GameText.Get("STR_DEAL_DESC_LOYALTY_HEADER");
-		string text10 = ((VIPTokens > 0) ? string.Format(GameText.Get("STR_DEAL_DESC_LOYALTY_TOKENS"), VIPTokens) : string.Empty);
-		bool flag = itemDescription != string.Empty;
+		string revivesText = ((Revives > 0) ? string.Format(GameText.Get("STR_DEAL_DESC_REVIVES"), Revives) : string.Empty);
+		string loyaltyHeader = GameText.Get("STR_DEAL_DESC_LOYALTY_HEADER");
+		string loyaltyTokensText = ((VIPTokens > 0) ? string.Format(GameText.Get("STR_DEAL_DESC_LOYALTY_TOKENS"), VIPTokens) : string.Empty);
+		bool hasItems = itemDescription != string.Empty;
 		// The extra-items header is shown only when there are items and at least one other extra
 		// to list under it.
-		bool flag2 = text3 != string.Empty || text7 != string.Empty || text8 != string.Empty;
-		bool flag3 = text10 != string.Empty;
-		return text + "\n\n" + ((!flag) ? string.Empty : (itemDescription + "\n")) + ((!flag || !flag2) ? string.Empty : ("\n" + text2 + "\n")) + ((text3 != string.Empty) ? (text3 + "\n") : string.Empty) + ((text3 != string.Empty && (text7 != string.Empty || text8 != string.Empty)) ? "\n" : string.Empty) + ((text7 != string.Empty) ? (text7 + "\n") : string.Empty) + ((text7 != string.Empty && text8 != string.Empty) ? "\n" : string.Empty) + ((text8 != string.Empty) ? (text8 + "\n") : string.Empty) + ((!flag3) ? string.Empty : ("\n" + text9 + "\n")) + ((text10 != string.Empty) ? text10 : string.Empty);
+		bool hasExtras = bonusItemsText != string.Empty || currencyText != string.Empty || revivesText != string.Empty;
+		bool hasLoyaltyTokens = loyaltyTokensText != string.Empty;
+		return headline + "\n\n" + ((!hasItems) ? string.Empty : (itemDescription + "\n")) + ((!hasItems || !hasExtras) ? string.Empty : ("\n" + extraItemsHeader + "\n")) + ((bonusItemsText != string.Empty) ? (bonusItemsText + "\n") : string.Empty) + ((bonusItemsText != string.Empty && (currencyText != string.Empty || revivesText != string.Empty)) ? "\n" : string.Empty) + ((currencyText != string.Empty) ? (currencyText + "\n") : string.Empty) + ((currencyText != string.Empty && revivesText != string.Empty) ? "\n" : string.Empty) + ((revivesText != string.Empty) ? (revivesText + "\n") : string.Empty) + ((!hasLoyaltyTokens) ? string.Empty : ("\n" + loyaltyHeader + "\n")) + ((loyaltyTokensText != string.Empty) ? loyaltyTokensText : string.Empty);
 	}
 
 	/// <summary>
@@ -501,7 +501,7 @@ public class FB_IAPItem : PTIAPItem
 	/// </summary>
 	public string GeneratePackDescription_Cosmetic()
 	{
-		string text = GameText.Get("STRIAP_" + GetUnSuffixedStoreID.ToUpper() + "_DESC_TOPLINE") + "\n\n";
+		string topLine = GameText.Get("STRIAP_" + GetUnSuffixedStoreID.ToUpper() + "_DESC_TOPLINE") + "\n\n";
 		string unlockDescription = string.Empty;
 		Unlocks.ForEach(delegate(IAPUnlock item)
 		{
@@ -509,61 +509,61 @@ public class FB_IAPItem : PTIAPItem
 			{
 				unlockDescription += "\n";
 			}
-			string text2 = item.ID.ToLower();
-			string text3 = string.Empty;
+			string unlockID = item.ID.ToLower();
+			string unlockText = string.Empty;
 			// Lookup failures, such as a missing livery or pattern, are swallowed so that one bad
 			// unlock does not break the whole description.
 			try
 			{
-				if (text2.Length > "emblem_".Length && text2.Substring(0, "emblem_".Length) == "emblem_")
+				if (unlockID.Length > "emblem_".Length && unlockID.Substring(0, "emblem_".Length) == "emblem_")
 				{
-					string key = text2.Substring("emblem_".Length);
-					string arg = GameText.Get("STR_EMBLEM_NAME_" + key.ToUpper());
-					text3 = string.Format(GameText.Get("STR_GENERIC_EMBLEM"), arg);
+					string emblemKey = unlockID.Substring("emblem_".Length);
+					string emblemName = GameText.Get("STR_EMBLEM_NAME_" + emblemKey.ToUpper());
+					unlockText = string.Format(GameText.Get("STR_GENERIC_EMBLEM"), emblemName);
 				}
-				else if (text2.Length > "color_trim_".Length && text2.Substring(0, "color_trim_".Length) == "color_trim_")
+				else if (unlockID.Length > "color_trim_".Length && unlockID.Substring(0, "color_trim_".Length) == "color_trim_")
 				{
 					// For example, "color_trim_red" becomes "color_red", so the key is
 					// STR_COLOR_RED.
-					text2 = text2.Replace("trim_", string.Empty);
-					string arg2 = GameText.Get("STR_" + text2.ToUpper());
-					text3 = string.Format(GameText.Get("STR_GENERIC_TRIM"), arg2);
+					unlockID = unlockID.Replace("trim_", string.Empty);
+					string trimColorName = GameText.Get("STR_" + unlockID.ToUpper());
+					unlockText = string.Format(GameText.Get("STR_GENERIC_TRIM"), trimColorName);
 				}
-				else if (text2.Length > "color_".Length && text2.Substring(0, "color_".Length) == "color_")
+				else if (unlockID.Length > "color_".Length && unlockID.Substring(0, "color_".Length) == "color_")
 				{
-					string arg3 = GameText.Get("STR_" + text2.ToUpper());
-					text3 = string.Format(GameText.Get("STR_GENERIC_PAINT_COLOR"), arg3);
+					string paintColorName = GameText.Get("STR_" + unlockID.ToUpper());
+					unlockText = string.Format(GameText.Get("STR_GENERIC_PAINT_COLOR"), paintColorName);
 				}
-				else if (text2.Length > "pattern_".Length && text2.Substring(0, "pattern_".Length) == "pattern_")
+				else if (unlockID.Length > "pattern_".Length && unlockID.Substring(0, "pattern_".Length) == "pattern_")
 				{
 					WargearLiveryData livery = WargearDatabase.GetInstance().GetLivery("LC1");
-					WargearTextureListEntry patternFromUnlockID = livery.GetPatternFromUnlockID("STR_" + text2.ToUpper());
-					string arg4 = GameText.Get(patternFromUnlockID.m_name.ToUpper());
-					text3 = string.Format(GameText.Get("STR_GENERIC_PATTERN"), arg4);
+					WargearTextureListEntry patternFromUnlockID = livery.GetPatternFromUnlockID("STR_" + unlockID.ToUpper());
+					string patternName = GameText.Get(patternFromUnlockID.m_name.ToUpper());
+					unlockText = string.Format(GameText.Get("STR_GENERIC_PATTERN"), patternName);
 				}
-				else if (text2.Length > "premiumlivery_".Length && text2.Substring(0, "premiumlivery_".Length) == "premiumlivery_")
+				else if (unlockID.Length > "premiumlivery_".Length && unlockID.Substring(0, "premiumlivery_".Length) == "premiumlivery_")
 				{
-					string text4 = text2.Substring("premiumlivery_".Length);
-					string arg5 = string.Empty;
-					int result2;
+					string liveryNumberText = unlockID.Substring("premiumlivery_".Length);
+					string liveryName = string.Empty;
+					int liveryNumber;
 					// If the suffix is not numeric, the livery name stays empty.
-					if (int.TryParse(text4, out result2))
+					if (int.TryParse(liveryNumberText, out liveryNumber))
 					{
-						string key2 = $"STR_LIVERY_PREMIUM_{result2:0}";
-						arg5 = GameText.Get(key2);
+						string liveryKey = $"STR_LIVERY_PREMIUM_{liveryNumber:0}";
+						liveryName = GameText.Get(liveryKey);
 					}
-					text3 = string.Format(GameText.Get("STR_GENERIC_LIVERY"), arg5);
+					unlockText = string.Format(GameText.Get("STR_GENERIC_LIVERY"), liveryName);
 				}
 			}
 			catch (Exception)
 			{
 			}
-			if (!string.IsNullOrEmpty(text3))
+			if (!string.IsNullOrEmpty(unlockText))
 			{
-				unlockDescription += text3;
+				unlockDescription += unlockText;
 			}
 		});
-		return text + unlockDescription;
+		return topLine + unlockDescription;
 	}
 }
 /// <summary>
@@ -623,41 +623,41 @@ public class FreebladeIAPs : PTXmlResource, IIAPCollection
 		{
 			DDNACampaignManager.GetInstance().TryGetServerVariable(DDNACampaignManager.ServerVarTypes.currencyIAPSet, ref currencyIAPSets);
 		}
-		string text;
+		string groupLetter;
 		switch (currencyIAPSets)
 		{
 		case CurrencyIAPSets.GroupA:
-			text = "A";
+			groupLetter = "A";
 			break;
 		case CurrencyIAPSets.GroupB:
-			text = "B";
+			groupLetter = "B";
 			break;
 		case CurrencyIAPSets.GroupC:
-			text = "C";
+			groupLetter = "C";
 			break;
 		default:
-			text = "A";
+			groupLetter = "A";
 			break;
 		}
 		m_currentIAPlist.Clear();
 		for (int i = 0; i < m_fullIAPList.Count; i++)
 		{
 			string set = m_fullIAPList[i].Set;
-			if (set == string.Empty || set.Contains(text))
+			if (set == string.Empty || set.Contains(groupLetter))
 			{
 				m_currentIAPlist.Add(m_fullIAPList[i]);
 			}
 		}
-		List<FB_IAPItem> list = new List<FB_IAPItem>();
+		List<FB_IAPItem> hiddenItems = new List<FB_IAPItem>();
 		for (int j = 0; j < m_currentIAPlist.Count; j++)
 		{
-			FB_IAPItem fB_IAPItem = m_currentIAPlist[j];
-			if (fB_IAPItem.HideItem)
+			FB_IAPItem item = m_currentIAPlist[j];
+			if (item.HideItem)
 			{
-				list.Add(fB_IAPItem);
+				hiddenItems.Add(item);
 			}
 		}
-		foreach (FB_IAPItem item in list)
+		foreach (FB_IAPItem item in hiddenItems)
 		{
 			m_currentIAPlist.Remove(item);
 		}
@@ -711,16 +711,16 @@ public class FreebladeIAPs : PTXmlResource, IIAPCollection
 		List<FB_IAPItem> list = new List<FB_IAPItem>();
 		for (int i = 0; i < m_currentIAPlist.Count; i++)
 		{
-			FB_IAPItem fB_IAPItem = m_currentIAPlist[i];
-			if ((fB_IAPItem.Type & filter) != 0)
+			FB_IAPItem item = m_currentIAPlist[i];
+			if ((item.Type & filter) != 0)
 			{
-				if (onlyAvailable && fB_IAPItem.IsAvailable())
+				if (onlyAvailable && item.IsAvailable())
 				{
-					list.Add(fB_IAPItem);
+					list.Add(item);
 				}
 				else if (!onlyAvailable)
 				{
-					list.Add(fB_IAPItem);
+					list.Add(item);
 				}
 			}
 		}
@@ -732,10 +732,10 @@ public class FreebladeIAPs : PTXmlResource, IIAPCollection
 		List<FB_IAPItem> list = new List<FB_IAPItem>();
 		for (int i = 0; i < m_currentIAPlist.Count; i++)
 		{
-			FB_IAPItem fB_IAPItem = m_currentIAPlist[i];
-			if (fB_IAPItem.CanBeDefaultDeal)
+			FB_IAPItem item = m_currentIAPlist[i];
+			if (item.CanBeDefaultDeal)
 			{
-				list.Add(fB_IAPItem);
+				list.Add(item);
 			}
 		}
 		return list;

@@ -17,7 +17,7 @@ public class IAPSaleManager
     /// </summary>
     public const string c_param_duration = "durationmins";
 
-    private const string c_themedSaleInterstitialSceneName = "ThemedSale";
+    private const string c_themedSaleInterstitialScreenName = "ThemedSale";
     private const string c_saveID_Broad = "SaleB";
     private const string c_saveID_Targeted = "SaleT";
 
@@ -256,7 +256,7 @@ public class IAPSaleManager
         if (PTUIDialogManager.IsDialogActive() == false && PTUIScreenManager.GetInstance().GetCurrentScreen().GetState() == PTUIScreenState.Active)
         {
             UIScreen_ThemedSale.Init(sale);
-            PTUIScreenManager.ActivateScreen(c_themedSaleInterstitialSceneName, PTUIScreenActivate.Normal, false, false);
+            PTUIScreenManager.ActivateScreen(c_themedSaleInterstitialScreenName, PTUIScreenActivate.Normal, false, false);
             return true;
         }
         return false;

@@ -30,11 +30,8 @@ public class PTInternet : MonoBehaviour {
 	/// </summary>
 	public static bool IsConnected_()
 	{
-		bool returnFlag = false;
-		
-		returnFlag = (Application.internetReachability != NetworkReachability.NotReachable);
+		return Application.internetReachability != NetworkReachability.NotReachable;
 
-		return returnFlag;
 	}
 	// Use this for initialization
 	public void Start () 

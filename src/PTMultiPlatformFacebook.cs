@@ -253,23 +253,23 @@ public class PTMultiPlatformFacebook : PTFacebookInterface
         {
             Dictionary<string, object> dict = Facebook.MiniJSON.Json.Deserialize(result.Text) as Dictionary<string, object>;
 
-            IDictionary dict0 = dict;
+            IDictionary responseData = dict;
 
             // Expects a "data" list of objects each holding "permission" and "status" strings.
-            foreach (IDictionary dict1 in (List<object>)dict0["data"])
+            foreach (IDictionary permissionEntry in (List<object>)responseData["data"])
             {
-                int count = 0;
+                int permissionIndex = 0;
 
                 foreach (string permissionName in m_permissions)
                 {
-                    if ((string)dict1["permission"] == permissionName)
+                    if ((string)permissionEntry["permission"] == permissionName)
                     {
-                        m_permissionStatus[count] = (string)dict1["status"];
+                        m_permissionStatus[permissionIndex] = (string)permissionEntry["status"];
 
-                        m_permissionsList[m_permissions[count]] = m_permissionStatus[count];
+                        m_permissionsList[m_permissions[permissionIndex]] = m_permissionStatus[permissionIndex];
                     }
 
-                    count++;
+                    permissionIndex++;
                 }
             }
 
@@ -404,17 +404,13 @@ public class PTMultiPlatformFacebook : PTFacebookInterface
     /// </summary>
     void OnUserNameRequestCallback(FBResult result)
     {
-        string respString = result.Text;
-
         if (result.Error == null)
         {
-            IDictionary dict = Facebook.MiniJSON.Json.Deserialize(respString) as IDictionary;
+            IDictionary dict = Facebook.MiniJSON.Json.Deserialize(result.Text) as IDictionary;
 
             if (dict.Contains("name"))
             {
-                string userName = dict["name"].ToString();
-
-                UserName = userName;
+                UserName = dict["name"].ToString();
             }
         }
     }
@@ -518,20 +514,19 @@ public class PTMultiPlatformFacebook : PTFacebookInterface
         }
     }
 
-    public override void ShareOnFeed(string _caption, string _linkToImage, string _linkName, string _link)
+    public override void ShareOnFeed(string caption, string linkToImage, string linkName, string link)
     {
-        string strCaption = _caption;
-
-        Facebook.FacebookDelegate callback = new Facebook.FacebookDelegate(OnShareLogCallback);
+        Facebook
+.FacebookDelegate callback = new Facebook.FacebookDelegate(OnShareLogCallback);
 
         FB.Feed
         (
             string.Empty,
-            _link,
-            _linkName,
-            strCaption,
+            link,
+            linkName,
+            caption,
             string.Empty,
-            _linkToImage,
+            linkToImage,
             string.Empty,
             string.Empty,
             string.Empty,

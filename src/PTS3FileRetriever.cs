@@ -403,12 +403,9 @@ public class PTS3FileRetriever : MonoBehaviour
 
 	public static Dictionary<string, object> Parse( string json )
 	{   
-		object finalJsonObj = Json.Deserialize( json );         
-
 		// The cast throws when the JSON top level is not an object; a null result passes through
 		// as null.
-		Dictionary<string, object> returnDict = (Dictionary<string, object>) finalJsonObj;
+		return (Dictionary<string, object>)Json.Deserialize( json );
 
-		return returnDict;
 	}
 }

@@ -182,22 +182,14 @@ public class PTVersionNumber
 
 	// this is what we need to display in the UI
 	public static string GetCurrentVersionNumberStr()
-	{                                             
-		string appVersion = "Not Found";
-
-		appVersion = GetAppVersion();
-
-		return appVersion;
+	{
+		return GetAppVersion();
 	}
 
 	public static PTVersionNumber GetCurrentVersionNumber()
 	{
-		PTVersionNumber vn;
-		string appVersion = GetCurrentVersionNumberStr();
+		return ConvertFromString(GetCurrentVersionNumberStr());
 
-		vn = ConvertFromString(appVersion);
-
-		return vn;
 	}
 
 	

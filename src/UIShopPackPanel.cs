@@ -183,7 +183,7 @@ public class UIShopPackPanel : UIShopPanel
 			
 			qualityDesc = GrammarHelper.GetAdjective( qualityDesc, itemCount > 1, grammarGender, true );
 			
-			string qualityString_1 = qualityString + qualityDesc.ToUpper();
+			string coloredQualityDesc = qualityString + qualityDesc.ToUpper();
 			
 			string itemsCountString = GrammarHelper.GetCountedNoun( "STR_SHOP_PACK_ITEMS", itemCount );
 			
@@ -191,11 +191,11 @@ public class UIShopPackPanel : UIShopPanel
 			
 			if( qualityAfter )
 			{
-				itemDesc = itemsCountString + " " + qualityString_1 + " </color>";
+				itemDesc = itemsCountString + " " + coloredQualityDesc + " </color>";
 			}
 			else
 			{
-				itemDesc = qualityString_1 + " </color>" + itemsCountString;
+				itemDesc = coloredQualityDesc + " </color>" + itemsCountString;
 			}
 			
 			return itemCount + " " + itemDesc;

@@ -124,12 +124,12 @@ public class UIShopPanel : MonoBehaviour
 		else
 		{
 			string preSalePriceString;
-			string preSaleSavingString;
+			string salePriceString;
 			string saleSavingString;
 			
 			DateTime saleEndTime;
 			
-			if( item.IsCurrentlyOnSale( out preSalePriceString, out preSaleSavingString, out saleSavingString, out saleEndTime ) )
+			if( item.IsCurrentlyOnSale( out preSalePriceString, out salePriceString, out saleSavingString, out saleEndTime ) )
 			{
 				hasSale = true;
 
@@ -163,9 +163,9 @@ public class UIShopPanel : MonoBehaviour
 		// Sale objects are switched both on and off, so reused panels lose stale sale visuals.
 		if( m_saleObjects != null )
 		{
-			foreach( GameObject onObject in m_saleObjects )
+			foreach( GameObject saleObject in m_saleObjects )
 			{
-				onObject.SetActive( hasSale );
+				saleObject.SetActive( hasSale );
 			}
 		}
 		

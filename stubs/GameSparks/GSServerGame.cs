@@ -64,7 +64,7 @@ namespace GameSparks.Core
 			Dictionary<string, object> scriptData = new Dictionary<string, object>();
 			for (int i = 0; i < pairs.Length; i += 2)
 				scriptData[(string)pairs[i]] = pairs[i + 1];
-			return (GSObject)new GSObject("LogEventResponse").AddObject("scriptData", new GSData(scriptData));
+			return new GSObject("LogEventResponse").AddObject("scriptData", new GSData(scriptData));
 		}
 
 		/// <summary>
@@ -108,7 +108,7 @@ namespace GameSparks.Core
 
 		static GSObject Error(string field, string reason)
 		{
-			return (GSObject)new GSObject("LogEventResponse").AddObject("error", new GSObject("Error").AddString(field, reason));
+			return new GSObject("LogEventResponse").AddObject("error", new GSObject("Error").AddString(field, reason));
 		}
 	}
 }

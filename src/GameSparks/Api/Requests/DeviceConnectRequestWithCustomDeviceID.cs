@@ -16,7 +16,7 @@ namespace GameSparks.Api.Requests{
 		
 		override protected GameSparks.Core.GSTypedResponse BuildResponse(GameSparks.Core.GSObject response)
 		{
-			return new AuthenticationResponse((GameSparks.Core.GSData)response);
+			return new AuthenticationResponse(response);
 		}
 		
 		/// <summary>

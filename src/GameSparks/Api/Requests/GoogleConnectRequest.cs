@@ -17,7 +17,7 @@ namespace GameSparks.Api.Requests{
 		
 		override protected GSTypedResponse BuildResponse(GSObject response)
 		{
-			return new AuthenticationResponse((GSData)response);
+			return new AuthenticationResponse(response);
 		}
 		
 		/// <summary>
