@@ -116,8 +116,8 @@ public class LevelActionSequencer : MonoBehaviour
 	{
 		if(m_bKeyEventSubscribed)
 		{
-			KeyEventListener listen = KeyEventManager.GetInstance().GetListenerByID(m_KeyEventListenerID);
-			listen.MarkUnsubscribe(m_KeyEventID, m_KeyEventSubscriptionRef, m_KeyEventListenerID);
+			KeyEventManager.GetInstance().GetListenerByID(m_KeyEventListenerID).MarkUnsubscribe(m_KeyEventID, m_KeyEventSubscriptionRef, m_KeyEventListenerID);
+
 			m_bKeyEventSubscribed = false;
 		}
 	}

@@ -23,11 +23,11 @@ public class PTAnimationEventTrigger : MonoBehaviour {
 
     public void TriggerDestructable(int i)
     {
-        AttackableSceneryItem aci = m_destructibles[i].GetComponent<AttackableSceneryItem>();
-        if (aci != null)
+        AttackableSceneryItem sceneryItem = m_destructibles[i].GetComponent<AttackableSceneryItem>();
+        if (sceneryItem != null)
         {
             // Objects lacking AttackableSceneryItem are skipped.
-            aci.Trigger(null);
+            sceneryItem.Trigger(null);
         }
     }
     

@@ -59,7 +59,7 @@ public class PTPool
 	//###################################################################
 	public void AddInstance(Vector3 vPos)
 	{
-		GameObject newInst = Object.Instantiate(m_SourcePrefab, vPos, Quaternion.identity) as GameObject;
+		GameObject newInst = Object.Instantiate(m_SourcePrefab, vPos, Quaternion.identity);
         // The counter only numbers names; it counts every copy ever created, not the number
         // currently free.
         newInst.name = string.Format("{0} [Inst #{1}]", m_SourcePrefab.name, m_iTotalInstantiated);
@@ -75,7 +75,7 @@ public class PTPool
 	//###################################################################
 	public void AddInstance()
 	{
-		GameObject newInst = Object.Instantiate(m_SourcePrefab) as GameObject;
+		GameObject newInst = Object.Instantiate(m_SourcePrefab);
         newInst.name = string.Format("{0} [Inst #{1}]", m_SourcePrefab.name, m_iTotalInstantiated);
 
         newInst.transform.SetParent(m_PoolRoot.transform, false);

@@ -34,8 +34,8 @@ public class PTPoolManager
         // Slots follow the EObjectType values, and each needs its own root before the parenting
         // loop runs.
         s_ActiveRoots = new GameObject[(int)EObjectType.Count];
-        s_ActiveRoots[0] = new GameObject("[Active Attackables]");
-        s_ActiveRoots[1] = new GameObject("[Active Projectiles]");
+        s_ActiveRoots[(int)EObjectType.Attackable] = new GameObject("[Active Attackables]");
+        s_ActiveRoots[(int)EObjectType.Projectile] = new GameObject("[Active Projectiles]");
 		s_ActiveRoots[(int)EObjectType.FX] = new GameObject("[Active FX]");
 		
 		for (int i = 0 ; i < (int)EObjectType.Count; ++i)

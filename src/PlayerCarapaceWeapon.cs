@@ -79,27 +79,27 @@ public class PlayerCarapaceWeapon : MonoBehaviour
 
     public void OnAttach(GameObject playerRoot)
     {
-        Player component = playerRoot.GetComponent<Player>();
+        Player player = playerRoot.GetComponent<Player>();
         // Registers this weapon with the player only when a Player component is found.
-        if (component != null)
+        if (player != null)
         {
-            component.m_CarapaceWeapon = this;
+            player.m_CarapaceWeapon = this;
         }
     }
 
     private void Awake()
     {
         InventoryItem equippedItem = GameData.GetInstance().GetActiveKnightState().GetEquippedItem(ItemSlot.Weapon_Carapace);
-        int max = 0x10;
-        float rechargeRate = 2f;
+        int maxCharges = 0x10;
+        float rechargeTime = 2f;
         if (equippedItem != null)
         {
             // The reload rate is divided by 1000 before it is passed on, so a stored 500 becomes
             // 0.5.
-            max = (int) equippedItem.GetStats().m_fWeaponCapacity;
-            rechargeRate = ((float) equippedItem.GetStats().m_fReloadRate) / 1000f;
+            maxCharges = (int) equippedItem.GetStats().m_fWeaponCapacity;
+            rechargeTime = equippedItem.GetStats().m_fReloadRate / 1000f;
         }
-        this.m_coolDown.Init(max, rechargeRate, 1, 0f, 0f);
+        this.m_coolDown.Init(maxCharges, rechargeTime, 1, 0f, 0f);
         this.m_currentState = State.Recentering;
         this.m_prevLockedTarget = null;
         this.m_frameCounter = 0;
@@ -142,8 +142,7 @@ public class PlayerCarapaceWeapon : MonoBehaviour
         {
             if (this.m_burstCoolDown <= 0f)
             {
-                PlayerAttackBurstTarget target = this.m_attackTargets.First<PlayerAttackBurstTarget>();
-                this.BeginFiring(target);
+                this.BeginFiring(this.m_attackTargets.First());
             }
         }
     }
@@ -196,16 +195,16 @@ public class PlayerCarapaceWeapon : MonoBehaviour
 
     private int GetNumValidTargets()
     {
-        int num = 0;
+        int numValid = 0;
         for (int i = 0; i < this.m_attackTargets.Count; i++)
         {
             PlayerAttackBurstTarget target = this.m_attackTargets[i];
             if (target.AttackRef.IsValid())
             {
-                num++;
+                numValid++;
             }
         }
-        return num;
+        return numValid;
     }
 
     private void LateUpdate()
@@ -240,9 +239,9 @@ public class PlayerCarapaceWeapon : MonoBehaviour
         objsToSort.Sort((a1, a2) =>
         {
             Camera mainCamera = CameraManager.GetInstance().GetMainCamera();
-            Vector3 vector = mainCamera.WorldToScreenPoint(a1.transform.position);
-            Vector3 vector2 = mainCamera.WorldToScreenPoint(a2.transform.position);
-            return vector.x.CompareTo(vector2.x);
+            Vector3 screenPos1 = mainCamera.WorldToScreenPoint(a1.transform.position);
+            Vector3 screenPos2 = mainCamera.WorldToScreenPoint(a2.transform.position);
+            return screenPos1.x.CompareTo(screenPos2.x);
         });
     }
 
@@ -251,9 +250,9 @@ public class PlayerCarapaceWeapon : MonoBehaviour
         objsToSort.Sort((a1, a2) =>
         {
             Camera mainCamera = CameraManager.GetInstance().GetMainCamera();
-            Vector3 vector = mainCamera.WorldToScreenPoint(a1.transform.position);
-            Vector3 vector2 = mainCamera.WorldToScreenPoint(a2.transform.position);
-            return vector2.x.CompareTo(vector.x);
+            Vector3 screenPos1 = mainCamera.WorldToScreenPoint(a1.transform.position);
+            Vector3 screenPos2 = mainCamera.WorldToScreenPoint(a2.transform.position);
+            return screenPos2.x.CompareTo(screenPos1.x);
         });
     }
 
@@ -267,38 +266,38 @@ public class PlayerCarapaceWeapon : MonoBehaviour
     {
         Gizmos.color = Color.green;
         Vector3 from = base.transform.position + this.m_barrellOffset;
-        Gizmos.DrawLine(from, from + ((Vector3) (base.transform.forward * 10f)));
+        Gizmos.DrawLine(from, from + base.transform.forward * 10f);
     }
 
     protected void TurnToTarget()
     {
         float deltaTime = Time.deltaTime;
-        float b = this.m_trackingSpeed;
-        Quaternion quaternion = Quaternion.identity;
+        float turnSpeed = this.m_trackingSpeed;
+        Quaternion targetRot = Quaternion.identity;
         if (this.m_currentState == State.Turning)
         {
-            quaternion = Quaternion.LookRotation(this.m_endFacingVec);
+            targetRot = Quaternion.LookRotation(this.m_endFacingVec);
             // Firing is prepared once the facing is within 10 degrees of the target direction.
-            if (Quaternion.Angle(this.m_prevWorldRot, quaternion) < 10f)
+            if (Quaternion.Angle(this.m_prevWorldRot, targetRot) < 10f)
             {
                 this.PrepareFiring();
             }
         }
         else if (this.m_currentState == State.Recentering)
         {
-            b = this.m_recenterSpeed;
-            if (Quaternion.Angle(this.m_prevWorldRot, quaternion) < 10f)
+            turnSpeed = this.m_recenterSpeed;
+            if (Quaternion.Angle(this.m_prevWorldRot, targetRot) < 10f)
             {
                 this.m_currentState = State.Recentering;
             }
         }
         else
         {
-            quaternion = Quaternion.LookRotation(this.m_endFacingVec);
+            targetRot = Quaternion.LookRotation(this.m_endFacingVec);
         }
         // Fraction of the turn covered this frame: 0.016 seconds at speed 5 gives 0.08. The clamp
         // stops an overshoot on long frames.
-        float t = Mathf.Clamp(deltaTime * b, 0f, 1f);
+        float t = Mathf.Clamp(deltaTime * turnSpeed, 0f, 1f);
         // The rotation is saved before the slerp, so the next frame's angle checks compare against
         // this frame's starting rotation.
         this.m_prevWorldRot = base.transform.rotation;
@@ -306,11 +305,11 @@ public class PlayerCarapaceWeapon : MonoBehaviour
         {
             // Recentering eases the local rotation toward identity, so the weapon settles facing
             // along its parent.
-            base.transform.localRotation = Quaternion.Slerp(base.transform.localRotation, quaternion, t);
+            base.transform.localRotation = Quaternion.Slerp(base.transform.localRotation, targetRot, t);
         }
         else
         {
-            base.transform.rotation = Quaternion.Slerp(base.transform.rotation, quaternion, t);
+            base.transform.rotation = Quaternion.Slerp(base.transform.rotation, targetRot, t);
         }
     }
 
@@ -322,10 +321,9 @@ public class PlayerCarapaceWeapon : MonoBehaviour
             {
                 if (this.FindInTargetList(target.m_AttackableRef) != null)
                 {
-                    PlayerAttackBurstTarget target2 = this.FindInTargetList(target.m_AttackableRef);
                     // Repeat locks on the same object become extra bursts on one attack target
                     // rather than separate entries.
-                    target2.NumBursts++;
+                    this.FindInTargetList(target.m_AttackableRef).NumBursts++;
                     continue;
                 }
             }
@@ -333,8 +331,7 @@ public class PlayerCarapaceWeapon : MonoBehaviour
             {
                 this.m_attackTargets = new List<PlayerAttackBurstTarget>();
             }
-            PlayerAttackBurstTarget item = new PlayerAttackBurstTarget(target.m_AttackableRef, 1);
-            this.m_attackTargets.Add(item);
+            this.m_attackTargets.Add(new PlayerAttackBurstTarget(target.m_AttackableRef, 1));
         }
         this.m_lockedTargets.Clear();
         // Locks are turned into attack targets and then cleared.
@@ -360,9 +357,9 @@ public class PlayerCarapaceWeapon : MonoBehaviour
         return this.m_coolDown;
     }
 
-    private void SortPriorityHostileType(List<AttackableObject> srcList, int startIndex, int endIndex, ref List<AttackableObject> destList, bool leftToRight)
+    private void SortPriorityHostileType(List<AttackableObject> srcList, int startIndex, int count, ref List<AttackableObject> destList, bool leftToRight)
     {
-        for (int i = startIndex; i < (startIndex + endIndex); i++)
+        for (int i = startIndex; i < (startIndex + count); i++)
         {
             destList.Add(srcList[i]);
         }
@@ -380,77 +377,77 @@ public class PlayerCarapaceWeapon : MonoBehaviour
     {
         List<AttackableObject> objList = new List<AttackableObject>();
         CameraManager cameraManager = Game.GetInstance().GetCameraManager();
-        int num = 4;
+        int numRays = 4;
         // On odd frames the ring of probe rays starts half a turn round, so alternate frames probe
         // different screen points around the aim.
-        float num2 = ((this.m_frameCounter & 1) <= 0) ? 0f : Mathf.PI;
+        float ringAngle = ((this.m_frameCounter & 1) <= 0) ? 0f : Mathf.PI;
         // The probe radius scales with screen height: 64 pixels at 720 high, or 96 pixels at 1080
         // high.
-        float num3 = (Screen.height / 720f) * 64f;
-        bool flag = false;
+        float ringRadius = (Screen.height / 720f) * 64f;
+        bool foundByRay = false;
         // The first ray goes through the aim point itself, and the other three lie on the ring.
         // The loop stops as soon as any ray finds a target, so at most one object comes from the
         // rays.
-        for (int i = 0; (i < num) && !flag; i++)
+        for (int i = 0; (i < numRays) && !foundByRay; i++)
         {
-            Vector3 vector = new Vector3(aimingPos.x, aimingPos.y);
+            Vector3 screenPoint = new Vector3(aimingPos.x, aimingPos.y);
             if (i > 0)
             {
-                vector.x += num3 * Mathf.Sin(num2);
-                vector.y += num3 * Mathf.Cos(num2);
+                screenPoint.x += ringRadius * Mathf.Sin(ringAngle);
+                screenPoint.y += ringRadius * Mathf.Cos(ringAngle);
                 // This value is a third of a turn in radians, so the three ring rays are spaced
                 // 120 degrees apart.
-                num2 += 2.094395f;
+                ringAngle += 2.094395f;
             }
-            Ray ray = cameraManager.GetMainCamera().ScreenPointToRay(vector);
+            Ray ray = cameraManager.GetMainCamera().ScreenPointToRay(screenPoint);
             RaycastHit[] hitArray = Physics.RaycastAll(ray, 10000f, LayerHelper.PlayerShotLayerMask());
             if ((hitArray != null) && (hitArray.Length > 0))
             {
-                bool flag2 = false;
+                bool scanDone = false;
                 // Hits are sorted nearest first. The first hit that is not attackable ends the
                 // scan, so anything behind an occluder is never picked.
                 Array.Sort(hitArray, new HitDistanceComparer());
-                for (int j = 0; (j < hitArray.Length) && !flag2; j++)
+                for (int j = 0; (j < hitArray.Length) && !scanDone; j++)
                 {
                     RaycastHit hit = hitArray[j];
-                    AttackableObject item = Projectile.GetAttackable(hit.transform.gameObject);
-                    if (item == null)
+                    AttackableObject attackable = Projectile.GetAttackable(hit.transform.gameObject);
+                    if (attackable == null)
                     {
-                        flag2 = true;
+                        scanDone = true;
                     }
                     else
                     {
-                        bool flag4 = item.IsDead();
-                        bool flag5 = item.IsOnScreen();
+                        bool isDead = attackable.IsDead();
+                        bool isOnScreen = attackable.IsOnScreen();
                         // Dead or off-screen attackables are skipped, and the scan carries on to
                         // the next hit behind them.
-                        if (!flag4 && flag5)
+                        if (!isDead && isOnScreen)
                         {
-                            objList.Add(item);
-                            flag = true;
-                            flag2 = true;
+                            objList.Add(attackable);
+                            foundByRay = true;
+                            scanDone = true;
                         }
                     }
                 }
             }
         }
         List<AttackableObject> enemyObjs = new List<AttackableObject>();
-        List<AttackableObject> list3 = new List<AttackableObject>();
+        List<AttackableObject> lockOrder = new List<AttackableObject>();
         AttackableObjectManager.GetEnemyObjects(enemyObjs);
-        // The object under the aim, if any, sits at index 0 of objList. num7 is the offset to the
-        // first priority-group entry, so the sort below skips it.
-        int num7 = (objList.Count > 0) ? 1 : 0;
+        // The object under the aim, if any, sits at index 0 of objList. firstGroupIndex is the offset
+        // to the first priority-group entry, so the sort below skips it.
+        int firstGroupIndex = (objList.Count > 0) ? 1 : 0;
         if (objList.Count > 0)
         {
             // The aimed object goes first in the final order, ahead of every priority group.
-            list3.AddRange(objList);
+            lockOrder.AddRange(objList);
         }
-        AttackableLockType[] typeArray = new AttackableLockType[] { this.m_lockPriority1, this.m_lockPriority2, this.m_lockPriority3, this.m_lockPriority4, this.m_lockPriority5 };
-        int[] numArray = new int[5];
+        AttackableLockType[] lockPriorities = new AttackableLockType[] { this.m_lockPriority1, this.m_lockPriority2, this.m_lockPriority3, this.m_lockPriority4, this.m_lockPriority5 };
+        int[] groupSizes = new int[NUM_LOCK_PRIORITIES];
         // Each priority slot adds its matching enemies in turn, so objList ends up grouped by slot
-        // order. Each group's size is counted in numArray. If two slots hold the same type, the
+        // order. Each group's size is counted in groupSizes. If two slots hold the same type, the
         // second slot adds nothing, because those objects are already in objList.
-        for (int k = 0; k < 5; k++)
+        for (int k = 0; k < NUM_LOCK_PRIORITIES; k++)
         {
             using (List<AttackableObject>.Enumerator enumerator = enemyObjs.GetEnumerator())
             {
@@ -458,52 +455,52 @@ public class PlayerCarapaceWeapon : MonoBehaviour
                 {
                     AttackableObject current = enumerator.Current;
                     // Objects already picked by a ray are skipped, so they are not added twice.
-                    if ((current.BaseType != typeArray[k]) || objList.Contains(current))
+                    if ((current.BaseType != lockPriorities[k]) || objList.Contains(current))
                     {
                         continue;
                     }
-                    bool flag5 = current.IsDead();
-                    bool flag6 = current.IsOnScreen();
-                    bool flag7 = current.CanTakeDamage();
-                    if (flag5 || !flag6)
+                    bool isDead = current.IsDead();
+                    bool isOnScreen = current.IsOnScreen();
+                    bool canTakeDamage = current.CanTakeDamage();
+                    if (isDead || !isOnScreen)
                     {
                         continue;
                     }
-                    if (flag7)
+                    if (canTakeDamage)
                     {
                         objList.Add(current);
-                        numArray[k]++;
+                        groupSizes[k]++;
                     }
                 }
             }
         }
-        int num8 = 1;
-        int index = num7;
-        for (int m = 0; m < 5; m++)
+        int groupNumber = 1;
+        int groupStart = firstGroupIndex;
+        for (int m = 0; m < NUM_LOCK_PRIORITIES; m++)
         {
-            if (numArray[m] > 0)
+            if (groupSizes[m] > 0)
             {
                 List<AttackableObject> destList = new List<AttackableObject>();
                 // Sorting direction alternates across the non-empty groups: the first goes right
                 // to left, the next left to right, and so on. Empty groups do not flip the
                 // direction.
-                this.SortPriorityHostileType(objList, index, numArray[m], ref destList, (num8 % 2) == 0);
-                index += numArray[m];
-                list3.AddRange(destList);
-                num8++;
+                this.SortPriorityHostileType(objList, groupStart, groupSizes[m], ref destList, (groupNumber % 2) == 0);
+                groupStart += groupSizes[m];
+                lockOrder.AddRange(destList);
+                groupNumber++;
             }
         }
         // Targets are locked in the final order until the locks reach the current number of
         // charges.
-        for (int n = 0; n < list3.Count; n++)
+        for (int n = 0; n < lockOrder.Count; n++)
         {
-            if (!list3[n].IsDead() && list3[n].IsOnScreen())
+            if (!lockOrder[n].IsDead() && lockOrder[n].IsOnScreen())
             {
                 int numCharges = this.GetCooldown().GetNumCharges();
                 // Locks are capped by the charges held now, not by the maximum.
                 if (this.m_lockedTargets.Count < numCharges)
                 {
-                    this.ProcessEnemyHit(list3[n], this.GetCooldown().GetMaxCharges(), numCharges);
+                    this.ProcessEnemyHit(lockOrder[n], this.GetCooldown().GetMaxCharges(), numCharges);
                 }
             }
         }
@@ -533,19 +530,19 @@ public class PlayerCarapaceWeapon : MonoBehaviour
 
     private void LockTarget(bool bExisting, AttackableObject obj)
     {
-        PlayerLockedTarget item = null;
+        PlayerLockedTarget lockedTarget = null;
         if (bExisting)
         {
-            item = new PlayerLockedTarget(obj.Ref, null, true);
+            lockedTarget = new PlayerLockedTarget(obj.Ref, null, true);
         }
         else
         {
-            HUD hUD = Game.GetInstance().GetHUD();
-            item = new PlayerLockedTarget(obj.Ref, hUD.AllocLockedTargetIndicator(), false);
-            item.m_HUDLockedTarget.Init(obj.Ref);
+            lockedTarget = new PlayerLockedTarget(obj.Ref, Game.GetInstance().GetHUD().AllocLockedTargetIndicator(), false);
+
+            lockedTarget.m_HUDLockedTarget.Init(obj.Ref);
         }
-        this.m_lockedTargets.Add(item);
-        this.m_prevLockedTarget = item;
+        this.m_lockedTargets.Add(lockedTarget);
+        this.m_prevLockedTarget = lockedTarget;
         PTAudio.GetInstance().Play("Player_CarapaceLockOn", base.transform.position, false);
     }
 
@@ -618,16 +615,16 @@ public class PlayerCarapaceWeapon : MonoBehaviour
         PlayerLockedTarget currentLock = null;
         PlayerLockedTarget firstLock = null;
         int currentLockOns = this.RefreshLockOns(obj, ref currentLock, ref firstLock);
-        int num4 = 1;
+        int maxLocksOnTarget = 1;
         if (this.AmmoDef.MultiLockOn)
         {
             // With multi-lock, one target can take at most half the maximum charges, rounded up: a
             // maximum of 16 gives 8, and 5 gives 3. This is further capped by the charges held and
             // by the armour limit for this damage.
-            int num5 = Mathf.CeilToInt(((float) maxNumLocks) / 2f);
-            int num6 = Mathf.Min(currentNumLocks, num5);
+            int halfMaxLocks = Mathf.CeilToInt(maxNumLocks / 2f);
+            int chargeShare = Mathf.Min(currentNumLocks, halfMaxLocks);
             int maxLockOns = ArmorDef.GetMaxLockOns(obj, this.GetBurstDamage());
-            num4 = Mathf.Min(num6, maxLockOns);
+            maxLocksOnTarget = Mathf.Min(chargeShare, maxLockOns);
         }
         // The first lock on an object gets its own HUD indicator.
         if (currentLock == null)
@@ -636,9 +633,9 @@ public class PlayerCarapaceWeapon : MonoBehaviour
         }
         // Counted again so currentLock and firstLock point at the lock just made.
         currentLockOns = this.RefreshLockOns(obj, ref currentLock, ref firstLock);
-        if ((currentLock != null) && (currentLockOns < num4))
+        if ((currentLock != null) && (currentLockOns < maxLocksOnTarget))
         {
-            for (int i = currentLockOns; i < num4; i++)
+            for (int i = currentLockOns; i < maxLocksOnTarget; i++)
             {
                 // Extra locks stop once the total reaches the maximum charges, even if this
                 // target's share is not used up.
@@ -693,12 +690,12 @@ public class PlayerCarapaceWeapon : MonoBehaviour
     /// </summary>
     private int RefreshLockOns(AttackableObject obj, ref PlayerLockedTarget currentLock, ref PlayerLockedTarget firstLock)
     {
-        int num = 0;
+        int numLocks = 0;
         for (int i = 0; i < this.m_lockedTargets.Count; i++)
         {
             if (this.m_lockedTargets[i].m_AttackableRef == obj.Ref)
             {
-                num++;
+                numLocks++;
                 currentLock = this.m_lockedTargets[i];
                 if (firstLock == null)
                 {
@@ -706,7 +703,7 @@ public class PlayerCarapaceWeapon : MonoBehaviour
                 }
             }
         }
-        return num;
+        return numLocks;
     }
     protected enum State
     {

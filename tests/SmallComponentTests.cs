@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-public class FirstFilesTests : TestScene
+public class SmallComponentTests : TestScene
 {
 	[Fact]
 	public void CameraShakeOffsetDecaysToZero()
