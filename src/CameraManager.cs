@@ -311,7 +311,7 @@ public class CameraManager : MonoBehaviour
 	private float CorrectFoV( float fVFoV, float fBaseAspect, float fBlend )
 	{
 		// calc current aspect
-		float fAspect = (float)Screen.width / (float)Screen.height;
+		float fAspect = (float)Screen.width / Screen.height;
 
 		// convert specified vertical FoV to its equivalent at 1.778 aspect ratio
 		float fHFoV = FoV_V2H( fVFoV * Mathf.Deg2Rad, fBaseAspect );

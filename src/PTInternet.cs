@@ -31,7 +31,6 @@ public class PTInternet : MonoBehaviour {
 	public static bool IsConnected_()
 	{
 		return Application.internetReachability != NetworkReachability.NotReachable;
-
 	}
 	// Use this for initialization
 	public void Start () 

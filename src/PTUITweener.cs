@@ -82,7 +82,7 @@ public class PTUITweener : PTTweener
 			
 			if (m_rectTransform != null)
 			{
-				m_rectTransform.anchoredPosition = (Vector2)pos;
+				m_rectTransform.anchoredPosition = pos;
 			}
 			else
 			{

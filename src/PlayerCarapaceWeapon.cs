@@ -90,7 +90,7 @@ public class PlayerCarapaceWeapon : MonoBehaviour
     private void Awake()
     {
         InventoryItem equippedItem = GameData.GetInstance().GetActiveKnightState().GetEquippedItem(ItemSlot.Weapon_Carapace);
-        int maxCharges = 0x10;
+        int maxCharges = 16;
         float rechargeTime = 2f;
         if (equippedItem != null)
         {
