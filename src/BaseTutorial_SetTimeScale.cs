@@ -14,7 +14,6 @@ public class BaseTutorial_SetTimeScale : PTTutorialStage
 
 		Time.timeScale = m_timeScale;
 
-
 		OnSucceeded();
 	} 
 

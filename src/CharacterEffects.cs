@@ -22,8 +22,7 @@ public class CharacterEffects : MonoBehaviour
 		{
 			if (effect.ID == effectID)
 			{
-				return Instantiate(
-effect.Prefab, transform.position, transform.rotation);
+				return Instantiate(effect.Prefab, transform.position, transform.rotation);
 			}
 		}
 		return null;

@@ -457,7 +457,6 @@ public class DDNACampaignManager
     public static bool TryParseTSON(string tsonString, out Dictionary<string, string> outParsedDict)
     {
         var retParsedPairs = new Dictionary<string, string>();
-
         var failedToParse = false;
 
         try

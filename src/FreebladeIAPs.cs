@@ -448,7 +448,6 @@ public class FB_IAPItem : PTIAPItem
 				itemDescription += "\n";
 			}
 			ItemDatabaseItem namedItemTemplate = GameData.GetInstance().GetItemGenerator().GetNamedItemTemplate(item.ID);
-
 			// Items with no named template are skipped, but a newline may already have been
 			// appended for them.
 			if (namedItemTemplate != null)

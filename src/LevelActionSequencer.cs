@@ -117,7 +117,6 @@ public class LevelActionSequencer : MonoBehaviour
 		if(m_bKeyEventSubscribed)
 		{
 			KeyEventManager.GetInstance().GetListenerByID(m_KeyEventListenerID).MarkUnsubscribe(m_KeyEventID, m_KeyEventSubscriptionRef, m_KeyEventListenerID);
-
 			m_bKeyEventSubscribed = false;
 		}
 	}

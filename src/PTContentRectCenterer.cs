@@ -95,6 +95,5 @@ public class PTContentRectCenterer : MonoBehaviour
     {
         RectTransform tempRect = this.transform.GetComponent<RectTransform>();
         return tempRect.sizeDelta.x;
-
     }
 };

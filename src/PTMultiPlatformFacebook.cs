@@ -516,8 +516,7 @@ public class PTMultiPlatformFacebook : PTFacebookInterface
 
     public override void ShareOnFeed(string caption, string linkToImage, string linkName, string link)
     {
-        Facebook
-.FacebookDelegate callback = new Facebook.FacebookDelegate(OnShareLogCallback);
+        Facebook.FacebookDelegate callback = new Facebook.FacebookDelegate(OnShareLogCallback);
 
         FB.Feed
         (

@@ -406,6 +406,5 @@ public class PTS3FileRetriever : MonoBehaviour
 		// The cast throws when the JSON top level is not an object; a null result passes through
 		// as null.
 		return (Dictionary<string, object>)Json.Deserialize( json );
-
 	}
 }

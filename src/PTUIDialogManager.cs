@@ -331,7 +331,6 @@ public class PTUIDialogManager : MonoBehaviour
     public static PTUIDialogDefinition GetListedDialogDef(string dialogDefName)
     {
         return s_instance.m_externallyReferencedDialogDefs.Find(x => x.name == dialogDefName);
-
     }
 
     /// <summary>

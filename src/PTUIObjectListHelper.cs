@@ -26,7 +26,6 @@ public class PTUIObjectListHelper
             else
             {
                 objectItem = GameObject.Instantiate(templateObject);
-
                 objectItem.transform.SetParent(listObject.transform, false);
             }
 

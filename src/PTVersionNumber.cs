@@ -189,7 +189,6 @@ public class PTVersionNumber
 	public static PTVersionNumber GetCurrentVersionNumber()
 	{
 		return ConvertFromString(GetCurrentVersionNumberStr());
-
 	}
 
 	

@@ -538,7 +538,6 @@ public class PlayerCarapaceWeapon : MonoBehaviour
         else
         {
             lockedTarget = new PlayerLockedTarget(obj.Ref, Game.GetInstance().GetHUD().AllocLockedTargetIndicator(), false);
-
             lockedTarget.m_HUDLockedTarget.Init(obj.Ref);
         }
         this.m_lockedTargets.Add(lockedTarget);

@@ -47,7 +47,6 @@ public class UIScreen_DevMissions : UIScreen
 			if (gameData.GetLevel(i).GetEnabled() == true)
 			{
 				GameObject newLevelEntryGO = GameObject.Instantiate(m_LevelListEntryTemplate.gameObject);
-
 				newLevelEntryGO.transform.SetParent(m_LevelListEntryTemplate.transform.parent);
 				newLevelEntryGO.transform.localScale = m_LevelListEntryTemplate.transform.localScale;
 				newLevelEntryGO.transform.localPosition = Vector3.zero;
